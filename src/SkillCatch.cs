@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from NormalSkill.
+/// </summary>
+public class SkillCatch : NormalSkill
+{
+}
