@@ -2,28 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum HitResultType
-{
-    None,
-    Hited,
-    Defended,
-    Throwing
-}
-
-public enum BeHitType
-{
-    IdleDefended = 1,
-    SquatDefended = 2,
-    IdleBeHit = 3,
-    SquatBeHit = 4,
-    JumpBeHit = 5,
-    HitFloat = 6,
-    HitDown = 7,
-    TripDown = 8,
-    BeThrowing = 9,
-    DownBeHit = 10
-}
-
 public abstract class ActionFightBase : ActionBase
 {
     [HideInInspector]

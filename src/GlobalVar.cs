@@ -189,17 +189,6 @@ public enum AttackSkillType
     SuperS
 }
 
-public enum AudioCreateTiming
-{
-    None,
-    StartAction,
-    CreateEffect,
-    CreateSkillEffect,
-    ChargeLevelUp,
-    OnCatched,
-    PlayAudio
-}
-
 public enum AudioIDType
 {
     /// <summary>

@@ -1,52 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// 战斗类型
-/// </summary>
-public enum FightType
-{
-    None,
-    TeachingLevel,
-    ChampionLevel,
-    Tutorial,
-    PlayerVSPlayer,
-    PlayerVSAI,
-    NetAgainst,
-    HeroStory,
-    Training,
-	ArcadeFight,
-	ArcadeFightAgainPlayer,
-	Preorder
-}
-
-/// <summary>
-/// 当前界面
-/// </summary>
-public enum NowInterface
-{
-	MainMenu,
-	HeroStoryList,
-	ArcadeList,
-	LoadingScene,
-	FightScene,
-	FightModeTeach,
-	ComboTeach,
-    NetRoomList,
-    NetRoom,
-    CharacterSelection,
-    None
-}
-
-public enum GuideMode
-{
-	Basis,
-	Combos,
-	Specials,
-	Slam,
-	Terry,
-	None
-}
-
 public static class ScenesMansger
 {
 	/// <summary>

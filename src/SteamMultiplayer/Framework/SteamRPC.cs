@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using SteamMultiplayer.Core;
-using SteamMultiplayer.Core.Lib;
+using static SteamMultiplayer.Core.Lib;
 using UnityEngine;
 
 namespace SteamMultiplayer.Framework

@@ -1,5 +1,5 @@
 using SteamMultiplayer.Core;
-using SteamMultiplayer.Core.Lib;
+using static SteamMultiplayer.Core.Lib;
 using UnityEngine;
 
 namespace SteamMultiplayer.Framework
