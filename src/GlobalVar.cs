@@ -186,7 +186,8 @@ public enum AttackSkillType
     Normal,
     Skill,
     S,
-    SuperS
+    SuperS,
+    Idle = None
 }
 
 public enum AudioIDType
@@ -507,6 +508,8 @@ public enum AvatarType
     Battle,
     ShowGirl,
     Dance,
+    Win = Model,
+    NoAvatar,
 }
 
 public enum BWMessageBoxState
@@ -514,6 +517,7 @@ public enum BWMessageBoxState
     In,
     Out,
     Sports,
+    Hide = In,
 }
 public enum BWViewType
 {
@@ -530,6 +534,7 @@ public enum BWViewType
     BWUIEmailView,
     BWUISystemView,
     BWUITrain,
+    None = UnKnow,
 }
 
 public enum BeHitType
@@ -582,7 +587,8 @@ public enum BodyBeHitType
     None,
     UpBody,
     DownBody,
-    Effect
+    Effect,
+    UnHit = None
 }
 
 public enum BodyPartType
@@ -855,7 +861,11 @@ public enum CommandType
     /// <summary>
     /// 248 is one past F_D_F__S at 247, so a bound of Max covers every value from 0, gaps included.
     /// </summary>
-    Max = 248
+    Max = 248,
+    AtkJ = P,
+    AtkD = SHold,
+    ComA = B__P,
+    n = SHold
 }
 
 /// <summary>
@@ -927,13 +937,15 @@ public enum EffectCreateTiming
 public enum EffectDestroyNumberType
 {
     All,
-    OneAtTime
+    OneAtTime,
+    AllAtOnce = All
 }
 
 public enum EffectDestroyType
 {
     ActiveFalse,
     ParticalStop,
+    ObjectPool = ActiveFalse,
 }
 
 public enum EffectPosType
@@ -1113,7 +1125,8 @@ public enum  FightType
     ComboTeaching,
     FreeTrain,
     Enter,
-    Preorder
+    Preorder,
+    DanceMachine
 }
 
 public enum GuideMode

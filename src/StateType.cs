@@ -183,6 +183,7 @@ public enum StateType
     /// <summary>
     /// SkillN equals 99 + N, e.g. Skill5 = 104 and Skill20 = 119.
     /// </summary>
-    Skill20 = 119
+    Skill20 = 119,
     #endregion
+    Null = None
 }

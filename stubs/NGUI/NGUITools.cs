@@ -1,0 +1,183 @@
+// Stand-in for NGUI (UI toolkit): NGUITools helpers and Localization.
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+public static class NGUITools
+{
+    // Instantiates the prefab under parent with a zero local position, no rotation, unit scale and
+    // the parent's layer.
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    {
+        GameObject go = Object.Instantiate(prefab);
+        if (go != null && parent != null)
+        {
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+            go.layer = parent.layer;
+        }
+        return go;
+    }
+
+    // A GameObject is deactivated and unparented at once, so its parent's child count drops now;
+    // the object itself goes at the end of the frame.
+    public static void Destroy(Object obj)
+    {
+        if (obj == null)
+        {
+            return;
+        }
+        GameObject go = obj as GameObject;
+        if (go == null && obj is Transform)
+        {
+            go = ((Transform)obj).gameObject;
+        }
+        if (go != null)
+        {
+            go.SetActive(false);
+            go.transform.parent = null;
+            Object.Destroy(go);
+        }
+        else
+        {
+            Object.Destroy(obj);
+        }
+    }
+
+    public static bool GetActive(GameObject go)
+    {
+        return go != null && go.activeInHierarchy;
+    }
+
+    public static bool GetActive(Behaviour mb)
+    {
+        return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
+    }
+
+    public static GameObject GetRoot(GameObject go)
+    {
+        Transform t = go.transform;
+        while (t.parent != null)
+        {
+            t = t.parent;
+        }
+        return t.gameObject;
+    }
+
+    // A new child "Sprite" of go, drawn above the widgets already under go.
+    public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName)
+    {
+        GameObject child = new GameObject("Sprite");
+        child.layer = go.layer;
+        Transform t = child.transform;
+        t.parent = go.transform;
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        int depth = -1;
+        foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true))
+        {
+            depth = Mathf.Max(depth, w.depth);
+        }
+        UISprite sprite = child.AddComponent<UISprite>();
+        sprite.depth = depth + 1;
+        sprite.atlas = atlas;
+        sprite.spriteName = spriteName;
+        return sprite;
+    }
+
+    // Both ends included.
+    public static int RandomRange(int min, int max)
+    {
+        if (min == max)
+        {
+            return min;
+        }
+        return Random.Range(min, max + 1);
+    }
+}
+
+// Texts per key from the TextAsset "Localization" in Resources, if there is one (CSV: a header
+// row "KEY,<language>,...", then "key,text,..."; the first language is used). A key with no
+// text returns the key.
+public static class Localization
+{
+    private static Dictionary<string, string> mTexts;
+
+    public static string Get(string key)
+    {
+        if (mTexts == null)
+        {
+            mTexts = new Dictionary<string, string>();
+            TextAsset asset = Resources.Load<TextAsset>("Localization");
+            if (asset != null)
+            {
+                Load(asset.text);
+            }
+        }
+        string text;
+        if (key != null && mTexts.TryGetValue(key, out text))
+        {
+            return text;
+        }
+        return key;
+    }
+
+    private static void Load(string csv)
+    {
+        string[] lines = csv.Replace("\r\n", "\n").Split('\n');
+        for (int i = 1; i < lines.Length; i++)
+        {
+            List<string> fields = SplitCsvLine(lines[i]);
+            if (fields.Count >= 2 && fields[0].Length > 0)
+            {
+                mTexts[fields[0]] = fields[1].Replace("\\n", "\n");
+            }
+        }
+    }
+
+    private static List<string> SplitCsvLine(string line)
+    {
+        List<string> fields = new List<string>();
+        StringBuilder sb = new StringBuilder();
+        bool quoted = false;
+        for (int i = 0; i < line.Length; i++)
+        {
+            char c = line[i];
+            if (quoted)
+            {
+                if (c == '"' && i + 1 < line.Length && line[i + 1] == '"')
+                {
+                    sb.Append('"');
+                    i++;
+                }
+                else if (c == '"')
+                {
+                    quoted = false;
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            else if (c == '"')
+            {
+                quoted = true;
+            }
+            else if (c == ',')
+            {
+                fields.Add(sb.ToString());
+                sb.Length = 0;
+            }
+            else
+            {
+                sb.Append(c);
+            }
+        }
+        fields.Add(sb.ToString());
+        return fields;
+    }
+}
