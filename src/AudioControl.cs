@@ -127,4 +127,14 @@ public class AudioControl : MonoBehaviour {
                 break;
         }
     }
+
+    /// <summary>
+    /// PlayUIAudio codes by use; the numbers are those of AudioUIState.
+    /// </summary>
+    public enum Audio_UI
+    {
+        SmallClick = (int)AudioUIState.ButtonAudio2,
+        ClassChange = (int)AudioUIState.ButtonAudio3,
+        ChooseChange = (int)AudioUIState.ChooseRole,
+    }
 }

@@ -319,4 +319,21 @@ public class EventManager
         if (ActionRefreshBlackList != null)
             ActionRefreshBlackList();
     }
+
+    /// <summary>
+    /// Ids of the mail views; the values are EventCode numbers.
+    /// </summary>
+    public static class Event
+    {
+        public const int OnDeleteEmail = (int)EventCode.OnDeleteEmail;
+    }
+
+    /// <summary>
+    /// Ids of the shop; the values are EventCode numbers.
+    /// </summary>
+    public static class EventType
+    {
+        /// <summary> no arguments: gold changed, heard as EventID.PlayerInfoChange </summary>
+        public const int goldchange = (int)EventCode.UpdatePlayerInfo;
+    }
 }

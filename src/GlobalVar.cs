@@ -508,8 +508,8 @@ public enum AvatarType
     Battle,
     ShowGirl,
     Dance,
-    Win = Model,
     NoAvatar,
+    Win = Model,
 }
 
 public enum BWMessageBoxState

@@ -135,7 +135,7 @@ public class HitInfoEffect : EffectBase
         targetActionManager.ChangeToBeHit(playerName, effectHitInfoList[currentHitInfoIndex].hitInfoID, result);
         // A None result does not consume the entry, so the same entry can still hit on a later
         // frame.
-        if (result.hitResultType != AttackHitResultType.None)
+        if (result.hitResultType != HitResultType.None)
         {
             //创建特效
             if (assistEffectInfo.hitEffectID != -1)

@@ -268,6 +268,7 @@ public class UICamera : MonoBehaviour
     private static readonly List<UICamera> mList = new List<UICamera>();
     private static GameObject mSelected;
 
+    // The hit of the last pointer ray, set by the host.
     public static RaycastHit lastHit;
 
     public static Camera MainCamera

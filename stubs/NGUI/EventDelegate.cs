@@ -12,7 +12,7 @@ public class EventDelegate
         mCallback = call;
     }
 
-    public void Execute()
+    private void Execute()
     {
         if (mCallback != null)
         {

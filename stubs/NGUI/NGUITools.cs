@@ -80,7 +80,10 @@ public static class NGUITools
         int depth = -1;
         foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true))
         {
-            depth = Mathf.Max(depth, w.depth);
+            if (w.depth > depth)
+            {
+                depth = w.depth;
+            }
         }
         UISprite sprite = child.AddComponent<UISprite>();
         sprite.depth = depth + 1;

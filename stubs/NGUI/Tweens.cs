@@ -25,7 +25,7 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    public void Play(bool forward)
+    private void Play(bool forward)
     {
         mDirection = forward ? 1f : -1f;
         if (!enabled)
@@ -200,7 +200,7 @@ public class TweenTransform : UITweener
         Quaternion startRot = from != null ? from.rotation : mRot;
         Vector3 startScale = from != null ? from.localScale : mScale;
         transform.position = startPos * (1f - factor) + to.position * factor;
-        transform.rotation = Quaternion.Slerp(startRot, to.rotation, factor);
+        transform.rotation = Quaternion.Lerp(startRot, to.rotation, factor);
         transform.localScale = startScale * (1f - factor) + to.localScale * factor;
     }
 }

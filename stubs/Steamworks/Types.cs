@@ -51,11 +51,6 @@ namespace Steamworks
         {
             m_AppId = value;
         }
-
-        public override string ToString()
-        {
-            return m_AppId.ToString();
-        }
     }
 
     public struct CGameID
@@ -71,11 +66,6 @@ namespace Steamworks
         {
             return id.m_GameID;
         }
-
-        public override string ToString()
-        {
-            return m_GameID.ToString();
-        }
     }
 
     public struct SteamAPICall_t
@@ -87,11 +77,6 @@ namespace Steamworks
         public SteamAPICall_t(ulong value)
         {
             m_SteamAPICall = value;
-        }
-
-        public override string ToString()
-        {
-            return m_SteamAPICall.ToString();
         }
     }
 
@@ -211,7 +196,6 @@ namespace Steamworks
     public enum EResult
     {
         k_EResultOK = 1,
-        k_EResultFail = 2,
         k_EResultInvalidParam = 8
     }
 
@@ -223,7 +207,6 @@ namespace Steamworks
 
     public enum ELobbyType
     {
-        k_ELobbyTypePrivate = 0,
         k_ELobbyTypeFriendsOnly = 1,
         k_ELobbyTypePublic = 2
     }

@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine (UnityEngine.Events): parameterless events with listener lists.
+using System.Collections.Generic;
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        // Calls the listeners in the order they were added.
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray())
+            {
+                call();
+            }
+        }
+    }
+}
