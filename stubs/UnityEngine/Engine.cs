@@ -180,6 +180,7 @@ namespace UnityEngine
             pendingAdditive.Clear();
             Resources.Clear();
             PlayerPrefs.ClearCache();
+            Input.Reset();
             Time.Reset();
             ActiveScene = string.Empty;
             FrameCount = 0;

@@ -93,7 +93,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-        // An axis never set reads 0.
+        // An axis reads the value last set (0 if never set); mouse deltas too stay until set again.
         public static float GetAxis(string axisName)
         {
             float value;
@@ -132,6 +132,16 @@ namespace UnityEngine
         {
             pressed.Clear();
             released.Clear();
+        }
+
+        // Stand-in only: nothing held, all axes 0, mouse at the origin, no joysticks (between tests).
+        public static void Reset()
+        {
+            held.Clear();
+            EndFrame();
+            axes.Clear();
+            mousePosition = Vector3.zero;
+            joystickNames = new string[0];
         }
     }
 }

@@ -67,7 +67,8 @@ namespace UnityEngine
             {
                 angle += 360.0;
             }
-            return angle >= 360.0 ? 0f : (float)angle;
+            // Adding +0 turns a negative zero into 0.
+            return angle >= 360.0 ? 0f : (float)(angle + 0.0);
         }
 
         public static Quaternion Inverse(Quaternion q)

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// The start: runs scene "Enter", logs in as a click on the login button would, and follows the
+    /// scene loads until "Main" is loaded.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string dataPath = Setup.Prepare(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
+            Console.WriteLine("data folder: " + dataPath);
+            Scenes.Loaded += name => Console.WriteLine("scene loaded: " + name);
+            Scenes.RegisterAll();
+            SceneManager.LoadScene("Enter");
+            Engine.Run(3);
+            Console.WriteLine("tables loaded: " + FileReader.Instance.GetFileAllDataByName("CharacterInfo").GetFileDataDic().Count + " fighters, "
+                + FileReader.Instance.GetFileAllDataByName("MapData").GetFileDataDic().Count + " maps");
+
+            GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Console.WriteLine("player: " + Singleton<ServerData>.Instance.playerData.PlayerName);
+            if (!Engine.RunUntil(() => Application.loadedLevelName == "Main", 600))
+            {
+                Console.WriteLine("scene Main was not reached");
+                return 1;
+            }
+            return Engine.Errors.Count == 0 ? 0 : 1;
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The objects the game's scenes and prefabs would hold, built with the game's own components
+    /// and the children its scripts look up.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string GlobalPrefab = "Prefabs/Global/Background";
+
+        /// <summary>
+        /// Called with each scene's name once its objects are built.
+        /// </summary>
+        public static event Action<string> Loaded;
+
+        public static void RegisterAll()
+        {
+            Engine.RegisterResource(GlobalPrefab, Global());
+            Register("Enter", () => Enter());
+            Register("Loading", () => Loading());
+            Register("Main", () => { });
+        }
+
+        private static void Register(string name, Action build)
+        {
+            Engine.RegisterScene(name, () =>
+            {
+                build();
+                if (Loaded != null)
+                {
+                    Loaded(name);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The lasting object GlobalCreater makes once: sound and the object pool.
+        /// </summary>
+        private static GameObject Global()
+        {
+            GameObject root = Engine.NewPrefab("Background", typeof(AudioSource), typeof(AudioControl), typeof(ObjectPool));
+            GameObject music = Child(root, "AudioManager");
+            music.AddComponent<AudioSource>();
+            AudioManager manager = music.AddComponent<AudioManager>();
+            manager.bgMusic = new AudioClip[9];
+            for (int i = 0; i < manager.bgMusic.Length; i++)
+            {
+                manager.bgMusic[i] = new AudioClip();
+            }
+            return root;
+        }
+
+        /// <summary>
+        /// Scene "Enter": the global object, the data tables, the first-launch copies and the login
+        /// panel, in the order their Awake calls need.
+        /// </summary>
+        public static LoginContainer Enter()
+        {
+            GameObject creater = new GameObject("GlobalCreater");
+            creater.SetActive(false);
+            creater.AddComponent<GlobalCreater>().globalPathAndName = GlobalPrefab;
+            creater.SetActive(true);
+            new GameObject("FileReader").AddComponent<FileReader>();
+            ProFiles profiles = new GameObject("ProFiles").AddComponent<ProFiles>();
+            profiles.Fontprofile1 = new UnityEngine.PostProcessing.PostProcessingProfile();
+            profiles.Fontprofile2 = new UnityEngine.PostProcessing.PostProcessingProfile();
+            profiles.Fontprofile3 = new UnityEngine.PostProcessing.PostProcessingProfile();
+
+            GameObject ui = new GameObject("Login");
+            ui.SetActive(false);
+            LoginContainer login = ui.AddComponent<LoginContainer>();
+            login.userInputName = Child(ui, "Camera/Panel/LoginPanel/UserName").AddComponent<UIInput>();
+            login.userInputPW = Child(ui, "Camera/Panel/LoginPanel/Password").AddComponent<UIInput>();
+            login.checkboxState = Child(ui, "Camera/Panel/LoginPanel/SaveInfo").AddComponent<UIToggle>();
+            login.loginPanel = ui.transform.Find("Camera/Panel/LoginPanel").gameObject;
+            login.versionCode = Child(ui, "Camera/Panel/Version").AddComponent<UILabel>();
+            UIButton button = Child(ui, "Camera/Panel/LoginPanel/LoginButton").AddComponent<UIButton>();
+            EventDelegate.Add(button.onClick, login.Login);
+            Child(ui, "Camera/Panel/TipsContainer");
+            ui.SetActive(true);
+            return login;
+        }
+
+        /// <summary>
+        /// Scene "Loading": the loading view that loads the scene LoadingLevel asked for.
+        /// </summary>
+        public static BWUILoadingView Loading()
+        {
+            GameObject view = new GameObject("BWUILoadingView");
+            view.SetActive(false);
+            BWUILoadingView loading = view.AddComponent<BWUILoadingView>();
+            Child(view, "sliderLoading").AddComponent<UISlider>();
+            Child(view, "sliderLoading/Labeltips").AddComponent<UILabel>();
+            view.SetActive(true);
+            return loading;
+        }
+
+        /// <summary>
+        /// The child at path under parent, making each missing step.
+        /// </summary>
+        public static GameObject Child(GameObject parent, string path)
+        {
+            Transform at = parent.transform;
+            foreach (string step in path.Split('/'))
+            {
+                Transform next = at.Find(step);
+                if (next == null)
+                {
+                    next = new GameObject(step).transform;
+                    next.SetParent(at, false);
+                }
+                at = next;
+            }
+            return at.gameObject;
+        }
+    }
+}
