@@ -14,7 +14,7 @@ namespace Host
         {
             string dataPath = Setup.Prepare(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
             Console.WriteLine("data folder: " + dataPath);
-            Scenes.Loaded += name => Console.WriteLine("scene loaded: " + name);
+            SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
             Scenes.RegisterAll();
             SceneManager.LoadScene("Enter");
             Engine.Run(3);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Host
@@ -11,29 +10,12 @@ namespace Host
     {
         public const string GlobalPrefab = "Prefabs/Global/Background";
 
-        /// <summary>
-        /// Called with each scene's name once its objects are built.
-        /// </summary>
-        public static event Action<string> Loaded;
-
         public static void RegisterAll()
         {
             Engine.RegisterResource(GlobalPrefab, Global());
-            Register("Enter", () => Enter());
-            Register("Loading", () => Loading());
-            Register("Main", () => { });
-        }
-
-        private static void Register(string name, Action build)
-        {
-            Engine.RegisterScene(name, () =>
-            {
-                build();
-                if (Loaded != null)
-                {
-                    Loaded(name);
-                }
-            });
+            Engine.RegisterScene("Enter", () => Enter());
+            Engine.RegisterScene("Loading", () => Loading());
+            Engine.RegisterScene("Main", () => { });
         }
 
         /// <summary>

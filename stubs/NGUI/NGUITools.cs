@@ -1,6 +1,4 @@
 // Stand-in for NGUI (UI toolkit): NGUITools helpers and Localization.
-using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 public static class NGUITools
@@ -103,84 +101,11 @@ public static class NGUITools
     }
 }
 
-// Texts per key from the TextAsset "Localization" in Resources, if there is one (CSV: a header
-// row "KEY,<language>,...", then "key,text,..."; the first language is used). A key with no
-// text returns the key.
+// No text file is written, so every key has no text and, as in NGUI, Get returns the key.
 public static class Localization
 {
-    private static Dictionary<string, string> mTexts;
-
     public static string Get(string key)
     {
-        if (mTexts == null)
-        {
-            mTexts = new Dictionary<string, string>();
-            TextAsset asset = Resources.Load<TextAsset>("Localization");
-            if (asset != null)
-            {
-                Load(asset.text);
-            }
-        }
-        string text;
-        if (key != null && mTexts.TryGetValue(key, out text))
-        {
-            return text;
-        }
         return key;
-    }
-
-    private static void Load(string csv)
-    {
-        string[] lines = csv.Replace("\r\n", "\n").Split('\n');
-        for (int i = 1; i < lines.Length; i++)
-        {
-            List<string> fields = SplitCsvLine(lines[i]);
-            if (fields.Count >= 2 && fields[0].Length > 0)
-            {
-                mTexts[fields[0]] = fields[1].Replace("\\n", "\n");
-            }
-        }
-    }
-
-    private static List<string> SplitCsvLine(string line)
-    {
-        List<string> fields = new List<string>();
-        StringBuilder sb = new StringBuilder();
-        bool quoted = false;
-        for (int i = 0; i < line.Length; i++)
-        {
-            char c = line[i];
-            if (quoted)
-            {
-                if (c == '"' && i + 1 < line.Length && line[i + 1] == '"')
-                {
-                    sb.Append('"');
-                    i++;
-                }
-                else if (c == '"')
-                {
-                    quoted = false;
-                }
-                else
-                {
-                    sb.Append(c);
-                }
-            }
-            else if (c == '"')
-            {
-                quoted = true;
-            }
-            else if (c == ',')
-            {
-                fields.Add(sb.ToString());
-                sb.Length = 0;
-            }
-            else
-            {
-                sb.Append(c);
-            }
-        }
-        fields.Add(sb.ToString());
-        return fields;
     }
 }

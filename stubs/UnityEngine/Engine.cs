@@ -579,6 +579,7 @@ namespace UnityEngine
                 {
                     Debug.Log("Scene '" + name + "' has no builder registered; it loads empty.");
                 }
+                Guard(() => SceneManagement.SceneManager.RaiseLoaded(name, additive));
                 op.progress = 1f;
                 op.isDone = true;
             }
