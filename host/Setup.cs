@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Host
@@ -10,11 +11,12 @@ namespace Host
     public static class Setup
     {
         /// <summary>
-        /// The folder holding Game.sln, found upwards from the working folder or the program's.
+        /// The folder holding Game.sln, found upwards from the working folder, the program's, or
+        /// where this file was built from.
         /// </summary>
-        public static string RepoRoot()
+        public static string RepoRoot([CallerFilePath] string source = "")
         {
-            return Above(Environment.CurrentDirectory) ?? Above(AppContext.BaseDirectory)
+            return Above(Environment.CurrentDirectory) ?? Above(AppContext.BaseDirectory) ?? Above(Path.GetDirectoryName(source))
                 ?? throw new DirectoryNotFoundException("Game.sln not found above " + AppContext.BaseDirectory);
         }
 
