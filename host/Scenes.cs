@@ -15,22 +15,42 @@ namespace Host
             Engine.RegisterResource(GlobalPrefab, Global());
             Engine.RegisterScene("Enter", () => Enter());
             Engine.RegisterScene("Loading", () => Loading());
-            Engine.RegisterScene("Main", () => { });
+            Engine.RegisterScene("Main", () => MainScene.Build());
+            MainScene.RegisterPrefabs();
         }
 
         /// <summary>
-        /// The lasting object GlobalCreater makes once: sound and the object pool.
+        /// The lasting object GlobalCreater makes once: sound (UI clips, music, one AudioInfo per sound id)
+        /// and the object pool.
         /// </summary>
         private static GameObject Global()
         {
             GameObject root = Engine.NewPrefab("Background", typeof(AudioSource), typeof(AudioControl), typeof(ObjectPool));
+            AudioControl control = root.GetComponent<AudioControl>();
+            foreach (System.Reflection.FieldInfo field in typeof(AudioControl).GetFields())
+            {
+                if (field.FieldType == typeof(AudioClip))
+                {
+                    field.SetValue(control, new AudioClip { name = field.Name });
+                }
+            }
             GameObject music = Child(root, "AudioManager");
             music.AddComponent<AudioSource>();
             AudioManager manager = music.AddComponent<AudioManager>();
             manager.bgMusic = new AudioClip[9];
             for (int i = 0; i < manager.bgMusic.Length; i++)
             {
-                manager.bgMusic[i] = new AudioClip();
+                manager.bgMusic[i] = new AudioClip { name = "bgMusic" + i };
+            }
+            // One sound per id (the fight plays ids from its data); the manager registers them.
+            foreach (AudioIDType id in System.Enum.GetValues(typeof(AudioIDType)))
+            {
+                if (id != AudioIDType.None)
+                {
+                    GameObject sound = Child(music, id.ToString());
+                    sound.AddComponent<AudioInfo>().audioID = id;
+                    sound.GetComponent<AudioSource>().clip = new AudioClip { name = id.ToString() };
+                }
             }
             return root;
         }

@@ -190,6 +190,7 @@ public class BWUIMain : BWUIBase
             // All listeners are dropped before the scene change so handlers from this scene are
             // not called afterwards.
             EventManager.ClearAllListener();
+            ScenesMansger.FightType = FightType.DanceMachine;
             BWUILoadingView.LoadingLevel("DanceStage");
         }
 

@@ -375,7 +375,7 @@ public class BWUIStory : BWUIBase
 
 	private void endMenu()
 	{
-		ScenesMansger.FightType = FightType.None;
+		ScenesMansger.FightType = FightType.DanceMachine;
 		ScenesMansger.NowInterface = NowInterface.Dance;
 		BWUILoadingView.LoadingLevel("DanceStage");
 	}

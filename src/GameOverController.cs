@@ -485,7 +485,7 @@ public class GameOverController : MonoBehaviour
 		Singleton<RoundData>.Instance.resetRound();
 		EventManager.ClearAllListener();
 
-		ScenesMansger.FightType = FightType.None;
+		ScenesMansger.FightType = FightType.DanceMachine;
 		ScenesMansger.NowInterface = NowInterface.Dance;
 		BWUILoadingView.LoadingLevel("DanceStage");
 	}

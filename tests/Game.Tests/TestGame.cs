@@ -20,10 +20,11 @@ namespace Game.Tests
             Engine.LogToConsole = false;
             Host.Setup.Prepare(DataPath);
             GlobalCreater.isCreated = false;
+            AudioManager.audioDic.Clear();
         }
 
         /// <summary>
-        /// Removes the saves, so the next start is a first launch.
+        /// Removes the saves and empties PlayerSave's settings cache, so the next start is a first launch.
         /// </summary>
         public static void ClearSaves()
         {
@@ -32,6 +33,7 @@ namespace Game.Tests
             {
                 Directory.Delete(saves, true);
             }
+            PlayerSave.playerSetting.Clear();
         }
     }
 }

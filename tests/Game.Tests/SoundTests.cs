@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests
+{
+    public class SoundTests
+    {
+        /// <summary>
+        /// Registers the host's objects and makes the global object as scene "Enter" does.
+        /// </summary>
+        private static AudioSource StartGlobal()
+        {
+            Host.Scenes.RegisterAll();
+            GameObject creater = new GameObject("GlobalCreater");
+            creater.SetActive(false);
+            creater.AddComponent<GlobalCreater>().globalPathAndName = Host.Scenes.GlobalPrefab;
+            creater.SetActive(true);
+            return AudioManager.Instance.GetComponent<AudioSource>();
+        }
+
+        private static bool Playing(AudioIDType id)
+        {
+            return AudioManager.audioDic[id].GetComponent<AudioSource>().isPlaying;
+        }
+
+        [Fact]
+        public void StartPlaysMusicAtSavedVolumesAndLoginClickSounds()
+        {
+            TestGame.Fresh();
+            // Volumes saved by the settings view in an earlier run.
+            Directory.CreateDirectory(PlayerSave.savepath);
+            PlayerSave.saveSetting("bgmVolume", 800);
+            PlayerSave.saveSetting("effVolume", 300);
+            Host.Scenes.RegisterAll();
+            SceneManager.LoadScene("Enter");
+            Engine.Run(3);
+
+            AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
+            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
+            Assert.True(music.isPlaying);
+            Assert.Equal(0.8f, music.volume, 3);
+            Assert.Equal(0.3f, AudioManager.Instance.effectVolume, 3);
+            Assert.Equal(0.3f, AudioControl.Instance.audioSoure.volume, 3);
+            Assert.False(AudioControl.Instance.audioSoure.isPlaying);
+
+            GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.True(AudioControl.Instance.audioSoure.isPlaying);
+            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void UIAudioPlaysOnlyKnownCodes()
+        {
+            TestGame.Fresh();
+            StartGlobal();
+            AudioSource source = AudioControl.Instance.audioSoure;
+            AudioControl.Instance.PlayUIAudio(0);
+            AudioControl.Instance.PlayUIAudio(25);
+            Assert.False(source.isPlaying);
+
+            // Code 24 is the last clip field (combo): with only it missing, code 24 plays nothing.
+            AudioControl.Instance.combo = null;
+            AudioControl.Instance.PlayUIAudio(24);
+            Assert.False(source.isPlaying);
+            AudioControl.Instance.PlayUIAudio((int)AudioControl.Audio_UI.ChooseChange);
+            Assert.True(source.isPlaying);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void BackgroundMusicFollowsTheStageWithoutRestartingTheSameSong()
+        {
+            TestGame.Fresh();
+            ScenesMansger.FightType = FightType.None;
+            AudioSource music = StartGlobal();
+            AudioClip[] songs = AudioManager.Instance.bgMusic;
+
+            // A stage sharing the playing song does not restart it: the 1 s clip still ends on time.
+            Engine.Run(30);
+            AudioManager.Instance.PlayBackGroundAudio("gongdian");
+            Engine.Run(36);
+            Assert.False(music.isPlaying);
+
+            AudioManager.Instance.PlayBackGroundAudio("bridge");
+            Assert.Same(songs[7], music.clip);
+            Assert.True(music.isPlaying);
+            AudioManager.Instance.PlayBackGroundAudio("no such stage");
+            Assert.Same(songs[1], music.clip);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void DanceStageStopsTheMusicAndTheNextSceneRestartsIt()
+        {
+            TestGame.Fresh();
+            Directory.CreateDirectory(PlayerSave.savepath);
+            AudioSource music = StartGlobal();
+            ScenesMansger.FightType = FightType.ArcadeFight;
+
+            // Leaving the last story fight for the dance stage, as the result screen's button does.
+            GameObject result = new GameObject("GameOver");
+            result.SetActive(false);
+            result.AddComponent<GameOverController>().OnBackMenu();
+            Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
+            Assert.False(music.isPlaying);
+
+            // Still in the club, another scene gets song 0; leaving the club gets the menu song back.
+            AudioManager.Instance.PlayBackGroundAudio("bridge");
+            Assert.Same(AudioManager.Instance.bgMusic[0], music.clip);
+            Assert.True(music.isPlaying);
+            AudioManager.Instance.PlayBackGroundAudio("DanceStage");
+            ScenesMansger.FightType = FightType.None;
+            AudioManager.Instance.PlayBackGroundAudio("Main");
+            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
+            Assert.True(music.isPlaying);
+        }
+
+        [Fact]
+        public void FightSoundsPlayByTimingAndIdAndBadIdsLogErrors()
+        {
+            TestGame.Fresh();
+            StartGlobal();
+            GameObject fighter = new GameObject("Fighter");
+            fighter.AddComponent<AudioCreater>().audioCreateInfoList = new List<AudioCreateInfo>
+            {
+                new AudioCreateInfo { audioID = AudioIDType.Jump, audioCreateTiming = AudioCreateTiming.StartAction },
+                new AudioCreateInfo { audioID = AudioIDType.LightingTuJin, audioCreateTiming = AudioCreateTiming.CreateEffect },
+                new AudioCreateInfo { audioID = AudioIDType.LightingZengFu, audioCreateTiming = AudioCreateTiming.CreateEffect },
+            };
+
+            // A non-zero value picks the entry whose id has that number; the other timing stays silent.
+            fighter.SendMessage("OnCreateEffectMessage", (int)AudioIDType.LightingZengFu);
+            Assert.True(Playing(AudioIDType.LightingZengFu));
+            Assert.False(Playing(AudioIDType.LightingTuJin));
+            Assert.False(Playing(AudioIDType.Jump));
+            fighter.SendMessage("OnCreateEffectMessage", 0);
+            Assert.True(Playing(AudioIDType.LightingTuJin));
+            fighter.SendMessage("OnStartActionMessage", SendMessageOptions.DontRequireReceiver);
+            Assert.True(Playing(AudioIDType.Jump));
+
+            // Once its one-shot ends the sound's source is switched off until the next play.
+            Engine.Run(70);
+            Assert.False(AudioManager.audioDic[AudioIDType.Jump].GetComponent<AudioSource>().enabled);
+            AudioManager.Instance.Play(AudioIDType.Block);
+            Assert.True(Playing(AudioIDType.Block));
+            Assert.Empty(Engine.Errors);
+
+            AudioManager.Instance.Play(AudioIDType.None);
+            AudioManager.Instance.Play((AudioIDType)999);
+            Assert.Equal(2, Engine.Errors.Count);
+        }
+    }
+}
