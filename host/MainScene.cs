@@ -44,7 +44,6 @@ namespace Host
             Scenes.Child(ui, "NewGuide/NewPlayer/NewGuideButton").AddComponent<UIButton>();
             Scenes.Child(ui, "NewGuide/OldPlayer/OldGuideButton").AddComponent<UIButton>();
             Scenes.Child(ui, "TipsContainer/LabelCountdown").AddComponent<UILabel>();
-            Scenes.Child(ui, "TipsContainer/TaskCompleteTrans");
             for (int i = 1; i <= 3; i++)
             {
                 Scenes.Child(ui, "TipsContainer/DynamicTopTip/Transform" + i).transform.localPosition = new Vector3(0f, 40f * i, 0f);

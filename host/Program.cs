@@ -28,6 +28,9 @@ namespace Host
                 Console.WriteLine("scene Main was not reached");
                 return 1;
             }
+            Console.WriteLine("main menu: gold " + BWUI.Instance.transform.Find("Container/Gold/Label").GetComponent<UILabel>().text
+                + ", tickets " + BWUI.Instance.transform.Find("Container/Ticket/Label").GetComponent<UILabel>().text
+                + (BWUI.Instance.transform.Find("helpRoot").gameObject.activeSelf ? ", first run: tutorial choice offered" : ""));
             return Engine.Errors.Count == 0 ? 0 : 1;
         }
     }
