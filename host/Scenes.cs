@@ -13,10 +13,17 @@ namespace Host
         public static void RegisterAll()
         {
             Engine.RegisterResource(GlobalPrefab, Global());
+            FightScene.Register();
             Engine.RegisterScene("Enter", () => Enter());
             Engine.RegisterScene("Loading", () => Loading());
             Engine.RegisterScene("Main", () => MainScene.Build());
             MainScene.RegisterPrefabs();
+            NetScene.RegisterPrefabs();
+            SelectScene.RegisterPrefabs();
+            CreatorScene.RegisterPrefabs();
+            ProfileScene.RegisterPrefabs();
+            ShowcaseScene.RegisterPrefabs();
+            SettingsScene.RegisterPrefabs();
         }
 
         /// <summary>

@@ -682,10 +682,9 @@ public class BWUISystemView : BWUIBase
             vs2frist = false;
             return;
         }
-        // For a resolution change prescreen holds the new choice rather than the old size, so a
-        // timeout applies the chosen value once more instead of returning to the previous
-        // resolution.
-        this.prescreen = this.VideoSet1.value;
+        // As for the mode toggles, prescreen holds the size in effect before the change, so a
+        // timeout returns to it.
+        this.prescreen = Screen.width.ToString() + "*" + Screen.height.ToString();
         this.prefullscreen = Screen.fullScreen;
         this.VideoSetlab1.text = Localization.Get("msg496") + this.VideoSet1.value;
         PlayerSave.saveSetting("Resoluts", this.VideoSet1.value);

@@ -545,7 +545,7 @@ public class PlayerSave
         List<string> files = new List<string>();
         // Keys use the text after the last '/'; a full path split by another separator is kept
         // whole.
-        string[] tempFiles = Directory.GetFiles(rolepath, "*.PNG");
+        string[] tempFiles = Directory.GetFiles(rolepath, "*.png");
         for (int i = 0; i < tempFiles.Length; i++)
         {
             files.Add(tempFiles[i]);

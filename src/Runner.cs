@@ -14,7 +14,9 @@ public class Runner : MonoBehaviour
     void Start()
     {
         // Players must exist before the binding loop below, which binds the i-th avatar to the
-        // track named "danceTrack" followed by i.
+        // track named "danceTrack" followed by i. The lead is the dancer last chosen (DanceUI's
+        // picker, or the winner of a cleared story or arcade run).
+        roleNames[0] = PlayerSave.loadSetting("DefaultDancer", roleNames[0]);
         CreatePerson();
 
         TimelineUnit timeline = TimelineHelper.AddTimeline(this.gameObject, "myTimeline");

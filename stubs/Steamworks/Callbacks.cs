@@ -57,6 +57,14 @@ namespace Steamworks
             return call;
         }
 
+        // Drops the undelivered results; call handles keep counting, so an old CallResult never
+        // matches a new call.
+        public static void Clear()
+        {
+            queue.Clear();
+            pendingCalls.Clear();
+        }
+
         public static bool IsPending(SteamAPICall_t call)
         {
             return pendingCalls.Contains(call.m_SteamAPICall);
@@ -90,6 +98,12 @@ namespace Steamworks
         public static Callback<T> Create(DispatchDelegate func)
         {
             return new Callback<T>(func);
+        }
+
+        // No more calls to this callback.
+        public void Dispose()
+        {
+            registered.Remove(this);
         }
 
         internal static void Dispatch(CSteamID user, T data)

@@ -22,6 +22,12 @@ namespace Steamworks
         private static readonly Dictionary<ulong, Lobby> lobbies = new Dictionary<ulong, Lobby>();
         private static ulong lastLobby;
 
+        // No lobbies (a fresh start of the service).
+        internal static void Clear()
+        {
+            lobbies.Clear();
+        }
+
         private static Lobby Find(CSteamID steamIDLobby)
         {
             Lobby lobby;

@@ -34,6 +34,18 @@ namespace Steamworks
             return id;
         }
 
+        // Back to the one default user with no stats: forgets the other users, the pads, the lobbies, the
+        // leaderboards and the results not yet delivered (a test's fresh start).
+        public static void Reset()
+        {
+            users.Clear();
+            controllers.Clear();
+            CurrentUser = new CSteamID(DefaultUserID);
+            SteamUserStats.Clear();
+            SteamMatchmaking.Clear();
+            Dispatcher.Clear();
+        }
+
         // Plugs in a pad; SteamController lists it from then on.
         public static StandInController ConnectController()
         {

@@ -54,6 +54,12 @@ namespace Steamworks
             get { return (ulong)new CGameID(SteamUtils.GetAppID()); }
         }
 
+        internal static void Clear()
+        {
+            leaderboards.Clear();
+            downloads.Clear();
+        }
+
         public static bool RequestCurrentStats()
         {
             UserRecord user = SteamStandIn.Current;

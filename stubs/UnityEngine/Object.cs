@@ -235,7 +235,8 @@ namespace UnityEngine
                 {
                     object value = f.GetValue(c);
                     object copy = Copy(value);
-                    if (!ReferenceEquals(value, copy))
+                    // A struct's box is remapped in place, so it is written back as well.
+                    if (!ReferenceEquals(value, copy) || f.FieldType.IsValueType)
                     {
                         f.SetValue(c, copy);
                     }
@@ -298,6 +299,13 @@ namespace UnityEngine
                     dict[Copy(e.Key)] = Copy(e.Value);
                 }
                 return dict;
+            }
+            // A Hashtable a component makes for itself is its own in each copy (a new one in Unity).
+            if (value is Hashtable)
+            {
+                object table = ((Hashtable)value).Clone();
+                copies[value] = table;
+                return table;
             }
             if (IsSystem(type) || type.Assembly == typeof(Object).Assembly && type.IsValueType)
             {

@@ -667,6 +667,8 @@ namespace UnityEngine
         {
             Renderer copy = (Renderer)base.Clone();
             copy.shared = shared == null ? null : (Material[])shared.Clone();
+            // The copy shares the materials until its own first read makes its instances.
+            copy.instanced = false;
             return copy;
         }
     }

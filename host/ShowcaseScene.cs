@@ -1,0 +1,251 @@
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+
+namespace Host
+{
+    /// <summary>
+    /// The role showcase view and its list items, the dance club scene "DanceStage" with its
+    /// timeline, and a fighter that reacts to touches.
+    /// </summary>
+    public static class ShowcaseScene
+    {
+        public const string ShowRoleView = "UI/UIViews/BWUIShowRoleView";
+        public const string DanceTimeline = "TimelineRes/myTimeline";
+
+        /// <summary>
+        /// The dancers the stage shows, lead first (the stage's inspector list).
+        /// </summary>
+        public static readonly string[] Dancers = { "Yulia", "Claudia", "Sugar" };
+
+        public static void RegisterPrefabs()
+        {
+            Engine.RegisterResource(ShowRoleView, ShowRole());
+            Engine.RegisterResource("UI/UIItem/roleNameButton", RoleItem());
+            Engine.RegisterResource("UI/UIItem/MoveItem", MoveItem());
+            Engine.RegisterResource(DanceTimeline, Timeline(Dancers.Length));
+            Engine.RegisterScene("DanceStage", () => DanceStage());
+        }
+
+        /// <summary>
+        /// The objects scene "Main" holds for the showcase: the model stand's effect (RoleFX, beside
+        /// the menu's mainFX) and the avatar system that builds the models (it outlives the scene).
+        /// </summary>
+        public static void BuildStage()
+        {
+            GameObject stand = GameObject.Find("showRoleTrans") ?? new GameObject("showRoleTrans");
+            Scenes.Child(stand, "RoleFX").SetActive(false);
+            if (AvatarSystem.Instance == null)
+            {
+                new GameObject("AvatarSystem").AddComponent<AvatarSystem>();
+            }
+        }
+
+        /// <summary>
+        /// The showcase: fighter list, name, the info/story/skills tabs (each with its highlight
+        /// sprite), stats with five grading stars, story lines, move list, the drag area that turns
+        /// the model.
+        /// </summary>
+        private static GameObject ShowRole()
+        {
+            GameObject root = Engine.NewPrefab("BWUIShowRoleView");
+            Scenes.Child(root, "Container/BackButton").AddComponent<UIButton>();
+            Scenes.Child(root, "Left/Grid").AddComponent<UIGrid>();
+            foreach (string tab in new[] { "RoleInfoButton", "RoleStoryButton", "RoleSkillsButton" })
+            {
+                Scenes.Child(root, "RoleInfoContainer/" + tab).AddComponent<UIButton>();
+                Scenes.Child(root, "RoleInfoContainer/" + tab + "/Sprite").AddComponent<UISprite>();
+            }
+            string[] stats = { "Attack", "Life", "KillAdd", "ConnterImmune", "CounterDamage", "DefensiveSub", "AttackPower", "BlowPower", "GetAnger", "Grading" };
+            foreach (string stat in stats)
+            {
+                Scenes.Child(root, "RoleInfoContainer/RoleInfo/" + stat + "/Label").AddComponent<UILabel>();
+            }
+            for (int i = 1; i <= 5; i++)
+            {
+                Scenes.Child(root, "RoleInfoContainer/RoleInfo/Grading/Grading/Star" + i + "/Full").AddComponent<UISprite>();
+            }
+            string[] story = { "1/NameLabel", "2/AgeLabel", "2/BloodLabel", "3/ConstellationLabel", "3/BWHLabel", "4/HeightLabel", "4/WeightLabel", "5/StoryContentLabel" };
+            foreach (string line in story)
+            {
+                Scenes.Child(root, "RoleInfoContainer/RoleStory/StoryView/" + line).AddComponent<UILabel>();
+            }
+            GameObject skills = Scenes.Child(root, "RoleInfoContainer/RoleSkill");
+            Scenes.Child(skills, "MoveList").AddComponent<UIScrollView>();
+            MovesContaniner moves = skills.AddComponent<MovesContaniner>();
+            moves.movesItemGrid = Scenes.Child(skills, "MoveList/Grid").AddComponent<UIGrid>();
+            moves.movesAtlas = Scenes.Child(skills, "Atlas").AddComponent<UIAtlas>();
+            Scenes.Child(root, "RoleName").AddComponent<UILabel>();
+            Scenes.Child(root, "picPlayerDrag").AddComponent<UIEventListener>();
+            root.AddComponent<BWUIShowRoleView>();
+            return root;
+        }
+
+        /// <summary>
+        /// One row of the fighter list: a button with the fighter's name.
+        /// </summary>
+        private static GameObject RoleItem()
+        {
+            GameObject root = Engine.NewPrefab("roleNameButton", typeof(UIButton));
+            Scenes.Child(root, "RoleNameLabel").AddComponent<UILabel>();
+            return root;
+        }
+
+        /// <summary>
+        /// One row of a move list: the command icons (laid out by a grid), type, name and tip.
+        /// </summary>
+        private static GameObject MoveItem()
+        {
+            GameObject root = Engine.NewPrefab("MoveItem");
+            Scenes.Child(root, "SpriteMove").AddComponent<UIGrid>();
+            foreach (string label in new[] { "MoveType", "MoveName", "MoveTip" })
+            {
+                Scenes.Child(root, label).AddComponent<UILabel>();
+            }
+            return root;
+        }
+
+        /// <summary>
+        /// The dance timeline: one track per dancer (danceTrack0, 1, ...) with a dance clip, and the
+        /// camera track the stage binds its main camera to.
+        /// </summary>
+        private static TimelineAsset Timeline(int dancers)
+        {
+            TimelineAsset timeline = new TimelineAsset { name = "myTimeline" };
+            for (int i = 0; i < dancers; i++)
+            {
+                TimelineClip clip = timeline.CreateTrack<PlayableTrack>(null, "danceTrack" + i).CreateClip<DanceClip>();
+                clip.duration = 30.0;
+            }
+            timeline.CreateTrack<PlayableTrack>(null, "CinemaTrack");
+            return timeline;
+        }
+
+        /// <summary>
+        /// Scene "DanceStage": the pad reader, the main camera, the director's camera rigs (the
+        /// orbit one turned by the player), the dancers' spots and the runner, and the dance UI.
+        /// </summary>
+        public static DanceUI DanceStage()
+        {
+            new GameObject("SteamController").AddComponent<SteamControllerTest>();
+            GameObject main = new GameObject("Main Camera");
+            main.tag = "MainCamera";
+            main.AddComponent<Camera>();
+            main.transform.position = new Vector3(0f, 1.5f, -6f);
+
+            GameObject stage = new GameObject("Stage");
+            Transform center = Scenes.Child(stage, "Center").transform;
+            center.localPosition = new Vector3(0f, 1f, 0f);
+            GameObject rigs = new GameObject("CameraRigs");
+            StageDirector director = rigs.AddComponent<StageDirector>();
+            director.cameraRigs = new[] { Scenes.Child(rigs, "Front"), Scenes.Child(rigs, "Side"), Scenes.Child(rigs, "Orbit") };
+            foreach (GameObject rig in director.cameraRigs)
+            {
+                rig.SetActive(false);
+                rig.AddComponent<Camera>();
+            }
+            DanceCamera orbit = director.cameraRigs[2].AddComponent<DanceCamera>();
+            orbit.target = center;
+            orbit.canRot = true;
+
+            GameObject runner = new GameObject("Runner");
+            runner.SetActive(false);
+            Runner dance = runner.AddComponent<Runner>();
+            dance.roleNames = (string[])Dancers.Clone();
+            Vector3[] spots = { new Vector3(0f, 0f, 0f), new Vector3(-1.5f, 0f, 1f), new Vector3(1.5f, 0f, 1f) };
+            dance.trans = new Transform[Dancers.Length];
+            for (int i = 0; i < Dancers.Length; i++)
+            {
+                dance.trans[i] = Scenes.Child(stage, "Spot" + i).transform;
+                dance.trans[i].localPosition = spots[i];
+            }
+            runner.SetActive(true);
+
+            GameObject ui = new GameObject("DanceUI");
+            ui.SetActive(false);
+            DanceUI danceUI = ui.AddComponent<DanceUI>();
+            danceUI.director = director;
+            TweenAlpha fade = Scenes.Child(ui, "Panel/StoryEndPanel").AddComponent<TweenAlpha>();
+            fade.from = 0f;
+            fade.to = 1f;
+            fade.duration = 1f;
+            Button(ui, "Panel/StoryEndPanel/AgainButton", danceUI.OnAgainButton);
+            Button(ui, "Panel/StoryEndPanel/BackButton", danceUI.OnBackMenu);
+            Button(ui, "Panel/ButtonPanel/CameraButton", danceUI.ChangeCamera);
+            Button(ui, "Panel/ButtonPanel/BackButton", danceUI.OnBackMenu);
+            Button(ui, "Panel/ButtonPanel/SongButton", danceUI.ChangeSong).AddComponent<UIPopupList>();
+            Button(ui, "Panel/ButtonPanel/SelectButton", danceUI.ChangeDancer).AddComponent<UIPopupList>();
+            foreach (string popup in new[] { "SongButton", "SelectButton" })
+            {
+                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/nameLabel").AddComponent<UILabel>();
+                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/Label").AddComponent<UILabel>();
+            }
+            ui.SetActive(true);
+            return danceUI;
+        }
+
+        private static GameObject Button(GameObject parent, string path, EventDelegate.Callback onClick)
+        {
+            GameObject go = Scenes.Child(parent, path);
+            EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
+            return go;
+        }
+
+        /// <summary>
+        /// A fighter that reacts to touches: an animated body whose touch colliders (layer 10) sit
+        /// where the reactions expect them: head, chest left/right, hands, hips left/right, waist.
+        /// </summary>
+        public static SimpleTouch TouchFighter(Vector3 position)
+        {
+            GameObject body = new GameObject("TouchFighter");
+            body.SetActive(false);
+            body.transform.position = position;
+            body.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "TouchController" };
+            Vector3[] spots =
+            {
+                new Vector3(0f, 1.6f, 0f), new Vector3(-0.1f, 1.3f, 0f), new Vector3(0.1f, 1.3f, 0f), new Vector3(-0.4f, 0.9f, 0f),
+                new Vector3(0.4f, 0.9f, 0f), new Vector3(-0.15f, 0.85f, 0f), new Vector3(0.15f, 0.85f, 0f), new Vector3(0f, 1.05f, 0f)
+            };
+            string[] names = { "Head", "Chest_L", "Chest_R", "Hand_L", "Hand_R", "Hip_L", "Hip_R", "Waist" };
+            Collider[] touch = new Collider[spots.Length];
+            for (int i = 0; i < spots.Length; i++)
+            {
+                GameObject part = Scenes.Child(body, names[i]);
+                part.layer = 10;
+                part.transform.localPosition = spots[i];
+                CapsuleCollider collider = part.AddComponent<CapsuleCollider>();
+                collider.radius = 0.05f;
+                collider.height = 0.1f;
+                touch[i] = collider;
+            }
+            body.AddComponent<ColliderManage>().touchCollider = touch;
+            SimpleTouch simple = body.AddComponent<SimpleTouch>();
+            body.SetActive(true);
+            return simple;
+        }
+    }
+
+    /// <summary>
+    /// A dance clip of the stage timeline (the art's animation track): plays its state on the
+    /// animator of the object bound to its track.
+    /// </summary>
+    public class DanceClip : PlayableAsset
+    {
+        public string state = "Dance";
+
+        public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
+        {
+            return ScriptPlayable<DanceMove>.Create(graph, new DanceMove { state = state });
+        }
+    }
+
+    public class DanceMove : PlayableBehaviour
+    {
+        public string state;
+
+        public override void ProcessFrame(Playable playable, FrameData info, object playerData)
+        {
+            ((GameObject)playerData).GetComponent<Animator>().Play(state);
+        }
+    }
+}

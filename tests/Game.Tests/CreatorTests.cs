@@ -1,0 +1,455 @@
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The character creator (J14) and the clothing shop (J16), opened from the main menu.
+    /// </summary>
+    public class CreatorTests
+    {
+        private static BWUIManager Views
+        {
+            get { return SingletonBase<BWUIManager>.Instants; }
+        }
+
+        /// <summary>
+        /// A start up to scene "Main" (login, Loading), with the creator's and shop's scene objects.
+        /// </summary>
+        private static BWUIMain StartToMain(params (string key, string value)[] saved)
+        {
+            TestGame.Fresh();
+            TestGame.ClearSaves();
+            // The game's prefab cache lives for the process; the engine's objects do not outlive a test.
+            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                ((IDictionary)field.GetValue(null)).Clear();
+            }
+            Host.Scenes.RegisterAll();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
+            Engine.Run(3);
+            PlayerSave.saveSetting("isFirst", 1);
+            foreach (var setting in saved)
+            {
+                PlayerSave.saveSetting(setting.key, setting.value);
+            }
+            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
+            Engine.Step();
+            Host.CreatorScene.BuildStage();
+            Engine.Step();
+            return Assert.IsType<BWUIMain>(Views.NowShowView);
+        }
+
+        private static void Click(GameObject button)
+        {
+            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Engine.Step();
+        }
+
+        private static void Click(Component view, string path)
+        {
+            Click(view.transform.Find(path).gameObject);
+        }
+
+        /// <summary>
+        /// The text of the newest notice at the top of the screen.
+        /// </summary>
+        private static string Tip()
+        {
+            Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
+            Transform slot = slots.Find("Transform1").childCount > 0 ? slots.Find("Transform1") : slots.Find("Transform2");
+            return slot.GetChild(0).Find("ContentLabel").GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// Runs until the notices have faded, so the next one is shown.
+        /// </summary>
+        private static void WaitTips()
+        {
+            Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
+            Assert.True(Engine.RunUntil(() => slots.Find("Transform1").childCount == 0 && slots.Find("Transform2").childCount == 0, 400));
+        }
+
+        private static void ChooseYes()
+        {
+            Click(GameObject.Find("TipsContainer/ChoiceBox/OKButton"));
+        }
+
+        private static bool Shown(Component view, string path)
+        {
+            return view.transform.Find(path).gameObject.activeInHierarchy;
+        }
+
+        private static string[] Captions(Transform grid)
+        {
+            System.Collections.Generic.List<string> captions = new System.Collections.Generic.List<string>();
+            foreach (Transform child in grid)
+            {
+                captions.Add(child.Find("Label").GetComponent<UILabel>().text);
+            }
+            return captions.ToArray();
+        }
+
+        /// <summary>
+        /// The list button under grid whose caption is text.
+        /// </summary>
+        private static GameObject Item(Transform grid, string text)
+        {
+            foreach (Transform child in grid)
+            {
+                Transform label = child.Find("Label");
+                if (label != null && label.GetComponent<UILabel>().text == text)
+                {
+                    return child.gameObject;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("no item '" + text + "' under " + grid.name);
+        }
+
+        private static UISlider Slider(Transform grid, string name)
+        {
+            foreach (Transform child in grid)
+            {
+                if (child.Find("Labelname").GetComponent<UILabel>().text == name)
+                {
+                    return child.GetComponent<UISlider>();
+                }
+            }
+            throw new Xunit.Sdk.XunitException("no slider '" + name + "'");
+        }
+
+        /// <summary>
+        /// The avatar standing at the creator's point.
+        /// </summary>
+        private static Transform Avatar()
+        {
+            Transform point = GameObject.Find("peplePoint").transform;
+            Assert.Equal(1, point.childCount);
+            return point.GetChild(0);
+        }
+
+        private static Color Tint(Transform avatar, string mesh)
+        {
+            return avatar.Find(mesh).GetComponent<SkinnedMeshRenderer>().material.GetColor("_TintColor");
+        }
+
+        private static BWUIPinchView OpenCreator(params (string key, string value)[] saved)
+        {
+            BWUIMain menu = StartToMain(saved);
+            Click(menu, "Down/pinchButton");
+            return Assert.IsType<BWUIPinchView>(Views.NowShowView);
+        }
+
+        [Fact]
+        public void SlidersMoveBonesAndThePaletteRecoloursTheSkin()
+        {
+            BWUIPinchView pinch = OpenCreator();
+            Transform avatar = Avatar();
+            Transform left = pinch.transform.Find("Left/SelectList/Grid");
+            Transform sliders = pinch.transform.Find("Right/PinchList/Grid");
+            Transform head = avatar.Find("Hips/Spine/Chest/Neck/Head");
+
+            // The body toggle is on: its list opens with the face sliders (defaults 50).
+            Assert.Equal(2, sliders.childCount);
+            UISlider width = Slider(sliders, "rpanchname1");
+            Assert.Equal(0.5f, width.value, 3);
+            Assert.Equal(1f, head.Find("FaceRoot/Jaw").localScale.x, 3);
+            width.value = 0.8f;
+            Assert.Equal(1.06f, head.Find("FaceRoot/Jaw").localScale.x, 3);
+            Assert.Equal("80", width.transform.Find("Label").GetComponent<UILabel>().text);
+
+            Click(Item(left, "rphuiname2"));
+            UISlider chest = Slider(sliders, "rpinchname2");
+            chest.value = 0f;
+            Assert.Equal(0.8f, avatar.Find("Hips/Spine/Chest/Breast_L").localScale.x, 3);
+            Assert.Equal(0.8f, avatar.Find("Hips/Spine/Chest/Breast_R").localScale.y, 3);
+            // The reset button puts the default back.
+            Click(chest.transform.Find("DiffButton").gameObject);
+            Assert.Equal(1f, avatar.Find("Hips/Spine/Chest/Breast_L").localScale.x, 3);
+
+            // Skin colours: the worn one is picked first; another is clicked, then the hue moved.
+            Click(Item(left, "rphuiname4"));
+            Transform colours = pinch.transform.Find("Right/ColorList/Grid");
+            Assert.Equal(3, colours.childCount);
+            Click(Item(colours, "colorname2"));
+            Engine.Step();
+            Assert.Equal(PlayerSave.HexToColor("8C5A3CFF"), Tint(avatar, "Body"));
+            Assert.Equal(Tint(avatar, "Body"), Tint(avatar, "Avatarhead(Clone)/Face"));
+            Transform palette = pinch.transform.Find("Right/Palette");
+            palette.Find("Hue").GetComponent<UISlider>().value = 0.6f;
+            Color picked = Tint(avatar, "Body");
+            Assert.NotEqual(PlayerSave.HexToColor("8C5A3CFF"), picked);
+            Assert.Equal(Mathf.RoundToInt(picked.b * 255).ToString(), palette.Find("LabelB").GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ClothesChangeLockedOnesAreOnlyPreviewedAndLayersCanBeHidden()
+        {
+            BWUIPinchView pinch = OpenCreator(("GotCloth", "1,7"));
+            Transform avatar = Avatar();
+            Transform left = pinch.transform.Find("Left/SelectList/Grid");
+            Transform clothes = pinch.transform.Find("Right/ColorList/Grid");
+            // A new character wears the three starting clothes.
+            Assert.NotNull(avatar.Find("hair_shortMesh"));
+            Assert.NotNull(avatar.Find("shirtMesh"));
+            Assert.NotNull(avatar.Find("shortsMesh"));
+            // The hair's own root bone now hangs under the head bone, its spring bone set up.
+            Transform hairBone = avatar.Find("Hips/Spine/Chest/Neck/Head/HTHead");
+            Assert.NotNull(hairBone.Find("DBhair_short").GetComponent<DynamicBone>());
+
+            Click(pinch, "Left/BtnCloth");
+            Assert.DoesNotContain("rphuiname19", Captions(left));
+            Click(Item(left, "rphuiname11"));
+            // A locked headwear: shown with its price, worn for a moment, then taken off.
+            GameObject fan = Item(clothes, "Cloth5");
+            Assert.True(fan.transform.Find("pricesp").GetComponent<UISprite>().enabled);
+            Assert.Equal("150", fan.transform.Find("price").GetComponent<UILabel>().text);
+            Click(fan);
+            Assert.Equal("msg494", Tip());
+            Assert.NotNull(avatar.Find("fanMesh"));
+            Engine.Run(60);
+            Assert.Null(avatar.Find("fanMesh"));
+            Assert.Null(avatar.Find("Hips/Spine/Chest/Neck/Head/HTHead/DBfan"));
+
+            // A locked top replaces the shirt only while previewed.
+            Click(Item(left, "rphuiname8"));
+            Assert.Equal(new[] { "Cloth7", "Cloth17" }, Captions(clothes));
+            Click(Item(left, "rphuiname13"));
+            Click(Item(clothes, "Cloth10"));
+            Assert.NotNull(avatar.Find("stockingsMesh"));
+            Engine.Run(60);
+            Assert.Null(avatar.Find("stockingsMesh"));
+
+            // An owned top (bought earlier) is worn for good and takes the palette's colour.
+            Click(Item(left, "rphuiname8"));
+            Click(Item(clothes, "Cloth7"));
+            Engine.Run(60);
+            Assert.Null(avatar.Find("shirtMesh"));
+            Material jacket = avatar.Find("jacketMesh").GetComponent<SkinnedMeshRenderer>().material;
+            pinch.transform.Find("Right/Palette/Hue").GetComponent<UISlider>().value = 0.3f;
+            Color dyed = jacket.GetColor("_Color1");
+            Assert.NotEqual(PlayerSave.HexToColor("FFFFFFFF"), dyed);
+
+            // Layer views: view 3 keeps layers up to 1 (the jacket, 3, and the shorts, 2, are hidden).
+            Click(pinch, "Left/Option/op1/BtnToggle3");
+            Assert.Equal(1f, jacket.GetFloat("_TatterVaule"));
+            Assert.Equal(1f, avatar.Find("shortsMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
+            Assert.Equal(0f, avatar.Find("hair_shortMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ExpressionsAndPosesStepRoundBothWays()
+        {
+            BWUIPinchView pinch = OpenCreator();
+            Transform avatar = Avatar();
+            SkinnedMeshRenderer face = avatar.Find("Avatarhead(Clone)/Face").GetComponent<SkinnedMeshRenderer>();
+            Animator animator = avatar.GetComponent<Animator>();
+
+            // Down steps to the next expression (smile), blending over 0.2 s.
+            Click(pinch, "Left/Option/op2/BtnPdown");
+            Engine.Run(20);
+            Assert.Equal(60f, face.GetBlendShapeWeight(2), 3);
+            Assert.Equal(0f, face.GetBlendShapeWeight(0), 3);
+            // Up from the first expression wraps to the last one (proud).
+            Click(pinch, "Left/Option/op2/BtnPup");
+            Click(pinch, "Left/Option/op2/BtnPup");
+            Engine.Run(20);
+            Assert.Equal(30f, face.GetBlendShapeWeight(4), 3);
+            Click(pinch, "Left/Option/op2/BtnReset");
+            Engine.Run(20);
+            Assert.Equal(0f, face.GetBlendShapeWeight(4), 3);
+
+            Click(pinch, "Left/Option/op3/BtnPdown");
+            Assert.Equal(7, animator.GetInteger("StandType"));
+            Click(pinch, "Left/Option/op3/BtnPup");
+            Click(pinch, "Left/Option/op3/BtnPup");
+            Assert.Equal(1, animator.GetInteger("StandType"));
+            Click(pinch, "Left/Option/op3/BtnReset");
+            Assert.Equal(0, animator.GetInteger("StandType"));
+
+            // The camera closes in on the head and backs off for the whole body.
+            Transform camera = GameObject.Find("PinchCamera/Camera").transform;
+            Transform pivot = GameObject.Find("PinchCamera/fovPoint").transform;
+            Click(pinch, "Left/Option/op4/BtnPup");
+            Engine.Run(120);
+            float near = Vector3.Distance(camera.position, pivot.position);
+            Click(pinch, "Left/Option/op4/BtnPdown");
+            Engine.Run(120);
+            Assert.True(Vector3.Distance(camera.position, pivot.position) > near + 5f);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void BuiltInPresetsShowTheirPictureAndCannotBeOverwrittenOrDeleted()
+        {
+            BWUIPinchView pinch = OpenCreator();
+            Click(pinch, "Right/BtnLoad");
+            Transform presets = pinch.transform.Find("Right/ColorList/Grid");
+            Assert.Contains("Claudia", Captions(presets));
+            Assert.Contains("Wu May", Captions(presets));
+            Click(Item(presets, "Claudia"));
+            Assert.True(Shown(pinch, "Right/Cloth"));
+            // The picture copied on first launch (Claudia0.png) is found and shown.
+            Texture shown = pinch.transform.Find("Right/Cloth/Texture").GetComponent<UITexture>().MainTexture;
+            Assert.NotNull(shown);
+            Assert.Equal(1, shown.width);
+
+            Click(pinch, "Right/BtnSave");
+            Click(pinch, "Right/save/BtnSave2");
+            Assert.Equal("msg429", Tip());
+            Click(pinch, "Right/save/BtnSave3");
+            Assert.Equal("msg430", Tip());
+            Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
+            Assert.True(File.Exists(PlayerSave.rolepath + "Claudia.txt"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>
+        /// Photo, naming panel, save; the preset is listed with its card, loads back onto a new
+        /// character, gets outfits added and removed, and is deleted.
+        /// </summary>
+        [Fact]
+        public void NewPresetIsSavedWithItsCardLoadedBackAndDeleted()
+        {
+            BWUIPinchView pinch = OpenCreator();
+            Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.8f;
+            // The top's colour is picked on the palette (opening the list shows the worn one).
+            Click(pinch, "Left/BtnCloth");
+            Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
+            Click(pinch, "Right/BtnSave");
+            Click(pinch, "Right/save/BtnSave1");
+            Assert.True(Shown(pinch, "Down/PhotoRoot"));
+            Click(pinch, "Down/PhotoRoot/BtnYes");
+            Assert.True(Engine.RunUntil(() => Shown(pinch, "Down/NewCharactor"), 10));
+            Assert.False(Shown(pinch, "Down/PhotoRoot"));
+            Assert.Equal(Singleton<ServerData>.Instance.characterData.Count, pinch.transform.Find("Down/NewCharactor/RoleList/Grid").childCount);
+
+            // No name: refused. Then a name already taken by a preset: refused.
+            Click(pinch, "Down/NewCharactor/BtnYes");
+            Assert.Equal("msg426", Tip());
+            WaitTips();
+            UIInput name = pinch.transform.Find("Down/NewCharactor/UserCode").GetComponent<UIInput>();
+            name.value = "Claudia";
+            Click(pinch, "Down/NewCharactor/BtnYes");
+            Assert.Equal("msg419", Tip());
+            WaitTips();
+            name.value = "Mine";
+            Click(pinch, "Down/NewCharactor/BtnYes");
+            Assert.Equal("msg422", Tip());
+            Assert.False(Shown(pinch, "Down/NewCharactor"));
+            Assert.True(File.Exists(PlayerSave.rolepath + "Mine2.png"));
+            PlayerSave saved = new PlayerSave("Mine");
+            Assert.Equal("None", saved.sysType);
+            Assert.Equal(Singleton<ServerData>.Instance.characterData[1].CharacterModelid, saved.fightType);
+            Assert.Equal(80, saved.faceSave[1]);
+            Assert.Equal(17, saved.clothSave[0]["top"]);
+
+            // Listed with its card (the photo blended into the 16x16 template).
+            Transform presets = pinch.transform.Find("Right/ColorList/Grid");
+            Click(Item(presets, "Mine"));
+            Assert.Equal(16, pinch.transform.Find("Right/Cloth/Texture").GetComponent<UITexture>().MainTexture.width);
+
+            // Outfits: a second one is added, then the first removed and the rest renumbered; the
+            // last one stays.
+            Transform outfits = pinch.transform.Find("Right/Cloth/ClothList/Grid");
+            Assert.Equal(new[] { "msg4121" }, Captions(outfits));
+            WaitTips();
+            Click(pinch, "Right/save/BtnSave4");
+            Assert.Equal("msg420", Tip());
+            Assert.Equal(new[] { "msg4121", "msg4122" }, Captions(outfits));
+            Click(Item(outfits, "msg4121"));
+            Click(pinch, "Right/save/BtnSave6");
+            ChooseYes();
+            Assert.Equal(new[] { "msg4121" }, Captions(outfits));
+            Assert.Single(new PlayerSave("Mine").clothSave);
+            WaitTips();
+            Click(Item(outfits, "msg4121"));
+            Click(pinch, "Right/save/BtnSave6");
+            Assert.Equal("msg427", Tip());
+
+            // A new visit starts from a new character; loading the preset brings its face back.
+            Click(pinch, "Container/BackButton");
+            Click(GameObject.Find("BWUIMain(Clone)").transform.Find("Down/pinchButton").gameObject);
+            Assert.Same(pinch, Views.NowShowView);
+            Transform jaw = Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw");
+            Click(pinch, "Right/BtnLoad");
+            Click(Item(presets, "Mine"));
+            Click(Item(outfits, "msg4121"));
+            Click(pinch, "Right/load/BtnLoad3");
+            Assert.Null(jaw);
+            Assert.Equal(1.06f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
+
+            // Deleted after a yes: gone from the list and from disk, pictures too.
+            Click(pinch, "Right/BtnSave");
+            Click(pinch, "Right/save/BtnSave3");
+            ChooseYes();
+            Assert.DoesNotContain("Mine", Captions(presets));
+            Assert.False(File.Exists(PlayerSave.rolepath + "Mine.txt"));
+            Assert.False(File.Exists(PlayerSave.rolepath + "Mine0.png"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ShopTriesOnRecoloursAndBuysWithGold()
+        {
+            BWUIMain menu = StartToMain(("PlayerGold", "1000"));
+            Click(menu, "Down/MallButton");
+            BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
+            Transform model = GameObject.Find("modelTrans").transform.Find("Modelbody(Clone)");
+            Transform left = store.transform.Find("Left/SelectList/Grid");
+            Transform items = store.transform.Find("Right/PinchList/Grid");
+            Assert.Equal("rphuiname7", Captions(left)[0]);
+            Assert.False(Shown(store, "Down/BtnYes"));
+
+            // Tops for sale: only the locked jacket; it is tried on at once, the shirt taken off.
+            Click(Item(left, "rphuiname8"));
+            Assert.Equal(new[] { "Cloth7" }, Captions(items));
+            Assert.Equal("500", Item(items, "Cloth7").transform.Find("price").GetComponent<UILabel>().text);
+            Assert.NotNull(model.Find("jacketMesh"));
+            Assert.Null(model.Find("shirtMesh"));
+            Click(Item(items, "Cloth7"));
+            Assert.True(Shown(store, "Down/BtnYes"));
+            store.transform.Find("Right/Palette/Hue").GetComponent<UISlider>().value = 0.3f;
+            Assert.NotEqual(Color.white, model.Find("jacketMesh").GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1"));
+
+            Click(store, "Down/BtnYes");
+            Assert.Equal("msg500", GameObject.Find("TipsContainer/ChoiceBox/ContentLabel").GetComponent<UILabel>().text);
+            ChooseYes();
+            Assert.Equal(500, Singleton<ServerData>.Instance.playerData.PlayerGold);
+            Assert.Equal(500, PlayerSave.loadInt("PlayerGold"));
+            Assert.Equal("1,7", PlayerSave.loadSetting("GotCloth"));
+            Assert.Equal(0, Singleton<ServerData>.Instance.ClothItemData[7].locked);
+            Assert.Equal("500", BWUI.Instance.transform.Find("Container/Gold/Label").GetComponent<UILabel>().text);
+            Assert.Empty(Captions(items));
+            Assert.Equal("msg501", Tip());
+
+            // Leaving removes the model.
+            Click(store, "Container/BackButton");
+            Assert.Null(GameObject.Find("modelTrans").transform.Find("Modelbody(Clone)"));
+            Assert.IsType<BWUIMain>(Views.NowShowView);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ShopRefusesWhenTheGoldIsShort()
+        {
+            BWUIMain menu = StartToMain(("PlayerGold", "100"));
+            Click(menu, "Down/MallButton");
+            BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
+            Click(Item(store.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
+            Click(Item(store.transform.Find("Right/PinchList/Grid"), "Cloth7"));
+            Click(store, "Down/BtnYes");
+            Assert.Equal("msg499", Tip());
+            Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
+            Assert.Equal(100, Singleton<ServerData>.Instance.playerData.PlayerGold);
+            Assert.Equal(1, Singleton<ServerData>.Instance.ClothItemData[7].locked);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

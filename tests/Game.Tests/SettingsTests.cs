@@ -1,0 +1,483 @@
+using System.Collections.Generic;
+using System.IO;
+using Steamworks;
+using Xunit;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The settings view (J17: key bindings captured, saved and reset, video settings, display
+    /// options, volumes) and the controllers (J22: pad notices, pad and keyboard driving a menu).
+    /// </summary>
+    public class SettingsTests
+    {
+        private static BWUIManager Views
+        {
+            get { return SingletonBase<BWUIManager>.Instants; }
+        }
+
+        private static string JoyFile
+        {
+            get { return Path.Combine(PlayerSave.savepath, "PlayerJoySetting.txt"); }
+        }
+
+        /// <summary>
+        /// A start up to the main menu through Enter, the login and Loading. With clear, the saves go
+        /// first (a first launch); the settings given are saved before the login, as an earlier run
+        /// would have left them.
+        /// </summary>
+        private static void StartToMain(bool clear, params (string key, int value)[] saved)
+        {
+            TestGame.Fresh();
+            if (clear)
+            {
+                TestGame.ClearSaves();
+            }
+            SteamStandIn.Reset();
+            ScenesMansger.NowInterface = NowInterface.None;
+            ScenesMansger.FightType = FightType.None;
+            Host.Scenes.RegisterAll();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
+            Engine.Run(3);
+            PlayerSave.saveSetting("isFirst", 1);
+            foreach (var setting in saved)
+            {
+                PlayerSave.saveSetting(setting.key, setting.value);
+            }
+            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
+            Engine.Step();
+        }
+
+        /// <summary>
+        /// The main menu's system button, as a click on it opens the view.
+        /// </summary>
+        private static BWUISystemView OpenSettings()
+        {
+            Click(Views.NowShowView, "Down/SystemButton");
+            return Assert.IsType<BWUISystemView>(Views.NowShowView);
+        }
+
+        private static void Click(GameObject button)
+        {
+            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Engine.Step();
+        }
+
+        private static void Click(Component view, string path)
+        {
+            Click(view.transform.Find(path).gameObject);
+        }
+
+        private static T Part<T>(Component view, string path) where T : Component
+        {
+            return view.transform.Find(path).GetComponent<T>();
+        }
+
+        private static string Text(Component view, string path)
+        {
+            return Part<UILabel>(view, path).text;
+        }
+
+        private static bool Shown(Component view, string path)
+        {
+            return view.transform.Find(path).gameObject.activeInHierarchy;
+        }
+
+        private static Transform ChoiceBox
+        {
+            get
+            {
+                GameObject box = GameObject.Find("TipsContainer/ChoiceBox");
+                return box == null ? null : box.transform;
+            }
+        }
+
+        /// <summary>
+        /// A key pressed and released, then the half second the view waits before the next prompt.
+        /// </summary>
+        private static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Step();
+            Input.SetKey(key, false);
+            Engine.Step();
+            Engine.Run(35);
+        }
+
+        /// <summary>
+        /// The key list of the key tab, step 8 (left) first.
+        /// </summary>
+        private static string[] KeyNames(BWUISystemView view)
+        {
+            string[] names = new string[Host.SettingsScene.KeySteps];
+            for (int step = Host.SettingsScene.KeySteps; step >= 1; step--)
+            {
+                names[Host.SettingsScene.KeySteps - step] = Text(view, "sys1/KeySystem/Key" + step + "/Key");
+            }
+            return names;
+        }
+
+        /// <summary>
+        /// The key tab, the player button and the capture of all eight keys (a one-second wait
+        /// before the first prompt).
+        /// </summary>
+        private static void Capture(BWUISystemView view, string playerButton, params KeyCode[] keys)
+        {
+            Click(view, "Left/sys2Button");
+            Click(view, "sys1/" + playerButton);
+            Click(view, "sys1/Btnreset2");
+            Engine.Run(61);
+            foreach (KeyCode key in keys)
+            {
+                Press(key);
+            }
+        }
+
+        [Fact]
+        public void MenuOpensSettingsWhereCapturedKeysAreShownSavedAndRead()
+        {
+            StartToMain(true);
+            BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
+            BWUISystemView view = OpenSettings();
+            Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUISystemView }, Views.GetOpenViewList());
+            Assert.True(Shown(view, "sys10"));
+
+            // The key tab shows player 1's defaults.
+            Click(view, "Left/sys2Button");
+            Assert.False(Shown(view, "sys10"));
+            Assert.True(Shown(view, "sys1"));
+            Assert.Equal("PLAYER1 msg454", Text(view, "sys1/SystemLabel"));
+            Assert.Equal(new[] { "A", "D", "W", "S", "U", "I", "J", "K" }, KeyNames(view));
+
+            Click(view, "sys1/Btnreset2");
+            Assert.True(Shown(view, "sys1/KeySystem"));
+            Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key8/Key"));
+            Engine.Run(61);
+            Assert.Equal("msg440", Text(view, "sys1/Tips"));
+            Assert.Equal("msg450", Text(view, "sys1/KeySystem/Key8/Label"));
+            KeyCode[] keys = { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.Keypad4, KeyCode.Keypad5, KeyCode.Z, KeyCode.X };
+            foreach (KeyCode key in keys)
+            {
+                Press(key);
+            }
+
+            Assert.Equal("msg439", Text(view, "sys1/Tips"));
+            Assert.Equal(new[] { "Left", "Right", "Up", "Down", "4", "5", "Z", "X" }, KeyNames(view));
+            string[] saved = File.ReadAllLines(JoyFile);
+            Assert.Contains("ks0-0;LeftArrow", saved);
+            Assert.Contains("ks0-7;X", saved);
+            Assert.Contains("ks1-0;LeftArrow", saved);
+
+            // The next read (a fight, the select views) gets the new keys for player 1 only.
+            PlayerSave.ReadPlayerJoy();
+            Assert.Equal(new List<string> { "LeftArrow", "RightArrow", "UpArrow", "DownArrow", "Keypad4", "Keypad5", "Z", "X" }, PlayerSave.steamcontrl[0].Keysave);
+            Assert.Equal("Keypad0", PlayerSave.steamcontrl[1].Keysave[7]);
+
+            Click(view, "Container/BackButton");
+            Assert.Same(menu, Views.NowShowView);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void DuringACaptureOnlyNewKeysTakeAStepAndTheViewStaysPut()
+        {
+            StartToMain(true);
+            BWUISystemView view = OpenSettings();
+            Capture(view, "BtnPlayer2", KeyCode.J);
+
+            // Tabs, player buttons and back wait for the capture; mouse buttons are not taken.
+            Click(view, "Left/sys3Button");
+            Click(view, "sys1/BtnPlayer1");
+            Click(view, "Container/BackButton");
+            Press(KeyCode.Mouse0);
+            Assert.True(Shown(view, "sys1"));
+            Assert.False(Shown(view, "sys2"));
+            Assert.Equal("PLAYER2 msg454", Text(view, "sys1/SystemLabel"));
+            Assert.Same(view, Views.NowShowView);
+            Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
+
+            // A key already taken asks first and is bound again once confirmed.
+            Press(KeyCode.J);
+            Assert.Equal("msg452", Text(ChoiceBox, "ContentLabel"));
+            Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
+            Click(ChoiceBox, "OKButton");
+            Engine.Run(35);
+            Assert.Null(ChoiceBox);
+            Assert.Equal("J", Text(view, "sys1/KeySystem/Key7/Key"));
+            foreach (KeyCode key in new[] { KeyCode.K, KeyCode.L, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4 })
+            {
+                Press(key);
+            }
+            Assert.Equal(new List<string> { "J", "J", "K", "L", "Alpha1", "Alpha2", "Alpha3", "Alpha4" }, PlayerSave.steamcontrl[1].Keysave);
+            Assert.Equal("A", PlayerSave.steamcontrl[0].Keysave[0]);
+
+            Click(view, "Container/BackButton");
+            Assert.IsType<BWUIMain>(Views.NowShowView);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ResetAllAsksThenDeletesTheSavedKeysAndRestoresTheDefaults()
+        {
+            StartToMain(true);
+            BWUISystemView view = OpenSettings();
+            Capture(view, "BtnPlayer1", KeyCode.Q, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.G, KeyCode.H, KeyCode.B);
+            Assert.Equal("Q", PlayerSave.steamcontrl[0].Keysave[0]);
+
+            Click(view, "sys1/Btnreset3");
+            Assert.Equal("menu188", Text(ChoiceBox, "ContentLabel"));
+            Click(ChoiceBox, "CancelButton");
+            Assert.True(File.Exists(JoyFile));
+
+            Click(view, "sys1/Btnreset3");
+            Click(ChoiceBox, "OKButton");
+            Assert.False(File.Exists(JoyFile));
+            Assert.Equal("menu189", Text(view, "sys1/Tips"));
+            Assert.False(Shown(view, "sys1/KeySystem"));
+            Assert.Equal("A", PlayerSave.steamcontrl[0].Keysave[0]);
+
+            // Shown again from the key tab, the defaults are listed.
+            Click(view, "Left/sys1Button");
+            Click(view, "Left/sys2Button");
+            Assert.Equal(new[] { "A", "D", "W", "S", "U", "I", "J", "K" }, KeyNames(view));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void SlidersShowTheSavedVolumesAndSetAndSaveNewOnes()
+        {
+            StartToMain(true, ("bgmVolume", 800), ("effVolume", 300));
+            BWUISystemView view = OpenSettings();
+            Click(view, "Left/sys4Button");
+            UISlider music = Part<UISlider>(view, "sys3/MusicSlider");
+            UISlider sound = Part<UISlider>(view, "sys3/SoundSlider");
+            Assert.Equal(0.8f, music.value, 3);
+            Assert.Equal(0.3f, sound.value, 3);
+
+            music.value = 0.25f;
+            sound.value = 0.6f;
+            Assert.Equal(0.25f, AudioManager.Instance.GetComponent<AudioSource>().volume, 3);
+            Assert.Equal(0.6f, AudioControl.Instance.audioSoure.volume, 3);
+            Assert.Equal(250, PlayerSave.loadInt("bgmVolume"));
+            Assert.Equal(600, PlayerSave.loadInt("effVolume"));
+
+            // The next start plays at the new volumes.
+            StartToMain(false);
+            Assert.Equal(0.25f, AudioManager.Instance.GetComponent<AudioSource>().volume, 3);
+            Assert.Equal(0.6f, AudioManager.Instance.effectVolume, 3);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void VideoChangesRevertUnlessConfirmedAndTheNextStartAppliesThem()
+        {
+            StartToMain(true);
+            BWUISystemView view = OpenSettings();
+            Click(view, "Left/sys3Button");
+            Assert.Equal("msg496AUTO", Text(view, "sys2/TheSystem/BtnvideoSetting1/Label"));
+            Assert.Equal("msg49760FPS", Text(view, "sys2/TheSystem/BtnvideoSetting2/Label"));
+            Assert.Equal("msg4984X", Text(view, "sys2/TheSystem/BtnvideoSetting3/Label"));
+            Assert.True(Part<UIToggle>(view, "sys2/TheSystem/st01").value);
+            Assert.True(Screen.fullScreen);
+
+            // Windowed, not confirmed within 10 s: back to full screen, the box closed.
+            Click(view, "sys2/TheSystem/st02");
+            Assert.False(Screen.fullScreen);
+            Assert.Equal("msg495", Text(ChoiceBox, "ContentLabel"));
+            Engine.Run(610);
+            Assert.True(Screen.fullScreen);
+            Assert.Null(ChoiceBox);
+            Assert.Equal(1, PlayerSave.loadInt("fullScreen"));
+
+            // A new size not confirmed goes back to the size before it.
+            UIPopupList size = Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting1");
+            size.value = "1280*720";
+            Assert.Equal(1280, Screen.width);
+            Engine.Run(610);
+            Assert.Equal(1920, Screen.width);
+            Assert.Equal("1920*1080", PlayerSave.loadSetting("Resoluts"));
+            Assert.Equal("msg4961920*1080", Text(view, "sys2/TheSystem/BtnvideoSetting1/Label"));
+
+            // Confirmed, it stays; frame rate and anti-aliasing apply at once.
+            size.value = "1600*900";
+            Click(ChoiceBox, "OKButton");
+            Engine.Run(610);
+            Assert.Equal(1600, Screen.width);
+            Assert.Equal(900, Screen.height);
+            Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting2").value = "30FPS";
+            Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting3").value = "8X";
+            Click(view, "sys2/TheSystem/BtnvideoSetting4");
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal(8, QualitySettings.antiAliasing);
+            Assert.Equal(0, QualitySettings.vSyncCount);
+            Click(view, "sys2/TheSystem/BtnvideoSetting5");
+            Assert.True(ProFiles.Instance.Fontprofile1.motionBlur.enabled);
+
+            StartToMain(false);
+            Assert.Equal(1600, Screen.width);
+            Assert.True(Screen.fullScreen);
+            Assert.Equal(8, QualitySettings.antiAliasing);
+            Assert.Equal(0, QualitySettings.vSyncCount);
+            Assert.True(ProFiles.Instance.Fontprofile1.motionBlur.enabled);
+            Assert.Equal("msg4961600*900", Text(OpenSettingsTab(3), "sys2/TheSystem/BtnvideoSetting1/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        private static BWUISystemView OpenSettingsTab(int tab)
+        {
+            BWUISystemView view = OpenSettings();
+            Click(view, "Left/sys" + tab + "Button");
+            return view;
+        }
+
+        [Fact]
+        public void DisplayTabSavesCommandsPresenterAndOutfitWear()
+        {
+            StartToMain(true, ("TatterSetting", 1));
+            AvatarSystem.exposeLevel = 1;
+            BWUISystemView view = OpenSettingsTab(4);
+            Assert.True(Part<UIToggle>(view, "sys3/TheSystem/st02").value);
+            Assert.Equal("Yulia", Part<UIPopupList>(view, "sys3/ShowGirlSelect").value);
+
+            Click(view, "sys3/st00");
+            Assert.Equal("true", PlayerSave.loadSetting("ShowCmd"));
+            Part<UIPopupList>(view, "sys3/ShowGirlSelect").value = "Claudia";
+            Assert.Equal("Claudia", PlayerSave.loadSetting("Showgirl"));
+            Click(view, "sys3/TheSystem/st01");
+            Assert.Equal(0, AvatarSystem.exposeLevel);
+            Assert.Equal(0, PlayerSave.loadInt("TatterSetting"));
+
+            // After a new start, the tab shows what was saved.
+            StartToMain(false);
+            view = OpenSettingsTab(4);
+            Assert.True(Part<UIToggle>(view, "sys3/st00").value);
+            Assert.Equal("Claudia", Part<UIPopupList>(view, "sys3/ShowGirlSelect").value);
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>
+        /// The Steam object of the first scene (signed in, lasting across loads).
+        /// </summary>
+        private static void SignIn()
+        {
+            new GameObject("SteamManager").AddComponent<SteamManager>();
+        }
+
+        private static int Notices()
+        {
+            Transform tips = GameObject.Find("TipsContainer/DynamicTopTip").transform;
+            return tips.Find("Transform1").childCount + tips.Find("Transform2").childCount + tips.Find("Transform3").childCount;
+        }
+
+        [Fact]
+        public void PadsPluggedInAreAnnouncedAndAPulledPadPausesUntilOk()
+        {
+            StartToMain(true);
+            SignIn();
+            Engine.Run(61);
+            Assert.Equal(0, Notices());
+
+            SteamStandIn.ConnectController();
+            Engine.Run(61);
+            Assert.Equal(1, Notices());
+            Assert.Equal("menu185", GameObject.Find("TipsContainer/DynamicTopTip/Transform2/dynamicTopTip1/ContentLabel").GetComponent<UILabel>().text);
+            StandInController pad2 = SteamStandIn.ConnectController();
+            Engine.Run(61);
+            Assert.Equal(2, Notices());
+
+            SteamStandIn.DisconnectController(pad2);
+            Engine.Run(61);
+            Assert.Equal(0f, Time.timeScale);
+            GameObject box = GameObject.Find("TipsContainer/MessageBox");
+            Assert.Equal("menu186", box.transform.Find("ContentLabel").GetComponent<UILabel>().text);
+            Click(box.transform.Find("OKButton").gameObject);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(box.activeSelf);
+
+            // Once the notices are gone, the pad plugged in again is announced again.
+            Engine.Run(200);
+            Assert.Equal(0, Notices());
+            SteamStandIn.ConnectController();
+            Engine.Run(61);
+            Assert.Equal(1, Notices());
+            Assert.Empty(Engine.Errors);
+            SteamStandIn.Reset();
+        }
+
+        /// <summary>
+        /// A row of three items (layer 0) and a back item (layer -1), as a select view holds them;
+        /// each has a marker per player and notes what selects and enters it.
+        /// </summary>
+        private static UIJoySelect[] Row(List<string> seen)
+        {
+            UIJoySelect[] row = new UIJoySelect[4];
+            string[] names = { "left", "middle", "right", "back" };
+            for (int i = 0; i < row.Length; i++)
+            {
+                GameObject go = new GameObject(names[i]);
+                go.SetActive(false);
+                go.transform.position = i < 3 ? new Vector3(100f * (i - 1), 0f, 0f) : new Vector3(0f, -300f, 0f);
+                UIJoySelect item = go.AddComponent<UIJoySelect>();
+                item.Layer = i < 3 ? 0 : -1;
+                item.positionpic = new[] { Host.Scenes.Child(go, "P1").AddComponent<UISprite>(), Host.Scenes.Child(go, "P2").AddComponent<UISprite>() };
+                item.selectP = new[] { Host.Scenes.Child(go, "P1Enter"), Host.Scenes.Child(go, "P2Enter") };
+                item.info = names[i];
+                item.onSelect = (player, info) => seen.Add(player + " select " + info);
+                item.onEnter = (player, info) => seen.Add(player + " enter " + info);
+                go.SetActive(true);
+                row[i] = item;
+            }
+            return row;
+        }
+
+        [Fact]
+        public void PadAndKeysDriveAMenuInSelectMode()
+        {
+            StartToMain(true);
+            SignIn();
+            StandInController pad = SteamStandIn.ConnectController();
+            Engine.Run(61 * 2);
+            List<string> seen = new List<string>();
+            UIJoySelect[] row = Row(seen);
+            SteamControllerTest.Ins.setJoymode(CrlSets.select);
+            PlayerSave.steamcontrl[0].setTarget(row[1]);
+            Assert.True(row[1].positionpic[0].enabled);
+
+            // The pad's stick and A button, read through player 1's controls.
+            pad.SetStick("Move", 1f, 0f);
+            Engine.Step();
+            pad.SetStick("Move", 0f, 0f);
+            Engine.Step();
+            Assert.True(row[2].positionpic[0].enabled);
+            Assert.False(row[1].positionpic[0].enabled);
+            pad.SetButton("attackA", true);
+            Engine.Step();
+            pad.SetButton("attackA", false);
+            Engine.Step();
+            Assert.True(row[2].selectP[0].activeSelf);
+
+            // Player 1's keys: left twice, then B backs out to the back item.
+            Press(KeyCode.A);
+            Press(KeyCode.A);
+            Assert.True(row[0].positionpic[0].enabled);
+            Press(KeyCode.I);
+            Assert.True(row[3].positionpic[0].enabled);
+            Assert.Equal(new List<string> { "0 select middle", "0 select right", "0 enter right", "0 select middle", "0 select left", "0 select back" }, seen);
+
+            // Player 2's arrows move player 2 only in local versus.
+            PlayerSave.steamcontrl[1].setTarget(row[1]);
+            Press(KeyCode.RightArrow);
+            Assert.False(row[2].positionpic[1].enabled);
+            ScenesMansger.FightType = FightType.LocalVS;
+            Press(KeyCode.RightArrow);
+            Assert.True(row[2].positionpic[1].enabled);
+            Assert.True(row[3].positionpic[0].enabled);
+            ScenesMansger.FightType = FightType.None;
+            SteamStandIn.Reset();
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

@@ -1,0 +1,402 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Xunit;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The role showcase (J15), the dance club (J20) and touch reactions (J23).
+    /// </summary>
+    public class ShowcaseTests
+    {
+        private static BWUIManager Views
+        {
+            get { return SingletonBase<BWUIManager>.Instants; }
+        }
+
+        /// <summary>
+        /// A start up to scene "Main" (login, Loading) with the showcase's scene objects; the settings
+        /// given are saved before the login.
+        /// </summary>
+        private static BWUIMain StartToMain(params (string key, int value)[] saved)
+        {
+            TestGame.Fresh();
+            TestGame.ClearSaves();
+            // The game's prefab cache lives for the process; the engine's objects do not outlive a test.
+            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                ((IDictionary)field.GetValue(null)).Clear();
+            }
+            ScenesMansger.NowInterface = NowInterface.None;
+            Host.Scenes.RegisterAll();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
+            Engine.Run(3);
+            PlayerSave.saveSetting("isFirst", 1);
+            foreach (var setting in saved)
+            {
+                PlayerSave.saveSetting(setting.key, setting.value);
+            }
+            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
+            Engine.Step();
+            Host.ShowcaseScene.BuildStage();
+            Engine.Step();
+            return Assert.IsType<BWUIMain>(Views.NowShowView);
+        }
+
+        private static void Click(GameObject button)
+        {
+            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Engine.Step();
+        }
+
+        private static void Click(Component view, string path)
+        {
+            Click(view.transform.Find(path).gameObject);
+        }
+
+        private static string Text(Component view, string path)
+        {
+            return view.transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        private static bool Shown(Component view, string path)
+        {
+            return view.transform.Find(path).gameObject.activeInHierarchy;
+        }
+
+        // ---- J15 role showcase ----
+
+        /// <summary>
+        /// The model on the showcase's stand (the only child besides the two effects).
+        /// </summary>
+        private static Transform Model()
+        {
+            Transform stand = GameObject.Find("showRoleTrans").transform;
+            List<Transform> models = new List<Transform>();
+            foreach (Transform child in stand)
+            {
+                if (child.name != "mainFX" && child.name != "RoleFX")
+                {
+                    models.Add(child);
+                }
+            }
+            return Assert.Single(models);
+        }
+
+        [Fact]
+        public void ShowcaseListsFightersAndShowsTheChosenOnesTabsAndModel()
+        {
+            BWUIMain menu = StartToMain(("role3Level", 14), ("role3starNum", 50));
+            Click(menu, "Down/ChooseButton");
+            BWUIShowRoleView view = Assert.IsType<BWUIShowRoleView>(Views.NowShowView);
+            Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUIShowRoleView }, Views.GetOpenViewList());
+            GameObject effect = GameObject.Find("showRoleTrans/RoleFX");
+            Assert.True(effect.activeSelf);
+
+            // One row per fighter; the first is shown at once, on the stats tab.
+            Transform grid = view.transform.Find("Left/Grid");
+            Assert.Equal(10, grid.childCount);
+            Assert.Equal("CINFONAME1", grid.GetChild(0).Find("RoleNameLabel").GetComponent<UILabel>().text);
+            Assert.Equal("CLAUDIA", Text(view, "RoleName"));
+            Assert.True(Shown(view, "RoleInfoContainer/RoleInfo"));
+            Assert.Equal("50", Text(view, "RoleInfoContainer/RoleInfo/Attack/Label"));
+            Assert.Equal("1000", Text(view, "RoleInfoContainer/RoleInfo/Life/Label"));
+            Assert.Equal("25%", Text(view, "RoleInfoContainer/RoleInfo/CounterDamage/Label"));
+            Assert.Equal("msg178", Text(view, "RoleInfoContainer/RoleInfo/Grading/Label"));
+            Transform model = Model();
+            Assert.Equal(1, model.GetComponent<Animator>().GetInteger("StandType"));
+
+            // Another fighter: the model is replaced and raised by her height offset; level 14 is
+            // grade 2; 50 star points round to 2 stars.
+            Click(grid.Find("Suger").gameObject);
+            Assert.Equal(3, ScenesMansger.ClickRoleID);
+            Assert.Equal("SUGAR", Text(view, "RoleName"));
+            Assert.True(model == null);
+            model = Model();
+            Assert.Equal(2, model.GetComponent<Animator>().GetInteger("StandType"));
+            Assert.Equal(GameObject.Find("showRoleTrans").transform.position.y + 0.16f, model.position.y, 3);
+            Assert.Equal("msg180", Text(view, "RoleInfoContainer/RoleInfo/Grading/Label"));
+            Transform stars = view.transform.Find("RoleInfoContainer/RoleInfo/Grading/Grading");
+            bool[] full = new bool[stars.childCount];
+            for (int i = 0; i < full.Length; i++)
+            {
+                full[i] = stars.GetChild(i).GetChild(0).gameObject.activeSelf;
+            }
+            Assert.Equal(new[] { true, true, false, false, false }, full);
+
+            // Story tab: her profile lines; only its panel and highlight are on.
+            Click(view, "RoleInfoContainer/RoleStoryButton");
+            Assert.False(Shown(view, "RoleInfoContainer/RoleInfo"));
+            Assert.True(Shown(view, "RoleInfoContainer/RoleStory"));
+            Assert.True(Shown(view, "RoleInfoContainer/RoleStoryButton/Sprite"));
+            Assert.False(Shown(view, "RoleInfoContainer/RoleInfoButton/Sprite"));
+            Assert.Equal("menu162CinfoName3", Text(view, "RoleInfoContainer/RoleStory/StoryView/1/NameLabel"));
+            Assert.Equal("menu16319", Text(view, "RoleInfoContainer/RoleStory/StoryView/2/AgeLabel"));
+            Assert.Equal("menu16848Kg", Text(view, "RoleInfoContainer/RoleStory/StoryView/4/WeightLabel"));
+
+            // Skills tab: her move list from SkillGesture_3, commands as icons.
+            Click(view, "RoleInfoContainer/RoleSkillsButton");
+            Transform moves = view.transform.Find("RoleInfoContainer/RoleSkill/MoveList/Grid");
+            Assert.Equal(5, moves.childCount);
+            Transform first = moves.GetChild(0);
+            Assert.Equal("Skillname301", first.Find("MoveName").GetComponent<UILabel>().text);
+            Assert.Equal("SkillType0", first.Find("MoveType").GetComponent<UILabel>().text);
+            Assert.Equal("SkillDes301", first.Find("MoveTip").GetComponent<UILabel>().text);
+            List<string> icons = new List<string>();
+            foreach (Transform icon in first.Find("SpriteMove"))
+            {
+                icons.Add(icon.name);
+            }
+            Assert.Equal(new[] { "arrowF", "Arrow-addIcon", "Kick-Icon" }, icons);
+
+            // Dragging across the model turns it.
+            view.transform.Find("picPlayerDrag").gameObject.SendMessage("OnDrag", new Vector2(30f, 0f));
+            Assert.Equal(330f, model.eulerAngles.y, 2);
+
+            // Back: the menu returns and the model is gone.
+            Click(view, "Container/BackButton");
+            Assert.Same(menu, Views.NowShowView);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.False(effect.activeSelf);
+            Assert.True(model == null);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void MoveCommandsTurnIntoIcons()
+        {
+            SkillGestureData data = new SkillGestureData();
+            // Whole direction codes are one icon; tokens of a segment are joined by arrows.
+            Assert.Equal(new[] { "arrowF_D_F", "Arrow-addIcon", "Punch-Icon", "Arrow-Right", "Kick-Icon" }, data.StringToType("F_D_F;P_K"));
+            // A "0" token drops the "+" before every later segment, for this call only.
+            Assert.Equal(new[] { "arrowD_F", "Arrow-addIcon", "Arrow-Right", "Punch-Icon", "EX-Icon" }, data.StringToType("D_F;0_P;E"));
+            Assert.Equal(new[] { "arrowD_B", "Arrow-addIcon", "Super-Icon" }, data.StringToType("D_B;S"));
+        }
+
+        // ---- J20 dance club ----
+
+        private static IList Dancers()
+        {
+            Runner runner = GameObject.Find("Runner").GetComponent<Runner>();
+            return (IList)typeof(Runner).GetField("players", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runner);
+        }
+
+        private static void ToStage()
+        {
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "DanceStage", 60));
+            Engine.Run(3);
+        }
+
+        private static int ActiveRig()
+        {
+            Transform rigs = GameObject.Find("CameraRigs").transform;
+            int active = -1;
+            for (int i = 0; i < rigs.childCount; i++)
+            {
+                if (rigs.GetChild(i).gameObject.activeSelf)
+                {
+                    Assert.Equal(-1, active);
+                    active = i;
+                }
+            }
+            return active;
+        }
+
+        [Fact]
+        public void ClubShowsDancersSwitchesCameraAndPicksTheLeadDancer()
+        {
+            BWUIMain menu = StartToMain(("ShowClub", 1), ("ClearRoleClaudia", 1));
+            Click(menu, "Down/DanceButton");
+            Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
+            ToStage();
+
+            // The dancers stand on their spots and dance to the timeline.
+            IList dancers = Dancers();
+            Assert.Equal(3, dancers.Count);
+            Transform stage = GameObject.Find("Stage").transform;
+            for (int i = 0; i < dancers.Count; i++)
+            {
+                PlayerAvatar dancer = (PlayerAvatar)dancers[i];
+                Assert.Equal(Host.ShowcaseScene.Dancers[i], dancer.name);
+                Assert.Equal(stage.Find("Spot" + i).position, dancer.target.position);
+                Assert.True(dancer.animator.GetCurrentAnimatorStateInfo(0).IsName("Dance"));
+            }
+
+            // A key shows the buttons; the camera button stops the automatic cuts and picks a rig.
+            DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Assert.False(Shown(ui, "Panel/ButtonPanel"));
+            Assert.False(Shown(ui, "Panel/StoryEndPanel"));
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.Space, false);
+            Assert.True(Shown(ui, "Panel/ButtonPanel"));
+            Click(ui, "Panel/ButtonPanel/CameraButton");
+            int rig = ActiveRig();
+            Assert.NotEqual(-1, rig);
+            Engine.Run(600);
+            Assert.Equal(rig, ActiveRig());
+            // Untouched for 5 s, the buttons hide again.
+            Assert.False(Shown(ui, "Panel/ButtonPanel"));
+
+            // Picking another dancer saves the choice and restarts the stage with her in the lead.
+            ui.transform.Find("Panel/ButtonPanel/SelectButton").GetComponent<UIPopupList>().value = "Claudia";
+            Assert.Equal("Claudia", PlayerSave.loadSetting("DefaultDancer"));
+            Engine.Step();
+            Assert.Equal("Loading", Application.loadedLevelName);
+            ToStage();
+            Assert.Equal("Claudia", ((PlayerAvatar)Dancers()[0]).name);
+
+            // Back to the menu.
+            ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Click(ui, "Panel/ButtonPanel/BackButton");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
+            Assert.Equal(FightType.None, ScenesMansger.FightType);
+            Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AfterAClearedRunTheEndMenuShowsAndReplayHidesIt()
+        {
+            StartToMain();
+            // As the story's last chart leaves for the club.
+            ScenesMansger.FightType = FightType.DanceMachine;
+            ScenesMansger.NowInterface = NowInterface.Dance;
+            BWUILoadingView.LoadingLevel("DanceStage");
+            ToStage();
+            DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Assert.True(Shown(ui, "Panel/StoryEndPanel"));
+            Assert.True(ui.transform.Find("Panel/StoryEndPanel").GetComponent<TweenAlpha>().enabled);
+
+            Click(ui, "Panel/StoryEndPanel/AgainButton");
+            ToStage();
+            ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Assert.False(Shown(ui, "Panel/StoryEndPanel"));
+            Assert.Equal(3, Dancers().Count);
+            Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // ---- J23 touch reactions ----
+
+        /// <summary>
+        /// The screen pixel of a world point seen by a camera that looks along +z without turning.
+        /// </summary>
+        private static Vector3 ScreenPoint(Camera camera, Vector3 world)
+        {
+            Vector3 d = world - camera.transform.position;
+            float half = (float)Math.Tan(camera.fieldOfView * Math.PI / 360.0) * d.z;
+            float aspect = Screen.width / (float)Screen.height;
+            return new Vector3((0.5f + d.x / (2f * half * aspect)) * Screen.width, (0.5f + d.y / (2f * half)) * Screen.height, 0f);
+        }
+
+        private static void Tap(Vector3 at)
+        {
+            Input.SetMousePosition(at);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Engine.Step();
+        }
+
+        private static Vector3 Part(SimpleTouch fighter, string name)
+        {
+            return ScreenPoint(Camera.main, fighter.transform.Find(name).position);
+        }
+
+        private static string State(SimpleTouch fighter)
+        {
+            AnimatorStateInfo info = fighter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+            foreach (string state in new[] { "touch1", "touch2", "touch3", "touch4", "touch5", "touch6", "touch7", "touch8", "touch9", "angry" })
+            {
+                if (info.IsName(state))
+                {
+                    return state;
+                }
+            }
+            return "other";
+        }
+
+        private static SimpleTouch TouchStage()
+        {
+            TestGame.Fresh();
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0f, 1.2f, -3f);
+            SimpleTouch fighter = Host.ShowcaseScene.TouchFighter(Vector3.zero);
+            Engine.Step();
+            return fighter;
+        }
+
+        [Fact]
+        public void TapsPlayTouchReactionsAndTheTenthChestTapAngers()
+        {
+            SimpleTouch fighter = TouchStage();
+            Tap(Part(fighter, "Head"));
+            Assert.Contains(State(fighter), new[] { "touch1", "touch2" });
+
+            // Busy for 2 s: a tap on the waist now is ignored.
+            string before = State(fighter);
+            Tap(Part(fighter, "Waist"));
+            Assert.Equal(before, State(fighter));
+            Engine.Run(130);
+
+            for (int i = 1; i <= 9; i++)
+            {
+                Tap(Part(fighter, i % 2 == 0 ? "Chest_L" : "Chest_R"));
+                Assert.Contains(State(fighter), new[] { "touch3", "touch4" });
+                Engine.Run(130);
+            }
+            Tap(Part(fighter, "Chest_L"));
+            Assert.Equal("angry", State(fighter));
+            Engine.Run(130);
+            // The count starts again.
+            Tap(Part(fighter, "Chest_R"));
+            Assert.Contains(State(fighter), new[] { "touch3", "touch4" });
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void HipTapsStepThroughFourReactionsAndDragsAndMissesDoNothing()
+        {
+            SimpleTouch fighter = TouchStage();
+            Tap(Part(fighter, "Hand_L"));
+            Assert.Equal("touch5", State(fighter));
+            Engine.Run(130);
+            for (int i = 1; i <= 4; i++)
+            {
+                Tap(Part(fighter, "Hip_L"));
+                Assert.Equal("touch" + (i + 5), State(fighter));
+                Engine.Run(130);
+            }
+            // The fifth hip tap plays nothing and restarts the cycle.
+            Tap(Part(fighter, "Hip_R"));
+            Engine.Run(130);
+            Tap(Part(fighter, "Hip_R"));
+            Assert.Equal("touch6", State(fighter));
+            Engine.Run(130);
+
+            // A drag from the waist is no tap; nor is a click beside the fighter.
+            Vector3 waist = Part(fighter, "Waist");
+            Input.SetMousePosition(waist);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Input.SetMousePosition(waist + new Vector3(40f, 0f, 0f));
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Engine.Step();
+            Assert.Equal("touch6", State(fighter));
+            Tap(ScreenPoint(Camera.main, new Vector3(1.5f, 1f, 0f)));
+            Assert.Equal("touch6", State(fighter));
+            // Not busy after those: the waist tap angers her at once.
+            Tap(waist);
+            Assert.Equal("angry", State(fighter));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
