@@ -19,7 +19,7 @@ namespace Host
 
         public static void RegisterPrefabs()
         {
-            Engine.RegisterResource(SystemView, SystemView());
+            Engine.RegisterResource(SystemView, Settings());
             Engine.RegisterResource(MessageBox, Message());
         }
 
@@ -28,7 +28,7 @@ namespace Host
         /// binding panels; sys1 key bindings with the capture component; sys2 video; sys3 display
         /// and sound; sys4 the last tab).
         /// </summary>
-        private static GameObject SystemView()
+        private static GameObject Settings()
         {
             GameObject root = Engine.NewPrefab("BWUISystemView");
             Scenes.Child(root, "Container/BackButton").AddComponent<UIButton>();

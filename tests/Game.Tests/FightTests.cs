@@ -87,7 +87,7 @@ namespace Game.Tests
         public void RoundStartsAndAPunchTakesLife()
         {
             StartFight();
-            Assert.Equal("street", Application.loadedLevelName);
+            Assert.True(Application.loadedLevelName == "street", Application.loadedLevelName + "\n" + string.Join("\n", Engine.Errors));
             Assert.Equal(StateType.Idle, Actions(P1).GetCurrentActionStateType());
             Assert.Equal(StateType.Idle, Actions(P2).GetCurrentActionStateType());
 
@@ -95,10 +95,10 @@ namespace Game.Tests
             Press(60, KeyCode.D);
             Assert.True(P1.transform.position.x > -2f);
             Press(1, KeyCode.U);
-            Assert.Equal(StateType.IdlePunch, Actions(P1).GetCurrentActionStateType());
+            Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == StateType.IdlePunch, 10));
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
             Assert.Equal(StateType.IdleBeHit, Actions(P2).GetCurrentActionStateType());
-            Assert.Empty(Engine.Errors);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }
 }

@@ -307,7 +307,10 @@ namespace Game.Tests
             Engine.Run(610);
             Assert.Equal(1600, Screen.width);
             Assert.Equal(900, Screen.height);
-            Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting2").value = "30FPS";
+            UIPopupList rate = Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting2");
+            rate.value = "UNLIMITED";
+            Assert.Equal(-1, PlayerSave.loadInt("FrameRate"));
+            rate.value = "30FPS";
             Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting3").value = "8X";
             Click(view, "sys2/TheSystem/BtnvideoSetting4");
             Assert.Equal(30, Application.targetFrameRate);

@@ -206,6 +206,13 @@ namespace Game.Tests
             return active;
         }
 
+        private static void PressAKey()
+        {
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.Space, false);
+        }
+
         [Fact]
         public void ClubShowsDancersSwitchesCameraAndPicksTheLeadDancer()
         {
@@ -230,9 +237,7 @@ namespace Game.Tests
             DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
             Assert.False(Shown(ui, "Panel/ButtonPanel"));
             Assert.False(Shown(ui, "Panel/StoryEndPanel"));
-            Input.SetKey(KeyCode.Space, true);
-            Engine.Step();
-            Input.SetKey(KeyCode.Space, false);
+            PressAKey();
             Assert.True(Shown(ui, "Panel/ButtonPanel"));
             Click(ui, "Panel/ButtonPanel/CameraButton");
             int rig = ActiveRig();
@@ -252,6 +257,7 @@ namespace Game.Tests
 
             // Back to the menu.
             ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            PressAKey();
             Click(ui, "Panel/ButtonPanel/BackButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
             Assert.Equal(FightType.None, ScenesMansger.FightType);
@@ -278,6 +284,38 @@ namespace Game.Tests
             Assert.False(Shown(ui, "Panel/StoryEndPanel"));
             Assert.Equal(3, Dancers().Count);
             Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void OrbitCameraTurnsWithTheRightMouseWithinItsLimits()
+        {
+            BWUIMain menu = StartToMain(("ShowClub", 1));
+            Click(menu, "Down/DanceButton");
+            ToStage();
+            // The director cuts to the orbit rig.
+            Transform orbit = GameObject.Find("CameraRigs").transform.Find("Orbit");
+            orbit.gameObject.SetActive(true);
+            Vector3 center = GameObject.Find("Stage/Center").transform.position;
+
+            // Held right button, mouse moved right: the yaw runs up to its 80 degree limit; the
+            // camera settles at its distance of 8 from the centre, raised by the target height.
+            Input.SetMouseButton(1, true);
+            Input.SetAxis("Mouse X", 1f);
+            Engine.Run(180);
+            Assert.Equal(80f, orbit.eulerAngles.y, 0);
+            Vector3 offset = orbit.position - center;
+            Assert.Equal(1f, offset.y, 2);
+            Assert.Equal(8f, new Vector3(offset.x, 0f, offset.z).magnitude, 1);
+
+            // Released, it stays; the wheel zooms in no closer than the minimum distance.
+            Input.SetMouseButton(1, false);
+            Input.SetAxis("Mouse X", 0f);
+            Input.SetAxis("Mouse ScrollWheel", 1f);
+            Engine.Run(300);
+            Assert.Equal(80f, orbit.eulerAngles.y, 0);
+            offset = orbit.position - center;
+            Assert.Equal(1f, new Vector3(offset.x, 0f, offset.z).magnitude, 1);
             Assert.Empty(Engine.Errors);
         }
 
