@@ -166,6 +166,7 @@ public class BWUIArcade : BWUISelectView
     /// </summary>
     void RandomMaps()
     {
+        ScenesMansger.ArcMaps.Clear();
         List<int> num = new List<int>();
         foreach (var item in Singleton<ServerData>.Instance.MapData.Keys)
         {

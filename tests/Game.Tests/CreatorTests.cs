@@ -318,7 +318,7 @@ namespace Game.Tests
         public void NewPresetIsSavedWithItsCardLoadedBackAndDeleted()
         {
             BWUIPinchView pinch = OpenCreator();
-            Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.8f;
+            Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.75f;
             // The top's colour is picked on the palette (opening the list shows the worn one).
             Click(pinch, "Left/BtnCloth");
             Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
@@ -347,7 +347,7 @@ namespace Game.Tests
             PlayerSave saved = new PlayerSave("Mine");
             Assert.Equal("None", saved.sysType);
             Assert.Equal(Singleton<ServerData>.Instance.characterData[1].CharacterModelid, saved.fightType);
-            Assert.Equal(80, saved.faceSave[1]);
+            Assert.Equal(75, saved.faceSave[1]);
             Assert.Equal(17, saved.clothSave[0]["top"]);
 
             // Listed with its card (the photo blended into the 16x16 template).
@@ -383,7 +383,7 @@ namespace Game.Tests
             Click(Item(outfits, "msg4121"));
             Click(pinch, "Right/load/BtnLoad3");
             Assert.Null(jaw);
-            Assert.Equal(1.06f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
+            Assert.Equal(1.05f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
 
             // Deleted after a yes: gone from the list and from disk, pictures too.
             Click(pinch, "Right/BtnSave");
