@@ -81,8 +81,8 @@ namespace Host
             Scenes.Child(root, "PositionController").AddComponent<PositionController>();
             Scenes.Child(root, "CameraController").AddComponent<CameraController>();
             GameObject panel = Scenes.Child(root, "FightUI/Panel");
-            GameObject hud = Hud(Scenes.Child(panel, "HUD"));
-            Banners(Scenes.Child(panel, "GameContainer"), hud.transform.Find("BackgroundContainer").gameObject);
+            // The HUD panel is hidden (its clock stopped) until the opening banners are over.
+            Banners(Scenes.Child(panel, "GameContainer"), Hud(Scenes.Child(panel, "BackgroundContainer")));
             FightGlobal global = root.AddComponent<FightGlobal>();
             root.SetActive(true);
             return global;

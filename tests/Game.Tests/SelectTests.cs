@@ -161,7 +161,7 @@ namespace Game.Tests
             // A click shows the question-mark model in player 1's place; a double click draws.
             Click(random);
             Assert.Equal("wenhao(Clone)", GameObject.Find("1Ppoint").transform.GetChild(0).name);
-            random.SendMessage("OnDoubleClick");
+            random.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
             Assert.Contains(PlayerSave.P1Save.name, PlayerSave.AllFileSaved.Keys);
             Assert.Equal("PLAYER1", Text(view, "1P/nameRoot/typeLabel"));
             // Player 2 walks onto the button with the pad.
@@ -170,7 +170,7 @@ namespace Game.Tests
             Assert.Contains(PlayerSave.P2Save.name, PlayerSave.AllFileSaved.Keys);
             Assert.Equal("PLAYER2", Text(view, "2P/nameRoot/typeLabel"));
 
-            view.transform.Find("1P/attackType").gameObject.SendMessage("OnDoubleClick");
+            view.transform.Find("1P/attackType").gameObject.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
             PlayerSave.steamcontrl[1].setTarget(view.transform.Find("2P/attackType").GetComponent<UIJoySelect>());
             Press(KeyCode.Keypad1);
             Press(KeyCode.Keypad1);
@@ -236,6 +236,8 @@ namespace Game.Tests
             Press(KeyCode.U);
             Press(KeyCode.U);
             MapInfo stage = Data.MapData[ScenesMansger.ArcMaps[0]];
+            Assert.True(Engine.RunUntil(() => Text(view, "2P/nameRoot/typeLabel") == "CPU", 200));
+            Assert.Equal(stage.CsID, PlayerSave.P2Save.name);
             RunToLoading();
             Assert.Equal(stage.SceneID, BWUILoadingView.sceneName);
             Assert.Equal(FightType.ArcadeFight, ScenesMansger.FightType);
@@ -244,7 +246,6 @@ namespace Game.Tests
             Assert.Equal(PlayerType.Local, Data.nativeData[1].PlayerType);
             Assert.Equal(PlayerType.AI, Data.nativeData[2].PlayerType);
             Assert.Equal(stage.CsID, Data.nativeData[2].RoleName);
-            Assert.Equal("CPU", Text(view, "2P/nameRoot/typeLabel"));
             Assert.Empty(Engine.Errors);
         }
 
