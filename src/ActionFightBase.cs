@@ -221,11 +221,12 @@ public abstract class ActionFightBase : ActionBase
     {
         int num = hurt;
         int main = 0;
-        // The attribute row comes from the side of the fighter being hit: tag Player1 gives index
-        // 1, anything else gives index 2.
+        // RoleATK comes from the attacker's row and RoleParryReduction from the row of the fighter
+        // being hit: tag Player1 gives index 1, anything else gives index 2.
         if (targetActionManager.tag == ("Player1")) {
             main = 1;
         } else main = 2;
+        int self = main == 1 ? 2 : 1;
         if (type == HitInfoDataType.Hurt) {
             // Damage is the attacker's RoleATK times hurt divided by 50, using integer math when
             // those types are integers. For example, ATK 100 and hurt 20 give 40; HurtDefend then
@@ -234,7 +235,7 @@ public abstract class ActionFightBase : ActionBase
         }
         else if (type == HitInfoDataType.HurtDefend) {
             num = (int)(ServerData.Instance.nativeData[main].Attribute.RoleATK * hurt / 50 * (1 -
-                    ServerData.Instance.nativeData[main].Attribute.RoleParryReduction));
+                    ServerData.Instance.nativeData[self].Attribute.RoleParryReduction));
         }
         return num;
     }
@@ -275,7 +276,7 @@ public abstract class ActionFightBase : ActionBase
                 subHp += hpCounter;
             }
             // Combo and low-health scaling apply only to clean hits, never to blocked damage.
-            subHp = ModifySubHp(subHp);
+            subHp = ModifySubHp(subHp, hitResult.isCombo);
             if (entity.GetIsInvincible()) {
                 subHp = 0;
             }
@@ -346,11 +347,12 @@ public abstract class ActionFightBase : ActionBase
         ShakeMaster.CreateShake(CameraRoot.Instance.forShakeGo, (int)hitResult.hitInfoData.GetInt(18));
     }
 
-    private int ModifySubHp(int subHp)
+    private int ModifySubHp(int subHp, bool isCombo)
     {
         float subHpFloat = subHp;
 
-        int comboNum = targetEntity.combo;
+        // The count this hit makes: the attacker's combo is only raised after the damage.
+        int comboNum = isCombo ? targetEntity.combo + 1 : 1;
         // Combo scaling: hits 1 and 2 are full, hit 3 is 0.8, down to 0.2 from hit 9 on. Health
         // scaling then stacks on top: at 25% HP or less a hit does half, at 10% or less 0.75, at
         // 5% or less 0.85. For example, 100 damage on the 4th hit at 20% HP gives 100 × 0.7 × 0.5

@@ -898,9 +898,9 @@ public class ActionAttackBase : ActionFightBase
                     // dividing.
                     this.animator.speed = animationTime / (stageTimeList[0] * 0.001f);
                     break;
-                }else if (i > 0 && i < stageList.Count - 1 && normalizedTime >= stageList[i] && normalizedTime < stageList[i + 1])
+                }else if (i < stageList.Count - 1 && normalizedTime >= stageList[i] && normalizedTime < stageList[i + 1])
                 {
-                    this.actionStageType = (ActionStageType)(stageTypeList[i]);
+                    this.actionStageType = (ActionStageType)(stageTypeList[i + 1]);
                     float animationTime = currentAnimationLength * (stageList[i + 1] - stageList[i]);
                     this.animator.speed = animationTime / (stageTimeList[i + 1] * 0.001f);
                     break;

@@ -373,17 +373,19 @@ namespace Game.Tests
             Click(pinch, "Right/save/BtnSave6");
             Assert.Equal("msg427", Tip());
 
-            // A new visit starts from a new character; loading the preset brings its face back.
-            Click(pinch, "Container/BackButton");
-            Click(GameObject.Find("BWUIMain(Clone)").transform.Find("Down/pinchButton").gameObject);
-            Assert.Same(pinch, Views.NowShowView);
-            Transform jaw = Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw");
+            // Loading a built-in preset puts a new avatar with default sliders; loading this one with
+            // its outfit brings its face back.
             Click(pinch, "Right/BtnLoad");
+            Transform before = Avatar();
+            Click(Item(presets, "Claudia"));
+            Click(pinch, "Right/load/BtnLoad1");
+            Assert.True(before == null);
+            Assert.Equal(1f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
             Click(Item(presets, "Mine"));
             Click(Item(outfits, "msg4121"));
             Click(pinch, "Right/load/BtnLoad3");
-            Assert.Null(jaw);
             Assert.Equal(1.05f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
+            Assert.NotNull(Avatar().Find("shirtMesh"));
 
             // Deleted after a yes: gone from the list and from disk, pictures too.
             Click(pinch, "Right/BtnSave");

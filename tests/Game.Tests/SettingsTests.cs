@@ -410,6 +410,40 @@ namespace Game.Tests
             SteamStandIn.Reset();
         }
 
+        [Fact]
+        public void JoystickCheckGivesNewPadsToPlayer1ThenPlayer2AndPausesWhenOneIsPulled()
+        {
+            StartToMain(true);
+            PlayerSave.Joy1id = -1;
+            PlayerSave.Joy2id = -1;
+            new GameObject("JoyCheck").AddComponent<PlayerJoyCheck>();
+            Input.SetJoystickNames("Pad A");
+            Engine.Run(61);
+            Assert.Equal(0, PlayerSave.Joy1id);
+            Assert.Equal(1, Notices());
+
+            // A pad staying plugged in is not announced again.
+            Input.SetJoystickNames("Pad A", "Pad B");
+            Engine.Run(122);
+            Assert.Equal(1, PlayerSave.Joy2id);
+            Assert.Equal(0, PlayerSave.Joy1id);
+            Assert.Equal(2, Notices());
+
+            Input.SetJoystickNames("Pad A", string.Empty);
+            Engine.Run(61);
+            Assert.Equal(-1, PlayerSave.Joy2id);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("menu186", GameObject.Find("TipsContainer/MessageBox/ContentLabel").GetComponent<UILabel>().text);
+
+            // Plugged back in, the pad goes to player 2 again and play resumes.
+            Input.SetJoystickNames("Pad A", "Pad B");
+            Engine.Run(61);
+            Assert.Equal(1, PlayerSave.Joy2id);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameObject.Find("TipsContainer/MessageBox").activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
         /// <summary>
         /// A row of three items (layer 0) and a back item (layer -1), as a select view holds them;
         /// each has a marker per player and notes what selects and enters it.
