@@ -147,7 +147,7 @@ namespace Game.Tests
             Fight.timeInt = 2;
             Assert.True(Engine.RunUntil(() => BackgroundContainer.Instance.isTimeOver, 200));
             Assert.Equal("00", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text);
-            Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/GameContainer/TimeOverLabel").activeSelf);
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance.transform.Find("TimeOverLabel").gameObject.activeSelf, 60));
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
             Assert.Equal(0, Singleton<RoundData>.Instance.p2WinCount);
@@ -158,32 +158,116 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
+        /// <summary>
+        /// Player 2 steps back (its right arrow: the guard) as player 1 presses the button.
+        /// </summary>
+        private static void AttackIntoGuard(KeyCode key, StateType action)
+        {
+            Input.SetKey(KeyCode.RightArrow, true);
+            Attack(key, action);
+        }
+
         [Fact]
-        public void HoldingBackBlocksForLessDamageButNotAThrow()
+        public void GuardTakesLessDamageFromTheGuardsParryButAThrowGoesThrough()
+        {
+            StartFight();
+            RoleAttributeInfo attacker = Singleton<ServerData>.Instance.nativeData[1].Attribute;
+            RoleAttributeInfo guard = Singleton<ServerData>.Instance.nativeData[2].Attribute;
+            float attackerParry = attacker.RoleParryReduction;
+            float guardParry = guard.RoleParryReduction;
+            try
+            {
+                attacker.RoleParryReduction = 0f;
+                guard.RoleParryReduction = 0.5f;
+                Close();
+                AttackIntoGuard(KeyCode.U, StateType.IdlePunch);
+                Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
+                Assert.Equal(StateType.IdleDefend, Actions(P2).GetCurrentActionStateType());
+                // HurtDefend 10 of the attacker's RoleATK, less the guard's parry reduction.
+                Assert.Equal((int)(attacker.RoleATK * 10 / 50 * (1 - 0.5f)), P2.maxHp - P2.hp);
+                Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.MoveBackward, 60));
+                Input.SetKey(KeyCode.RightArrow, false);
+
+                // A throw (J) catches the guarding fighter anyway, then slams for its full damage.
+                Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == StateType.Idle, 60));
+                Close();
+                int before = P2.hp;
+                AttackIntoGuard(KeyCode.J, StateType.Skill1);
+                Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.BeThroing, 30));
+                Assert.True(Engine.RunUntil(() => P2.hp < before, 30));
+                Assert.Equal(StateType.HitDown, Actions(P2).GetCurrentActionStateType());
+                Assert.Equal(attacker.RoleATK * 50 / 50, before - P2.hp);
+                Input.SetKey(KeyCode.RightArrow, false);
+                Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+            }
+            finally
+            {
+                attacker.RoleParryReduction = attackerParry;
+                guard.RoleParryReduction = guardParry;
+            }
+        }
+
+        [Fact]
+        public void HitsChainIntoACombo()
         {
             StartFight();
             Close();
-            // Player 2 stands on the right, so its right arrow is back: the guard.
-            Input.SetKey(KeyCode.RightArrow, true);
-            Engine.Run(5);
-            Assert.Equal(StateType.MoveBackward, Actions(P2).GetCurrentActionStateType());
-            Attack(KeyCode.U, StateType.IdlePunch);
-            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
-            Assert.Equal(StateType.IdleDefend, Actions(P2).GetCurrentActionStateType());
-            int blocked = P2.maxHp - P2.hp;
-            Assert.Equal(10, blocked);
-
-            // A throw (J) takes the guarding fighter anyway.
-            Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == StateType.Idle
-                && Actions(P2).GetCurrentActionStateType() == StateType.MoveBackward, 120));
-            Engine.Run(10);
+            // Three blows land while player 2 is still reeling: the combo counts 1, 2, 3, and the
+            // third is scaled to 0.8 by the count it makes.
+            HitResult first = new HitResult { bodyBeHitType = BodyBeHitType.UpBody };
+            Actions(P2).ChangeToBeHit(P1.playerName, 1, first);
+            Assert.Equal(HitResultType.Hited, first.hitResultType);
+            int full = P2.maxHp - P2.hp;
+            Assert.Equal(1, P1.combo);
+            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Assert.Equal(2, P1.combo);
+            Assert.Equal(2 * full, P2.maxHp - P2.hp);
             int before = P2.hp;
-            Attack(KeyCode.J, StateType.Skill1);
-            Assert.True(Engine.RunUntil(() => P2.hp < before, 30));
-            Assert.Equal(StateType.BeThroing, Actions(P2).GetCurrentActionStateType());
-            Assert.Equal(50, before - P2.hp);
-            Input.SetKey(KeyCode.RightArrow, false);
-            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Assert.Equal(3, P1.combo);
+            Assert.Equal((int)(full * 0.8f), before - P2.hp);
+            Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
+
+            // Once player 2 has recovered, a new hit starts the count again.
+            Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.Idle, 120));
+            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Assert.Equal(1, P1.combo);
+        }
+
+        [Fact]
+        public void HitsFillEnergyAndTheLoserAnger()
+        {
+            StartFight();
+            Close();
+            Attack(KeyCode.I, StateType.IdleKick);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
+            // The kick's row: 40 energy to the attacker, 15 to the one hit; anger grows with the
+            // life lost (maxAnger over maxHp per point above half life).
+            Assert.Equal(40, P1.energy);
+            Assert.Equal(15, P2.energy);
+            Assert.Equal((P2.maxHp - P2.hp) * P2.maxAnger / P2.maxHp, P2.anger, 3);
+            Assert.Equal(0f, P1.anger);
+            Assert.Equal(40f / P1.maxEnergy * 5, BackgroundContainer.Instance.p1EnergySliderList[0].value, 3);
+        }
+
+        [Fact]
+        public void AttackStagesPlayAtTheSpeedTheirTimesGive()
+        {
+            StartFight();
+            // The kick (1 s clip) has stages at 0.2 and 0.6 lasting 100, 800 and 200 ms: speed 2,
+            // then 0.5 while the attack stage lasts, then 2.
+            Attack(KeyCode.I, StateType.IdleKick);
+            ActionBase kick = Actions(P1).currentAction;
+            Animator animator = P1.GetComponent<Animator>();
+            Engine.Step();
+            Assert.Equal(ActionStageType.Move, kick.GetActionStageType());
+            Assert.Equal(2f, animator.speed, 3);
+            Assert.True(Engine.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.3f, 60));
+            Assert.Equal(ActionStageType.Attack, kick.GetActionStageType());
+            Assert.Equal(0.5f, animator.speed, 3);
+            Assert.True(Engine.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.65f, 120));
+            Assert.Equal(ActionStageType.Receive, kick.GetActionStageType());
+            Assert.Equal(2f, animator.speed, 3);
         }
     }
 }

@@ -15,9 +15,9 @@ namespace Game.Tests
             var p1 = f.player1Go.GetComponent<PlayerEntity>(); var p2 = f.player2Go.GetComponent<PlayerEntity>();
             Input.SetKey(KeyCode.D, true); Engine.Run(100); Input.SetKey(KeyCode.D, false); Engine.Step();
             Input.SetKey(KeyCode.RightArrow, true);
-            Engine.Run(5);
-            Input.SetKey(KeyCode.U, true); Engine.Step(); Input.SetKey(KeyCode.U, false);
-            for (int i = 0; i < 100; i++) { Engine.Step(); if (i==60) {Input.SetKey(KeyCode.J, true); Engine.Step(); Input.SetKey(KeyCode.J, false);} w.WriteLine($"{i} p1 {p1.GetComponent<ActionManager>().GetCurrentActionStateType()} p2 {p2.GetComponent<ActionManager>().GetCurrentActionStateType()} last {p2.GetComponent<ActionManager>().LastMovementCommand} hp {p2.hp} x1 {p1.transform.position.x:F2} x2 {p2.transform.position.x:F2} border {p2.GetComponent<ActionManager>().isBorder}"); }
+            Input.SetKey(KeyCode.J, true); Engine.Step(); Input.SetKey(KeyCode.J, false);
+            for (int i = 0; i < 40; i++) { Engine.Step(); var am2 = p2.GetComponent<ActionManager>(); var am1 = p1.GetComponent<ActionManager>(); w.Write($"nt {p1.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime:F2} atk {am1.currentAction.IsAttacking()} ");
+            w.WriteLine($"{i} p1 {p1.GetComponent<ActionManager>().GetCurrentActionStateType()} p2 {p2.GetComponent<ActionManager>().GetCurrentActionStateType()} hp {p2.hp} x1 {p1.transform.position.x:F2} x2 {p2.transform.position.x:F2}"); }
             w.WriteLine(string.Join("\n", Engine.Errors));
             File.WriteAllText("/tmp/j6/dump.txt", w.ToString());
         }

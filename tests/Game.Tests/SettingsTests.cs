@@ -440,7 +440,7 @@ namespace Game.Tests
             Engine.Run(61);
             Assert.Equal(1, PlayerSave.Joy2id);
             Assert.Equal(1f, Time.timeScale);
-            Assert.False(GameObject.Find("TipsContainer/MessageBox").activeSelf);
+            Assert.Null(GameObject.Find("TipsContainer/MessageBox"));
             Assert.Empty(Engine.Errors);
         }
 
