@@ -148,7 +148,7 @@ public static class FileWriter
                         case "bool":
                             valueTemp = ((bool)valueList[i][j]).ToString();
                             break;
-                        case "intList":
+                        case "intlist":
                             List<int> intListTemp = (List<int>)valueList[i][j];
 
                             // List items are joined with ',' inside a single tab-separated cell,
@@ -162,7 +162,7 @@ public static class FileWriter
                             }
 
                             break;
-                        case "floatList":
+                        case "floatlist":
                             List<float> floatListTemp = (List<float>)valueList[i][j];
 
                             for (int _k = 0; _k < floatListTemp.Count; _k++)
@@ -174,7 +174,7 @@ public static class FileWriter
                             }
 
                             break;
-                        case "stringList":
+                        case "stringlist":
                             List<string> stringListTemp = (List<string>)valueList[i][j];
 
                             for (int _k = 0; _k < stringListTemp.Count; _k++)

@@ -279,8 +279,9 @@ public class HitBoxManager : PlayerComponent<Player>
 		
         base.BWUpdate();
         timer += Time.deltaTime;
-        // Every item rewrites currentHitBoxFrames, so the last item in list order wins; a later
-        // inactive item clears a frame an earlier one set.
+        // The frames whose window holds the timer are current (none between windows); a looping
+        // effect starts again from the first once the timer has passed the last window.
+        currentHitBoxFrames = null;
         foreach (HitBoxFrames item in hitBoxFramesList)
         {
             if (item)
@@ -294,14 +295,10 @@ public class HitBoxManager : PlayerComponent<Player>
                 {
                     int _index = hitBoxFramesList.IndexOf(item);
                     //如果是Loop类型并且lastIndex为最后
-                    if (isLoopFrames == true && _index == hitBoxFramesList.Count - 1)
+                    if (isLoopFrames == true && _index == hitBoxFramesList.Count - 1 && timer >= item.frameEndTime)
                     {
                         timer = 0;
                         currentHitBoxFrames = hitBoxFramesList[0];
-                    }
-                    else
-                    {
-                        currentHitBoxFrames = null;
                     }
                 }
             }

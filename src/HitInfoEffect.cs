@@ -160,18 +160,7 @@ public class HitInfoEffect : EffectBase
             bool isFinish = effectHitInfoList[currentHitInfoIndex].UpdateIntervalTime();
             if (isFinish)
             {
-                // When an entry hit both a player and an effect, the next entry is skipped as
-                // well.
-                if (effectHitInfoList[currentHitInfoIndex].isCanNotHitPlayer && effectHitInfoList[currentHitInfoIndex].isCanNotHitEffects)
-                {
-                    currentHitInfoIndex += 2;
-                }
-                else
-                {
-                    currentHitInfoIndex++;
-                }
-                // Because of the +2 step, the index can pass Count; from then on Count is the
-                // bound checked, never an exact match.
+                currentHitInfoIndex++;
                 if (currentHitInfoIndex >= effectHitInfoList.Count)
                 {
                     isHitInfoUsedOver = true;

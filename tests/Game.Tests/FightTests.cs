@@ -269,5 +269,54 @@ namespace Game.Tests
             Assert.Equal(ActionStageType.Receive, kick.GetActionStageType());
             Assert.Equal(2f, animator.speed, 3);
         }
+
+        [Fact]
+        public void AnEffectHitsInItsFirstFrameWindowAndStepsOneEntryAtATime()
+        {
+            StartFight();
+            // Player 1's effect (as a skill's projectile prefab holds it) sits on player 2's chest:
+            // two frame windows of 0.2 s with one box each, three hit entries.
+            GameObject go = new GameObject("Effect");
+            go.SetActive(false);
+            go.tag = Tags.Player1Effect;
+            go.transform.position = P2.transform.position + new Vector3(0f, 1.4f, 0f);
+            HitBoxManager boxes = go.AddComponent<HitBoxManager>();
+            for (int k = 0; k < 2; k++)
+            {
+                HitBoxFrames frames = Host.Scenes.Child(go, "Frames" + k).AddComponent<HitBoxFrames>();
+                Host.Scenes.Child(frames.gameObject, "Box");
+                frames.frameBeginTime = 0.2f * k;
+                frames.frameEndTime = 0.2f * (k + 1);
+                frames.Reset();
+                boxes.hitBoxFramesList.Add(frames);
+            }
+            HitInfoEffect effect = go.AddComponent<HitInfoEffect>();
+            effect.assistEffectInfo = new AssistEffectInfo();
+            effect.isDestroyWhenHitOver = false;
+            effect.moveSpeed = 0f;
+            effect.selfActionManager = Actions(P1);
+            effect.targetActionManager = Actions(P2);
+            effect.playerName = P1.playerName;
+            for (int i = 0; i < 3; i++)
+            {
+                effect.effectHitInfoList.Add(new EffectHitInfo { hitInfoID = 1 });
+            }
+            go.SetActive(true);
+            boxes.RegisterCompoent(P1.GetComponent<Player>());
+            effect.InitEffect();
+
+            // The first window's box hits before the timer reaches the second window.
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp || boxes.timer >= 0.2f, 30));
+            Assert.True(P2.hp < P2.maxHp);
+            Assert.True(boxes.timer < 0.2f);
+            Assert.True(effect.effectHitInfoList[0].isCanNotHitPlayer);
+
+            // An entry that hit a player and an effect moves on to the next entry, not past it.
+            effect.WhenEffectHitEffect();
+            Engine.Step();
+            effect.WhenEffectHitEffect();
+            Assert.True(effect.effectHitInfoList[1].isCanNotHitEffects);
+            Assert.False(effect.effectHitInfoList[2].isCanNotHitEffects);
+        }
     }
 }

@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        [Fact(Skip = "GAPS.md section 5: PlayerSave.loadPic lists \"*.PNG\", the presets' pictures are \".png\"")]
+        [Fact]
         public void LoadPicReadsTheCopiedPresetPictures()
         {
             TestGame.Fresh();

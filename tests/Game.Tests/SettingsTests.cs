@@ -475,6 +475,8 @@ namespace Game.Tests
         {
             StartToMain(true);
             SignIn();
+            // The check that announces the pad re-runs OnEnable, which empties the handle list;
+            // the next check (61 frames on) fills it again.
             StandInController pad = SteamStandIn.ConnectController();
             Engine.Run(61 * 2);
             List<string> seen = new List<string>();
