@@ -34,6 +34,10 @@ namespace Host
             creater.SetActive(true);
             new GameObject("SteamController").AddComponent<SteamControllerTest>();
             Scenes.Child(new GameObject("showRoleTrans"), "mainFX");
+            ProfileScene.NetWait();
+            CreatorScene.BuildStage();
+            SelectScene.BuildStage();
+            ShowcaseScene.BuildStage();
 
             GameObject ui = new GameObject("BWUI");
             ui.SetActive(false);

@@ -73,6 +73,7 @@ namespace Host
             creater.AddComponent<GlobalCreater>().globalPathAndName = GlobalPrefab;
             creater.SetActive(true);
             new GameObject("FileReader").AddComponent<FileReader>();
+            ProfileScene.Steam();
             ProFiles profiles = new GameObject("ProFiles").AddComponent<ProFiles>();
             profiles.Fontprofile1 = new UnityEngine.PostProcessing.PostProcessingProfile();
             profiles.Fontprofile2 = new UnityEngine.PostProcessing.PostProcessingProfile();
