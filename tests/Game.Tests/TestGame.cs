@@ -86,5 +86,24 @@ namespace Game.Tests
         {
             Click(view.transform.Find(path).gameObject);
         }
+
+        /// <summary>
+        /// Logs in to the main menu, then sets the fighters, players and mode as the versus view does
+        /// and loads the map scene; returns once the opening banners are over and input is open.
+        /// </summary>
+        public static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia",
+            FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local, string map = "street")
+        {
+            StartToMain(("isFirst", 1));
+            ServerData data = Singleton<ServerData>.Instance;
+            ScenesMansger.FightType = type;
+            PlayerSave.P1Save = new PlayerSave(p1);
+            PlayerSave.P2Save = new PlayerSave(p2);
+            data.nativeData[1] = new NativeData(data.playerData.PlayerName, PlayerType.Local, PlayerSave.P1Save);
+            data.nativeData[2] = new NativeData("PLAYER2", p2Type, PlayerSave.P2Save);
+            data.setCurrentFightMode(modeId);
+            BWUILoadingView.LoadingLevel(map);
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+        }
     }
 }
