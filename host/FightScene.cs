@@ -73,6 +73,7 @@ namespace Host
             GameObject root = new GameObject("FightGlobal");
             root.SetActive(false);
             FightSceneController controller = Scenes.Child(root, "FightSceneController").AddComponent<FightSceneController>();
+            NetFightScene.Build(controller);
             controller.fireGlowMaterial = new Material(Shader.Find("FireGlow"));
             controller.lightingGlowMaterial = new Material(Shader.Find("LightingGlow"));
             controller.ghostFireMaterial = new Material(Shader.Find("GhostFire"));
@@ -83,8 +84,10 @@ namespace Host
             GameObject panel = Scenes.Child(root, "FightUI/Panel");
             // The HUD panel is hidden (its clock stopped) until the opening banners are over.
             Banners(Scenes.Child(panel, "GameContainer"), Hud(Scenes.Child(panel, "BackgroundContainer")));
+            PauseScene.Build(panel);
             FightGlobal global = root.AddComponent<FightGlobal>();
             root.SetActive(true);
+            GameOverScene.Build(panel);
             return global;
         }
 

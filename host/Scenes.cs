@@ -14,6 +14,8 @@ namespace Host
         {
             Engine.RegisterResource(GlobalPrefab, Global());
             FightScene.Register();
+            PauseScene.Register();
+            GameOverScene.Register();
             Engine.RegisterScene("Enter", () => Enter());
             Engine.RegisterScene("Loading", () => Loading());
             Engine.RegisterScene("Main", () => MainScene.Build());
@@ -24,6 +26,7 @@ namespace Host
             ProfileScene.RegisterPrefabs();
             ShowcaseScene.RegisterPrefabs();
             SettingsScene.RegisterPrefabs();
+            AIScene.Register();
         }
 
         /// <summary>

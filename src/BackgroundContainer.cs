@@ -242,7 +242,6 @@ public class BackgroundContainer : MonoBehaviour {
 		p1stunSlider.value = 1;
 		p2stunSlider.value = 1;
 		isPause = false;
-		netStart = false;
 	}
 
 	private void Update() {

@@ -54,6 +54,12 @@ namespace UnityEngine
             states.Add(new StateDef { name = name, clip = clip, behaviours = behaviours });
         }
 
+        // The clips of the states (the host adds the clips' events through them).
+        public AnimationClip[] animationClips
+        {
+            get { return states.ConvertAll(s => s.clip).ToArray(); }
+        }
+
         internal StateDef Find(int hash, int layer)
         {
             foreach (StateDef s in states)

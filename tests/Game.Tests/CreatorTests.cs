@@ -1,6 +1,5 @@
-using System.Collections;
 using System.IO;
-using System.Reflection;
+using Steamworks;
 using Xunit;
 using UnityEngine;
 
@@ -17,42 +16,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start up to scene "Main" (login, Loading), with the creator's and shop's scene objects.
+        /// A start up to scene "Main" (login, Loading), where the creator's and shop's scene objects
+        /// are; the gold is the one Steam keeps for the player, the clothes owned are saved.
         /// </summary>
-        private static BWUIMain StartToMain(params (string key, string value)[] saved)
+        private static BWUIMain StartToMain(int gold, string gotCloth = "1")
         {
             TestGame.Fresh();
             TestGame.ClearSaves();
-            // The game's prefab cache lives for the process; the engine's objects do not outlive a test.
-            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                ((IDictionary)field.GetValue(null)).Clear();
-            }
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            foreach (var setting in saved)
-            {
-                PlayerSave.saveSetting(setting.key, setting.value);
-            }
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Engine.Step();
-            Host.CreatorScene.BuildStage();
-            Engine.Step();
+            SteamUserStats.SetStat("playGold", gold);
+            TestGame.Login(("isFirst", 1), ("GotCloth", gotCloth));
             return Assert.IsType<BWUIMain>(Views.NowShowView);
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-        }
-
-        private static void Click(Component view, string path)
-        {
-            Click(view.transform.Find(path).gameObject);
         }
 
         /// <summary>
@@ -76,7 +49,7 @@ namespace Game.Tests
 
         private static void ChooseYes()
         {
-            Click(GameObject.Find("TipsContainer/ChoiceBox/OKButton"));
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox/OKButton"));
         }
 
         private static bool Shown(Component view, string path)
@@ -137,10 +110,10 @@ namespace Game.Tests
             return avatar.Find(mesh).GetComponent<SkinnedMeshRenderer>().material.GetColor("_TintColor");
         }
 
-        private static BWUIPinchView OpenCreator(params (string key, string value)[] saved)
+        private static BWUIPinchView OpenCreator(string gotCloth = "1")
         {
-            BWUIMain menu = StartToMain(saved);
-            Click(menu, "Down/pinchButton");
+            BWUIMain menu = StartToMain(0, gotCloth);
+            TestGame.Click(menu, "Down/pinchButton");
             return Assert.IsType<BWUIPinchView>(Views.NowShowView);
         }
 
@@ -162,20 +135,20 @@ namespace Game.Tests
             Assert.Equal(1.06f, head.Find("FaceRoot/Jaw").localScale.x, 3);
             Assert.Equal("80", width.transform.Find("Label").GetComponent<UILabel>().text);
 
-            Click(Item(left, "rphuiname2"));
+            TestGame.Click(Item(left, "rphuiname2"));
             UISlider chest = Slider(sliders, "rpinchname2");
             chest.value = 0f;
             Assert.Equal(0.8f, avatar.Find("Hips/Spine/Chest/Breast_L").localScale.x, 3);
             Assert.Equal(0.8f, avatar.Find("Hips/Spine/Chest/Breast_R").localScale.y, 3);
             // The reset button puts the default back.
-            Click(chest.transform.Find("DiffButton").gameObject);
+            TestGame.Click(chest.transform.Find("DiffButton").gameObject);
             Assert.Equal(1f, avatar.Find("Hips/Spine/Chest/Breast_L").localScale.x, 3);
 
             // Skin colours: the worn one is picked first; another is clicked, then the hue moved.
-            Click(Item(left, "rphuiname4"));
+            TestGame.Click(Item(left, "rphuiname4"));
             Transform colours = pinch.transform.Find("Right/ColorList/Grid");
             Assert.Equal(3, colours.childCount);
-            Click(Item(colours, "colorname2"));
+            TestGame.Click(Item(colours, "colorname2"));
             Engine.Step();
             Assert.Equal(PlayerSave.HexToColor("8C5A3CFF"), Tint(avatar, "Body"));
             Assert.Equal(Tint(avatar, "Body"), Tint(avatar, "Avatarhead(Clone)/Face"));
@@ -190,7 +163,7 @@ namespace Game.Tests
         [Fact]
         public void ClothesChangeLockedOnesAreOnlyPreviewedAndLayersCanBeHidden()
         {
-            BWUIPinchView pinch = OpenCreator(("GotCloth", "1,7"));
+            BWUIPinchView pinch = OpenCreator("1,7");
             Transform avatar = Avatar();
             Transform left = pinch.transform.Find("Left/SelectList/Grid");
             Transform clothes = pinch.transform.Find("Right/ColorList/Grid");
@@ -202,14 +175,14 @@ namespace Game.Tests
             Transform hairBone = avatar.Find("Hips/Spine/Chest/Neck/Head/HTHead");
             Assert.NotNull(hairBone.Find("DBhair_short").GetComponent<DynamicBone>());
 
-            Click(pinch, "Left/BtnCloth");
+            TestGame.Click(pinch, "Left/BtnCloth");
             Assert.DoesNotContain("rphuiname19", Captions(left));
-            Click(Item(left, "rphuiname11"));
+            TestGame.Click(Item(left, "rphuiname11"));
             // A locked headwear: shown with its price, worn for a moment, then taken off.
             GameObject fan = Item(clothes, "Cloth5");
             Assert.True(fan.transform.Find("pricesp").GetComponent<UISprite>().enabled);
             Assert.Equal("150", fan.transform.Find("price").GetComponent<UILabel>().text);
-            Click(fan);
+            TestGame.Click(fan);
             Assert.Equal("msg494", Tip());
             Assert.NotNull(avatar.Find("fanMesh"));
             Engine.Run(60);
@@ -217,17 +190,17 @@ namespace Game.Tests
             Assert.Null(avatar.Find("Hips/Spine/Chest/Neck/Head/HTHead/DBfan"));
 
             // A locked top replaces the shirt only while previewed.
-            Click(Item(left, "rphuiname8"));
+            TestGame.Click(Item(left, "rphuiname8"));
             Assert.Equal(new[] { "Cloth7", "Cloth17" }, Captions(clothes));
-            Click(Item(left, "rphuiname13"));
-            Click(Item(clothes, "Cloth10"));
+            TestGame.Click(Item(left, "rphuiname13"));
+            TestGame.Click(Item(clothes, "Cloth10"));
             Assert.NotNull(avatar.Find("stockingsMesh"));
             Engine.Run(60);
             Assert.Null(avatar.Find("stockingsMesh"));
 
             // An owned top (bought earlier) is worn for good and takes the palette's colour.
-            Click(Item(left, "rphuiname8"));
-            Click(Item(clothes, "Cloth7"));
+            TestGame.Click(Item(left, "rphuiname8"));
+            TestGame.Click(Item(clothes, "Cloth7"));
             Engine.Run(60);
             Assert.Null(avatar.Find("shirtMesh"));
             Material jacket = avatar.Find("jacketMesh").GetComponent<SkinnedMeshRenderer>().material;
@@ -236,7 +209,7 @@ namespace Game.Tests
             Assert.NotEqual(PlayerSave.HexToColor("FFFFFFFF"), dyed);
 
             // Layer views: view 3 keeps layers up to 1 (the jacket, 3, and the shorts, 2, are hidden).
-            Click(pinch, "Left/Option/op1/BtnToggle3");
+            TestGame.Click(pinch, "Left/Option/op1/BtnToggle3");
             Assert.Equal(1f, jacket.GetFloat("_TatterVaule"));
             Assert.Equal(1f, avatar.Find("shortsMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
             Assert.Equal(0f, avatar.Find("hair_shortMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
@@ -252,34 +225,34 @@ namespace Game.Tests
             Animator animator = avatar.GetComponent<Animator>();
 
             // Down steps to the next expression (smile), blending over 0.2 s.
-            Click(pinch, "Left/Option/op2/BtnPdown");
+            TestGame.Click(pinch, "Left/Option/op2/BtnPdown");
             Engine.Run(20);
             Assert.Equal(60f, face.GetBlendShapeWeight(2), 3);
             Assert.Equal(0f, face.GetBlendShapeWeight(0), 3);
             // Up from the first expression wraps to the last one (proud).
-            Click(pinch, "Left/Option/op2/BtnPup");
-            Click(pinch, "Left/Option/op2/BtnPup");
+            TestGame.Click(pinch, "Left/Option/op2/BtnPup");
+            TestGame.Click(pinch, "Left/Option/op2/BtnPup");
             Engine.Run(20);
             Assert.Equal(30f, face.GetBlendShapeWeight(4), 3);
-            Click(pinch, "Left/Option/op2/BtnReset");
+            TestGame.Click(pinch, "Left/Option/op2/BtnReset");
             Engine.Run(20);
             Assert.Equal(0f, face.GetBlendShapeWeight(4), 3);
 
-            Click(pinch, "Left/Option/op3/BtnPdown");
+            TestGame.Click(pinch, "Left/Option/op3/BtnPdown");
             Assert.Equal(7, animator.GetInteger("StandType"));
-            Click(pinch, "Left/Option/op3/BtnPup");
-            Click(pinch, "Left/Option/op3/BtnPup");
+            TestGame.Click(pinch, "Left/Option/op3/BtnPup");
+            TestGame.Click(pinch, "Left/Option/op3/BtnPup");
             Assert.Equal(1, animator.GetInteger("StandType"));
-            Click(pinch, "Left/Option/op3/BtnReset");
+            TestGame.Click(pinch, "Left/Option/op3/BtnReset");
             Assert.Equal(0, animator.GetInteger("StandType"));
 
             // The camera closes in on the head and backs off for the whole body.
             Transform camera = GameObject.Find("PinchCamera/Camera").transform;
             Transform pivot = GameObject.Find("PinchCamera/fovPoint").transform;
-            Click(pinch, "Left/Option/op4/BtnPup");
+            TestGame.Click(pinch, "Left/Option/op4/BtnPup");
             Engine.Run(120);
             float near = Vector3.Distance(camera.position, pivot.position);
-            Click(pinch, "Left/Option/op4/BtnPdown");
+            TestGame.Click(pinch, "Left/Option/op4/BtnPdown");
             Engine.Run(120);
             Assert.True(Vector3.Distance(camera.position, pivot.position) > near + 5f);
             Assert.Empty(Engine.Errors);
@@ -289,21 +262,21 @@ namespace Game.Tests
         public void BuiltInPresetsShowTheirPictureAndCannotBeOverwrittenOrDeleted()
         {
             BWUIPinchView pinch = OpenCreator();
-            Click(pinch, "Right/BtnLoad");
+            TestGame.Click(pinch, "Right/BtnLoad");
             Transform presets = pinch.transform.Find("Right/ColorList/Grid");
             Assert.Contains("Claudia", Captions(presets));
             Assert.Contains("Wu May", Captions(presets));
-            Click(Item(presets, "Claudia"));
+            TestGame.Click(Item(presets, "Claudia"));
             Assert.True(Shown(pinch, "Right/Cloth"));
             // The picture copied on first launch (Claudia0.png) is found and shown.
             Texture shown = pinch.transform.Find("Right/Cloth/Texture").GetComponent<UITexture>().MainTexture;
             Assert.NotNull(shown);
             Assert.Equal(1, shown.width);
 
-            Click(pinch, "Right/BtnSave");
-            Click(pinch, "Right/save/BtnSave2");
+            TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(pinch, "Right/save/BtnSave2");
             Assert.Equal("msg429", Tip());
-            Click(pinch, "Right/save/BtnSave3");
+            TestGame.Click(pinch, "Right/save/BtnSave3");
             Assert.Equal("msg430", Tip());
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.True(File.Exists(PlayerSave.rolepath + "Claudia.txt"));
@@ -320,27 +293,27 @@ namespace Game.Tests
             BWUIPinchView pinch = OpenCreator();
             Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.75f;
             // The top's colour is picked on the palette (opening the list shows the worn one).
-            Click(pinch, "Left/BtnCloth");
-            Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
-            Click(pinch, "Right/BtnSave");
-            Click(pinch, "Right/save/BtnSave1");
+            TestGame.Click(pinch, "Left/BtnCloth");
+            TestGame.Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
+            TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(pinch, "Right/save/BtnSave1");
             Assert.True(Shown(pinch, "Down/PhotoRoot"));
-            Click(pinch, "Down/PhotoRoot/BtnYes");
+            TestGame.Click(pinch, "Down/PhotoRoot/BtnYes");
             Assert.True(Engine.RunUntil(() => Shown(pinch, "Down/NewCharactor"), 10));
             Assert.False(Shown(pinch, "Down/PhotoRoot"));
             Assert.Equal(Singleton<ServerData>.Instance.characterData.Count, pinch.transform.Find("Down/NewCharactor/RoleList/Grid").childCount);
 
             // No name: refused. Then a name already taken by a preset: refused.
-            Click(pinch, "Down/NewCharactor/BtnYes");
+            TestGame.Click(pinch, "Down/NewCharactor/BtnYes");
             Assert.Equal("msg426", Tip());
             WaitTips();
             UIInput name = pinch.transform.Find("Down/NewCharactor/UserCode").GetComponent<UIInput>();
             name.value = "Claudia";
-            Click(pinch, "Down/NewCharactor/BtnYes");
+            TestGame.Click(pinch, "Down/NewCharactor/BtnYes");
             Assert.Equal("msg419", Tip());
             WaitTips();
             name.value = "Mine";
-            Click(pinch, "Down/NewCharactor/BtnYes");
+            TestGame.Click(pinch, "Down/NewCharactor/BtnYes");
             Assert.Equal("msg422", Tip());
             Assert.False(Shown(pinch, "Down/NewCharactor"));
             Assert.True(File.Exists(PlayerSave.rolepath + "Mine2.png"));
@@ -352,7 +325,7 @@ namespace Game.Tests
 
             // Listed with its card (the photo blended into the 16x16 template).
             Transform presets = pinch.transform.Find("Right/ColorList/Grid");
-            Click(Item(presets, "Mine"));
+            TestGame.Click(Item(presets, "Mine"));
             Assert.Equal(16, pinch.transform.Find("Right/Cloth/Texture").GetComponent<UITexture>().MainTexture.width);
 
             // Outfits: a second one is added, then the first removed and the rest renumbered; the
@@ -360,36 +333,36 @@ namespace Game.Tests
             Transform outfits = pinch.transform.Find("Right/Cloth/ClothList/Grid");
             Assert.Equal(new[] { "msg4121" }, Captions(outfits));
             WaitTips();
-            Click(pinch, "Right/save/BtnSave4");
+            TestGame.Click(pinch, "Right/save/BtnSave4");
             Assert.Equal("msg420", Tip());
             Assert.Equal(new[] { "msg4121", "msg4122" }, Captions(outfits));
-            Click(Item(outfits, "msg4121"));
-            Click(pinch, "Right/save/BtnSave6");
+            TestGame.Click(Item(outfits, "msg4121"));
+            TestGame.Click(pinch, "Right/save/BtnSave6");
             ChooseYes();
             Assert.Equal(new[] { "msg4121" }, Captions(outfits));
             Assert.Single(new PlayerSave("Mine").clothSave);
             WaitTips();
-            Click(Item(outfits, "msg4121"));
-            Click(pinch, "Right/save/BtnSave6");
+            TestGame.Click(Item(outfits, "msg4121"));
+            TestGame.Click(pinch, "Right/save/BtnSave6");
             Assert.Equal("msg427", Tip());
 
             // Loading a built-in preset puts a new avatar with default sliders; loading this one with
             // its outfit brings its face back.
-            Click(pinch, "Right/BtnLoad");
+            TestGame.Click(pinch, "Right/BtnLoad");
             Transform before = Avatar();
-            Click(Item(presets, "Claudia"));
-            Click(pinch, "Right/load/BtnLoad1");
+            TestGame.Click(Item(presets, "Claudia"));
+            TestGame.Click(pinch, "Right/load/BtnLoad1");
             Assert.True(before == null);
             Assert.Equal(1f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
-            Click(Item(presets, "Mine"));
-            Click(Item(outfits, "msg4121"));
-            Click(pinch, "Right/load/BtnLoad3");
+            TestGame.Click(Item(presets, "Mine"));
+            TestGame.Click(Item(outfits, "msg4121"));
+            TestGame.Click(pinch, "Right/load/BtnLoad3");
             Assert.Equal(1.05f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
             Assert.NotNull(Avatar().Find("shirtMesh"));
 
             // Deleted after a yes: gone from the list and from disk, pictures too.
-            Click(pinch, "Right/BtnSave");
-            Click(pinch, "Right/save/BtnSave3");
+            TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(pinch, "Right/save/BtnSave3");
             ChooseYes();
             Assert.DoesNotContain("Mine", Captions(presets));
             Assert.False(File.Exists(PlayerSave.rolepath + "Mine.txt"));
@@ -400,8 +373,8 @@ namespace Game.Tests
         [Fact]
         public void ShopTriesOnRecoloursAndBuysWithGold()
         {
-            BWUIMain menu = StartToMain(("PlayerGold", "1000"));
-            Click(menu, "Down/MallButton");
+            BWUIMain menu = StartToMain(1000);
+            TestGame.Click(menu, "Down/MallButton");
             BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
             Transform model = GameObject.Find("modelTrans").transform.Find("Modelbody(Clone)");
             Transform left = store.transform.Find("Left/SelectList/Grid");
@@ -410,17 +383,17 @@ namespace Game.Tests
             Assert.False(Shown(store, "Down/BtnYes"));
 
             // Tops for sale: only the locked jacket; it is tried on at once, the shirt taken off.
-            Click(Item(left, "rphuiname8"));
+            TestGame.Click(Item(left, "rphuiname8"));
             Assert.Equal(new[] { "Cloth7" }, Captions(items));
             Assert.Equal("500", Item(items, "Cloth7").transform.Find("price").GetComponent<UILabel>().text);
             Assert.NotNull(model.Find("jacketMesh"));
             Assert.Null(model.Find("shirtMesh"));
-            Click(Item(items, "Cloth7"));
+            TestGame.Click(Item(items, "Cloth7"));
             Assert.True(Shown(store, "Down/BtnYes"));
             store.transform.Find("Right/Palette/Hue").GetComponent<UISlider>().value = 0.3f;
             Assert.NotEqual(Color.white, model.Find("jacketMesh").GetComponent<SkinnedMeshRenderer>().material.GetColor("_Color1"));
 
-            Click(store, "Down/BtnYes");
+            TestGame.Click(store, "Down/BtnYes");
             Assert.Equal("msg500", GameObject.Find("TipsContainer/ChoiceBox/ContentLabel").GetComponent<UILabel>().text);
             ChooseYes();
             Assert.Equal(500, Singleton<ServerData>.Instance.playerData.PlayerGold);
@@ -432,7 +405,7 @@ namespace Game.Tests
             Assert.Equal("msg501", Tip());
 
             // Leaving removes the model.
-            Click(store, "Container/BackButton");
+            TestGame.Click(store, "Container/BackButton");
             Assert.Null(GameObject.Find("modelTrans").transform.Find("Modelbody(Clone)"));
             Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.Empty(Engine.Errors);
@@ -441,12 +414,12 @@ namespace Game.Tests
         [Fact]
         public void ShopRefusesWhenTheGoldIsShort()
         {
-            BWUIMain menu = StartToMain(("PlayerGold", "100"));
-            Click(menu, "Down/MallButton");
+            BWUIMain menu = StartToMain(100);
+            TestGame.Click(menu, "Down/MallButton");
             BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
-            Click(Item(store.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
-            Click(Item(store.transform.Find("Right/PinchList/Grid"), "Cloth7"));
-            Click(store, "Down/BtnYes");
+            TestGame.Click(Item(store.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
+            TestGame.Click(Item(store.transform.Find("Right/PinchList/Grid"), "Cloth7"));
+            TestGame.Click(store, "Down/BtnYes");
             Assert.Equal("msg499", Tip());
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.Equal(100, Singleton<ServerData>.Instance.playerData.PlayerGold);

@@ -1,6 +1,3 @@
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 using UnityEngine;
 
@@ -31,39 +28,6 @@ namespace Game.Tests
         private static ActionManager Actions(PlayerEntity player)
         {
             return player.GetComponent<ActionManager>();
-        }
-
-        /// <summary>
-        /// Logs in to the main menu, then sets the fighters, players and mode as the versus view does
-        /// and loads the map scene; returns once the opening banners are over and input is open.
-        /// </summary>
-        private static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia")
-        {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                ((IDictionary)field.GetValue(null)).Clear();
-            }
-            Singleton<RoundData>.Instance.resetRound();
-            ScenesMansger.IsGameOver = false;
-            Time.timeScale = 1f;
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-
-            ServerData data = Singleton<ServerData>.Instance;
-            ScenesMansger.FightType = FightType.LocalVS;
-            PlayerSave.P1Save = new PlayerSave(p1);
-            PlayerSave.P2Save = new PlayerSave(p2);
-            data.nativeData[1] = new NativeData(data.playerData.PlayerName, PlayerType.Local, PlayerSave.P1Save);
-            data.nativeData[2] = new NativeData("PLAYER2", PlayerType.Local, PlayerSave.P2Save);
-            data.setCurrentFightMode(modeId);
-            BWUILoadingView.LoadingLevel("street");
-            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
         }
 
         /// <summary>
@@ -104,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void RoundRunsFromIntroToKnockOut()
         {
-            StartFight();
+            TestGame.StartFight();
             Assert.Equal("60", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text);
             Assert.Equal(StateType.Idle, Actions(P1).GetCurrentActionStateType());
             Assert.Equal(StateType.Idle, Actions(P2).GetCurrentActionStateType());
@@ -140,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void TimeOutGivesTheRoundToTheFighterWithMoreLife()
         {
-            StartFight();
+            TestGame.StartFight();
             Close();
             Attack(KeyCode.U, StateType.IdlePunch);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
@@ -170,7 +134,7 @@ namespace Game.Tests
         [Fact]
         public void GuardTakesLessDamageFromTheGuardsParryButAThrowGoesThrough()
         {
-            StartFight();
+            TestGame.StartFight();
             RoleAttributeInfo attacker = Singleton<ServerData>.Instance.nativeData[1].Attribute;
             RoleAttributeInfo guard = Singleton<ServerData>.Instance.nativeData[2].Attribute;
             float attackerParry = attacker.RoleParryReduction;
@@ -210,7 +174,7 @@ namespace Game.Tests
         [Fact]
         public void HitsChainIntoACombo()
         {
-            StartFight();
+            TestGame.StartFight();
             Close();
             // Three blows land while player 2 is still reeling: the combo counts 1, 2, 3, and the
             // third is scaled to 0.8 by the count it makes.
@@ -237,7 +201,7 @@ namespace Game.Tests
         [Fact]
         public void HitsFillEnergyAndTheLoserAnger()
         {
-            StartFight();
+            TestGame.StartFight();
             Close();
             Attack(KeyCode.I, StateType.IdleKick);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
@@ -253,7 +217,7 @@ namespace Game.Tests
         [Fact]
         public void AttackStagesPlayAtTheSpeedTheirTimesGive()
         {
-            StartFight();
+            TestGame.StartFight();
             // The kick (1 s clip) has stages at 0.2 and 0.6 lasting 100, 800 and 200 ms: speed 2,
             // then 0.5 while the attack stage lasts, then 2.
             Attack(KeyCode.I, StateType.IdleKick);
@@ -273,7 +237,7 @@ namespace Game.Tests
         [Fact]
         public void AnEffectHitsInItsFirstFrameWindowAndStepsOneEntryAtATime()
         {
-            StartFight();
+            TestGame.StartFight();
             // Player 1's effect (as a skill's projectile prefab holds it) sits on player 2's chest:
             // two frame windows of 0.2 s with one box each, three hit entries.
             GameObject go = new GameObject("Effect");

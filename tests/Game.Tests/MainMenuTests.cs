@@ -1,3 +1,4 @@
+using Steamworks;
 using Xunit;
 using UnityEngine;
 
@@ -14,38 +15,6 @@ namespace Game.Tests
             get { return SingletonBase<BWUIManager>.Instants; }
         }
 
-        /// <summary>
-        /// A new start up to scene "Main" through Enter, the login and Loading; the settings given
-        /// are saved before the login, as an earlier run would have left them.
-        /// </summary>
-        private static void StartToMain(params (string key, int value)[] saved)
-        {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            ScenesMansger.NowInterface = NowInterface.None;
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            foreach (var setting in saved)
-            {
-                PlayerSave.saveSetting(setting.key, setting.value);
-            }
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Engine.Step();
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-        }
-
-        private static void Click(Component view, string path)
-        {
-            Click(view.transform.Find(path).gameObject);
-        }
-
         private static string Text(Transform at, string path)
         {
             return at.Find(path).GetComponent<UILabel>().text;
@@ -59,18 +28,23 @@ namespace Game.Tests
         [Fact]
         public void MenuShowsGoldAndOpensViewsAsAStack()
         {
-            StartToMain(("isFirst", 1), ("PlayerGold", 1200), ("Ticket", 7));
+            // Gold and tickets are the ones Steam keeps for the player.
+            TestGame.Fresh();
+            TestGame.ClearSaves();
+            SteamUserStats.SetStat("playGold", 1200);
+            SteamUserStats.SetStat("playTicket", 7);
+            TestGame.Login(("isFirst", 1));
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.Equal("1200", Text(BWUI.Instance.transform, "Container/Gold/Label"));
             Assert.Equal("7", Text(BWUI.Instance.transform, "Container/Ticket/Label"));
             Assert.False(Shown(BWUI.Instance, "helpRoot"));
 
-            Click(BWUI.Instance, "Container/Email");
+            TestGame.Click(BWUI.Instance, "Container/Email");
             BWUIEmailView mail = Assert.IsType<BWUIEmailView>(Views.NowShowView);
             Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUIEmailView }, Views.GetOpenViewList());
             Assert.False(menu.gameObject.activeSelf);
 
-            Click(mail, "Container/BackButton");
+            TestGame.Click(mail, "Container/BackButton");
             Assert.Same(menu, Views.NowShowView);
             Assert.Equal(new[] { BWViewType.BWUIMain }, Views.GetOpenViewList());
             Assert.True(menu.gameObject.activeSelf);
@@ -78,7 +52,7 @@ namespace Game.Tests
 
             // Opened again, the same view comes back on top; a purchase elsewhere raises the gold
             // change that the frame's labels follow.
-            Click(BWUI.Instance, "Container/Email");
+            TestGame.Click(BWUI.Instance, "Container/Email");
             Assert.Same(mail, Views.NowShowView);
             Singleton<ServerData>.Instance.playerData.PlayerGold = 900;
             EventManager.TriggerEvent(EventManager.EventType.goldchange);
@@ -89,15 +63,15 @@ namespace Game.Tests
         [Fact]
         public void FirstRunOffersTheTutorialAndAnOldHandGoesToTheMenu()
         {
-            StartToMain();
+            TestGame.StartToMain();
             Assert.True(Shown(BWUI.Instance, "helpRoot"));
             Assert.True(Views.NowShowView == null);
 
-            Click(BWUI.Instance, "helpRoot/Spriteback");
+            TestGame.Click(BWUI.Instance, "helpRoot/Spriteback");
             Assert.False(Shown(BWUI.Instance, "helpRoot"));
             Assert.True(Shown(BWUI.Instance, "NewGuide"));
 
-            Click(BWUI.Instance, "NewGuide/OldPlayer/OldGuideButton");
+            TestGame.Click(BWUI.Instance, "NewGuide/OldPlayer/OldGuideButton");
             Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.False(Shown(BWUI.Instance, "NewGuide"));
             Assert.Equal(1, PlayerSave.loadInt("isFirst"));
@@ -113,9 +87,9 @@ namespace Game.Tests
         [Fact]
         public void FirstRunNewPlayerStartsTheTutorialFight()
         {
-            StartToMain();
-            Click(BWUI.Instance, "helpRoot/Spriteback");
-            Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
+            TestGame.StartToMain();
+            TestGame.Click(BWUI.Instance, "helpRoot/Spriteback");
+            TestGame.Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
 
             Assert.Equal(FightType.Guide, ScenesMansger.FightType);
             Assert.Equal(12, ScenesMansger.FightModeID);
@@ -132,24 +106,24 @@ namespace Game.Tests
         [Fact]
         public void SubMenusShowOneAtATimeAndCloseWhenTheMenuReturns()
         {
-            StartToMain(("isFirst", 1), ("StoryStage", 3));
+            TestGame.StartToMain(("isFirst", 1), ("StoryStage", 3));
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
 
-            Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/vsButton");
             Assert.True(Shown(menu, "Down/VS"));
-            Click(menu, "Down/trainingButton");
+            TestGame.Click(menu, "Down/trainingButton");
             Assert.True(Shown(menu, "Down/Train"));
             Assert.False(Shown(menu, "Down/VS"));
 
             // Saved story progress: the resume box asks first; declining keeps a new run from
             // checkpoint 0 with the difficulty menu shown.
-            Click(menu, "Down/storyButton");
+            TestGame.Click(menu, "Down/storyButton");
             Assert.True(Shown(menu, "Down/Hard"));
             Assert.False(Shown(menu, "Down/Train"));
             Transform box = GameObject.Find("TipsContainer/ChoiceBox").transform;
             Assert.Equal("msg504", Text(box, "ContentLabel"));
             Assert.Equal("msg505", Text(box, "OKButton/Label"));
-            Click(box, "CancelButton");
+            TestGame.Click(box, "CancelButton");
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.Equal(0, ScenesMansger.CheckpointID);
             Assert.Equal(FightType.HeroStory, ScenesMansger.FightType);
@@ -158,8 +132,8 @@ namespace Game.Tests
             Assert.Equal("msg490", Text(menu.transform, "Info/cmdInfo"));
 
             // Back from another view, the sub-menus are closed and the mode is forgotten.
-            Click(BWUI.Instance, "Container/Email");
-            Click(Views.NowShowView, "Container/BackButton");
+            TestGame.Click(BWUI.Instance, "Container/Email");
+            TestGame.Click(Views.NowShowView, "Container/BackButton");
             Assert.False(Shown(menu, "Down/Hard"));
             Assert.Equal(FightType.None, ScenesMansger.FightType);
             Assert.Empty(Engine.Errors);
@@ -168,18 +142,18 @@ namespace Game.Tests
         [Fact]
         public void ExitAsksFirstAndQuitsOnlyOnYes()
         {
-            StartToMain(("isFirst", 1));
+            TestGame.StartToMain(("isFirst", 1));
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
 
-            Click(menu, "Down/ExitButton");
+            TestGame.Click(menu, "Down/ExitButton");
             Transform box = GameObject.Find("TipsContainer/ChoiceBox").transform;
             Assert.Equal("msg480", Text(box, "ContentLabel"));
-            Click(box, "CancelButton");
+            TestGame.Click(box, "CancelButton");
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.False(Engine.QuitRequested);
 
-            Click(menu, "Down/ExitButton");
-            Click(GameObject.Find("TipsContainer/ChoiceBox").transform, "OKButton");
+            TestGame.Click(menu, "Down/ExitButton");
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform, "OKButton");
             Assert.True(Engine.QuitRequested);
             Assert.Empty(Engine.Errors);
         }
@@ -187,18 +161,18 @@ namespace Game.Tests
         [Fact]
         public void NoticesFillTwoSlotsAndFadeAway()
         {
-            StartToMain(("isFirst", 1));
+            TestGame.StartToMain(("isFirst", 1));
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
             Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
 
             // The club is locked until story unlocks it: a notice says so.
-            Click(menu, "Down/DanceButton");
+            TestGame.Click(menu, "Down/DanceButton");
             Assert.Equal("msg503", Text(slots, "Transform2/dynamicTopTip1/ContentLabel"));
-            Click(menu, "Down/vsButton");
-            Click(menu, "Down/VS/FightClubButton");
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/FightClubButton");
             Assert.Equal("msg219", Text(slots, "Transform1/dynamicTopTip2/ContentLabel"));
             // Both slots taken: a third notice is dropped.
-            Click(menu, "Down/VS/FightClubButton");
+            TestGame.Click(menu, "Down/VS/FightClubButton");
             Assert.Equal(1, slots.Find("Transform1").childCount);
             Assert.Equal(1, slots.Find("Transform2").childCount);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using SteamMultiplayer.Core;
 using SteamMultiplayer.Framework;
 using SteamMultiplayer.Lobby;
@@ -31,13 +30,6 @@ namespace Game.Tests
         private static void Fresh()
         {
             TestGame.Fresh();
-            SteamStandIn.Reset();
-            NetworkControl.PlayerList.Clear();
-            EventManager.ClearAllListener();
-            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                ((System.Collections.IDictionary)field.GetValue(null)).Clear();
-            }
             rival = SteamStandIn.AddUser("Rival");
         }
 
@@ -48,17 +40,10 @@ namespace Game.Tests
         {
             Fresh();
             TestGame.ClearSaves();
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Host.SelectScene.BuildStage();
-            Engine.Step();
+            TestGame.Login(("isFirst", 1));
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
-            Click(menu.transform.Find("Down/vsButton").gameObject);
-            Click(menu.transform.Find("Down/VS/NetvsButton").gameObject);
+            TestGame.Click(menu.transform.Find("Down/vsButton").gameObject);
+            TestGame.Click(menu.transform.Find("Down/VS/NetvsButton").gameObject);
             return Assert.IsType<BWUIVSNet>(Views.NowShowView);
         }
 
@@ -75,12 +60,6 @@ namespace Game.Tests
             tile.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
             Engine.Step();
             return map;
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
         }
 
         private static void Press(KeyCode key)

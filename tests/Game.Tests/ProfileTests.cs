@@ -26,7 +26,6 @@ namespace Game.Tests
             TestGame.ClearSaves();
             // The save folder the first launch made.
             System.IO.Directory.CreateDirectory(PlayerSave.savepath);
-            SteamStandIn.Reset();
             Views.ClearOpenQueue();
             Host.Scenes.RegisterAll();
         }
@@ -67,12 +66,6 @@ namespace Game.Tests
             SteamUserStats.UploadLeaderboardScore(found, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate, score, null, 0);
             SteamAPI.RunCallbacks();
             SteamStandIn.CurrentUser = me;
-        }
-
-        private static void Click(Component view, string path)
-        {
-            view.transform.Find(path).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
         }
 
         private static string Text(Transform at, string path)
@@ -134,7 +127,7 @@ namespace Game.Tests
             Assert.Equal("menu182: CINFONAME3", Text(info, "highLabel"));
             Assert.Equal(64, info.Find("HeadSpr").GetComponent<UITexture>().MainTexture.width);
 
-            Click(view, "Left/sys2Button");
+            TestGame.Click(view, "Left/sys2Button");
             Assert.False(view.transform.Find("Head").gameObject.activeSelf);
             List<Transform> achievements = ShownRows(view, "Achievement/GroupList/Scroll View/Grid");
             Assert.Equal(8, achievements.Count);
@@ -146,7 +139,7 @@ namespace Game.Tests
             Assert.Equal("msg246", Text(achievements[2], "lblIsState"));
 
             // Experience board: the own score is uploaded first, then the top 8 come back, best first.
-            Click(view, "Left/sys3Button");
+            TestGame.Click(view, "Left/sys3Button");
             Engine.Run(5);
             Assert.Equal("7", Text(view.transform, "Rank/lblRankPoint"));
             List<Transform> ranks = ShownRows(view, "Rank/Scroll View/Grid");
@@ -159,7 +152,7 @@ namespace Game.Tests
             Assert.Equal("msg216 : 2000", Text(ranks[7], "lblPlayerValue"));
             Assert.NotNull(ranks[7].Find("HeadTexture").GetComponent<UITexture>().MainTexture);
 
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Container/BackButton");
             Assert.Null(Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
@@ -179,14 +172,14 @@ namespace Game.Tests
             Score("PlayerAch", "Rival2", 60);
             Start();
             BWUIPlayerInfo view = OpenProfile();
-            Click(view, "Left/sys3Button");
+            TestGame.Click(view, "Left/sys3Button");
             Engine.Run(5);
             Assert.Equal("10", Text(view.transform, "Rank/lblRankPoint"));
             Assert.DoesNotContain(ShownRows(view, "Rank/Scroll View/Grid"), row => Text(row, "lblPlayerName") == "Player");
 
             // The achievement board takes the points earned (200): the same rows are reused and the
             // five left over are hidden.
-            Click(view, "Left/sys4Button");
+            TestGame.Click(view, "Left/sys4Button");
             Engine.Run(5);
             Assert.Equal("2", Text(view.transform, "Rank/lblRankPoint"));
             List<Transform> ranks = ShownRows(view, "Rank/Scroll View/Grid");
@@ -254,7 +247,7 @@ namespace Game.Tests
             Assert.False(rows[1].Find("lblContent").gameObject.activeSelf);
 
             // Read unfolds the body and grows the row.
-            Click(rows[1], "btnRead");
+            TestGame.Click(rows[1], "btnRead");
             Engine.Run(30);
             Assert.True(rows[1].Find("lblContent").gameObject.activeSelf);
             Assert.Equal("500 gold", Text(rows[1], "lblContent"));

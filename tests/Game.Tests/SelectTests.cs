@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using Xunit;
 using UnityEngine;
 
@@ -23,48 +23,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start up to the main menu (settings saved as an earlier run left them), with the stand
-        /// points and avatar system of the select views.
+        /// A start up to the main menu (settings saved as an earlier run left them), where the stand
+        /// points and avatar system of the select views are.
         /// </summary>
-        private static BWUIMain StartToMenu(params (string key, string value)[] saved)
+        private static BWUIMain StartToMenu(params (string key, object value)[] saved)
         {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            ClearObjectCache();
             ScenesMansger.ArcMaps.Clear();
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            foreach (var setting in saved)
-            {
-                PlayerSave.saveSetting(setting.key, setting.value);
-            }
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Host.SelectScene.BuildStage();
-            Engine.Step();
+            TestGame.StartToMain(saved.Prepend(("isFirst", 1)).ToArray());
             return Assert.IsType<BWUIMain>(Views.NowShowView);
-        }
-
-        // ObjectCache keeps prefabs for the process; each test's engine has new ones.
-        private static void ClearObjectCache()
-        {
-            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                ((System.Collections.IDictionary)field.GetValue(null)).Clear();
-            }
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-        }
-
-        private static void Click(Component view, string path)
-        {
-            Click(view.transform.Find(path).gameObject);
         }
 
         /// <summary>
@@ -102,8 +68,8 @@ namespace Game.Tests
         public void LocalVersusBothPickThenMapLoadsWithTwoLocalPlayers()
         {
             BWUIMain menu = StartToMenu();
-            Click(menu, "Down/vsButton");
-            Click(menu, "Down/VS/LocalvsButton");
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/LocalvsButton");
             BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
             Assert.Equal(FightType.LocalVS, ScenesMansger.FightType);
             Assert.Equal(10, view.transform.Find("Left/ARCRoleList/Grid").childCount);
@@ -153,13 +119,13 @@ namespace Game.Tests
         public void RandomButtonPicksASavedFighterAndRandomMapAKnownScene()
         {
             BWUIMain menu = StartToMenu();
-            Click(menu, "Down/vsButton");
-            Click(menu, "Down/VS/LocalvsButton");
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/LocalvsButton");
             BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
             GameObject random = view.transform.Find("queMarkButton").gameObject;
 
             // A click shows the question-mark model in player 1's place; a double click draws.
-            Click(random);
+            TestGame.Click(random);
             Assert.Equal("wenhao(Clone)", GameObject.Find("1Ppoint").transform.GetChild(0).name);
             random.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
             Assert.Contains(PlayerSave.P1Save.name, PlayerSave.AllFileSaved.Keys);
@@ -189,8 +155,8 @@ namespace Game.Tests
         public void MapsWaitForBothSidesAndEscapeUnlocksASide()
         {
             BWUIMain menu = StartToMenu();
-            Click(menu, "Down/vsButton");
-            Click(menu, "Down/VS/LocalvsButton");
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/LocalvsButton");
             BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
             Press(KeyCode.U);
             Press(KeyCode.U);
@@ -210,7 +176,7 @@ namespace Game.Tests
             Assert.Equal(12, view.transform.Find("MapList/Grid").childCount);
 
             // Back leaves for the menu and takes the previews away.
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Container/BackButton");
             Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
             Engine.Step();
@@ -223,8 +189,8 @@ namespace Game.Tests
         public void ArcadeShufflesAndSavesTheStagesThenFacesTheStageFighter()
         {
             BWUIMain menu = StartToMenu();
-            Click(menu, "Down/ArcButton");
-            Click(menu, "Down/Hard/H3Button");
+            TestGame.Click(menu, "Down/ArcButton");
+            TestGame.Click(menu, "Down/Hard/H3Button");
             BWUIArcade view = Assert.IsType<BWUIArcade>(Views.NowShowView);
             Assert.Equal(3, PlayerSave.loadInt("ArcadeDifficult"));
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, Sorted(ScenesMansger.ArcMaps.GetRange(0, 9)));
@@ -254,8 +220,8 @@ namespace Game.Tests
         {
             // Stage 3 of a saved order: the resume box restores order, stage and difficulty.
             BWUIMain menu = StartToMenu(("ArcadeStage", "3"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"), ("ArcadeDifficult", "4"));
-            Click(menu, "Down/ArcButton");
-            Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            TestGame.Click(menu, "Down/ArcButton");
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
             Assert.IsType<BWUIArcade>(Views.NowShowView);
             Assert.Equal(4, PlayerSave.difficult);
             Assert.Equal(new List<int> { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 }, ScenesMansger.ArcMaps);
@@ -267,8 +233,8 @@ namespace Game.Tests
 
             // Every stage played: a new order is drawn and play starts again at its first stage.
             menu = StartToMenu(("ArcadeStage", "10"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"));
-            Click(menu, "Down/ArcButton");
-            Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            TestGame.Click(menu, "Down/ArcButton");
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
             Press(KeyCode.U);
             Press(KeyCode.U);
             RunToLoading();
@@ -285,8 +251,8 @@ namespace Game.Tests
         public void StoryDialogueLeadsToTheStageFight()
         {
             BWUIMain menu = StartToMenu();
-            Click(menu, "Down/storyButton");
-            Click(menu, "Down/Hard/H2Button");
+            TestGame.Click(menu, "Down/storyButton");
+            TestGame.Click(menu, "Down/Hard/H2Button");
             BWUIStory story = Assert.IsType<BWUIStory>(Views.NowShowView);
             Assert.Equal(2, PlayerSave.loadInt("StoryDifficult"));
             // Chart 101: the scene alone, then on by itself to 102, where Yulia speaks and the
@@ -299,7 +265,7 @@ namespace Game.Tests
             Engine.Run(120);
             Assert.Equal("chart102", Text(story, "RivalInfo/chartContent"));
 
-            Click(story, "NextButton");
+            TestGame.Click(story, "NextButton");
             Assert.Equal("chart103", Text(story, "RivalInfo/chartContent"));
             Assert.Equal("Claudia", Text(story, "RivalInfo/rivalname"));
             Assert.False(story.transform.Find("NextButton").gameObject.activeSelf);
@@ -308,7 +274,7 @@ namespace Game.Tests
             Assert.True(story.transform.Find("RivalInfo/tips").gameObject.activeSelf);
             Assert.Equal("FMtitle1", Text(story, "RivalInfo/tips/tipstitle"));
 
-            Click(story, "StartButton");
+            TestGame.Click(story, "StartButton");
             RunToLoading();
             Assert.Equal("future", BWUILoadingView.sceneName);
             Assert.Equal(FightType.HeroStory, ScenesMansger.FightType);
@@ -325,12 +291,8 @@ namespace Game.Tests
         public void StoryEpilogueClearsTheStoryAndOpensTheClub()
         {
             BWUIMain menu = StartToMenu(("StoryStage", "11"), ("StoryDifficult", "3"));
-            GameObject steam = new GameObject("SteamManager");
-            steam.AddComponent<SteamManager>();
-            steam.AddComponent<AchievementManager>();
-            Engine.Run(3);
-            Click(menu, "Down/storyButton");
-            Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            TestGame.Click(menu, "Down/storyButton");
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
             BWUIStory story = Assert.IsType<BWUIStory>(Views.NowShowView);
             Assert.Equal(3, PlayerSave.difficult);
             Assert.Equal("chart1201", Text(story, "RivalInfo/chartContent"));
@@ -347,7 +309,7 @@ namespace Game.Tests
             Assert.True(cleared);
 
             // The end panel's button goes to the club.
-            Click(story, "StoryEndPanel/BackButton");
+            TestGame.Click(story, "StoryEndPanel/BackButton");
             Assert.Equal("DanceStage", BWUILoadingView.sceneName);
             Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
             Assert.Empty(Engine.Errors);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Steamworks;
 using Xunit;
 using UnityEngine;
@@ -23,31 +24,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start up to the main menu through Enter, the login and Loading. With clear, the saves go
-        /// first (a first launch); the settings given are saved before the login, as an earlier run
-        /// would have left them.
+        /// A start up to the main menu (TestGame.StartToMain). Without clear, the saves of the run
+        /// before are kept (a later start).
         /// </summary>
-        private static void StartToMain(bool clear, params (string key, int value)[] saved)
+        private static void StartToMain(bool clear, params (string key, object value)[] saved)
         {
             TestGame.Fresh();
             if (clear)
             {
                 TestGame.ClearSaves();
             }
-            SteamStandIn.Reset();
-            ScenesMansger.NowInterface = NowInterface.None;
-            ScenesMansger.FightType = FightType.None;
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            foreach (var setting in saved)
-            {
-                PlayerSave.saveSetting(setting.key, setting.value);
-            }
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Engine.Step();
+            TestGame.Login(saved.Prepend(("isFirst", 1)).ToArray());
         }
 
         /// <summary>
@@ -55,19 +42,8 @@ namespace Game.Tests
         /// </summary>
         private static BWUISystemView OpenSettings()
         {
-            Click(Views.NowShowView, "Down/SystemButton");
+            TestGame.Click(Views.NowShowView, "Down/SystemButton");
             return Assert.IsType<BWUISystemView>(Views.NowShowView);
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-        }
-
-        private static void Click(Component view, string path)
-        {
-            Click(view.transform.Find(path).gameObject);
         }
 
         private static T Part<T>(Component view, string path) where T : Component
@@ -125,9 +101,9 @@ namespace Game.Tests
         /// </summary>
         private static void Capture(BWUISystemView view, string playerButton, params KeyCode[] keys)
         {
-            Click(view, "Left/sys2Button");
-            Click(view, "sys1/" + playerButton);
-            Click(view, "sys1/Btnreset2");
+            TestGame.Click(view, "Left/sys2Button");
+            TestGame.Click(view, "sys1/" + playerButton);
+            TestGame.Click(view, "sys1/Btnreset2");
             Engine.Run(61);
             foreach (KeyCode key in keys)
             {
@@ -145,13 +121,13 @@ namespace Game.Tests
             Assert.True(Shown(view, "sys10"));
 
             // The key tab shows player 1's defaults.
-            Click(view, "Left/sys2Button");
+            TestGame.Click(view, "Left/sys2Button");
             Assert.False(Shown(view, "sys10"));
             Assert.True(Shown(view, "sys1"));
             Assert.Equal("PLAYER1 msg454", Text(view, "sys1/SystemLabel"));
             Assert.Equal(new[] { "A", "D", "W", "S", "U", "I", "J", "K" }, KeyNames(view));
 
-            Click(view, "sys1/Btnreset2");
+            TestGame.Click(view, "sys1/Btnreset2");
             Assert.True(Shown(view, "sys1/KeySystem"));
             Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key8/Key"));
             Engine.Run(61);
@@ -175,7 +151,7 @@ namespace Game.Tests
             Assert.Equal(new List<string> { "LeftArrow", "RightArrow", "UpArrow", "DownArrow", "Keypad4", "Keypad5", "Z", "X" }, PlayerSave.steamcontrl[0].Keysave);
             Assert.Equal("Keypad0", PlayerSave.steamcontrl[1].Keysave[7]);
 
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Container/BackButton");
             Assert.Same(menu, Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
@@ -189,9 +165,9 @@ namespace Game.Tests
             Capture(view, "BtnPlayer2", KeyCode.J);
 
             // Tabs, player buttons and back wait for the capture; mouse buttons are not taken.
-            Click(view, "Left/sys3Button");
-            Click(view, "sys1/BtnPlayer1");
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Left/sys3Button");
+            TestGame.Click(view, "sys1/BtnPlayer1");
+            TestGame.Click(view, "Container/BackButton");
             Press(KeyCode.Mouse0);
             Assert.True(Shown(view, "sys1"));
             Assert.False(Shown(view, "sys2"));
@@ -203,7 +179,7 @@ namespace Game.Tests
             Press(KeyCode.J);
             Assert.Equal("msg452", Text(ChoiceBox, "ContentLabel"));
             Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
-            Click(ChoiceBox, "OKButton");
+            TestGame.Click(ChoiceBox, "OKButton");
             Engine.Run(35);
             Assert.Null(ChoiceBox);
             Assert.Equal("J", Text(view, "sys1/KeySystem/Key7/Key"));
@@ -214,7 +190,7 @@ namespace Game.Tests
             Assert.Equal(new List<string> { "J", "J", "K", "L", "Alpha1", "Alpha2", "Alpha3", "Alpha4" }, PlayerSave.steamcontrl[1].Keysave);
             Assert.Equal("A", PlayerSave.steamcontrl[0].Keysave[0]);
 
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Container/BackButton");
             Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.Empty(Engine.Errors);
         }
@@ -227,21 +203,21 @@ namespace Game.Tests
             Capture(view, "BtnPlayer1", KeyCode.Q, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.G, KeyCode.H, KeyCode.B);
             Assert.Equal("Q", PlayerSave.steamcontrl[0].Keysave[0]);
 
-            Click(view, "sys1/Btnreset3");
+            TestGame.Click(view, "sys1/Btnreset3");
             Assert.Equal("menu188", Text(ChoiceBox, "ContentLabel"));
-            Click(ChoiceBox, "CancelButton");
+            TestGame.Click(ChoiceBox, "CancelButton");
             Assert.True(File.Exists(JoyFile));
 
-            Click(view, "sys1/Btnreset3");
-            Click(ChoiceBox, "OKButton");
+            TestGame.Click(view, "sys1/Btnreset3");
+            TestGame.Click(ChoiceBox, "OKButton");
             Assert.False(File.Exists(JoyFile));
             Assert.Equal("menu189", Text(view, "sys1/Tips"));
             Assert.False(Shown(view, "sys1/KeySystem"));
             Assert.Equal("A", PlayerSave.steamcontrl[0].Keysave[0]);
 
             // Shown again from the key tab, the defaults are listed.
-            Click(view, "Left/sys1Button");
-            Click(view, "Left/sys2Button");
+            TestGame.Click(view, "Left/sys1Button");
+            TestGame.Click(view, "Left/sys2Button");
             Assert.Equal(new[] { "A", "D", "W", "S", "U", "I", "J", "K" }, KeyNames(view));
             Assert.Empty(Engine.Errors);
         }
@@ -251,7 +227,7 @@ namespace Game.Tests
         {
             StartToMain(true, ("bgmVolume", 800), ("effVolume", 300));
             BWUISystemView view = OpenSettings();
-            Click(view, "Left/sys4Button");
+            TestGame.Click(view, "Left/sys4Button");
             UISlider music = Part<UISlider>(view, "sys3/MusicSlider");
             UISlider sound = Part<UISlider>(view, "sys3/SoundSlider");
             Assert.Equal(0.8f, music.value, 3);
@@ -276,7 +252,7 @@ namespace Game.Tests
         {
             StartToMain(true);
             BWUISystemView view = OpenSettings();
-            Click(view, "Left/sys3Button");
+            TestGame.Click(view, "Left/sys3Button");
             Assert.Equal("msg496AUTO", Text(view, "sys2/TheSystem/BtnvideoSetting1/Label"));
             Assert.Equal("msg49760FPS", Text(view, "sys2/TheSystem/BtnvideoSetting2/Label"));
             Assert.Equal("msg4984X", Text(view, "sys2/TheSystem/BtnvideoSetting3/Label"));
@@ -284,7 +260,7 @@ namespace Game.Tests
             Assert.True(Screen.fullScreen);
 
             // Windowed, not confirmed within 10 s: back to full screen, the box closed.
-            Click(view, "sys2/TheSystem/st02");
+            TestGame.Click(view, "sys2/TheSystem/st02");
             Assert.False(Screen.fullScreen);
             Assert.Equal("msg495", Text(ChoiceBox, "ContentLabel"));
             Engine.Run(610);
@@ -303,7 +279,7 @@ namespace Game.Tests
 
             // Confirmed, it stays; frame rate and anti-aliasing apply at once.
             size.value = "1600*900";
-            Click(ChoiceBox, "OKButton");
+            TestGame.Click(ChoiceBox, "OKButton");
             Engine.Run(610);
             Assert.Equal(1600, Screen.width);
             Assert.Equal(900, Screen.height);
@@ -312,11 +288,11 @@ namespace Game.Tests
             Assert.Equal(-1, PlayerSave.loadInt("FrameRate"));
             rate.value = "30FPS";
             Part<UIPopupList>(view, "sys2/TheSystem/BtnvideoSetting3").value = "8X";
-            Click(view, "sys2/TheSystem/BtnvideoSetting4");
+            TestGame.Click(view, "sys2/TheSystem/BtnvideoSetting4");
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(8, QualitySettings.antiAliasing);
             Assert.Equal(0, QualitySettings.vSyncCount);
-            Click(view, "sys2/TheSystem/BtnvideoSetting5");
+            TestGame.Click(view, "sys2/TheSystem/BtnvideoSetting5");
             Assert.True(ProFiles.Instance.Fontprofile1.motionBlur.enabled);
 
             StartToMain(false);
@@ -332,7 +308,7 @@ namespace Game.Tests
         private static BWUISystemView OpenSettingsTab(int tab)
         {
             BWUISystemView view = OpenSettings();
-            Click(view, "Left/sys" + tab + "Button");
+            TestGame.Click(view, "Left/sys" + tab + "Button");
             return view;
         }
 
@@ -345,11 +321,11 @@ namespace Game.Tests
             Assert.True(Part<UIToggle>(view, "sys3/TheSystem/st02").value);
             Assert.Equal("Yulia", Part<UIPopupList>(view, "sys3/ShowGirlSelect").value);
 
-            Click(view, "sys3/st00");
+            TestGame.Click(view, "sys3/st00");
             Assert.Equal("true", PlayerSave.loadSetting("ShowCmd"));
             Part<UIPopupList>(view, "sys3/ShowGirlSelect").value = "Claudia";
             Assert.Equal("Claudia", PlayerSave.loadSetting("Showgirl"));
-            Click(view, "sys3/TheSystem/st01");
+            TestGame.Click(view, "sys3/TheSystem/st01");
             Assert.Equal(0, AvatarSystem.exposeLevel);
             Assert.Equal(0, PlayerSave.loadInt("TatterSetting"));
 
@@ -359,14 +335,6 @@ namespace Game.Tests
             Assert.True(Part<UIToggle>(view, "sys3/st00").value);
             Assert.Equal("Claudia", Part<UIPopupList>(view, "sys3/ShowGirlSelect").value);
             Assert.Empty(Engine.Errors);
-        }
-
-        /// <summary>
-        /// The Steam object of the first scene (signed in, lasting across loads).
-        /// </summary>
-        private static void SignIn()
-        {
-            new GameObject("SteamManager").AddComponent<SteamManager>();
         }
 
         private static int Notices()
@@ -379,7 +347,6 @@ namespace Game.Tests
         public void PadsPluggedInAreAnnouncedAndAPulledPadPausesUntilOk()
         {
             StartToMain(true);
-            SignIn();
             Engine.Run(61);
             Assert.Equal(0, Notices());
 
@@ -396,7 +363,7 @@ namespace Game.Tests
             Assert.Equal(0f, Time.timeScale);
             GameObject box = GameObject.Find("TipsContainer/MessageBox");
             Assert.Equal("menu186", box.transform.Find("ContentLabel").GetComponent<UILabel>().text);
-            Click(box.transform.Find("OKButton").gameObject);
+            TestGame.Click(box.transform.Find("OKButton").gameObject);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(box.activeSelf);
 
@@ -407,7 +374,6 @@ namespace Game.Tests
             Engine.Run(61);
             Assert.Equal(1, Notices());
             Assert.Empty(Engine.Errors);
-            SteamStandIn.Reset();
         }
 
         [Fact]
@@ -474,7 +440,6 @@ namespace Game.Tests
         public void PadAndKeysDriveAMenuInSelectMode()
         {
             StartToMain(true);
-            SignIn();
             // The check that announces the pad re-runs OnEnable, which empties the handle list;
             // the next check (61 frames on) fills it again.
             StandInController pad = SteamStandIn.ConnectController();
@@ -514,8 +479,6 @@ namespace Game.Tests
             Press(KeyCode.RightArrow);
             Assert.True(row[2].positionpic[1].enabled);
             Assert.True(row[3].positionpic[0].enabled);
-            ScenesMansger.FightType = FightType.None;
-            SteamStandIn.Reset();
             Assert.Empty(Engine.Errors);
         }
     }

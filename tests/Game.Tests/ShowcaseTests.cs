@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 using UnityEngine;
@@ -18,44 +19,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start up to scene "Main" (login, Loading) with the showcase's scene objects; the settings
-        /// given are saved before the login.
+        /// A start up to scene "Main" (login, Loading), where the showcase's scene objects are; the
+        /// settings given are saved before the login.
         /// </summary>
-        private static BWUIMain StartToMain(params (string key, int value)[] saved)
+        private static BWUIMain StartToMain(params (string key, object value)[] saved)
         {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            // The game's prefab cache lives for the process; the engine's objects do not outlive a test.
-            foreach (FieldInfo field in typeof(ObjectCache).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                ((IDictionary)field.GetValue(null)).Clear();
-            }
-            ScenesMansger.NowInterface = NowInterface.None;
-            Host.Scenes.RegisterAll();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Enter");
-            Engine.Run(3);
-            PlayerSave.saveSetting("isFirst", 1);
-            foreach (var setting in saved)
-            {
-                PlayerSave.saveSetting(setting.key, setting.value);
-            }
-            Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Engine.Step();
-            Host.ShowcaseScene.BuildStage();
-            Engine.Step();
+            TestGame.StartToMain(saved.Prepend(("isFirst", 1)).ToArray());
             return Assert.IsType<BWUIMain>(Views.NowShowView);
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-        }
-
-        private static void Click(Component view, string path)
-        {
-            Click(view.transform.Find(path).gameObject);
         }
 
         private static string Text(Component view, string path)
@@ -91,7 +61,7 @@ namespace Game.Tests
         public void ShowcaseListsFightersAndShowsTheChosenOnesTabsAndModel()
         {
             BWUIMain menu = StartToMain(("role3Level", 14), ("role3starNum", 50));
-            Click(menu, "Down/ChooseButton");
+            TestGame.Click(menu, "Down/ChooseButton");
             BWUIShowRoleView view = Assert.IsType<BWUIShowRoleView>(Views.NowShowView);
             Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUIShowRoleView }, Views.GetOpenViewList());
             GameObject effect = GameObject.Find("showRoleTrans/RoleFX");
@@ -112,7 +82,7 @@ namespace Game.Tests
 
             // Another fighter: the model is replaced and raised by her height offset; level 14 is
             // grade 2; 50 star points round to 2 stars.
-            Click(grid.Find("Suger").gameObject);
+            TestGame.Click(grid.Find("Suger").gameObject);
             Assert.Equal(3, ScenesMansger.ClickRoleID);
             Assert.Equal("SUGAR", Text(view, "RoleName"));
             Assert.True(model == null);
@@ -129,7 +99,7 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false, false, false }, full);
 
             // Story tab: her profile lines; only its panel and highlight are on.
-            Click(view, "RoleInfoContainer/RoleStoryButton");
+            TestGame.Click(view, "RoleInfoContainer/RoleStoryButton");
             Assert.False(Shown(view, "RoleInfoContainer/RoleInfo"));
             Assert.True(Shown(view, "RoleInfoContainer/RoleStory"));
             Assert.True(Shown(view, "RoleInfoContainer/RoleStoryButton/Sprite"));
@@ -139,7 +109,7 @@ namespace Game.Tests
             Assert.Equal("menu16848Kg", Text(view, "RoleInfoContainer/RoleStory/StoryView/4/WeightLabel"));
 
             // Skills tab: her move list from SkillGesture_3, commands as icons.
-            Click(view, "RoleInfoContainer/RoleSkillsButton");
+            TestGame.Click(view, "RoleInfoContainer/RoleSkillsButton");
             Transform moves = view.transform.Find("RoleInfoContainer/RoleSkill/MoveList/Grid");
             Assert.Equal(5, moves.childCount);
             Transform first = moves.GetChild(0);
@@ -158,7 +128,7 @@ namespace Game.Tests
             Assert.Equal(330f, model.eulerAngles.y, 2);
 
             // Back: the menu returns and the model is gone.
-            Click(view, "Container/BackButton");
+            TestGame.Click(view, "Container/BackButton");
             Assert.Same(menu, Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
             Assert.False(effect.activeSelf);
@@ -217,7 +187,7 @@ namespace Game.Tests
         public void ClubShowsDancersSwitchesCameraAndPicksTheLeadDancer()
         {
             BWUIMain menu = StartToMain(("ShowClub", 1), ("ClearRoleClaudia", 1));
-            Click(menu, "Down/DanceButton");
+            TestGame.Click(menu, "Down/DanceButton");
             Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
             ToStage();
 
@@ -239,7 +209,7 @@ namespace Game.Tests
             Assert.False(Shown(ui, "Panel/StoryEndPanel"));
             PressAKey();
             Assert.True(Shown(ui, "Panel/ButtonPanel"));
-            Click(ui, "Panel/ButtonPanel/CameraButton");
+            TestGame.Click(ui, "Panel/ButtonPanel/CameraButton");
             int rig = ActiveRig();
             Assert.NotEqual(-1, rig);
             Engine.Run(600);
@@ -258,7 +228,7 @@ namespace Game.Tests
             // Back to the menu.
             ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
             PressAKey();
-            Click(ui, "Panel/ButtonPanel/BackButton");
+            TestGame.Click(ui, "Panel/ButtonPanel/BackButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
             Assert.Equal(FightType.None, ScenesMansger.FightType);
             Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
@@ -278,7 +248,7 @@ namespace Game.Tests
             Assert.True(Shown(ui, "Panel/StoryEndPanel"));
             Assert.True(ui.transform.Find("Panel/StoryEndPanel").GetComponent<TweenAlpha>().enabled);
 
-            Click(ui, "Panel/StoryEndPanel/AgainButton");
+            TestGame.Click(ui, "Panel/StoryEndPanel/AgainButton");
             ToStage();
             ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
             Assert.False(Shown(ui, "Panel/StoryEndPanel"));
@@ -291,7 +261,7 @@ namespace Game.Tests
         public void OrbitCameraTurnsWithTheRightMouseWithinItsLimits()
         {
             BWUIMain menu = StartToMain(("ShowClub", 1));
-            Click(menu, "Down/DanceButton");
+            TestGame.Click(menu, "Down/DanceButton");
             ToStage();
             // The director cuts to the orbit rig.
             Transform orbit = GameObject.Find("CameraRigs").transform.Find("Orbit");

@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(0.3f, AudioControl.Instance.audioSoure.volume, 3);
             Assert.False(AudioControl.Instance.audioSoure.isPlaying);
 
-            GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            TestGame.Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
             Assert.True(AudioControl.Instance.audioSoure.isPlaying);
             Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
             Assert.Empty(Engine.Errors);
@@ -75,7 +75,6 @@ namespace Game.Tests
         public void BackgroundMusicFollowsTheStageWithoutRestartingTheSameSong()
         {
             TestGame.Fresh();
-            ScenesMansger.FightType = FightType.None;
             AudioSource music = StartGlobal();
             AudioClip[] songs = AudioManager.Instance.bgMusic;
 

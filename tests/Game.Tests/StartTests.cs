@@ -17,10 +17,9 @@ namespace Game.Tests
             Assert.Equal("Enter", Application.loadedLevelName);
             Assert.True(File.Exists(Path.Combine(PlayerSave.savepath, "ZuiQuanAI.txt")));
 
-            GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            TestGame.Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
             Assert.NotNull(Singleton<ServerData>.Instance.playerData);
             Assert.Equal("Main", BWUILoadingView.sceneName);
-            Engine.Step();
             Assert.Equal("Loading", Application.loadedLevelName);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
             Assert.NotNull(AudioManager.Instance);

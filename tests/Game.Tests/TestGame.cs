@@ -57,16 +57,24 @@ namespace Game.Tests
         /// A new start (saves cleared) up to scene "Main" through Enter, the login and Loading; the
         /// settings given are saved before the login, as an earlier run would have left them.
         /// </summary>
-        public static void StartToMain(params (string key, int value)[] saved)
+        public static void StartToMain(params (string key, object value)[] saved)
         {
             Fresh();
             ClearSaves();
+            Login(saved);
+        }
+
+        /// <summary>
+        /// StartToMain on the saves and Steam stats as they are (e.g. a later start, or stats seeded).
+        /// </summary>
+        public static void Login(params (string key, object value)[] saved)
+        {
             Host.Scenes.RegisterAll();
             SceneManager.LoadScene("Enter");
             Engine.Run(3);
             foreach (var setting in saved)
             {
-                PlayerSave.saveSetting(setting.key, setting.value);
+                PlayerSave.saveSetting(setting.key, setting.value.ToString());
             }
             Click(GameObject.Find("Login/Camera/Panel/LoginPanel/LoginButton"));
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));

@@ -1,0 +1,151 @@
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The match end: the result screen of the fight UI (GameOverController with its fades, reward
+    /// labels, stars, winner sprites and the button panels of each mode), the defeated-fighter item
+    /// it lists, and the win pose's clip event that raises it.
+    /// </summary>
+    public static class GameOverScene
+    {
+        public const string DefeatItem = "UI/UIItem/HeadDefeat";
+
+        public static void Register()
+        {
+            Engine.RegisterResource(DefeatItem, Defeat());
+            // The big win pose calls OnShowRolePic two thirds through, as the clip's event does.
+            foreach (string fighter in FightScene.Fighters)
+            {
+                RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("Animator/" + fighter + "Controller");
+                foreach (AnimationClip clip in controller.animationClips)
+                {
+                    if (clip.name == "WinBig")
+                    {
+                        clip.AddEvent(new AnimationEvent { functionName = "OnShowRolePic", time = clip.length * 2f / 3f });
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The result screen under the fight UI panel, and the pause panel's command list the match
+        /// end hides when no pause panel has been built.
+        /// </summary>
+        public static GameOverController Build(GameObject panel)
+        {
+            GameObject go = Scenes.Child(panel, "GameOverContainer");
+            Fade(go, "MaskSprite");
+            foreach (string side in new[] { "backSprite", "backSprite2" })
+            {
+                Fade(go, side);
+                Scenes.Child(go, side + "/WinRoleName").AddComponent<UILabel>();
+                Scenes.Child(go, side + "/WinnerSprite").AddComponent<UISprite>();
+            }
+            Scenes.Child(go, "backSprite/Player1").AddComponent<UILabel>();
+            Scenes.Child(go, "backSprite2/Player2").AddComponent<UILabel>();
+            Scenes.Child(go, "backSprite/EXPLabel").AddComponent<UILabel>();
+            Scenes.Child(go, "backSprite/GlodLabel").AddComponent<UILabel>();
+            Scenes.Child(go, "backSprite/CurrentLabel").AddComponent<UILabel>();
+            for (int i = 1; i <= 5; i++)
+            {
+                Scenes.Child(go, "backSprite/Grading/Star" + i + "/Full").AddComponent<UISprite>();
+            }
+            Scenes.Child(go, "RoleManifestoLabel").AddComponent<UILabel>().gameObject.SetActive(false);
+
+            GameOverController controller = go.AddComponent<GameOverController>();
+            Panel(go, "EnterButtonPanel");
+            Button(go, "EnterButtonPanel/BackButton", controller.OnBackButton);
+            GameObject pvp = Panel(go, "PVPFightButtonPanel");
+            Scenes.Child(pvp, "Label").AddComponent<UILabel>();
+            DefeatList(pvp);
+            Button(go, "PVPFightButtonPanel/AgainFightButton", controller.OnAgainFightButton);
+            Button(go, "PVPFightButtonPanel/BackButton", controller.OnBackButton);
+            Panel(go, "PracticeButtonPanel");
+            Button(go, "PracticeButtonPanel/NextButton", controller.OnNextCheckpointButton);
+            Button(go, "PracticeButtonPanel/BackButton", controller.OnBackButton);
+            DefeatList(Panel(go, "StoryButtonPanel"));
+            Button(go, "StoryButtonPanel/NextFightButton", controller.OnNextArcadeButton);
+            Button(go, "StoryButtonPanel/AgainFightButton", controller.OnAgainFightButton);
+            Button(go, "StoryButtonPanel/BackButton", controller.OnBackButton);
+            Panel(go, "StoryEndPanel");
+            Button(go, "StoryEndPanel/BackButton", controller.OnBackMenu);
+
+            if (PauseContainer.Instance == null)
+            {
+                Pause(panel);
+            }
+            return controller;
+        }
+
+        /// <summary>
+        /// A fade in of a sprite (0 to 1 alpha over 0.5 s).
+        /// </summary>
+        private static void Fade(GameObject parent, string path)
+        {
+            GameObject go = Scenes.Child(parent, path);
+            go.AddComponent<UISprite>();
+            TweenAlpha fade = go.AddComponent<TweenAlpha>();
+            fade.from = 0f;
+            fade.to = 1f;
+            fade.duration = 0.5f;
+        }
+
+        private static GameObject Panel(GameObject parent, string path)
+        {
+            GameObject go = Scenes.Child(parent, path);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static void Button(GameObject parent, string path, EventDelegate.Callback onClick)
+        {
+            UIButton button = Scenes.Child(parent, path).AddComponent<UIButton>();
+            EventDelegate.Add(button.onClick, onClick);
+        }
+
+        /// <summary>
+        /// The defeated-fighter list: a scroll view holding the grid.
+        /// </summary>
+        private static void DefeatList(GameObject panel)
+        {
+            Scenes.Child(panel, "Defeat/ARCRoleList").AddComponent<UIScrollView>();
+            Scenes.Child(panel, "Defeat/ARCRoleList/Grid").AddComponent<UIGrid>();
+        }
+
+        /// <summary>
+        /// One defeated fighter: the portrait and the cleared mark.
+        /// </summary>
+        private static GameObject Defeat()
+        {
+            GameObject root = Engine.NewPrefab("HeadDefeat");
+            Scenes.Child(root, "Texture").AddComponent<UITexture>();
+            Scenes.Child(root, "clearSprite").AddComponent<UISprite>();
+            root.AddComponent<ItemDefeat>();
+            return root;
+        }
+
+        /// <summary>
+        /// The least pause panel the match end reads (its command list), hidden.
+        /// </summary>
+        private static void Pause(GameObject panel)
+        {
+            GameObject go = Scenes.Child(panel, "PauseContainer");
+            go.SetActive(false);
+            PauseContainer pause = go.AddComponent<PauseContainer>();
+            pause.fightPauseContainer = Scenes.Child(go, "FightPauseContainer");
+            pause.fightPauseContainer.SetActive(false);
+            Scenes.Child(pause.fightPauseContainer, "MaunContainer").AddComponent<TweenPosition>();
+            pause.aiMenuContainer = Scenes.Child(go, "AIMenuContainer");
+            pause.aiMenuContainer.AddComponent<TweenWidth>();
+            pause.aiMenu = Scenes.Child(go, "AIMenuButton").AddComponent<UIButton>();
+            pause.aiChooseList = new System.Collections.Generic.List<GameObject>();
+            pause.movesContainer = Scenes.Child(go, "MovesContainer");
+            pause.movesContainer.AddComponent<TweenWidth>();
+            pause.cmdContainer = Scenes.Child(go, "CmdContainer");
+            pause.show1 = Scenes.Child(go, "Show1");
+            pause.show2 = Scenes.Child(go, "Show2");
+            go.SetActive(true);
+        }
+    }
+}

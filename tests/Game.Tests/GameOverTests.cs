@@ -1,0 +1,238 @@
+using Xunit;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Match end and rewards (J7, and J5's story stage after a won fight): the winner's big win pose
+    /// raises the result screen, which shows the winner, gives and saves gold, experience, tickets,
+    /// level and stars, advances the story or arcade stage and unlocks achievements.
+    /// </summary>
+    public class GameOverTests
+    {
+        private static FightSceneController Fight
+        {
+            get { return FightSceneController.Instance; }
+        }
+
+        private static PlayerEntity Player(int side)
+        {
+            return (side == 1 ? Fight.player1Go : Fight.player2Go).GetComponent<PlayerEntity>();
+        }
+
+        private static GameObject Result(string path)
+        {
+            return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find(path).gameObject;
+        }
+
+        private static string Text(string path)
+        {
+            return Result(path).GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// The loser takes a last blow from the winner and is knocked out.
+        /// </summary>
+        private static void KnockOut(int loser)
+        {
+            PlayerEntity target = Player(loser);
+            PlayerEntity winner = Player(3 - loser);
+            target.SetHp(1);
+            target.GetComponent<ActionManager>().ChangeToBeHit(winner.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Assert.Equal(0, target.hp);
+        }
+
+        /// <summary>
+        /// Runs until the result screen has come up (the winner's role manifesto shows).
+        /// </summary>
+        private static void RunToResult()
+        {
+            Assert.True(Engine.RunUntil(() => ScenesMansger.IsGameOver, 900));
+            Assert.True(Engine.RunUntil(() => Result("RoleManifestoLabel").activeSelf, 600));
+            Engine.Step();
+        }
+
+        /// <summary>
+        /// Runs until the next round's map scene is open for input.
+        /// </summary>
+        private static void RunToNextRound()
+        {
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 900));
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+        }
+
+        [Fact]
+        public void LocalVersusWinnerIsShownAndRewardsAreSaved()
+        {
+            TestGame.StartFight();
+            ServerData data = Singleton<ServerData>.Instance;
+            PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
+            int gold = data.playerData.PlayerGold;
+            int exp = role.Exp;
+            KnockOut(2);
+            RunToNextRound();
+            KnockOut(2);
+            RunToResult();
+
+            Assert.Equal("win", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("lose", Result("backSprite2/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.True(Result("PVPFightButtonPanel").activeSelf);
+            Assert.Equal(gold + 8, data.playerData.PlayerGold);
+            Assert.Equal(gold + 8, PlayerSave.loadInt("PlayerGold"));
+            Assert.Equal(exp + 5, PlayerSave.loadInt("role" + role.Roleid + "Exp"));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        private static bool Achieved(string name)
+        {
+            bool achieved;
+            Assert.True(Steamworks.SteamUserStats.GetAchievement(name, out achieved));
+            return achieved;
+        }
+
+        [Fact]
+        public void AKnockOutDecidesTheLoserShownEvenAfterAnEarlierTimeOut()
+        {
+            // One round to win; the tag an earlier time-out left says player 2 lost.
+            TestGame.StartFight(7);
+            ScenesMansger.DeadPlayerTag = "Player2";
+            ServerData data = Singleton<ServerData>.Instance;
+            int gold = data.playerData.PlayerGold;
+            KnockOut(1);
+            RunToResult();
+            Assert.Equal("Player1", ScenesMansger.DeadPlayerTag);
+            Assert.Equal("lose", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("win", Result("backSprite2/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal(gold + 1, PlayerSave.loadInt("PlayerGold"));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void AWonStoryFightGivesTheStageAwardsAndSavesTheNextStage()
+        {
+            // Stage 9 of the story (index 8): street, one KO to win; the role is 10 short of a level.
+            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street");
+            ScenesMansger.CheckpointID = 8;
+            ServerData data = Singleton<ServerData>.Instance;
+            PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
+            int level = role.Level;
+            role.Exp = data.roleAttrBasicData[level].roleLevelUpExp - 10;
+            int gold = data.playerData.PlayerGold;
+            int games = role.gameNum;
+            KnockOut(2);
+            RunToResult();
+
+            Assert.Equal(9, ScenesMansger.CheckpointID);
+            Assert.Equal(9, PlayerSave.loadInt("StoryStage"));
+            Assert.Equal(gold + 60, PlayerSave.loadInt("PlayerGold"));
+            Assert.Equal(level + 1, PlayerSave.loadInt("role" + role.Roleid + "Level"));
+            Assert.Equal(16, PlayerSave.loadInt("role" + role.Roleid + "Exp"));
+            Assert.Equal(games + 1, PlayerSave.loadInt("role" + role.Roleid + "gameNum"));
+            Assert.True(Result("StoryButtonPanel/NextFightButton").activeSelf);
+            Assert.False(Result("StoryButtonPanel/AgainFightButton").activeSelf);
+            // Stages 0-8 cleared, 9 next (the list is kept though the story hides it).
+            Assert.Equal(10, ScenesMansger.Defeats.Count);
+            Assert.Equal("Una#", ScenesMansger.Defeats[9]);
+            Assert.True(Achieved("FightingEntertainment"));
+            Assert.True(Achieved("APerfectFighting"));
+
+            // Next goes back to the story view of the main menu.
+            TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
+            Assert.Equal("Main", BWUILoadingView.sceneName);
+            Assert.Equal(NowInterface.Story, ScenesMansger.NowInterface);
+            Assert.Equal(FightType.None, ScenesMansger.FightType);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+    
+        [Fact]
+        public void ALostStoryFightOffersAgainAndKeepsTheStage()
+        {
+            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street");
+            ScenesMansger.CheckpointID = 8;
+            PlayerSave.saveSetting("StoryStage", 8);
+            int gold = Singleton<ServerData>.Instance.playerData.PlayerGold;
+            KnockOut(1);
+            RunToResult();
+            Assert.Equal(8, ScenesMansger.CheckpointID);
+            Assert.Equal(8, PlayerSave.loadInt("StoryStage"));
+            Assert.Equal(gold + 1, PlayerSave.loadInt("PlayerGold"));
+            Assert.Equal("lose", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.False(Result("StoryButtonPanel/NextFightButton").activeSelf);
+            Assert.True(Result("StoryButtonPanel/AgainFightButton").activeSelf);
+
+            // Again replays the stage's map.
+            TestGame.Click(Result("StoryButtonPanel/AgainFightButton"));
+            Assert.Equal("street", BWUILoadingView.sceneName);
+            Assert.True(ScenesMansger.IsAgainFight);
+            Assert.False(ScenesMansger.IsGameOver);
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            Assert.Equal(0, Singleton<RoundData>.Instance.p2WinCount);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        /// <summary>
+        /// An arcade fight at the given stage of a saved order, player 1 against the stage's fighter.
+        /// </summary>
+        private static void StartArcade(int stage, string p1)
+        {
+            TestGame.StartToMain(("isFirst", 1));
+            ScenesMansger.ArcMaps.Clear();
+            ScenesMansger.ArcMaps.AddRange(new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 });
+            ScenesMansger.ArcCheckpointID = stage;
+            MapInfo map = Singleton<ServerData>.Instance.MapData[ScenesMansger.ArcMaps[stage]];
+            TestGame.StartFight(0, p1, map.CsID, FightType.ArcadeFight, PlayerType.AI, map.SceneID);
+        }
+
+        [Fact]
+        public void AWonArcadeFightAdvancesTheStageAndNextFacesTheNextStagesFighter()
+        {
+            StartArcade(3, "Claudia");
+            KnockOut(2);
+            RunToNextRound();
+            KnockOut(2);
+            RunToResult();
+            Assert.Equal(4, ScenesMansger.ArcCheckpointID);
+            Assert.Equal(4, PlayerSave.loadInt("ArcadeStage"));
+            // The four stages won and the next one are listed.
+            Transform grid = Result("StoryButtonPanel/Defeat/ARCRoleList/Grid").transform;
+            Assert.Equal(5, grid.childCount);
+            Assert.True(grid.GetChild(3).Find("clearSprite").GetComponent<UISprite>().enabled);
+            Assert.False(grid.GetChild(4).Find("clearSprite").GetComponent<UISprite>().enabled);
+            Assert.True(Result("StoryButtonPanel/NextFightButton").activeSelf);
+            Assert.False(Result("StoryEndPanel").activeSelf);
+
+            TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
+            Assert.Equal("gongdian", BWUILoadingView.sceneName);
+            Assert.Equal("Una", Singleton<ServerData>.Instance.nativeData[2].RoleName);
+            Assert.Equal(PlayerType.AI, Singleton<ServerData>.Instance.nativeData[2].PlayerType);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "gongdian" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            Assert.Equal(1, Singleton<RoundData>.Instance.round);
+            Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void WinningTheLastArcadeStageClearsTheArcadeAndOpensTheClub()
+        {
+            StartArcade(9, "Yukina");
+            KnockOut(2);
+            RunToNextRound();
+            KnockOut(2);
+            RunToResult();
+            Assert.Equal(10, PlayerSave.loadInt("ArcadeStage"));
+            Assert.True(Result("StoryEndPanel").activeSelf);
+            Assert.False(Result("StoryButtonPanel").activeSelf);
+            Assert.Equal(1, PlayerSave.loadInt("ShowClub"));
+            Assert.Equal("Yukina", PlayerSave.loadSetting("DefaultDancer"));
+            Assert.Equal(1, PlayerSave.loadInt("ClearRoleYukina"));
+            Assert.True(Achieved("ArcadeCleared"));
+            Assert.True(Achieved("NewContestants"));
+
+            // The end panel goes to the club; the arcade starts again from its first stage.
+            TestGame.Click(Result("StoryEndPanel/BackButton"));
+            Assert.Equal("DanceStage", BWUILoadingView.sceneName);
+            Assert.Equal(0, PlayerSave.loadInt("ArcadeStage", -1));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+}
+}
