@@ -88,6 +88,7 @@ namespace Host
             FightGlobal global = root.AddComponent<FightGlobal>();
             root.SetActive(true);
             GameOverScene.Build(panel);
+            GuideScene.Build(panel);
             return global;
         }
 

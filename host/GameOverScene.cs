@@ -29,8 +29,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The result screen under the fight UI panel, and the pause panel's command list the match
-        /// end hides when no pause panel has been built.
+        /// The result screen under the fight UI panel, with the buttons of each mode's panel.
         /// </summary>
         public static GameOverController Build(GameObject panel)
         {
@@ -70,11 +69,6 @@ namespace Host
             Button(go, "StoryButtonPanel/BackButton", controller.OnBackButton);
             Panel(go, "StoryEndPanel");
             Button(go, "StoryEndPanel/BackButton", controller.OnBackMenu);
-
-            if (PauseContainer.Instance == null)
-            {
-                Pause(panel);
-            }
             return controller;
         }
 
@@ -123,29 +117,6 @@ namespace Host
             Scenes.Child(root, "clearSprite").AddComponent<UISprite>();
             root.AddComponent<ItemDefeat>();
             return root;
-        }
-
-        /// <summary>
-        /// The least pause panel the match end reads (its command list), hidden.
-        /// </summary>
-        private static void Pause(GameObject panel)
-        {
-            GameObject go = Scenes.Child(panel, "PauseContainer");
-            go.SetActive(false);
-            PauseContainer pause = go.AddComponent<PauseContainer>();
-            pause.fightPauseContainer = Scenes.Child(go, "FightPauseContainer");
-            pause.fightPauseContainer.SetActive(false);
-            Scenes.Child(pause.fightPauseContainer, "MaunContainer").AddComponent<TweenPosition>();
-            pause.aiMenuContainer = Scenes.Child(go, "AIMenuContainer");
-            pause.aiMenuContainer.AddComponent<TweenWidth>();
-            pause.aiMenu = Scenes.Child(go, "AIMenuButton").AddComponent<UIButton>();
-            pause.aiChooseList = new System.Collections.Generic.List<GameObject>();
-            pause.movesContainer = Scenes.Child(go, "MovesContainer");
-            pause.movesContainer.AddComponent<TweenWidth>();
-            pause.cmdContainer = Scenes.Child(go, "CmdContainer");
-            pause.show1 = Scenes.Child(go, "Show1");
-            pause.show2 = Scenes.Child(go, "Show2");
-            go.SetActive(true);
         }
     }
 }

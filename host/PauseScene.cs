@@ -46,7 +46,9 @@ namespace Host
             Button(menu, "MaunContainer/ShowCmdButton", pause.OnShowCmdButton);
             Button(menu, "MaunContainer/AbandonButton", pause.OnAbandonGameButton);
 
-            pause.aiMenuContainer = Scenes.Child(menu, "AIMenuContainer");
+            // The AI options panel starts open beside the menu, so that the options' labels are found
+            // when the pause panel wakes; opening the move list closes it.
+            pause.aiMenuContainer = Scenes.Child(go, "AIMenuContainer");
             Tween<TweenWidth>(pause.aiMenuContainer);
             pause.aiChooseList = new List<GameObject>();
             foreach (string option in AIOptions)
@@ -54,10 +56,8 @@ namespace Host
                 GameObject choice = Scenes.Child(pause.aiMenuContainer, option);
                 choice.AddComponent<UIButton>();
                 Scenes.Child(choice, "Label").AddComponent<UILabel>();
-                choice.SetActive(false);
                 pause.aiChooseList.Add(choice);
             }
-            pause.aiMenuContainer.SetActive(false);
 
             pause.movesContainer = Scenes.Child(menu, "MovesContainer");
             Tween<TweenWidth>(pause.movesContainer);

@@ -27,6 +27,7 @@ namespace Host
             ShowcaseScene.RegisterPrefabs();
             SettingsScene.RegisterPrefabs();
             AIScene.Register();
+            GuideScene.Register();
         }
 
         /// <summary>

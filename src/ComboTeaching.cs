@@ -26,6 +26,7 @@ public class ComboTeaching : MonoBehaviour
 
     void Start()
     {
+        Singleton<ServerData>.Instance.SetAllComboData();
         UpdateCheckpoint();
     }
 

@@ -473,7 +473,6 @@ public class FightSceneController : MonoBehaviour,IFighterManagerInit{
                 else
                     ScenesMansger.IsNetWin = false;
             }
-            Singleton<RoundData>.Instance.resetRound();
             ScenesMansger.IsGameOver = true;
             winnerActionManager.ChangeActionByType(StateType.WinBig, ChangeActionType.Local);
             GameContainer.Instance.backgroundContainer.SetActive(false);

@@ -93,8 +93,9 @@ public class GameOverController : MonoBehaviour
 	void UpdateGameData()
 	{
 		// StarNum must be set before UpdateGameOverData, which reads it for gold, grading and the
-		// star icons.
+		// star icons; the match's round data (its points) is cleared once read.
 		StarNum = getStartnum ();
+		Singleton<RoundData>.Instance.resetRound();
 		// Only online matches award tickets: 1 for a win, none for a loss.
 		if (ScenesMansger.FightType == FightType.NetAgainst) {
 			if (ScenesMansger.IsNetWin) {

@@ -280,7 +280,7 @@ using Renvoro.AI.Mecanim;
             fightPauseContainer.SetActive(false);
             BackgroundContainer.Instance.isPause = false;
             SteamControllerTest.Ins.setJoymode(CrlSets.fight);
-            FightSceneController.Instance.PauseMsg(false);
+            if (ScenesMansger.FightType == FightType.NetAgainst) FightSceneController.Instance.PauseMsg(false);
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ using Renvoro.AI.Mecanim;
             popupText[4].text = Localization.Get("msg4" + (70 + aiEnergy));
             aiEnergy = aiEnergy >= 2 ? 0 : aiEnergy + 1;
             Debug.Log("AI行为回调 AiEnergy = " + AIManager.GetAiSeting.AiEnergy);
-            if (AIManager.Instance) AIManager.Instance.TestModeAIEnergy(aiEnergy);
+            if (AIManager.Instance) AIManager.Instance.TestModeAIEnergy(AIManager.GetAiSeting.AiEnergy);
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ using Renvoro.AI.Mecanim;
             popupText[5].text = Localization.Get("msg4" + (73 + aiRage));
             aiRage = aiRage >= 2 ? 0 : aiRage + 1;
             Debug.Log("AI行为回调 AiRage = " + AIManager.GetAiSeting.AiRage);
-            if (AIManager.Instance) AIManager.Instance.TestModeAIFury(aiRage);
+            if (AIManager.Instance) AIManager.Instance.TestModeAIFury(AIManager.GetAiSeting.AiRage);
         }
 
         void AttackDataBack()

@@ -116,20 +116,24 @@ namespace Game.Tests
         public void RecordsCountUpOverRoundsBySituation()
         {
             TestGame.StartFight(p1: "Yukina", p2: "Claudia");
-            // A kick from the middle distance counts apart from the close punch.
+            // Kicks from the middle distance count apart from the close punch, each kick once; the
+            // walk counts once however often it starts again.
             Hold(60, KeyCode.D);
             Assert.Equal(2, AIrecord.Instance.GetEnemyDistance());
-            Hold(1, KeyCode.I);
-            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 120));
+            for (int i = 0; i < 2; i++)
+            {
+                Hold(1, KeyCode.I);
+                Assert.True(Engine.RunUntil(() => State(P1) == StateType.IdleKick, 10));
+                Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 120));
+            }
             WalkUpAndKnockOut();
-            string first = Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 1) + Record(StateType.Idle, CommandType.P, 1, 1);
-            Assert.Equal(first, SavedAI("BuHuaGu"));
+            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 1), SavedAI("BuHuaGu"));
 
             // Round 2 starts from the saved records and adds its own onto them.
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 900));
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
             WalkUpAndKnockOut();
-            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 1) + Record(StateType.Idle, CommandType.P, 1, 2), SavedAI("BuHuaGu"));
+            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 2), SavedAI("BuHuaGu"));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
@@ -141,6 +145,223 @@ namespace Game.Tests
             Engine.Run(120);
             Assert.Equal(StateType.Idle, State(P2));
             Assert.Equal(3f, P2.transform.position.x, 3);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        /// <summary>
+        /// One key press and release, as a pad or the keyboard gives it in the select view.
+        /// </summary>
+        private static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Step();
+            Input.SetKey(key, false);
+            Engine.Step();
+        }
+
+        [Fact]
+        public void FreeTrainingPicksAFighterAndTrainsAgainstAStandingCpu()
+        {
+            TestGame.StartToMain(("isFirst", 1));
+            BWUIMain menu = Assert.IsType<BWUIMain>(SingletonBase<BWUIManager>.Instants.NowShowView);
+            TestGame.Click(menu, "Down/trainingButton");
+            TestGame.Click(menu, "Down/Train/FreeTrainButton");
+            BWUITrain view = Assert.IsType<BWUITrain>(SingletonBase<BWUIManager>.Instants.NowShowView);
+            Assert.True(view.transform.Find("TipsContainer").gameObject.activeSelf);
+
+            // Player 1 takes the first head and confirms; the cursor jumps to the CPU's side, where
+            // the same player takes and confirms the last head.
+            Press(KeyCode.U);
+            Press(KeyCode.U);
+            Assert.Equal("msg491", view.transform.Find("MatchingLabel").GetComponent<UILabel>().text);
+            Assert.False(view.transform.Find("TipsContainer").gameObject.activeSelf);
+            Press(KeyCode.U);
+            Press(KeyCode.U);
+            string cpu = PlayerSave.P2Save.name;
+            Assert.Equal(view.transform.Find("Right/ARCRoleList/Grid").GetChild(4).GetComponent<UIJoySelect>().info, cpu);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
+            Assert.Equal("train", BWUILoadingView.sceneName);
+            Assert.Equal(FightType.FreeTrain, ScenesMansger.FightType);
+            Assert.Equal(12, Singleton<ServerData>.Instance.curFightMode.ID);
+            Assert.Equal(AIType.TestMode, AIManager.AiType);
+            Assert.Equal(PlayerType.AI, Singleton<ServerData>.Instance.nativeData[2].PlayerType);
+            Assert.Equal(cpu, Singleton<ServerData>.Instance.nativeData[2].RoleName);
+
+            // No banners and no clock; the CPU, left at the default settings, stands and takes the hits.
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "train" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 600));
+            Assert.NotNull(P2.GetComponent<AIManager>());
+            Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/MaxTime").activeSelf);
+            Engine.Run(60);
+            Assert.Equal(StateType.Idle, State(P2));
+            Hold(100, KeyCode.D);
+            Hold(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.IdleBeHit, 30));
+            Assert.True(P2.hp < P2.maxHp);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 120));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        /// <summary>
+        /// Free training as BWUITrain starts it: mode 12, Una as the CPU in test mode, scene "train".
+        /// </summary>
+        private static void StartTraining()
+        {
+            AIManager.AiType = AIType.TestMode;
+            TestGame.StartFight(12, "Yukina", "Una", FightType.FreeTrain, PlayerType.AI, "train");
+        }
+
+        [Fact]
+        public void TrainingCpuFollowsTheTestSettings()
+        {
+            StartTraining();
+            AISeting setting = AIManager.GetAiSeting;
+            setting.AiBehavior = 1;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Squat, 30));
+            Engine.Run(30);
+            Assert.Equal(StateType.Squat, State(P2));
+            setting.AiBehavior = 2;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Jump, 30));
+
+            // Crouching guard only while player 1 attacks.
+            setting.AiBehavior = 0;
+            setting.AiDefense = 2;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 120));
+            Hold(100, KeyCode.D);
+            Assert.Equal(StateType.Idle, State(P2));
+            Hold(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.SquatDefend, 10));
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 120));
+
+            // Attacking: a punch or kick when close, at most one every 2 s (player 1 keeps walking in).
+            setting.AiDefense = 0;
+            setting.AiAttack = 1;
+            List<float> attacks = new List<float>();
+            StateType last = State(P2);
+            Input.SetKey(KeyCode.D, true);
+            for (int i = 0; i < 300; i++)
+            {
+                Engine.Step();
+                StateType now = State(P2);
+                if (now != last && (now == StateType.IdlePunch || now == StateType.IdleKick))
+                {
+                    attacks.Add(Time.time);
+                }
+                last = now;
+            }
+            Input.SetKey(KeyCode.D, false);
+            Assert.True(attacks.Count >= 2);
+            for (int i = 1; i < attacks.Count; i++)
+            {
+                Assert.True(attacks[i] - attacks[i - 1] > 2f);
+            }
+            Assert.True(P1.hp < P1.maxHp);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        /// <summary>
+        /// Player 1 walks up and punches; the life player 2 lost.
+        /// </summary>
+        private static int PunchDamage()
+        {
+            Hold(100, KeyCode.D);
+            int hp = P2.hp;
+            Hold(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => P2.hp < hp, 30));
+            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 120));
+            return hp - P2.hp;
+        }
+
+        [Fact]
+        public void CpuFollowsTheChosenAiType()
+        {
+            StartTraining();
+            // Jumping: a new jump each time it lands.
+            AIManager.AiType = AIType.AIJump;
+            int jumps = 0;
+            bool up = false;
+            for (int i = 0; i < 200; i++)
+            {
+                Engine.Step();
+                bool now = P2.transform.position.y > 0.01f;
+                if (now && !up)
+                {
+                    jumps++;
+                }
+                up = now;
+            }
+            Assert.True(jumps >= 3);
+
+            // Standing still a punch lands in full; on guard the CPU steps back (the guard) as player 1
+            // attacks and takes less.
+            AIManager.AiType = AIType.None;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 60));
+            int full = PunchDamage();
+            AIManager.AiType = AIType.AIIdleDefens;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 60));
+            int guarded = PunchDamage();
+            Assert.True(guarded > 0 && guarded < full);
+
+            // Crouching guard all the time.
+            AIManager.AiType = AIType.AIsquatDefense;
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.SquatDefend, 30));
+            Engine.Run(60);
+            Assert.Equal(StateType.SquatDefend, State(P2));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        private static void ClickOption(PauseContainer pause, int option)
+        {
+            TestGame.Click(pause.aiChooseList[option]);
+        }
+
+        private static string OptionText(PauseContainer pause, int option)
+        {
+            return pause.aiChooseList[option].GetComponentInChildren<UILabel>().text;
+        }
+
+        [Fact]
+        public void EnergyAndFuryOptionsSetPlayerOnesBars()
+        {
+            StartTraining();
+            PauseContainer pause = PauseContainer.Instance;
+            // Each option starts at its first choice, as its label says: empty bars.
+            Assert.Equal("msg470", OptionText(pause, 4));
+            Assert.Equal(0, P1.energy);
+            Assert.False(P1.isFullEnergy);
+
+            // Paused, the AI menu is opened (from the move list) and its options take clicks.
+            Engine.Step();
+            TestGame.Click(BackgroundContainer.Instance, "BackgroundContainer/PauseButton");
+            TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/MovesButton");
+            Assert.True(Engine.RunUntil(() => pause.movesContainer.activeSelf, 120));
+            TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/AIButton");
+            Assert.True(Engine.RunUntil(() => pause.aiChooseList[4].activeInHierarchy, 120));
+
+            // Full energy spends as usual; infinite energy never runs out.
+            ClickOption(pause, 4);
+            Assert.Equal("msg471", OptionText(pause, 4));
+            Assert.Equal(P1.maxEnergy, P1.energy);
+            Assert.True(P1.UseEnergy(1, false));
+            Assert.Equal(P1.maxEnergy - 100, P1.energy);
+            ClickOption(pause, 4);
+            Assert.Equal("msg472", OptionText(pause, 4));
+            Assert.True(P1.UseEnergy(1, false));
+            Assert.Equal(P1.maxEnergy, P1.energy);
+            Assert.Equal(1f, BackgroundContainer.Instance.p1EnergySliderList[4].value, 3);
+            ClickOption(pause, 4);
+            Assert.Equal(0, P1.energy);
+            Assert.False(P1.UseEnergy(1, false));
+
+            // Full fury is used up by one fury move; infinite fury stays.
+            ClickOption(pause, 5);
+            Assert.Equal("msg474", OptionText(pause, 5));
+            Assert.True(P1.CheckAnger());
+            P1.UseAnger();
+            Assert.False(P1.CheckAnger());
+            ClickOption(pause, 5);
+            Assert.Equal("msg475", OptionText(pause, 5));
+            Assert.Equal(10f, P1.UseAnger());
+            Assert.True(P1.CheckAnger());
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

@@ -74,12 +74,59 @@ namespace Game.Tests
             KnockOut(2);
             RunToResult();
 
+            // Player 1's fighter (Yukina: character 6) won: her manifesto, both sides' names.
+            Assert.Equal("CinfoManif6", Text("RoleManifestoLabel"));
             Assert.Equal("win", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
             Assert.Equal("lose", Result("backSprite2/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("YUKINA", Text("backSprite/WinRoleName"));
+            Assert.Equal("CLAUDIA", Text("backSprite2/WinRoleName"));
+            Assert.Equal("PLAYER2", Text("backSprite2/Player2"));
+            Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
             Assert.True(Result("PVPFightButtonPanel").activeSelf);
+            // Versus rewards (gold 5 and the 3 stars of an even match, 5 role experience) are
+            // saved, though versus hides the progress labels.
             Assert.Equal(gold + 8, data.playerData.PlayerGold);
             Assert.Equal(gold + 8, PlayerSave.loadInt("PlayerGold"));
             Assert.Equal(exp + 5, PlayerSave.loadInt("role" + role.Roleid + "Exp"));
+            Assert.False(Result("backSprite/GlodLabel").activeSelf);
+            Assert.Equal("Claudia@", ScenesMansger.Defeats[ScenesMansger.Defeats.Count - 1]);
+            Assert.True(Achieved("RealVersus"));
+
+            // Back returns to the versus view of the main menu.
+            TestGame.Click(Result("PVPFightButtonPanel/BackButton"));
+            Assert.Equal("Main", BWUILoadingView.sceneName);
+            Assert.Equal(NowInterface.LocalVS, ScenesMansger.NowInterface);
+            Assert.False(ScenesMansger.IsGameOver);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void TheStarGradeComesFromTheMatchsStunPoints()
+        {
+            // An arcade stage (stars shown) won by KO after player 2's stun bar ran out five times
+            // more than player 1's: five stars, and gold 5 plus the stars.
+            ScenesMansger.ArcMaps.Clear();
+            ScenesMansger.ArcMaps.AddRange(new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 });
+            ScenesMansger.ArcCheckpointID = 0;
+            TestGame.StartFight(7, "Claudia", "Yulia", FightType.ArcadeFight, PlayerType.AI, "warehouse");
+            ServerData data = Singleton<ServerData>.Instance;
+            PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
+            int gold = data.playerData.PlayerGold;
+            int stars = role.starNum;
+            Singleton<RoundData>.Instance.p2point = 5;
+            KnockOut(2);
+            RunToResult();
+            Assert.Equal(gold + 10, PlayerSave.loadInt("PlayerGold"));
+            Transform grading = Result("backSprite/Grading").transform;
+            Assert.True(grading.gameObject.activeSelf);
+            for (int i = 0; i < grading.childCount; i++)
+            {
+                Assert.True(grading.GetChild(i).GetChild(0).gameObject.activeSelf);
+            }
+            Assert.True(PlayerSave.loadInt("role" + role.Roleid + "starNum") > stars);
+            // The next match starts from no points.
+            Assert.Equal(0, Singleton<RoundData>.Instance.p2point);
+            Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
@@ -226,7 +273,8 @@ namespace Game.Tests
             Assert.Equal("Yukina", PlayerSave.loadSetting("DefaultDancer"));
             Assert.Equal(1, PlayerSave.loadInt("ClearRoleYukina"));
             Assert.True(Achieved("ArcadeCleared"));
-            Assert.True(Achieved("NewContestants"));
+            // A built-in fighter: the achievement for a created one stays locked.
+            Assert.False(Achieved("NewContestants"));
 
             // The end panel goes to the club; the arcade starts again from its first stage.
             TestGame.Click(Result("StoryEndPanel/BackButton"));
@@ -234,5 +282,5 @@ namespace Game.Tests
             Assert.Equal(0, PlayerSave.loadInt("ArcadeStage", -1));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
-}
+    }
 }

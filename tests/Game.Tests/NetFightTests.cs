@@ -4,21 +4,72 @@ using SteamMultiplayer.Core;
 using SteamMultiplayer.Lobby;
 using Steamworks;
 using Xunit;
-using Xunit.Abstractions;
 using UnityEngine;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// Online versus inside the fight (J13): this process is one peer; the other ("Rival") is a
+    /// second Steam user answering with the game's packages: the load states, its network player,
+    /// the calls on the fighter it drives.
+    /// </summary>
     public class NetFightTests
     {
-        private readonly ITestOutputHelper output;
-        public NetFightTests(ITestOutputHelper output) { this.output = output; }
-
         private static CSteamID rival;
+        private static bool host;
+
+        /// <summary>
+        /// Every package the rival got, oldest first (filled by Read).
+        /// </summary>
+        private static readonly List<P2PPackage> got = new List<P2PPackage>();
 
         private static FightSceneController Fight
         {
             get { return FightSceneController.Instance; }
+        }
+
+        private static NetworkLobbyManager Lobby
+        {
+            get { return NetworkLobbyManager.instance; }
+        }
+
+        private static PlayerEntity P1
+        {
+            get { return Fight.player1Go.GetComponent<PlayerEntity>(); }
+        }
+
+        private static PlayerEntity P2
+        {
+            get { return Fight.player2Go.GetComponent<PlayerEntity>(); }
+        }
+
+        private static StateType State(PlayerEntity player)
+        {
+            return player.GetComponent<ActionManager>().GetCurrentActionStateType();
+        }
+
+        private static string Clock
+        {
+            get { return GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text; }
+        }
+
+        /// <summary>
+        /// The spawn ids of the network players: a peer's first spawn is 16 plus its place in the
+        /// player list (the host's 0).
+        /// </summary>
+        private static int OwnSpawn
+        {
+            get { return host ? 16 : 17; }
+        }
+
+        private static int RivalSpawn
+        {
+            get { return host ? 17 : 16; }
+        }
+
+        private static int OwnState
+        {
+            get { return host ? Lobby.p1State : Lobby.p2State; }
         }
 
         private static T AsRival<T>(Func<T> act)
@@ -35,87 +86,353 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The rival's package arrives and is handled in the next frame.
+        /// </summary>
         private static void RivalSends(P2PPackage package)
         {
             byte[] data = PackageSerializer.Write(package);
             Assert.True(AsRival(() => SteamNetworking.SendP2PPacket(NetworkControl.SelfID, data, (uint)data.Length, EP2PSend.k_EP2PSendReliable)));
+            Engine.Step();
         }
 
-        private static List<P2PPackage> RivalReads()
+        private static void RivalCmd(cmdCode code, int value)
         {
-            return AsRival(() =>
+            RivalSends(new P2PPackage(new object[] { (int)code, value }, P2PPackageType.FightSceneCmd));
+        }
+
+        /// <summary>
+        /// A call of NetController's RPC list on the network player with the given spawn id.
+        /// </summary>
+        private static void RivalCalls(int spawnID, int func, params object[] values)
+        {
+            P2PPackage package = new P2PPackage(new NetworkControl.RPCInfo(func, values), P2PPackageType.RPC);
+            package.Object_identity = 1;
+            package.ObjectSpawnID = spawnID;
+            RivalSends(package);
+        }
+
+        private static void Read()
+        {
+            AsRival(() =>
             {
-                List<P2PPackage> read = new List<P2PPackage>();
                 uint size;
                 while (SteamNetworking.IsP2PPacketAvailable(out size))
                 {
                     byte[] data = new byte[size];
                     CSteamID sender;
                     SteamNetworking.ReadP2PPacket(data, size, out size, out sender);
-                    read.Add(PackageSerializer.Read(data));
+                    got.Add(PackageSerializer.Read(data));
                 }
-                return read;
+                return 0;
             });
         }
 
-        private static void StartNetFight()
+        /// <summary>
+        /// The values of the fight commands of this kind the rival got.
+        /// </summary>
+        private static List<int> Cmds(cmdCode code)
+        {
+            Read();
+            List<int> values = new List<int>();
+            foreach (P2PPackage package in got)
+            {
+                object[] cmd = package.value as object[];
+                if (package.type == P2PPackageType.FightSceneCmd && (int)cmd[0] == (int)code)
+                {
+                    values.Add((int)cmd[1]);
+                }
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// The arguments of each call of the RPC list entry func on the network player spawnID the
+        /// rival got.
+        /// </summary>
+        private static List<object[]> Calls(int spawnID, int func)
+        {
+            Read();
+            List<object[]> calls = new List<object[]>();
+            foreach (P2PPackage package in got)
+            {
+                NetworkControl.RPCInfo info = package.value as NetworkControl.RPCInfo;
+                if (package.type == P2PPackageType.RPC && package.ObjectSpawnID == spawnID && info.funcIndex == func)
+                {
+                    calls.Add(info.values);
+                }
+            }
+            return calls;
+        }
+
+        private static void Press(int frames, KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(frames);
+            Input.SetKey(key, false);
+            Engine.Step();
+        }
+
+        /// <summary>
+        /// A start to the main menu and its online versus view, a lobby of this peer and the rival
+        /// (made by this peer when asHost, else by the rival), the match as the host's play starts it
+        /// (the host's Yukina is player 1, the guest's Claudia player 2, on "street"), then the map,
+        /// with the rival answering the load states and spawning its network player; returns once
+        /// the opening banners are over.
+        /// </summary>
+        private static void StartNetFight(bool asHost)
         {
             TestGame.StartToMain(("isFirst", 1));
+            host = asHost;
+            got.Clear();
             rival = SteamStandIn.AddUser("Rival");
-            PlayerSave.P1Save = new PlayerSave("Yukina");
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Host.NetScene.NetManager));
-            NetworkLobbyManager.instance.CreateLobby(2, ELobbyType.k_ELobbyTypePublic, "Room");
-            Engine.Run(2);
-            AsRival(() => SteamMatchmaking.JoinLobby(NetworkLobbyManager.instance.lobby));
-            Engine.Run(2);
-            RivalReads();
-            ServerData data = Singleton<ServerData>.Instance;
-            ScenesMansger.FightType = FightType.NetAgainst;
-            PlayerSave.P2Save = new PlayerSave("Claudia");
-            data.nativeData[1] = new NativeData("Player", PlayerType.NetMain, PlayerSave.P1Save);
-            data.nativeData[2] = new NativeData("Rival", PlayerType.NetMirror, PlayerSave.P2Save);
-            data.setCurrentFightMode(0);
-            BWUILoadingView.LoadingLevel("street");
+            BWUIMain menu = Assert.IsType<BWUIMain>(SingletonBase<BWUIManager>.Instants.NowShowView);
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/NetvsButton");
+            PlayerSave.P1Save = new PlayerSave(host ? "Yukina" : "Claudia");
+            ScenesMansger.LoadSceneName = "street";
+            if (host)
+            {
+                Lobby.CreateLobby(2, ELobbyType.k_ELobbyTypePublic, "Room");
+                Engine.Run(2);
+                AsRival(() => SteamMatchmaking.JoinLobby(Lobby.lobby));
+                Engine.Run(2);
+                RivalSends(new P2PPackage(PlayerSave.GetRoleString("Claudia"), P2PPackageType.Custom));
+                Lobby.PlayButtonDowm();
+            }
+            else
+            {
+                CSteamID lobby = AsRival(() =>
+                {
+                    SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 2);
+                    SteamMatchmaking.RequestLobbyList();
+                    CSteamID made = SteamMatchmaking.GetLobbyByIndex(0);
+                    SteamMatchmaking.SetLobbyData(made, "map", "street");
+                    return made;
+                });
+                Lobby.JoinLobby(lobby);
+                Engine.Run(2);
+                RivalSends(new P2PPackage(new object[] { "street", PlayerSave.GetRoleString("Yukina"), PlayerSave.GetRoleString("Claudia") }, P2PPackageType.LoadScene));
+            }
+            Assert.Equal(host, Lobby.isHost);
+            Read();
+            got.Clear();
+
+            cmdCode rivalState = host ? cmdCode.player2State : cmdCode.player1State;
+            Assert.True(Engine.RunUntil(() => OwnState == 2, 600));
+            RivalCmd(rivalState, 2);
+            P2PPackage spawn = new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate);
+            spawn.Object_identity = 1;
+            spawn.ObjectSpawnID = RivalSpawn;
+            RivalSends(spawn);
+            Assert.True(Engine.RunUntil(() => OwnState == 3, 1500));
+            RivalCmd(rivalState, 3);
+            if (!host)
+            {
+                RivalCmd(cmdCode.ready, 0);
+            }
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance.isFightBeginOver, 1500));
+            if (!host)
+            {
+                RivalCmd(cmdCode.startTime, 0);
+            }
+            Engine.Step();
         }
 
         [Fact]
-        public void Explore()
+        public void HostFightIsSyncedByCallsAndRunsTheNetClock()
         {
-            StartNetFight();
-            List<P2PPackage> got = new List<P2PPackage>();
-            for (int i = 0; i < 1500; i++)
-            {
-                bool before = BackgroundContainer.Instance != null && BackgroundContainer.Instance.netStart;
-                Engine.Step();
-                bool after = BackgroundContainer.Instance != null && BackgroundContainer.Instance.netStart;
-                if (before != after) output.WriteLine(Engine.FrameCount + " netStart " + after + " active " + BackgroundContainer.Instance.gameObject.activeInHierarchy);
-                foreach (P2PPackage p in RivalReads())
-                {
-                    got.Add(p);
-                    if (p.type == P2PPackageType.FightSceneCmd && (int)((object[])p.value)[0] == (int)cmdCode.player1State)
-                    {
-                        int st = (int)((object[])p.value)[1];
-                        RivalSends(new P2PPackage(new object[] { (int)cmdCode.player2State, st }, P2PPackageType.FightSceneCmd));
-                        if (st == 2)
-                        {
-                            P2PPackage spawn = new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate);
-                            spawn.Object_identity = 1;
-                            spawn.ObjectSpawnID = 17;
-                            RivalSends(spawn);
-                        }
-                    }
-                    output.WriteLine(Engine.FrameCount + " " + Application.loadedLevelName + " " + p.type + " " + p.Object_identity + "/" + p.ObjectSpawnID + " " + Describe(p.value));
-                }
-            }
-            output.WriteLine("begin " + GameContainer.Instance.isFightBeginOver + " p1nc " + (Fight.player1NetController != null) + " p2nc " + (Fight.player2NetController != null) + " netStart " + BackgroundContainer.Instance.netStart + " time " + Fight.timeInt);
-            foreach (string e in Engine.Errors) output.WriteLine("ERR " + e);
+            StartNetFight(true);
+            // Both fighters are bound to a network player: the host's own drives player 1, the
+            // rival's copy follows its calls for player 2.
+            Assert.Equal(new[] { 2, 3 }, Cmds(cmdCode.player1State));
+            Assert.Contains(got, p => p.type == P2PPackageType.Instantiate && p.Object_identity == 1 && p.ObjectSpawnID == OwnSpawn);
+            Assert.Single(Cmds(cmdCode.ready));
+            Assert.Single(Cmds(cmdCode.startTime));
+            Assert.False(Fight.player1NetController.isRemote);
+            Assert.True(Fight.player1NetController.identity.IsLocalSpawned);
+            Assert.True(Fight.player2NetController.isRemote);
+            Assert.Equal(RivalSpawn, Fight.player2NetController.identity.SpawnID);
+
+            // The net clock: the host counts the seconds and sends each; both HUDs show it.
+            Engine.Run(125);
+            Assert.Equal(new[] { 59, 58 }, Cmds(cmdCode.timeDot));
+            Assert.Equal("58", Clock);
+
+            // Player 1 walks in and punches: the action goes out on the host's network player, the
+            // hit and the life lost on the rival's, and both apply here as they do there.
+            Press(100, KeyCode.D);
+            Press(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
+            Assert.Contains(Calls(OwnSpawn, 4), call => (int)call[0] == (int)StateType.IdlePunch);
+            object[] hp = Assert.Single(Calls(RivalSpawn, 3));
+            Assert.Equal(P2.maxHp - P2.hp, (int)hp[0]);
+            object[] hit = Assert.Single(Calls(RivalSpawn, 2));
+            Assert.Equal(StateType.IdleBeHit, (StateType)(int)hit[1]);
+            Assert.Equal(StateType.IdleBeHit, State(P2));
+            Assert.Equal(1, P1.combo);
+
+            // The rival's fighter acts on its calls: a punch, then its hit and the life it took.
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle && State(P1) == StateType.Idle, 120));
+            RivalCalls(RivalSpawn, 4, (int)StateType.IdlePunch, new Lib.M_Vector3(P2.transform.position), false, 0, 0f, P2.transform.localEulerAngles.y, 0f);
+            Assert.Equal(StateType.IdlePunch, State(P2));
+            object[] back = (object[])hit.Clone();
+            back[0] = new Lib.M_Vector3(P1.transform.position);
+            RivalCalls(OwnSpawn, 2, back);
+            RivalCalls(OwnSpawn, 3, 30, true);
+            Assert.Equal(StateType.IdleBeHit, State(P1));
+            Assert.Equal(P1.maxHp - 30, P1.hp);
+            Assert.Equal(1, P2.combo);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        private static string Describe(object v)
+        [Fact]
+        public void GuestDrivesPlayerTwoAndShowsTheHostsClock()
         {
-            if (v is object[] a) return "[" + string.Join(", ", Array.ConvertAll(a, Describe)) + "]";
-            if (v is NetworkControl.RPCInfo r) return "rpc" + r.funcIndex + Describe(r.values);
-            return v == null ? "null" : v.ToString();
+            StartNetFight(false);
+            Assert.Equal(new[] { 2, 3 }, Cmds(cmdCode.player2State));
+            Assert.Empty(Cmds(cmdCode.ready));
+            Assert.True(Fight.player1NetController.isRemote);
+            Assert.False(Fight.player2NetController.isRemote);
+            Assert.Equal(OwnSpawn, Fight.player2NetController.identity.SpawnID);
+
+            // The guest's keys (player 1's) drive player 2, its own fighter.
+            Press(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.IdlePunch, 10));
+            Assert.Equal(StateType.Idle, State(P1));
+            Assert.Contains(Calls(OwnSpawn, 4), call => (int)call[0] == (int)StateType.IdlePunch);
+
+            // The guest sends no clock; it shows the host's, and the host's zero ends the round.
+            Engine.Run(125);
+            Assert.Empty(Cmds(cmdCode.timeDot));
+            Assert.Equal("60", Clock);
+            RivalCmd(cmdCode.timeDot, 42);
+            Assert.Equal("42", Clock);
+            Assert.False(BackgroundContainer.Instance.isTimeOver);
+            RivalCmd(cmdCode.timeDot, 0);
+            Assert.True(BackgroundContainer.Instance.isTimeOver);
+            Assert.Equal("00", Clock);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void PauseStopsTheClockOnBothSidesButNotTheFight()
+        {
+            StartNetFight(true);
+            TestGame.Click(BackgroundContainer.Instance.transform.Find("BackgroundContainer/PauseButton").gameObject);
+            Assert.Equal(new[] { 1 }, Cmds(cmdCode.pauseTime));
+            Assert.True(BackgroundContainer.Instance.fightMenuContainer.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Engine.Run(125);
+            Assert.Empty(Cmds(cmdCode.timeDot));
+            Assert.Equal("60", Clock);
+
+            PauseContainer.Instance.OnContinueGameButton();
+            Assert.Equal(new[] { 1 }, Cmds(cmdCode.resume));
+            Engine.Run(62);
+            Assert.Equal(new[] { 59 }, Cmds(cmdCode.timeDot));
+
+            // The rival's pause stops this side's clock too, until it resumes.
+            RivalCmd(cmdCode.pauseTime, 2);
+            Engine.Run(125);
+            Assert.Equal(new[] { 59 }, Cmds(cmdCode.timeDot));
+            RivalCmd(cmdCode.resume, 2);
+            Engine.Run(62);
+            Assert.Equal(new[] { 59, 58 }, Cmds(cmdCode.timeDot));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        private static string TopTip
+        {
+            get { return GameObject.Find("TipsContainer/DynamicTopTip/Transform2/dynamicTopTip1/ContentLabel").GetComponent<UILabel>().text; }
+        }
+
+        private static void Again()
+        {
+            GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>().OnAgainFightButton();
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RivalWhoLeavesMidFightLeavesTheWinAndNoRematch(bool asHost)
+        {
+            StartNetFight(asHost);
+            AsRival(() => { SteamMatchmaking.LeaveLobby(Lobby.lobby); return 0; });
+            Engine.Step();
+            Assert.True(ScenesMansger.IsGameOver);
+            Assert.True(ScenesMansger.IsNetWin);
+            Assert.Equal(StateType.WinBig, State(host ? P1 : P2));
+            Assert.NotEqual(StateType.WinBig, State(host ? P2 : P1));
+            Assert.Equal(0UL, Lobby.lobby.m_SteamID);
+            Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
+            Assert.Equal(Localization.Get("msg266"), GameObject.Find("TipsContainer/MessageBox/ContentLabel").GetComponent<UILabel>().text);
+
+            // Again: the rival is gone, so the press only says so.
+            Again();
+            Assert.Equal(Localization.Get("menu199"), TopTip);
+            Engine.Run(5);
+            Assert.Equal("street", Application.loadedLevelName);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void KnockOutWaitsForTheRivalThenReloadsTheRound()
+        {
+            StartNetFight(true);
+            Press(100, KeyCode.D);
+            P2.SetHp(10);
+            Press(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => P2.hp == 0, 30));
+            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
+            Assert.Equal(1, Singleton<RoundData>.Instance.p1WinCount);
+            Engine.Run(300);
+            Assert.Equal("street", Application.loadedLevelName);
+            Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
+
+            // The rival is done too: the network players go, and the round reloads.
+            RivalCmd(cmdCode.player2State, 4);
+            Assert.Empty(NetworkControl.instance.OnlineObjects);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LastRoundWinsTheMatchAndARematchStartsWhenBothAreReady(bool rivalFirst)
+        {
+            StartNetFight(true);
+            Singleton<RoundData>.Instance.p1WinCount = Singleton<ServerData>.Instance.curFightMode.getWinAim(Tags.Player1) - 1;
+            Press(100, KeyCode.D);
+            P2.SetHp(10);
+            Press(1, KeyCode.U);
+            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
+            RivalCmd(cmdCode.player2State, 4);
+            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(5), 600));
+            Assert.True(ScenesMansger.IsGameOver);
+            Assert.True(ScenesMansger.IsNetWin);
+            Assert.Equal(StateType.WinBig, State(P1));
+
+            // Again: this side's state 1 goes out; the map reloads once the rival's 1 is in too.
+            if (rivalFirst)
+            {
+                RivalCmd(cmdCode.player2State, 1);
+                Again();
+                Engine.Step();
+                Assert.Equal("Loading", Application.loadedLevelName);
+            }
+            else
+            {
+                Again();
+                Assert.Equal(Localization.Get("menu198"), TopTip);
+                Engine.Run(60);
+                Assert.Equal("street", Application.loadedLevelName);
+                RivalCmd(cmdCode.player2State, 1);
+            }
+            Assert.Equal(1, Cmds(cmdCode.player1State)[Cmds(cmdCode.player1State).Count - 1]);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }
 }

@@ -1,0 +1,106 @@
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The tutorial and the combo lessons in the fight UI: the guide (FightGuideContainer) with its
+    /// mode menu, command strip and lesson panels, the lesson picker (ComboTeaching), and the
+    /// command item the strip loads.
+    /// </summary>
+    public static class GuideScene
+    {
+        public const string CommandItem = "UI/UIItem/CommandItem";
+
+        public static void Register()
+        {
+            GameObject item = Engine.NewPrefab("CommandItem");
+            Scenes.Child(item, "SpriteMove").AddComponent<UIGrid>();
+            Scenes.Child(item, "MoveTip").AddComponent<UILabel>();
+            Scenes.Child(item, "CommandOver").AddComponent<UISprite>();
+            Engine.RegisterResource(CommandItem, item);
+        }
+
+        /// <summary>
+        /// The guide's objects under GameContainer (below the fight UI panel). The lesson picker is
+        /// shown when the training scene opens for free training; elsewhere it stays hidden.
+        /// </summary>
+        public static FightGuideContainer Build(GameObject panel)
+        {
+            GameContainer container = panel.transform.Find("GameContainer").GetComponent<GameContainer>();
+            GameObject go = container.guideContainer;
+            go.SetActive(false);
+            FightGuideContainer guide = go.AddComponent<FightGuideContainer>();
+            guide.movesAtlas = Engine.NewPrefab("MovesAtlas", typeof(UIAtlas)).GetComponent<UIAtlas>();
+
+            // The mode menu GameContainer opens in the tutorial.
+            GameObject menu = container.menuContainer;
+            guide.menuPanel = menu;
+            Button(menu, "MobileButton", guide.OnMobileButton);
+            Button(menu, "FightButton", guide.OnFightButton);
+            Button(menu, "EnergyButton", guide.OnEnergyButton);
+            menu.SetActive(false);
+
+            // The command strip: the commentary and a scrolled grid of one item per move.
+            GameObject strip = container.fightGuideContainer;
+            guide.commentaryLabel = Scenes.Child(strip, "CommentaryLabel").AddComponent<UILabel>();
+            GameObject view = Scenes.Child(strip, "ScrollView");
+            view.AddComponent<UIPanel>();
+            guide.commandScrollView = view.AddComponent<UIScrollView>();
+            GameObject grid = Scenes.Child(view, "Grid");
+            guide.commandGrid = grid.AddComponent<UIGrid>();
+            guide.centerOnChild = grid.AddComponent<UICenterOnChild>();
+            strip.SetActive(false);
+
+            guide.teachingOverPanel = Panel(go, "TeachingOverPanel");
+            Scenes.Child(guide.teachingOverPanel, "Label").AddComponent<UILabel>();
+            Button(guide.teachingOverPanel, "NextButton", guide.OnClickNextTeachingButton);
+            Button(guide.teachingOverPanel, "BackButton", guide.LeaveTeaching);
+            guide.energyTeaching = Panel(go, "EnergyTeaching");
+            Button(guide.energyTeaching, "OkButton", guide.OnEnergyOk);
+            guide.energyInstructions = Panel(go, "EnergyInstructions");
+            guide.angerTeaching = Panel(go, "AngerTeaching");
+            Button(guide.angerTeaching, "OkButton", guide.OnAngerOk);
+            guide.angerInstructions = Panel(go, "AngerInstructions");
+            guide.teachingOver = Panel(go, "TeachingOver");
+            Button(guide.teachingOver, "AgainButton", guide.OnBeginGuideButton);
+            Button(guide.teachingOver, "BackButton", guide.LeaveTeaching);
+            go.SetActive(true);
+
+            Picker(container.practicePanel);
+            container.practicePanel.SetActive(Application.loadedLevelName == "train" && ScenesMansger.FightType == FightType.FreeTrain);
+            return guide;
+        }
+
+        /// <summary>
+        /// The lesson picker: a grid of lesson buttons, the lesson's explanation, OK and free fight.
+        /// </summary>
+        private static void Picker(GameObject go)
+        {
+            go.SetActive(false);
+            ComboTeaching picker = go.AddComponent<ComboTeaching>();
+            GameObject item = Engine.NewPrefab("CheckpointItem");
+            Scenes.Child(item, "CheckpointLabel").AddComponent<UILabel>();
+            Scenes.Child(item, "Gray").AddComponent<UISprite>();
+            Scenes.Child(item, "Sprite").AddComponent<UISprite>();
+            Scenes.Child(item, "Highlight").AddComponent<UISprite>();
+            picker.checkpointItem = item;
+            picker.checkpointParent = Scenes.Child(go, "Grid").AddComponent<UIGrid>();
+            picker.trainExplainContent = Scenes.Child(go, "ExplainLabel").AddComponent<UILabel>();
+            Button(go, "OkButton", picker.OnClickOkButton);
+            Button(go, "FreeFightButton", picker.FreeFightButton);
+        }
+
+        private static GameObject Panel(GameObject parent, string path)
+        {
+            GameObject go = Scenes.Child(parent, path);
+            go.SetActive(false);
+            return go;
+        }
+
+        private static void Button(GameObject parent, string path, EventDelegate.Callback onClick)
+        {
+            UIButton button = Scenes.Child(parent, path).AddComponent<UIButton>();
+            EventDelegate.Add(button.onClick, onClick);
+        }
+    }
+}

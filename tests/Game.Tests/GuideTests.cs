@@ -1,0 +1,228 @@
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The tutorial (J11: the guide's modes, steps checked by AIManager, errors, ExcellentBeginner)
+    /// and the combo lessons (J12: the lesson picker, practice checking, the next lesson).
+    /// </summary>
+    public class GuideTests
+    {
+        private static FightGuideContainer Guide
+        {
+            get { return FightGuideContainer.Instance; }
+        }
+
+        private static PlayerEntity P1
+        {
+            get { return FightSceneController.Instance.player1Go.GetComponent<PlayerEntity>(); }
+        }
+
+        private static ActionManager P2Actions
+        {
+            get { return FightSceneController.Instance.player2Go.GetComponent<ActionManager>(); }
+        }
+
+        private static Transform Strip
+        {
+            get { return GameContainer.Instance.fightGuideContainer.transform.Find("ScrollView/Grid"); }
+        }
+
+        /// <summary>
+        /// A new start to the main menu, where the first-run box's new-player button loads the
+        /// tutorial fight; returns once its mode menu shows.
+        /// </summary>
+        private static void StartTutorial()
+        {
+            TestGame.StartToMain();
+            ScenesMansger.GuideMode = GuideMode.None;
+            TestGame.Click(BWUI.Instance, "helpRoot/Spriteback");
+            TestGame.Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "train" && GameContainer.Instance != null
+                && GameContainer.Instance.isFightBeginOver, 1500));
+            Assert.True(Guide.menuPanel.activeSelf);
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(frames);
+            Input.SetKey(key, false);
+            Engine.Run(5);
+        }
+
+        /// <summary>
+        /// Player 1's blow with the hit row id lands on player 2 (as the hit boxes hand it on).
+        /// </summary>
+        private static void Land(int hitId)
+        {
+            P2Actions.ChangeToBeHit(P1.playerName, hitId, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+        }
+
+        /// <summary>
+        /// Waits until the guide's commentary names the given practice row (a new step shows its
+        /// last move's), and player 2 stands again.
+        /// </summary>
+        private static void StepShows(int practiceId)
+        {
+            Assert.True(Engine.RunUntil(() => Guide.commentaryLabel.text == "PracticeDic" + practiceId, 60), Guide.commentaryLabel.text);
+            Assert.True(Engine.RunUntil(() => P2Actions.GetCurrentActionStateType() == StateType.Idle, 200));
+        }
+
+        private static void Click(GameObject parent, string path)
+        {
+            TestGame.Click(parent.transform.Find(path).gameObject);
+        }
+
+        [Fact]
+        public void TutorialRunsItsThreeModesToExcellentBeginner()
+        {
+            StartTutorial();
+            Click(Guide.menuPanel, "MobileButton");
+            Assert.False(Guide.menuPanel.activeSelf);
+            Assert.True(GameContainer.Instance.fightGuideContainer.activeSelf);
+            Assert.Equal(1, Strip.childCount);
+            Assert.Equal("arrowF", Strip.GetChild(0).Find("SpriteMove").GetChild(0).name);
+            StepShows(1);
+
+            // Moving: walk forward, walk back, jump, crouch, each a step of its own.
+            Hold(KeyCode.D, 10);
+            StepShows(2);
+            Hold(KeyCode.A, 10);
+            StepShows(3);
+            Hold(KeyCode.W, 10);
+            Assert.True(Engine.RunUntil(() => Guide.commentaryLabel.text == "PracticeDic4", 60));
+            Engine.Run(60);
+            Hold(KeyCode.S, 10);
+            Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
+            Assert.Equal("menu170", Guide.teachingOverPanel.transform.Find("Label").GetComponent<UILabel>().text);
+
+            // Basic combat: punch, kick, throw, then a punch and a kick as one combo.
+            Click(Guide.teachingOverPanel, "NextButton");
+            Assert.Equal(GuideMode.BasedCombat, ScenesMansger.GuideMode);
+            StepShows(5);
+            Land(1);
+            StepShows(6);
+            Land(2);
+            StepShows(7);
+            Land(3);
+            StepShows(9);
+            Assert.Equal(2, Strip.childCount);
+            Land(1);
+            Land(2);
+            Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
+            Assert.Equal("menu171", Guide.teachingOverPanel.transform.Find("Label").GetComponent<UILabel>().text);
+
+            // Energy: the lesson panel first, the anger panel after step 4's second move, step 5
+            // once it is closed.
+            Click(Guide.teachingOverPanel, "NextButton");
+            Assert.True(Guide.energyTeaching.activeSelf);
+            Click(Guide.energyTeaching, "OkButton");
+            StepShows(10);
+            Land(1);
+            StepShows(11);
+            Land(2);
+            StepShows(12);
+            Land(3);
+            StepShows(14);
+            Land(1);
+            Land(2);
+            Assert.True(Engine.RunUntil(() => Guide.angerTeaching.activeSelf && Strip.childCount == 0, 60));
+            Assert.False(GameContainer.Instance.fightGuideContainer.activeSelf);
+            Click(Guide.angerTeaching, "OkButton");
+            StepShows(15);
+            Land(2);
+            Assert.True(Engine.RunUntil(() => Guide.teachingOver.activeSelf, 60));
+            Assert.Equal(GuideMode.None, ScenesMansger.GuideMode);
+            Engine.Run(2);
+            Assert.True(SteamUserStats.GetAchievement("ExcellentBeginner", out bool achieved) && achieved);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void AWrongMoveClearsTheStepAndStartsItAgain()
+        {
+            StartTutorial();
+            int errors = 0;
+            EventManager.AddEventListener((int)NorlaRia.GameEvent.PracticeErrorActionOver, () => errors++);
+            Click(Guide.menuPanel, "FightButton");
+            StepShows(5);
+
+            // A kick where a punch is asked: an error, and the step is still the punch.
+            Land(2);
+            Assert.Equal(1, errors);
+            Assert.Equal(1, AIManager.index);
+            StepShows(5);
+            Land(1);
+            StepShows(6);
+            Land(2);
+            StepShows(7);
+            Land(3);
+            StepShows(9);
+
+            // The combo's first blow moves on to its kick; a kick after player 2 has recovered is no
+            // combo, so the fills clear and the combo starts over from the punch.
+            Land(1);
+            Assert.Equal(2, AIManager.index);
+            Assert.True(Engine.RunUntil(() => P2Actions.GetCurrentActionStateType() == StateType.Idle, 200));
+            Land(2);
+            Assert.Equal(2, errors);
+            Assert.Equal(1, AIManager.index);
+            Assert.Equal("PracticeDic8", Guide.commentaryLabel.text);
+            Assert.Equal(0f, Strip.GetChild(0).Find("CommandOver").GetComponent<UISprite>().fillAmount, 3);
+            Land(1);
+            Land(2);
+            Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
+            Assert.Equal(2, errors);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
+        public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
+        {
+            // Free training as the training view starts it: the picker lists the role's lessons.
+            ScenesMansger.IsFightGuide = true;
+            ScenesMansger.GuideMode = GuideMode.None;
+            AIManager.AiType = AIType.TestMode;
+            TestGame.StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train");
+            GameObject picker = GameContainer.Instance.practicePanel;
+            Transform lessons = picker.transform.Find("Grid");
+            Engine.Step();
+            Assert.True(picker.activeSelf);
+            Assert.Equal(3, lessons.childCount);
+            // TrainNum 1 (one lesson cleared): lessons 1 and 2 open, the second marked and explained.
+            Assert.False(lessons.GetChild(1).Find("Gray").gameObject.activeSelf);
+            Assert.True(lessons.GetChild(2).Find("Gray").gameObject.activeSelf);
+            Assert.True(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
+            UILabel explain = picker.transform.Find("ExplainLabel").GetComponent<UILabel>();
+            Assert.StartsWith("Lesson 2:", explain.text);
+
+            // A locked lesson ignores the press; an open one is chosen and explained.
+            lessons.GetChild(2).gameObject.SendMessage("OnPress", true);
+            Assert.StartsWith("Lesson 2:", explain.text);
+            lessons.GetChild(0).gameObject.SendMessage("OnPress", true);
+            Assert.StartsWith("Lesson 1:", explain.text);
+            Assert.False(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
+
+            Click(picker, "OkButton");
+            Assert.Equal(FightType.ComboTeaching, ScenesMansger.FightType);
+            Assert.False(picker.activeSelf);
+            Assert.Equal(2, Strip.childCount);
+            Land(1);
+            Land(2);
+            Assert.True(Engine.RunUntil(() => !GameContainer.Instance.fightGuideContainer.activeSelf, 60));
+            Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
+
+            // The next lesson after the cleared ones (TrainNum + 1), as the result panel's button
+            // gives it.
+            GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>().OnNextCheckpointButton();
+            Engine.Step();
+            Assert.Equal(2, ScenesMansger.ComboTeachingLevel);
+            Assert.Equal(3, Strip.childCount);
+            Assert.StartsWith("Lesson 2:", Singleton<ServerData>.Instance.practiceData[1][1].PracticeDic);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+    }
+}
