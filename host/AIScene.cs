@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -23,8 +22,7 @@ namespace Host
         /// </summary>
         private static GameObject TrainSelect()
         {
-            MethodInfo select = typeof(SelectScene).GetMethod("Select", BindingFlags.NonPublic | BindingFlags.Static);
-            GameObject root = (GameObject)select.Invoke(null, new object[] { "BWUITrain", typeof(BWUITrain) });
+            GameObject root = SelectScene.Select("BWUITrain", typeof(BWUITrain));
             Scenes.Child(root, "TipsContainer");
             return root;
         }

@@ -53,22 +53,22 @@ namespace Host
             Scenes.Child(go, "RoleManifestoLabel").AddComponent<UILabel>().gameObject.SetActive(false);
 
             GameOverController controller = go.AddComponent<GameOverController>();
-            Panel(go, "EnterButtonPanel");
-            Button(go, "EnterButtonPanel/BackButton", controller.OnBackButton);
-            GameObject pvp = Panel(go, "PVPFightButtonPanel");
+            Scenes.Panel(go, "EnterButtonPanel");
+            Scenes.Button(go, "EnterButtonPanel/BackButton", controller.OnBackButton);
+            GameObject pvp = Scenes.Panel(go, "PVPFightButtonPanel");
             Scenes.Child(pvp, "Label").AddComponent<UILabel>();
             DefeatList(pvp);
-            Button(go, "PVPFightButtonPanel/AgainFightButton", controller.OnAgainFightButton);
-            Button(go, "PVPFightButtonPanel/BackButton", controller.OnBackButton);
-            Panel(go, "PracticeButtonPanel");
-            Button(go, "PracticeButtonPanel/NextButton", controller.OnNextCheckpointButton);
-            Button(go, "PracticeButtonPanel/BackButton", controller.OnBackButton);
-            DefeatList(Panel(go, "StoryButtonPanel"));
-            Button(go, "StoryButtonPanel/NextFightButton", controller.OnNextArcadeButton);
-            Button(go, "StoryButtonPanel/AgainFightButton", controller.OnAgainFightButton);
-            Button(go, "StoryButtonPanel/BackButton", controller.OnBackButton);
-            Panel(go, "StoryEndPanel");
-            Button(go, "StoryEndPanel/BackButton", controller.OnBackMenu);
+            Scenes.Button(go, "PVPFightButtonPanel/AgainFightButton", controller.OnAgainFightButton);
+            Scenes.Button(go, "PVPFightButtonPanel/BackButton", controller.OnBackButton);
+            Scenes.Panel(go, "PracticeButtonPanel");
+            Scenes.Button(go, "PracticeButtonPanel/NextButton", controller.OnNextCheckpointButton);
+            Scenes.Button(go, "PracticeButtonPanel/BackButton", controller.OnBackButton);
+            DefeatList(Scenes.Panel(go, "StoryButtonPanel"));
+            Scenes.Button(go, "StoryButtonPanel/NextFightButton", controller.OnNextArcadeButton);
+            Scenes.Button(go, "StoryButtonPanel/AgainFightButton", controller.OnAgainFightButton);
+            Scenes.Button(go, "StoryButtonPanel/BackButton", controller.OnBackButton);
+            Scenes.Panel(go, "StoryEndPanel");
+            Scenes.Button(go, "StoryEndPanel/BackButton", controller.OnBackMenu);
             return controller;
         }
 
@@ -85,18 +85,6 @@ namespace Host
             fade.duration = 0.5f;
         }
 
-        private static GameObject Panel(GameObject parent, string path)
-        {
-            GameObject go = Scenes.Child(parent, path);
-            go.SetActive(false);
-            return go;
-        }
-
-        private static void Button(GameObject parent, string path, EventDelegate.Callback onClick)
-        {
-            UIButton button = Scenes.Child(parent, path).AddComponent<UIButton>();
-            EventDelegate.Add(button.onClick, onClick);
-        }
 
         /// <summary>
         /// The defeated-fighter list: a scroll view holding the grid.

@@ -35,9 +35,9 @@ namespace Host
             // The mode menu GameContainer opens in the tutorial.
             GameObject menu = container.menuContainer;
             guide.menuPanel = menu;
-            Button(menu, "MobileButton", guide.OnMobileButton);
-            Button(menu, "FightButton", guide.OnFightButton);
-            Button(menu, "EnergyButton", guide.OnEnergyButton);
+            Scenes.Button(menu, "MobileButton", guide.OnMobileButton);
+            Scenes.Button(menu, "FightButton", guide.OnFightButton);
+            Scenes.Button(menu, "EnergyButton", guide.OnEnergyButton);
             menu.SetActive(false);
 
             // The command strip: the commentary and a scrolled grid of one item per move.
@@ -51,19 +51,19 @@ namespace Host
             guide.centerOnChild = grid.AddComponent<UICenterOnChild>();
             strip.SetActive(false);
 
-            guide.teachingOverPanel = Panel(go, "TeachingOverPanel");
+            guide.teachingOverPanel = Scenes.Panel(go, "TeachingOverPanel");
             Scenes.Child(guide.teachingOverPanel, "Label").AddComponent<UILabel>();
-            Button(guide.teachingOverPanel, "NextButton", guide.OnClickNextTeachingButton);
-            Button(guide.teachingOverPanel, "BackButton", guide.LeaveTeaching);
-            guide.energyTeaching = Panel(go, "EnergyTeaching");
-            Button(guide.energyTeaching, "OkButton", guide.OnEnergyOk);
-            guide.energyInstructions = Panel(go, "EnergyInstructions");
-            guide.angerTeaching = Panel(go, "AngerTeaching");
-            Button(guide.angerTeaching, "OkButton", guide.OnAngerOk);
-            guide.angerInstructions = Panel(go, "AngerInstructions");
-            guide.teachingOver = Panel(go, "TeachingOver");
-            Button(guide.teachingOver, "AgainButton", guide.OnBeginGuideButton);
-            Button(guide.teachingOver, "BackButton", guide.LeaveTeaching);
+            Scenes.Button(guide.teachingOverPanel, "NextButton", guide.OnClickNextTeachingButton);
+            Scenes.Button(guide.teachingOverPanel, "BackButton", guide.LeaveTeaching);
+            guide.energyTeaching = Scenes.Panel(go, "EnergyTeaching");
+            Scenes.Button(guide.energyTeaching, "OkButton", guide.OnEnergyOk);
+            guide.energyInstructions = Scenes.Panel(go, "EnergyInstructions");
+            guide.angerTeaching = Scenes.Panel(go, "AngerTeaching");
+            Scenes.Button(guide.angerTeaching, "OkButton", guide.OnAngerOk);
+            guide.angerInstructions = Scenes.Panel(go, "AngerInstructions");
+            guide.teachingOver = Scenes.Panel(go, "TeachingOver");
+            Scenes.Button(guide.teachingOver, "AgainButton", guide.OnBeginGuideButton);
+            Scenes.Button(guide.teachingOver, "BackButton", guide.LeaveTeaching);
             go.SetActive(true);
 
             Picker(container.practicePanel);
@@ -86,21 +86,8 @@ namespace Host
             picker.checkpointItem = item;
             picker.checkpointParent = Scenes.Child(go, "Grid").AddComponent<UIGrid>();
             picker.trainExplainContent = Scenes.Child(go, "ExplainLabel").AddComponent<UILabel>();
-            Button(go, "OkButton", picker.OnClickOkButton);
-            Button(go, "FreeFightButton", picker.FreeFightButton);
-        }
-
-        private static GameObject Panel(GameObject parent, string path)
-        {
-            GameObject go = Scenes.Child(parent, path);
-            go.SetActive(false);
-            return go;
-        }
-
-        private static void Button(GameObject parent, string path, EventDelegate.Callback onClick)
-        {
-            UIButton button = Scenes.Child(parent, path).AddComponent<UIButton>();
-            EventDelegate.Add(button.onClick, onClick);
+            Scenes.Button(go, "OkButton", picker.OnClickOkButton);
+            Scenes.Button(go, "FreeFightButton", picker.FreeFightButton);
         }
     }
 }

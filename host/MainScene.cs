@@ -28,10 +28,7 @@ namespace Host
         /// </summary>
         public static BWUI Build()
         {
-            GameObject creater = new GameObject("GlobalCreater");
-            creater.SetActive(false);
-            creater.AddComponent<GlobalCreater>().globalPathAndName = Scenes.GlobalPrefab;
-            creater.SetActive(true);
+            Scenes.Global();
             new GameObject("SteamController").AddComponent<SteamControllerTest>();
             Scenes.Child(new GameObject("showRoleTrans"), "mainFX");
             ProfileScene.NetWait();
@@ -48,10 +45,7 @@ namespace Host
             Scenes.Child(ui, "NewGuide/NewPlayer/NewGuideButton").AddComponent<UIButton>();
             Scenes.Child(ui, "NewGuide/OldPlayer/OldGuideButton").AddComponent<UIButton>();
             Scenes.Child(ui, "TipsContainer/LabelCountdown").AddComponent<UILabel>();
-            for (int i = 1; i <= 3; i++)
-            {
-                Scenes.Child(ui, "TipsContainer/DynamicTopTip/Transform" + i).transform.localPosition = new Vector3(0f, 40f * i, 0f);
-            }
+            Scenes.TopTipSlots(Scenes.Child(ui, "TipsContainer"));
             ui.transform.Find("helpRoot").gameObject.SetActive(false);
             ui.transform.Find("NewGuide").gameObject.SetActive(false);
             BWUI bwui = ui.AddComponent<BWUI>();

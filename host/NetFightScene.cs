@@ -17,11 +17,7 @@ namespace Host
                 return;
             }
             controller.PlayerNetController = Resources.Load<GameObject>(NetScene.NetPlayer).GetComponent<Identity>();
-            GameObject tips = new GameObject("TipsContainer");
-            for (int i = 1; i <= 3; i++)
-            {
-                Scenes.Child(tips, "DynamicTopTip/Transform" + i).transform.localPosition = new Vector3(0f, 40f * i, 0f);
-            }
+            Scenes.TopTipSlots(new GameObject("TipsContainer"));
         }
     }
 }

@@ -58,38 +58,12 @@ namespace Host
         }
 
         /// <summary>
-        /// The select view of online versus: rosters, sides, map list (as the other select views),
-        /// the tips, and the lobby: list with refresh and create, the create panel, and the room with
+        /// The select view of online versus: the other select views' tree, the tips, and the lobby: list with refresh and create, the create panel, and the room with
         /// two player rows.
         /// </summary>
         private static GameObject View()
         {
-            GameObject root = Engine.NewPrefab("BWUIVSNet");
-            Joy(Scenes.Child(root, "Container/BackButton"), 0).gameObject.AddComponent<UIButton>();
-            Scenes.Child(root, "Left/ARCRoleList/Grid").AddComponent<UIGrid>();
-            Scenes.Child(root, "Right/ARCRoleList/Grid").AddComponent<UIGrid>();
-            Joy(Scenes.Child(root, "queMarkButton"), 0);
-            Scenes.Child(root, "MatchingLabel").AddComponent<UILabel>();
-            foreach (string side in new[] { "1P", "2P" })
-            {
-                GameObject confirm = Scenes.Child(root, side + "/attackType");
-                Joy(confirm, 1);
-                confirm.AddComponent<TweenPosition>().enabled = false;
-                Scenes.Child(confirm, "attackLabel").AddComponent<UILabel>();
-                GameObject cloth = Scenes.Child(root, side + "/clothButton");
-                Joy(cloth, 1);
-                cloth.AddComponent<TweenPosition>().enabled = false;
-                Scenes.Child(cloth, "clothLabel").AddComponent<UILabel>();
-                Scenes.Child(cloth, "Sprite").AddComponent<UISprite>();
-                GameObject plate = Scenes.Child(root, side + "/nameRoot");
-                plate.AddComponent<TweenScale>().enabled = false;
-                Scenes.Child(plate, "nameLabel").AddComponent<UILabel>();
-                Scenes.Child(plate, "typeLabel").AddComponent<UILabel>();
-            }
-            Scenes.Child(root, "VSPanel");
-            Scenes.Child(root, "MapList").AddComponent<UIScrollView>();
-            Scenes.Child(root, "MapList/Grid").AddComponent<UIGrid>();
-            Scenes.Child(root, "BackCamera/Panel/Background").AddComponent<UITexture>();
+            GameObject root = SelectScene.Select("BWUIVSNet", typeof(BWUIVSNet));
             Scenes.Child(root, "TipsContainer");
 
             GameObject lobby = Scenes.Child(root, "LobbyManager");
@@ -124,7 +98,6 @@ namespace Host
             }
             ui.lobby_Create.SetActive(false);
             ui.lobby_room.lobby_room.SetActive(false);
-            root.AddComponent<BWUIVSNet>();
             return root;
         }
 
@@ -140,18 +113,6 @@ namespace Host
             row.Icon = Scenes.Child(root, "Icon").AddComponent<UITexture>();
             row.Map = Scenes.Child(root, "Map").AddComponent<UISprite>();
             return row;
-        }
-
-        /// <summary>
-        /// A pad/mouse selectable item with no indicator pictures.
-        /// </summary>
-        private static UIJoySelect Joy(GameObject go, int layer)
-        {
-            UIJoySelect joy = go.AddComponent<UIJoySelect>();
-            joy.positionpic = new UISprite[0];
-            joy.selectP = new GameObject[0];
-            joy.Layer = layer;
-            return joy;
         }
     }
 }

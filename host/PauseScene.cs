@@ -30,7 +30,7 @@ namespace Host
         public static PauseContainer Build(GameObject panel)
         {
             BackgroundContainer hud = panel.transform.Find("BackgroundContainer").GetComponent<BackgroundContainer>();
-            Button(hud.gameObject, "BackgroundContainer/PauseButton", hud.OnPauseButtonClick);
+            Scenes.Button(hud.gameObject, "BackgroundContainer/PauseButton", hud.OnPauseButtonClick);
 
             GameObject go = Scenes.Child(panel, "PauseContainer");
             PauseContainer pause = go.AddComponent<PauseContainer>();
@@ -39,12 +39,12 @@ namespace Host
             pause.fightPauseContainer = menu;
             Tween<TweenPosition>(Scenes.Child(menu, "MaunContainer"));
             Scenes.Child(menu, "MaunContainer/BeginButton/Selecting").AddComponent<UISprite>();
-            Button(menu, "MaunContainer/BeginButton", pause.OnBeginButton);
-            Button(menu, "MaunContainer/ContinueButton", pause.OnContinueGameButton);
-            Button(menu, "MaunContainer/MovesButton", pause.OnMovesListButton);
-            pause.aiMenu = Button(menu, "MaunContainer/AIButton", pause.OnAIChoosingButton);
-            Button(menu, "MaunContainer/ShowCmdButton", pause.OnShowCmdButton);
-            Button(menu, "MaunContainer/AbandonButton", pause.OnAbandonGameButton);
+            Scenes.Button(menu, "MaunContainer/BeginButton", pause.OnBeginButton);
+            Scenes.Button(menu, "MaunContainer/ContinueButton", pause.OnContinueGameButton);
+            Scenes.Button(menu, "MaunContainer/MovesButton", pause.OnMovesListButton);
+            pause.aiMenu = Scenes.Button(menu, "MaunContainer/AIButton", pause.OnAIChoosingButton);
+            Scenes.Button(menu, "MaunContainer/ShowCmdButton", pause.OnShowCmdButton);
+            Scenes.Button(menu, "MaunContainer/AbandonButton", pause.OnAbandonGameButton);
 
             // The AI options panel starts open beside the menu, so that the options' labels are found
             // when the pause panel wakes; opening the move list closes it.
@@ -88,13 +88,6 @@ namespace Host
             T tween = go.AddComponent<T>();
             tween.duration = 0.3f;
             tween.enabled = false;
-        }
-
-        private static UIButton Button(GameObject parent, string path, EventDelegate.Callback onClick)
-        {
-            UIButton button = Scenes.Child(parent, path).AddComponent<UIButton>();
-            EventDelegate.Add(button.onClick, onClick);
-            return button;
         }
 
         /// <summary>

@@ -27,10 +27,7 @@ namespace Host
         /// </summary>
         public static AchievementManager Build()
         {
-            GameObject creater = new GameObject("GlobalCreater");
-            creater.SetActive(false);
-            creater.AddComponent<GlobalCreater>().globalPathAndName = Scenes.GlobalPrefab;
-            creater.SetActive(true);
+            Scenes.Global();
             NetWait();
             return Steam();
         }

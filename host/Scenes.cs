@@ -12,7 +12,7 @@ namespace Host
 
         public static void RegisterAll()
         {
-            Engine.RegisterResource(GlobalPrefab, Global());
+            Engine.RegisterResource(GlobalPrefab, Background());
             FightScene.Register();
             PauseScene.Register();
             GameOverScene.Register();
@@ -34,7 +34,7 @@ namespace Host
         /// The lasting object GlobalCreater makes once: sound (UI clips, music, one AudioInfo per sound id)
         /// and the object pool.
         /// </summary>
-        private static GameObject Global()
+        private static GameObject Background()
         {
             GameObject root = Engine.NewPrefab("Background", typeof(AudioSource), typeof(AudioControl), typeof(ObjectPool));
             AudioControl control = root.GetComponent<AudioControl>();
@@ -67,15 +67,25 @@ namespace Host
         }
 
         /// <summary>
+        /// The scene object GlobalCreater, which makes the lasting global object (GlobalPrefab) once.
+        /// </summary>
+        public static GlobalCreater Global()
+        {
+            GameObject go = new GameObject("GlobalCreater");
+            go.SetActive(false);
+            GlobalCreater creater = go.AddComponent<GlobalCreater>();
+            creater.globalPathAndName = GlobalPrefab;
+            go.SetActive(true);
+            return creater;
+        }
+
+        /// <summary>
         /// Scene "Enter": the global object, the data tables, the first-launch copies and the login
         /// panel, in the order their Awake calls need.
         /// </summary>
         public static LoginContainer Enter()
         {
-            GameObject creater = new GameObject("GlobalCreater");
-            creater.SetActive(false);
-            creater.AddComponent<GlobalCreater>().globalPathAndName = GlobalPrefab;
-            creater.SetActive(true);
+            Global();
             new GameObject("FileReader").AddComponent<FileReader>();
             ProfileScene.Steam();
             ProFiles profiles = new GameObject("ProFiles").AddComponent<ProFiles>();
@@ -91,8 +101,7 @@ namespace Host
             login.checkboxState = Child(ui, "Camera/Panel/LoginPanel/SaveInfo").AddComponent<UIToggle>();
             login.loginPanel = ui.transform.Find("Camera/Panel/LoginPanel").gameObject;
             login.versionCode = Child(ui, "Camera/Panel/Version").AddComponent<UILabel>();
-            UIButton button = Child(ui, "Camera/Panel/LoginPanel/LoginButton").AddComponent<UIButton>();
-            EventDelegate.Add(button.onClick, login.Login);
+            Button(ui, "Camera/Panel/LoginPanel/LoginButton", login.Login);
             Child(ui, "Camera/Panel/TipsContainer");
             ui.SetActive(true);
             return login;
@@ -129,6 +138,37 @@ namespace Host
                 at = next;
             }
             return at.gameObject;
+        }
+
+        /// <summary>
+        /// The child at path, hidden.
+        /// </summary>
+        public static GameObject Panel(GameObject parent, string path)
+        {
+            GameObject go = Child(parent, path);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>
+        /// A button at path whose click calls onClick.
+        /// </summary>
+        public static UIButton Button(GameObject parent, string path, EventDelegate.Callback onClick)
+        {
+            UIButton button = Child(parent, path).AddComponent<UIButton>();
+            EventDelegate.Add(button.onClick, onClick);
+            return button;
+        }
+
+        /// <summary>
+        /// The three slots of the notices under a tips container, one above the other.
+        /// </summary>
+        public static void TopTipSlots(GameObject tips)
+        {
+            for (int i = 1; i <= 3; i++)
+            {
+                Child(tips, "DynamicTopTip/Transform" + i).transform.localPosition = new Vector3(0f, 40f * i, 0f);
+            }
         }
     }
 }

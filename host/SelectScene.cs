@@ -48,7 +48,7 @@ namespace Host
         /// A select view: two rosters (five heads a row), the random button, each side's confirm,
         /// outfit and name panels, the VS panel, the map list and its background picture.
         /// </summary>
-        private static GameObject Select(string name, System.Type view)
+        internal static GameObject Select(string name, System.Type view)
         {
             GameObject root = Engine.NewPrefab(name);
             GameObject back = Scenes.Child(root, "Container/BackButton");

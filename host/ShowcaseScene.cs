@@ -169,12 +169,12 @@ namespace Host
             fade.from = 0f;
             fade.to = 1f;
             fade.duration = 1f;
-            Button(ui, "Panel/StoryEndPanel/AgainButton", danceUI.OnAgainButton);
-            Button(ui, "Panel/StoryEndPanel/BackButton", danceUI.OnBackMenu);
-            Button(ui, "Panel/ButtonPanel/CameraButton", danceUI.ChangeCamera);
-            Button(ui, "Panel/ButtonPanel/BackButton", danceUI.OnBackMenu);
-            Button(ui, "Panel/ButtonPanel/SongButton", danceUI.ChangeSong).AddComponent<UIPopupList>();
-            Button(ui, "Panel/ButtonPanel/SelectButton", danceUI.ChangeDancer).AddComponent<UIPopupList>();
+            Scenes.Button(ui, "Panel/StoryEndPanel/AgainButton", danceUI.OnAgainButton);
+            Scenes.Button(ui, "Panel/StoryEndPanel/BackButton", danceUI.OnBackMenu);
+            Scenes.Button(ui, "Panel/ButtonPanel/CameraButton", danceUI.ChangeCamera);
+            Scenes.Button(ui, "Panel/ButtonPanel/BackButton", danceUI.OnBackMenu);
+            Scenes.Button(ui, "Panel/ButtonPanel/SongButton", danceUI.ChangeSong).gameObject.AddComponent<UIPopupList>();
+            Scenes.Button(ui, "Panel/ButtonPanel/SelectButton", danceUI.ChangeDancer).gameObject.AddComponent<UIPopupList>();
             foreach (string popup in new[] { "SongButton", "SelectButton" })
             {
                 Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/nameLabel").AddComponent<UILabel>();
@@ -182,13 +182,6 @@ namespace Host
             }
             ui.SetActive(true);
             return danceUI;
-        }
-
-        private static GameObject Button(GameObject parent, string path, EventDelegate.Callback onClick)
-        {
-            GameObject go = Scenes.Child(parent, path);
-            EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
-            return go;
         }
 
         /// <summary>

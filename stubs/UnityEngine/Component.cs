@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the component base, forwarding to its game object.
 using System;
+using System.Collections;
 
 namespace UnityEngine
 {
@@ -74,18 +75,32 @@ namespace UnityEngine
             get { return true; }
         }
 
+        // Kinds that list their live instances (colliders for ray casts, cameras for Camera.main)
+        // return the list here; the component is on it while its object is live.
+        internal virtual IList LiveList
+        {
+            get { return null; }
+        }
+
         // The object became live (active in a scene) or stopped being live.
         internal virtual void OnBecameLive()
         {
+            IList list = LiveList;
+            if (list != null && !list.Contains(this))
+            {
+                list.Add(this);
+            }
         }
 
         internal virtual void OnStoppedLive()
         {
+            LiveList?.Remove(this);
         }
 
         // The component is being destroyed (its object was live or not).
         internal virtual void OnDestroyed()
         {
+            LiveList?.Remove(this);
         }
 
         // A fresh copy made by Instantiate belongs to the new object and has not run yet.

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, ray casts against them, layers and rigid bodies.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -25,25 +26,9 @@ namespace UnityEngine
         // Colliders on live objects, the ones ray casts can hit.
         internal static readonly List<Collider> live = new List<Collider>();
 
-        internal override void OnBecameLive()
+        internal override IList LiveList
         {
-            base.OnBecameLive();
-            if (!live.Contains(this))
-            {
-                live.Add(this);
-            }
-        }
-
-        internal override void OnStoppedLive()
-        {
-            base.OnStoppedLive();
-            live.Remove(this);
-        }
-
-        internal override void OnDestroyed()
-        {
-            base.OnDestroyed();
-            live.Remove(this);
+            get { return live; }
         }
 
         // The box the collider fills, in the object's own space.

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): cameras, renderers, materials, textures (with PNG) and
 // other drawing types. There is no renderer: drawing calls do nothing, values are stored.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -32,25 +33,9 @@ namespace UnityEngine
             }
         }
 
-        internal override void OnBecameLive()
+        internal override IList LiveList
         {
-            base.OnBecameLive();
-            if (!live.Contains(this))
-            {
-                live.Add(this);
-            }
-        }
-
-        internal override void OnStoppedLive()
-        {
-            base.OnStoppedLive();
-            live.Remove(this);
-        }
-
-        internal override void OnDestroyed()
-        {
-            base.OnDestroyed();
-            live.Remove(this);
+            get { return live; }
         }
 
         // Nothing is drawn: there is no renderer.

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestFight;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -12,43 +14,6 @@ namespace Game.Tests
     /// </summary>
     public class AITests
     {
-        private static FightSceneController Fight
-        {
-            get { return FightSceneController.Instance; }
-        }
-
-        private static PlayerEntity P1
-        {
-            get { return Fight.player1Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static PlayerEntity P2
-        {
-            get { return Fight.player2Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static StateType State(PlayerEntity player)
-        {
-            return player.GetComponent<ActionManager>().GetCurrentActionStateType();
-        }
-
-        /// <summary>
-        /// Holds player 1's keys down for the given frames, then lets them go.
-        /// </summary>
-        private static void Hold(int frames, params KeyCode[] keys)
-        {
-            foreach (KeyCode key in keys)
-            {
-                Input.SetKey(key, true);
-            }
-            Engine.Run(frames);
-            foreach (KeyCode key in keys)
-            {
-                Input.SetKey(key, false);
-            }
-            Engine.Step();
-        }
-
         private static string Record(StateType from, CommandType command, int distance, int count)
         {
             return (int)from + ";" + (int)command + ";" + (int)ActionMoveType.Normal + ";" + (int)ActionPosType.GroundIdle + ";" + distance + ";" + count + "\r\n";
@@ -148,25 +113,10 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        /// <summary>
-        /// One key press and release, as a pad or the keyboard gives it in the select view.
-        /// </summary>
-        private static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Step();
-            Input.SetKey(key, false);
-            Engine.Step();
-        }
-
         [Fact]
         public void FreeTrainingPicksAFighterAndTrainsAgainstAStandingCpu()
         {
-            TestGame.StartToMain(("isFirst", 1));
-            BWUIMain menu = Assert.IsType<BWUIMain>(SingletonBase<BWUIManager>.Instants.NowShowView);
-            TestGame.Click(menu, "Down/trainingButton");
-            TestGame.Click(menu, "Down/Train/FreeTrainButton");
-            BWUITrain view = Assert.IsType<BWUITrain>(SingletonBase<BWUIManager>.Instants.NowShowView);
+            BWUITrain view = OpenFromMenu<BWUITrain>("trainingButton", "Train/FreeTrainButton");
             Assert.True(view.transform.Find("TipsContainer").gameObject.activeSelf);
 
             // Player 1 takes the first head and confirms; the cursor jumps to the CPU's side, where
@@ -330,7 +280,6 @@ namespace Game.Tests
             Assert.False(P1.isFullEnergy);
 
             // Paused, the AI menu is opened (from the move list) and its options take clicks.
-            Engine.Step();
             TestGame.Click(BackgroundContainer.Instance, "BackgroundContainer/PauseButton");
             TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/MovesButton");
             Assert.True(Engine.RunUntil(() => pause.movesContainer.activeSelf, 120));

@@ -2,6 +2,7 @@ using System.IO;
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -10,11 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class CreatorTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
         /// <summary>
         /// A start up to scene "Main" (login, Loading), where the creator's and shop's scene objects
         /// are; the gold is the one Steam keeps for the player, the clothes owned are saved.
@@ -45,16 +41,6 @@ namespace Game.Tests
         {
             Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
             Assert.True(Engine.RunUntil(() => slots.Find("Transform1").childCount == 0 && slots.Find("Transform2").childCount == 0, 400));
-        }
-
-        private static void ChooseYes()
-        {
-            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox/OKButton"));
-        }
-
-        private static bool Shown(Component view, string path)
-        {
-            return view.transform.Find(path).gameObject.activeInHierarchy;
         }
 
         private static string[] Captions(Transform grid)
@@ -115,6 +101,13 @@ namespace Game.Tests
             BWUIMain menu = StartToMain(0, gotCloth);
             TestGame.Click(menu, "Down/pinchButton");
             return Assert.IsType<BWUIPinchView>(Views.NowShowView);
+        }
+
+        private static BWUIStoreView OpenShop(int gold)
+        {
+            BWUIMain menu = StartToMain(gold);
+            TestGame.Click(menu, "Down/MallButton");
+            return Assert.IsType<BWUIStoreView>(Views.NowShowView);
         }
 
         [Fact]
@@ -373,9 +366,7 @@ namespace Game.Tests
         [Fact]
         public void ShopTriesOnRecoloursAndBuysWithGold()
         {
-            BWUIMain menu = StartToMain(1000);
-            TestGame.Click(menu, "Down/MallButton");
-            BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
+            BWUIStoreView store = OpenShop(1000);
             Transform model = GameObject.Find("modelTrans").transform.Find("Modelbody(Clone)");
             Transform left = store.transform.Find("Left/SelectList/Grid");
             Transform items = store.transform.Find("Right/PinchList/Grid");
@@ -414,9 +405,7 @@ namespace Game.Tests
         [Fact]
         public void ShopRefusesWhenTheGoldIsShort()
         {
-            BWUIMain menu = StartToMain(100);
-            TestGame.Click(menu, "Down/MallButton");
-            BWUIStoreView store = Assert.IsType<BWUIStoreView>(Views.NowShowView);
+            BWUIStoreView store = OpenShop(100);
             TestGame.Click(Item(store.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
             TestGame.Click(Item(store.transform.Find("Right/PinchList/Grid"), "Cloth7"));
             TestGame.Click(store, "Down/BtnYes");

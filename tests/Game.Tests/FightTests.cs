@@ -1,5 +1,7 @@
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestFight;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -10,49 +12,12 @@ namespace Game.Tests
     /// </summary>
     public class FightTests
     {
-        private static FightSceneController Fight
-        {
-            get { return FightSceneController.Instance; }
-        }
-
-        private static PlayerEntity P1
-        {
-            get { return Fight.player1Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static PlayerEntity P2
-        {
-            get { return Fight.player2Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static ActionManager Actions(PlayerEntity player)
-        {
-            return player.GetComponent<ActionManager>();
-        }
-
-        /// <summary>
-        /// Holds the keys down for the given frames, then lets them go.
-        /// </summary>
-        private static void Press(int frames, params KeyCode[] keys)
-        {
-            foreach (KeyCode key in keys)
-            {
-                Input.SetKey(key, true);
-            }
-            Engine.Run(frames);
-            foreach (KeyCode key in keys)
-            {
-                Input.SetKey(key, false);
-            }
-            Engine.Step();
-        }
-
         /// <summary>
         /// Walks player 1 (D) into player 2 until the bodies meet.
         /// </summary>
         private static void Close()
         {
-            Press(100, KeyCode.D);
+            Hold(100, KeyCode.D);
             Assert.True(P2.transform.position.x - P1.transform.position.x < 1.6f);
         }
 
@@ -61,22 +26,22 @@ namespace Game.Tests
         /// </summary>
         private static void Attack(KeyCode key, StateType action)
         {
-            Press(1, key);
-            Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == action, 10));
+            Hold(1, key);
+            Assert.True(Engine.RunUntil(() => State(P1) == action, 10));
         }
 
         [Fact]
         public void RoundRunsFromIntroToKnockOut()
         {
             TestGame.StartFight();
-            Assert.Equal("60", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text);
-            Assert.Equal(StateType.Idle, Actions(P1).GetCurrentActionStateType());
-            Assert.Equal(StateType.Idle, Actions(P2).GetCurrentActionStateType());
+            Assert.Equal("60", Clock);
+            Assert.Equal(StateType.Idle, State(P1));
+            Assert.Equal(StateType.Idle, State(P2));
 
             Close();
             Attack(KeyCode.U, StateType.IdlePunch);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
-            Assert.Equal(StateType.IdleBeHit, Actions(P2).GetCurrentActionStateType());
+            Assert.Equal(StateType.IdleBeHit, State(P2));
             Assert.Equal(P2.hp / (float)P2.maxHp, BackgroundContainer.Instance.p2LifeSlider.value);
             Assert.Equal(1, P1.combo);
             Assert.True(P1.energy > 0 && P2.energy > 0);
@@ -92,7 +57,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/GameContainer/KOSprite").activeSelf);
-            Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == StateType.WinSmall, 600));
+            Assert.True(Engine.RunUntil(() => State(P1) == StateType.WinSmall, 600));
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
             Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
@@ -110,7 +75,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
             Fight.timeInt = 2;
             Assert.True(Engine.RunUntil(() => BackgroundContainer.Instance.isTimeOver, 200));
-            Assert.Equal("00", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text);
+            Assert.Equal("00", Clock);
             Assert.True(Engine.RunUntil(() => GameContainer.Instance.transform.Find("TimeOverLabel").gameObject.activeSelf, 60));
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
@@ -146,20 +111,20 @@ namespace Game.Tests
                 Close();
                 AttackIntoGuard(KeyCode.U, StateType.IdlePunch);
                 Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
-                Assert.Equal(StateType.IdleDefend, Actions(P2).GetCurrentActionStateType());
+                Assert.Equal(StateType.IdleDefend, State(P2));
                 // HurtDefend 10 of the attacker's RoleATK, less the guard's parry reduction.
                 Assert.Equal((int)(attacker.RoleATK * 10 / 50 * (1 - 0.5f)), P2.maxHp - P2.hp);
-                Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.MoveBackward, 60));
+                Assert.True(Engine.RunUntil(() => State(P2) == StateType.MoveBackward, 60));
                 Input.SetKey(KeyCode.RightArrow, false);
 
                 // A throw (J) catches the guarding fighter anyway, then slams for its full damage.
-                Assert.True(Engine.RunUntil(() => Actions(P1).GetCurrentActionStateType() == StateType.Idle, 60));
+                Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 60));
                 Close();
                 int before = P2.hp;
                 AttackIntoGuard(KeyCode.J, StateType.Skill1);
-                Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.BeThroing, 30));
+                Assert.True(Engine.RunUntil(() => State(P2) == StateType.BeThroing, 30));
                 Assert.True(Engine.RunUntil(() => P2.hp < before, 30));
-                Assert.Equal(StateType.HitDown, Actions(P2).GetCurrentActionStateType());
+                Assert.Equal(StateType.HitDown, State(P2));
                 Assert.Equal(attacker.RoleATK * 50 / 50, before - P2.hp);
                 Input.SetKey(KeyCode.RightArrow, false);
                 Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -193,7 +158,7 @@ namespace Game.Tests
             Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
 
             // Once player 2 has recovered, a new hit starts the count again.
-            Assert.True(Engine.RunUntil(() => Actions(P2).GetCurrentActionStateType() == StateType.Idle, 120));
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 120));
             Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
             Assert.Equal(1, P1.combo);
         }

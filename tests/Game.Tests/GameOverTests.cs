@@ -1,5 +1,6 @@
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestFight;
 
 namespace Game.Tests
 {
@@ -10,10 +11,10 @@ namespace Game.Tests
     /// </summary>
     public class GameOverTests
     {
-        private static FightSceneController Fight
-        {
-            get { return FightSceneController.Instance; }
-        }
+        /// <summary>
+        /// A saved arcade stage order (map ids).
+        /// </summary>
+        private static readonly int[] ArcadeOrder = { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 };
 
         private static PlayerEntity Player(int side)
         {
@@ -105,10 +106,9 @@ namespace Game.Tests
         {
             // An arcade stage (stars shown) won by KO after player 2's stun bar ran out five times
             // more than player 1's: five stars, and gold 5 plus the stars.
-            ScenesMansger.ArcMaps.Clear();
-            ScenesMansger.ArcMaps.AddRange(new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 });
-            ScenesMansger.ArcCheckpointID = 0;
             TestGame.StartFight(7, "Claudia", "Yulia", FightType.ArcadeFight, PlayerType.AI, "warehouse");
+            ScenesMansger.ArcMaps.AddRange(ArcadeOrder);
+            ScenesMansger.ArcCheckpointID = 0;
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int gold = data.playerData.PlayerGold;
@@ -218,16 +218,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// An arcade fight at the given stage of a saved order, player 1 against the stage's fighter.
+        /// An arcade fight at the given stage of a saved order, player 1 against the stage's fighter
+        /// (the order and stage are read once the fight is over).
         /// </summary>
         private static void StartArcade(int stage, string p1)
         {
             TestGame.StartToMain(("isFirst", 1));
-            ScenesMansger.ArcMaps.Clear();
-            ScenesMansger.ArcMaps.AddRange(new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 });
-            ScenesMansger.ArcCheckpointID = stage;
-            MapInfo map = Singleton<ServerData>.Instance.MapData[ScenesMansger.ArcMaps[stage]];
+            MapInfo map = Singleton<ServerData>.Instance.MapData[ArcadeOrder[stage]];
             TestGame.StartFight(0, p1, map.CsID, FightType.ArcadeFight, PlayerType.AI, map.SceneID);
+            ScenesMansger.ArcMaps.AddRange(ArcadeOrder);
+            ScenesMansger.ArcCheckpointID = stage;
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using Steamworks;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestFight;
 
 namespace Game.Tests
 {
@@ -15,14 +16,9 @@ namespace Game.Tests
             get { return FightGuideContainer.Instance; }
         }
 
-        private static PlayerEntity P1
-        {
-            get { return FightSceneController.Instance.player1Go.GetComponent<PlayerEntity>(); }
-        }
-
         private static ActionManager P2Actions
         {
-            get { return FightSceneController.Instance.player2Go.GetComponent<ActionManager>(); }
+            get { return Actions(P2); }
         }
 
         private static Transform Strip
@@ -37,7 +33,6 @@ namespace Game.Tests
         private static void StartTutorial()
         {
             TestGame.StartToMain();
-            ScenesMansger.GuideMode = GuideMode.None;
             TestGame.Click(BWUI.Instance, "helpRoot/Spriteback");
             TestGame.Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "train" && GameContainer.Instance != null
@@ -71,6 +66,21 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => P2Actions.GetCurrentActionStateType() == StateType.Idle, 200));
         }
 
+        /// <summary>
+        /// A mode's punch, kick and throw steps from the practice row first on, each blow landing
+        /// once its step shows, until the combo step after them (row first + 4) shows.
+        /// </summary>
+        private static void PunchKickThrow(int first)
+        {
+            StepShows(first);
+            Land(1);
+            StepShows(first + 1);
+            Land(2);
+            StepShows(first + 2);
+            Land(3);
+            StepShows(first + 4);
+        }
+
         private static void Click(GameObject parent, string path)
         {
             TestGame.Click(parent.transform.Find(path).gameObject);
@@ -102,13 +112,7 @@ namespace Game.Tests
             // Basic combat: punch, kick, throw, then a punch and a kick as one combo.
             Click(Guide.teachingOverPanel, "NextButton");
             Assert.Equal(GuideMode.BasedCombat, ScenesMansger.GuideMode);
-            StepShows(5);
-            Land(1);
-            StepShows(6);
-            Land(2);
-            StepShows(7);
-            Land(3);
-            StepShows(9);
+            PunchKickThrow(5);
             Assert.Equal(2, Strip.childCount);
             Land(1);
             Land(2);
@@ -120,13 +124,7 @@ namespace Game.Tests
             Click(Guide.teachingOverPanel, "NextButton");
             Assert.True(Guide.energyTeaching.activeSelf);
             Click(Guide.energyTeaching, "OkButton");
-            StepShows(10);
-            Land(1);
-            StepShows(11);
-            Land(2);
-            StepShows(12);
-            Land(3);
-            StepShows(14);
+            PunchKickThrow(10);
             Land(1);
             Land(2);
             Assert.True(Engine.RunUntil(() => Guide.angerTeaching.activeSelf && Strip.childCount == 0, 60));
@@ -154,13 +152,7 @@ namespace Game.Tests
             Land(2);
             Assert.Equal(1, errors);
             Assert.Equal(1, AIManager.index);
-            StepShows(5);
-            Land(1);
-            StepShows(6);
-            Land(2);
-            StepShows(7);
-            Land(3);
-            StepShows(9);
+            PunchKickThrow(5);
 
             // The combo's first blow moves on to its kick; a kick after player 2 has recovered is no
             // combo, so the fills clear and the combo starts over from the punch.
@@ -183,13 +175,11 @@ namespace Game.Tests
         public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
         {
             // Free training as the training view starts it: the picker lists the role's lessons.
-            ScenesMansger.IsFightGuide = true;
-            ScenesMansger.GuideMode = GuideMode.None;
             AIManager.AiType = AIType.TestMode;
             TestGame.StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train");
+            ScenesMansger.IsFightGuide = true;
             GameObject picker = GameContainer.Instance.practicePanel;
             Transform lessons = picker.transform.Find("Grid");
-            Engine.Step();
             Assert.True(picker.activeSelf);
             Assert.Equal(3, lessons.childCount);
             // TrainNum 1 (one lesson cleared): lessons 1 and 2 open, the second marked and explained.

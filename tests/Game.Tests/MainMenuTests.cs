@@ -1,6 +1,7 @@
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -10,21 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class MainMenuTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
-        private static string Text(Transform at, string path)
-        {
-            return at.Find(path).GetComponent<UILabel>().text;
-        }
-
-        private static bool Shown(Component view, string path)
-        {
-            return view.transform.Find(path).gameObject.activeInHierarchy;
-        }
-
         [Fact]
         public void MenuShowsGoldAndOpensViewsAsAStack()
         {
@@ -153,7 +139,7 @@ namespace Game.Tests
             Assert.False(Engine.QuitRequested);
 
             TestGame.Click(menu, "Down/ExitButton");
-            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform, "OKButton");
+            ChooseYes();
             Assert.True(Engine.QuitRequested);
             Assert.Empty(Engine.Errors);
         }

@@ -1,10 +1,12 @@
-using System;
 using System.Collections.Generic;
 using SteamMultiplayer.Core;
 using SteamMultiplayer.Lobby;
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.NetRival;
+using static Game.Tests.TestFight;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -15,7 +17,6 @@ namespace Game.Tests
     /// </summary>
     public class NetFightTests
     {
-        private static CSteamID rival;
         private static bool host;
 
         /// <summary>
@@ -23,34 +24,9 @@ namespace Game.Tests
         /// </summary>
         private static readonly List<P2PPackage> got = new List<P2PPackage>();
 
-        private static FightSceneController Fight
-        {
-            get { return FightSceneController.Instance; }
-        }
-
         private static NetworkLobbyManager Lobby
         {
             get { return NetworkLobbyManager.instance; }
-        }
-
-        private static PlayerEntity P1
-        {
-            get { return Fight.player1Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static PlayerEntity P2
-        {
-            get { return Fight.player2Go.GetComponent<PlayerEntity>(); }
-        }
-
-        private static StateType State(PlayerEntity player)
-        {
-            return player.GetComponent<ActionManager>().GetCurrentActionStateType();
-        }
-
-        private static string Clock
-        {
-            get { return GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text; }
         }
 
         /// <summary>
@@ -72,60 +48,17 @@ namespace Game.Tests
             get { return host ? Lobby.p1State : Lobby.p2State; }
         }
 
-        private static T AsRival<T>(Func<T> act)
-        {
-            CSteamID self = SteamStandIn.CurrentUser;
-            SteamStandIn.CurrentUser = rival;
-            try
-            {
-                return act();
-            }
-            finally
-            {
-                SteamStandIn.CurrentUser = self;
-            }
-        }
-
-        /// <summary>
-        /// The rival's package arrives and is handled in the next frame.
-        /// </summary>
-        private static void RivalSends(P2PPackage package)
-        {
-            byte[] data = PackageSerializer.Write(package);
-            Assert.True(AsRival(() => SteamNetworking.SendP2PPacket(NetworkControl.SelfID, data, (uint)data.Length, EP2PSend.k_EP2PSendReliable)));
-            Engine.Step();
-        }
-
-        private static void RivalCmd(cmdCode code, int value)
-        {
-            RivalSends(new P2PPackage(new object[] { (int)code, value }, P2PPackageType.FightSceneCmd));
-        }
-
         /// <summary>
         /// A call of NetController's RPC list on the network player with the given spawn id.
         /// </summary>
         private static void RivalCalls(int spawnID, int func, params object[] values)
         {
-            P2PPackage package = new P2PPackage(new NetworkControl.RPCInfo(func, values), P2PPackageType.RPC);
-            package.Object_identity = 1;
-            package.ObjectSpawnID = spawnID;
-            RivalSends(package);
+            RivalSends(Bound(new P2PPackage(new NetworkControl.RPCInfo(func, values), P2PPackageType.RPC), 1, spawnID));
         }
 
         private static void Read()
         {
-            AsRival(() =>
-            {
-                uint size;
-                while (SteamNetworking.IsP2PPacketAvailable(out size))
-                {
-                    byte[] data = new byte[size];
-                    CSteamID sender;
-                    SteamNetworking.ReadP2PPacket(data, size, out size, out sender);
-                    got.Add(PackageSerializer.Read(data));
-                }
-                return 0;
-            });
+            got.AddRange(RivalReads());
         }
 
         /// <summary>
@@ -165,14 +98,6 @@ namespace Game.Tests
             return calls;
         }
 
-        private static void Press(int frames, KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(frames);
-            Input.SetKey(key, false);
-            Engine.Step();
-        }
-
         /// <summary>
         /// A start to the main menu and its online versus view, a lobby of this peer and the rival
         /// (made by this peer when asHost, else by the rival), the match as the host's play starts it
@@ -182,13 +107,9 @@ namespace Game.Tests
         /// </summary>
         private static void StartNetFight(bool asHost)
         {
-            TestGame.StartToMain(("isFirst", 1));
+            OpenNetView();
             host = asHost;
             got.Clear();
-            rival = SteamStandIn.AddUser("Rival");
-            BWUIMain menu = Assert.IsType<BWUIMain>(SingletonBase<BWUIManager>.Instants.NowShowView);
-            TestGame.Click(menu, "Down/vsButton");
-            TestGame.Click(menu, "Down/VS/NetvsButton");
             PlayerSave.P1Save = new PlayerSave(host ? "Yukina" : "Claudia");
             ScenesMansger.LoadSceneName = "street";
             if (host)
@@ -220,21 +141,18 @@ namespace Game.Tests
 
             cmdCode rivalState = host ? cmdCode.player2State : cmdCode.player1State;
             Assert.True(Engine.RunUntil(() => OwnState == 2, 600));
-            RivalCmd(rivalState, 2);
-            P2PPackage spawn = new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate);
-            spawn.Object_identity = 1;
-            spawn.ObjectSpawnID = RivalSpawn;
-            RivalSends(spawn);
+            RivalSendsCmd(rivalState, 2);
+            RivalSends(Bound(new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate), 1, RivalSpawn));
             Assert.True(Engine.RunUntil(() => OwnState == 3, 1500));
-            RivalCmd(rivalState, 3);
+            RivalSendsCmd(rivalState, 3);
             if (!host)
             {
-                RivalCmd(cmdCode.ready, 0);
+                RivalSendsCmd(cmdCode.ready, 0);
             }
             Assert.True(Engine.RunUntil(() => GameContainer.Instance.isFightBeginOver, 1500));
             if (!host)
             {
-                RivalCmd(cmdCode.startTime, 0);
+                RivalSendsCmd(cmdCode.startTime, 0);
             }
             Engine.Step();
         }
@@ -261,8 +179,8 @@ namespace Game.Tests
 
             // Player 1 walks in and punches: the action goes out on the host's network player, the
             // hit and the life lost on the rival's, and both apply here as they do there.
-            Press(100, KeyCode.D);
-            Press(1, KeyCode.U);
+            Hold(100, KeyCode.D);
+            Hold(1, KeyCode.U);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
             Assert.Contains(Calls(OwnSpawn, 4), call => (int)call[0] == (int)StateType.IdlePunch);
             object[] hp = Assert.Single(Calls(RivalSpawn, 3));
@@ -297,7 +215,7 @@ namespace Game.Tests
             Assert.Equal(OwnSpawn, Fight.player2NetController.identity.SpawnID);
 
             // The guest's keys (player 1's) drive player 2, its own fighter.
-            Press(1, KeyCode.U);
+            Hold(1, KeyCode.U);
             Assert.True(Engine.RunUntil(() => State(P2) == StateType.IdlePunch, 10));
             Assert.Equal(StateType.Idle, State(P1));
             Assert.Contains(Calls(OwnSpawn, 4), call => (int)call[0] == (int)StateType.IdlePunch);
@@ -306,10 +224,10 @@ namespace Game.Tests
             Engine.Run(125);
             Assert.Empty(Cmds(cmdCode.timeDot));
             Assert.Equal("60", Clock);
-            RivalCmd(cmdCode.timeDot, 42);
+            RivalSendsCmd(cmdCode.timeDot, 42);
             Assert.Equal("42", Clock);
             Assert.False(BackgroundContainer.Instance.isTimeOver);
-            RivalCmd(cmdCode.timeDot, 0);
+            RivalSendsCmd(cmdCode.timeDot, 0);
             Assert.True(BackgroundContainer.Instance.isTimeOver);
             Assert.Equal("00", Clock);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -333,10 +251,10 @@ namespace Game.Tests
             Assert.Equal(new[] { 59 }, Cmds(cmdCode.timeDot));
 
             // The rival's pause stops this side's clock too, until it resumes.
-            RivalCmd(cmdCode.pauseTime, 2);
+            RivalSendsCmd(cmdCode.pauseTime, 2);
             Engine.Run(125);
             Assert.Equal(new[] { 59 }, Cmds(cmdCode.timeDot));
-            RivalCmd(cmdCode.resume, 2);
+            RivalSendsCmd(cmdCode.resume, 2);
             Engine.Run(62);
             Assert.Equal(new[] { 59, 58 }, Cmds(cmdCode.timeDot));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -380,9 +298,9 @@ namespace Game.Tests
         public void KnockOutWaitsForTheRivalThenReloadsTheRound()
         {
             StartNetFight(true);
-            Press(100, KeyCode.D);
+            Hold(100, KeyCode.D);
             P2.SetHp(10);
-            Press(1, KeyCode.U);
+            Hold(1, KeyCode.U);
             Assert.True(Engine.RunUntil(() => P2.hp == 0, 30));
             Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
             Assert.Equal(1, Singleton<RoundData>.Instance.p1WinCount);
@@ -391,7 +309,7 @@ namespace Game.Tests
             Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
 
             // The rival is done too: the network players go, and the round reloads.
-            RivalCmd(cmdCode.player2State, 4);
+            RivalSendsCmd(cmdCode.player2State, 4);
             Assert.Empty(NetworkControl.instance.OnlineObjects);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -404,11 +322,11 @@ namespace Game.Tests
         {
             StartNetFight(true);
             Singleton<RoundData>.Instance.p1WinCount = Singleton<ServerData>.Instance.curFightMode.getWinAim(Tags.Player1) - 1;
-            Press(100, KeyCode.D);
+            Hold(100, KeyCode.D);
             P2.SetHp(10);
-            Press(1, KeyCode.U);
+            Hold(1, KeyCode.U);
             Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
-            RivalCmd(cmdCode.player2State, 4);
+            RivalSendsCmd(cmdCode.player2State, 4);
             Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(5), 600));
             Assert.True(ScenesMansger.IsGameOver);
             Assert.True(ScenesMansger.IsNetWin);
@@ -417,7 +335,7 @@ namespace Game.Tests
             // Again: this side's state 1 goes out; the map reloads once the rival's 1 is in too.
             if (rivalFirst)
             {
-                RivalCmd(cmdCode.player2State, 1);
+                RivalSendsCmd(cmdCode.player2State, 1);
                 Again();
                 Engine.Step();
                 Assert.Equal("Loading", Application.loadedLevelName);
@@ -428,7 +346,7 @@ namespace Game.Tests
                 Assert.Equal(Localization.Get("menu198"), TopTip);
                 Engine.Run(60);
                 Assert.Equal("street", Application.loadedLevelName);
-                RivalCmd(cmdCode.player2State, 1);
+                RivalSendsCmd(cmdCode.player2State, 1);
             }
             Assert.Equal(1, Cmds(cmdCode.player1State)[Cmds(cmdCode.player1State).Count - 1]);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using SteamMultiplayer.Core;
 using SteamMultiplayer.Framework;
@@ -6,6 +5,8 @@ using SteamMultiplayer.Lobby;
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.NetRival;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -15,38 +16,6 @@ namespace Game.Tests
     /// </summary>
     public class NetTests
     {
-        private static CSteamID rival;
-
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
-        private static ServerData Data
-        {
-            get { return Singleton<ServerData>.Instance; }
-        }
-
-        private static void Fresh()
-        {
-            TestGame.Fresh();
-            rival = SteamStandIn.AddUser("Rival");
-        }
-
-        /// <summary>
-        /// A start up to the main menu, then the online versus button, as the player clicks them.
-        /// </summary>
-        private static BWUIVSNet OpenNetView()
-        {
-            Fresh();
-            TestGame.ClearSaves();
-            TestGame.Login(("isFirst", 1));
-            BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
-            TestGame.Click(menu.transform.Find("Down/vsButton").gameObject);
-            TestGame.Click(menu.transform.Find("Down/VS/NetvsButton").gameObject);
-            return Assert.IsType<BWUIVSNet>(Views.NowShowView);
-        }
-
         /// <summary>
         /// Player 1 takes the first fighter and confirms (keyboard U, as the pad's enter), then
         /// double-clicks the map tile at index; returns the map's scene name.
@@ -60,72 +29,6 @@ namespace Game.Tests
             tile.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
             Engine.Step();
             return map;
-        }
-
-        private static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Step();
-            Input.SetKey(key, false);
-            Engine.Step();
-        }
-
-        private static bool Shown(Component view, string path)
-        {
-            return view.transform.Find(path).gameObject.activeInHierarchy;
-        }
-
-        private static T AsRival<T>(Func<T> act)
-        {
-            CSteamID self = SteamStandIn.CurrentUser;
-            SteamStandIn.CurrentUser = rival;
-            try
-            {
-                return act();
-            }
-            finally
-            {
-                SteamStandIn.CurrentUser = self;
-            }
-        }
-
-        private static void RivalSends(P2PPackage package)
-        {
-            byte[] data = PackageSerializer.Write(package);
-            Assert.True(AsRival(() => SteamNetworking.SendP2PPacket(NetworkControl.SelfID, data, (uint)data.Length, EP2PSend.k_EP2PSendReliable)));
-            Engine.Step();
-        }
-
-        private static P2PPackage Bound(P2PPackage package, int id, int spawnID)
-        {
-            package.Object_identity = id;
-            package.ObjectSpawnID = spawnID;
-            return package;
-        }
-
-        private static void RivalSendsCmd(cmdCode code, int value)
-        {
-            RivalSends(new P2PPackage(new object[] { (int)code, value }, P2PPackageType.FightSceneCmd));
-        }
-
-        /// <summary>
-        /// The packages that reached the rival, oldest first.
-        /// </summary>
-        private static List<P2PPackage> RivalReads()
-        {
-            return AsRival(() =>
-            {
-                List<P2PPackage> read = new List<P2PPackage>();
-                uint size;
-                while (SteamNetworking.IsP2PPacketAvailable(out size))
-                {
-                    byte[] data = new byte[size];
-                    CSteamID sender;
-                    SteamNetworking.ReadP2PPacket(data, size, out size, out sender);
-                    read.Add(PackageSerializer.Read(data));
-                }
-                return read;
-            });
         }
 
         private static CSteamID RivalMakesLobby(string map)
@@ -170,7 +73,7 @@ namespace Game.Tests
             Assert.Equal(map, SteamMatchmaking.GetLobbyData(lobby, "map"));
             AsRival(() => SteamMatchmaking.JoinLobby(lobby));
             Engine.Run(2);
-            Assert.Equal(new[] { NetworkControl.SelfID, rival }, NetworkControl.PlayerList);
+            Assert.Equal(new[] { NetworkControl.SelfID, Rival }, NetworkControl.PlayerList);
             Assert.Equal("Rival", view.transform.Find("LobbyManager/LobbyRoom/Players/Player2/Name").GetComponent<UILabel>().text);
             Assert.False(Shown(view, "MatchingLabel"));
             P2PPackage role = Assert.Single(RivalReads());
@@ -272,7 +175,8 @@ namespace Game.Tests
         /// </summary>
         private static void HostWithRival()
         {
-            Fresh();
+            TestGame.Fresh();
+            AddRival();
             Host.Scenes.RegisterAll();
             SteamAPI.Init();
             PlayerSave.P1Save = new PlayerSave("Claudia");

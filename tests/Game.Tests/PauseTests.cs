@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestFight;
 
 namespace Game.Tests
 {
@@ -11,24 +12,9 @@ namespace Game.Tests
     /// </summary>
     public class PauseTests
     {
-        private static FightSceneController Fight
-        {
-            get { return FightSceneController.Instance; }
-        }
-
         private static GameObject Menu
         {
             get { return BackgroundContainer.Instance.fightMenuContainer; }
-        }
-
-        /// <summary>
-        /// A fight started as TestGame does, and the frame after the HUD shows (its Start).
-        /// </summary>
-        private static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia",
-            FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local)
-        {
-            TestGame.StartFight(modeId, p1, p2, type, p2Type);
-            Engine.Step();
         }
 
         private static void PauseButton()
@@ -57,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void PauseFreezesTheFightUntilContinued()
         {
-            StartFight();
+            TestGame.StartFight();
             Assert.False(Menu.activeSelf);
             PauseButton();
             Assert.True(Menu.activeSelf);
@@ -94,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void MoveListShowsPlayerOnesMovesWithTheirCommandIcons()
         {
-            StartFight(p1: "Yukina");
+            TestGame.StartFight(p1: "Yukina");
             PauseButton();
             MenuButton("MovesButton");
             // The menu slides, the list opens, then it is filled from SkillGesture_6 (Yukina).
@@ -114,7 +100,7 @@ namespace Game.Tests
         [Fact]
         public void ShowCommandsListsInputsAndIsKeptForTheRestartedRound()
         {
-            StartFight();
+            TestGame.StartFight();
             Assert.False(PauseContainer.Instance.cmdContainer.activeSelf);
             PauseButton();
             MenuButton("ShowCmdButton");
@@ -159,7 +145,7 @@ namespace Game.Tests
         [Fact]
         public void CommandListPairsADirectionWithAButtonKeepsFiveRowsAndFadesThem()
         {
-            StartFight();
+            TestGame.StartFight();
             PauseButton();
             MenuButton("ShowCmdButton");
             MenuButton("ContinueButton");
@@ -198,7 +184,7 @@ namespace Game.Tests
         [InlineData(FightType.HeroStory, 7, PlayerType.AI, typeof(BWUIStory))]
         public void AbandonGoesBackToTheScreenOfTheMode(FightType type, int mode, PlayerType p2, System.Type view)
         {
-            StartFight(mode, "Yulia", "Claudia", type, p2);
+            TestGame.StartFight(mode, "Yulia", "Claudia", type, p2);
             Singleton<RoundData>.Instance.p1WinCount = 1;
             PauseButton();
             MenuButton("AbandonButton");
@@ -206,7 +192,7 @@ namespace Game.Tests
             Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 600));
             Engine.Run(3);
-            Assert.IsType(view, SingletonBase<BWUIManager>.Instants.NowShowView);
+            Assert.IsType(view, TestGame.Views.NowShowView);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

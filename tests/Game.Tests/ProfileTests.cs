@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -11,11 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class ProfileTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
         /// <summary>
         /// A fresh engine, saves and Steam service with the host's prefabs; the view stack is empty, as
         /// the loading view leaves it when a scene loads.
@@ -66,11 +62,6 @@ namespace Game.Tests
             SteamUserStats.UploadLeaderboardScore(found, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate, score, null, 0);
             SteamAPI.RunCallbacks();
             SteamStandIn.CurrentUser = me;
-        }
-
-        private static string Text(Transform at, string path)
-        {
-            return at.Find(path).GetComponent<UILabel>().text;
         }
 
         private static List<Transform> ShownRows(Component view, string grid)

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -12,41 +12,13 @@ namespace Game.Tests
     /// </summary>
     public class SelectTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
-        private static ServerData Data
-        {
-            get { return Singleton<ServerData>.Instance; }
-        }
-
         /// <summary>
-        /// A start up to the main menu (settings saved as an earlier run left them), where the stand
-        /// points and avatar system of the select views are.
+        /// The arcade button on a start with a saved order, and yes to the resume box.
         /// </summary>
-        private static BWUIMain StartToMenu(params (string key, object value)[] saved)
+        private static void ResumeArcade(params (string key, object value)[] saved)
         {
-            ScenesMansger.ArcMaps.Clear();
-            TestGame.StartToMain(saved.Prepend(("isFirst", 1)).ToArray());
-            return Assert.IsType<BWUIMain>(Views.NowShowView);
-        }
-
-        /// <summary>
-        /// One key press and release, as a player's pad or keyboard gives it.
-        /// </summary>
-        private static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Step();
-            Input.SetKey(key, false);
-            Engine.Step();
-        }
-
-        private static string Text(Component view, string path)
-        {
-            return view.transform.Find(path).GetComponent<UILabel>().text;
+            TestGame.Click(StartToMenu(saved), "Down/ArcButton");
+            ChooseYes();
         }
 
         /// <summary>
@@ -67,10 +39,7 @@ namespace Game.Tests
         [Fact]
         public void LocalVersusBothPickThenMapLoadsWithTwoLocalPlayers()
         {
-            BWUIMain menu = StartToMenu();
-            TestGame.Click(menu, "Down/vsButton");
-            TestGame.Click(menu, "Down/VS/LocalvsButton");
-            BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
+            BWUIVSView view = OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
             Assert.Equal(FightType.LocalVS, ScenesMansger.FightType);
             Assert.Equal(10, view.transform.Find("Left/ARCRoleList/Grid").childCount);
             Assert.Equal(10, view.transform.Find("Right/ARCRoleList/Grid").childCount);
@@ -118,10 +87,7 @@ namespace Game.Tests
         [Fact]
         public void RandomButtonPicksASavedFighterAndRandomMapAKnownScene()
         {
-            BWUIMain menu = StartToMenu();
-            TestGame.Click(menu, "Down/vsButton");
-            TestGame.Click(menu, "Down/VS/LocalvsButton");
-            BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
+            BWUIVSView view = OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
             GameObject random = view.transform.Find("queMarkButton").gameObject;
 
             // A click shows the question-mark model in player 1's place; a double click draws.
@@ -154,10 +120,7 @@ namespace Game.Tests
         [Fact]
         public void MapsWaitForBothSidesAndEscapeUnlocksASide()
         {
-            BWUIMain menu = StartToMenu();
-            TestGame.Click(menu, "Down/vsButton");
-            TestGame.Click(menu, "Down/VS/LocalvsButton");
-            BWUIVSView view = Assert.IsType<BWUIVSView>(Views.NowShowView);
+            BWUIVSView view = OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
             Press(KeyCode.U);
             Press(KeyCode.U);
             string chosen = PlayerSave.P1Save.name;
@@ -188,10 +151,7 @@ namespace Game.Tests
         [Fact]
         public void ArcadeShufflesAndSavesTheStagesThenFacesTheStageFighter()
         {
-            BWUIMain menu = StartToMenu();
-            TestGame.Click(menu, "Down/ArcButton");
-            TestGame.Click(menu, "Down/Hard/H3Button");
-            BWUIArcade view = Assert.IsType<BWUIArcade>(Views.NowShowView);
+            BWUIArcade view = OpenFromMenu<BWUIArcade>("ArcButton", "Hard/H3Button");
             Assert.Equal(3, PlayerSave.loadInt("ArcadeDifficult"));
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, Sorted(ScenesMansger.ArcMaps.GetRange(0, 9)));
             Assert.Equal(10, ScenesMansger.ArcMaps[9]);
@@ -219,9 +179,7 @@ namespace Game.Tests
         public void ArcadeResumesTheSavedOrderAndReshufflesAfterTheLastStage()
         {
             // Stage 3 of a saved order: the resume box restores order, stage and difficulty.
-            BWUIMain menu = StartToMenu(("ArcadeStage", "3"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"), ("ArcadeDifficult", "4"));
-            TestGame.Click(menu, "Down/ArcButton");
-            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            ResumeArcade(("ArcadeStage", "3"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"), ("ArcadeDifficult", "4"));
             Assert.IsType<BWUIArcade>(Views.NowShowView);
             Assert.Equal(4, PlayerSave.difficult);
             Assert.Equal(new List<int> { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 }, ScenesMansger.ArcMaps);
@@ -232,9 +190,7 @@ namespace Game.Tests
             Assert.Equal(Data.MapData[6].CsID, Data.nativeData[2].RoleName);
 
             // Every stage played: a new order is drawn and play starts again at its first stage.
-            menu = StartToMenu(("ArcadeStage", "10"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"));
-            TestGame.Click(menu, "Down/ArcButton");
-            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            ResumeArcade(("ArcadeStage", "10"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"));
             Press(KeyCode.U);
             Press(KeyCode.U);
             RunToLoading();
@@ -250,10 +206,7 @@ namespace Game.Tests
         [Fact]
         public void StoryDialogueLeadsToTheStageFight()
         {
-            BWUIMain menu = StartToMenu();
-            TestGame.Click(menu, "Down/storyButton");
-            TestGame.Click(menu, "Down/Hard/H2Button");
-            BWUIStory story = Assert.IsType<BWUIStory>(Views.NowShowView);
+            BWUIStory story = OpenFromMenu<BWUIStory>("storyButton", "Hard/H2Button");
             Assert.Equal(2, PlayerSave.loadInt("StoryDifficult"));
             // Chart 101: the scene alone, then on by itself to 102, where Yulia speaks and the
             // player must press Next.
@@ -292,7 +245,7 @@ namespace Game.Tests
         {
             BWUIMain menu = StartToMenu(("StoryStage", "11"), ("StoryDifficult", "3"));
             TestGame.Click(menu, "Down/storyButton");
-            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform.Find("OKButton").gameObject);
+            ChooseYes();
             BWUIStory story = Assert.IsType<BWUIStory>(Views.NowShowView);
             Assert.Equal(3, PlayerSave.difficult);
             Assert.Equal("chart1201", Text(story, "RivalInfo/chartContent"));

@@ -4,6 +4,7 @@ using System.Linq;
 using Steamworks;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -13,11 +14,6 @@ namespace Game.Tests
     /// </summary>
     public class SettingsTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
         private static string JoyFile
         {
             get { return Path.Combine(PlayerSave.savepath, "PlayerJoySetting.txt"); }
@@ -51,16 +47,6 @@ namespace Game.Tests
             return view.transform.Find(path).GetComponent<T>();
         }
 
-        private static string Text(Component view, string path)
-        {
-            return Part<UILabel>(view, path).text;
-        }
-
-        private static bool Shown(Component view, string path)
-        {
-            return view.transform.Find(path).gameObject.activeInHierarchy;
-        }
-
         private static Transform ChoiceBox
         {
             get
@@ -75,10 +61,7 @@ namespace Game.Tests
         /// </summary>
         private static void Press(KeyCode key)
         {
-            Input.SetKey(key, true);
-            Engine.Step();
-            Input.SetKey(key, false);
-            Engine.Step();
+            TestGame.Press(key);
             Engine.Run(35);
         }
 
@@ -179,7 +162,7 @@ namespace Game.Tests
             Press(KeyCode.J);
             Assert.Equal("msg452", Text(ChoiceBox, "ContentLabel"));
             Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
-            TestGame.Click(ChoiceBox, "OKButton");
+            ChooseYes();
             Engine.Run(35);
             Assert.Null(ChoiceBox);
             Assert.Equal("J", Text(view, "sys1/KeySystem/Key7/Key"));
@@ -209,7 +192,7 @@ namespace Game.Tests
             Assert.True(File.Exists(JoyFile));
 
             TestGame.Click(view, "sys1/Btnreset3");
-            TestGame.Click(ChoiceBox, "OKButton");
+            ChooseYes();
             Assert.False(File.Exists(JoyFile));
             Assert.Equal("menu189", Text(view, "sys1/Tips"));
             Assert.False(Shown(view, "sys1/KeySystem"));
@@ -279,7 +262,7 @@ namespace Game.Tests
 
             // Confirmed, it stays; frame rate and anti-aliasing apply at once.
             size.value = "1600*900";
-            TestGame.Click(ChoiceBox, "OKButton");
+            ChooseYes();
             Engine.Run(610);
             Assert.Equal(1600, Screen.width);
             Assert.Equal(900, Screen.height);

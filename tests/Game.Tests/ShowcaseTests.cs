@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -13,31 +13,6 @@ namespace Game.Tests
     /// </summary>
     public class ShowcaseTests
     {
-        private static BWUIManager Views
-        {
-            get { return SingletonBase<BWUIManager>.Instants; }
-        }
-
-        /// <summary>
-        /// A start up to scene "Main" (login, Loading), where the showcase's scene objects are; the
-        /// settings given are saved before the login.
-        /// </summary>
-        private static BWUIMain StartToMain(params (string key, object value)[] saved)
-        {
-            TestGame.StartToMain(saved.Prepend(("isFirst", 1)).ToArray());
-            return Assert.IsType<BWUIMain>(Views.NowShowView);
-        }
-
-        private static string Text(Component view, string path)
-        {
-            return view.transform.Find(path).GetComponent<UILabel>().text;
-        }
-
-        private static bool Shown(Component view, string path)
-        {
-            return view.transform.Find(path).gameObject.activeInHierarchy;
-        }
-
         // ---- J15 role showcase ----
 
         /// <summary>
@@ -60,7 +35,7 @@ namespace Game.Tests
         [Fact]
         public void ShowcaseListsFightersAndShowsTheChosenOnesTabsAndModel()
         {
-            BWUIMain menu = StartToMain(("role3Level", 14), ("role3starNum", 50));
+            BWUIMain menu = StartToMenu(("role3Level", 14), ("role3starNum", 50));
             TestGame.Click(menu, "Down/ChooseButton");
             BWUIShowRoleView view = Assert.IsType<BWUIShowRoleView>(Views.NowShowView);
             Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUIShowRoleView }, Views.GetOpenViewList());
@@ -186,7 +161,7 @@ namespace Game.Tests
         [Fact]
         public void ClubShowsDancersSwitchesCameraAndPicksTheLeadDancer()
         {
-            BWUIMain menu = StartToMain(("ShowClub", 1), ("ClearRoleClaudia", 1));
+            BWUIMain menu = StartToMenu(("ShowClub", 1), ("ClearRoleClaudia", 1));
             TestGame.Click(menu, "Down/DanceButton");
             Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
             ToStage();
@@ -238,7 +213,7 @@ namespace Game.Tests
         [Fact]
         public void AfterAClearedRunTheEndMenuShowsAndReplayHidesIt()
         {
-            StartToMain();
+            StartToMenu();
             // As the story's last chart leaves for the club.
             ScenesMansger.FightType = FightType.DanceMachine;
             ScenesMansger.NowInterface = NowInterface.Dance;
@@ -260,7 +235,7 @@ namespace Game.Tests
         [Fact]
         public void OrbitCameraTurnsWithTheRightMouseWithinItsLimits()
         {
-            BWUIMain menu = StartToMain(("ShowClub", 1));
+            BWUIMain menu = StartToMenu(("ShowClub", 1));
             TestGame.Click(menu, "Down/DanceButton");
             ToStage();
             // The director cuts to the orbit rig.

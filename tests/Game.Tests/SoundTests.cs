@@ -14,10 +14,7 @@ namespace Game.Tests
         private static AudioSource StartGlobal()
         {
             Host.Scenes.RegisterAll();
-            GameObject creater = new GameObject("GlobalCreater");
-            creater.SetActive(false);
-            creater.AddComponent<GlobalCreater>().globalPathAndName = Host.Scenes.GlobalPrefab;
-            creater.SetActive(true);
+            Host.Scenes.Global();
             return AudioManager.Instance.GetComponent<AudioSource>();
         }
 

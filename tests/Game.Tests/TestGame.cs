@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Steamworks;
 using SteamMultiplayer.Core;
@@ -38,6 +39,9 @@ namespace Game.Tests
             ScenesMansger.IsGameOver = false;
             ScenesMansger.NowInterface = NowInterface.None;
             ScenesMansger.FightType = FightType.None;
+            ScenesMansger.GuideMode = GuideMode.None;
+            ScenesMansger.IsFightGuide = false;
+            ScenesMansger.ArcMaps.Clear();
         }
 
         /// <summary>
@@ -82,6 +86,83 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// StartToMain with the first-run choice made (isFirst 1) before the given settings; returns
+        /// the main menu it shows.
+        /// </summary>
+        public static BWUIMain StartToMenu(params (string key, object value)[] saved)
+        {
+            StartToMain(saved.Prepend(("isFirst", 1)).ToArray());
+            return Assert.IsType<BWUIMain>(Views.NowShowView);
+        }
+
+        /// <summary>
+        /// StartToMenu, then the main menu's buttons in turn (paths under "Down/"); returns the view
+        /// they opened.
+        /// </summary>
+        public static T OpenFromMenu<T>(params string[] buttons)
+        {
+            BWUIMain menu = StartToMenu();
+            foreach (string button in buttons)
+            {
+                Click(menu, "Down/" + button);
+            }
+            return Assert.IsType<T>(Views.NowShowView);
+        }
+
+        public static BWUIManager Views
+        {
+            get { return SingletonBase<BWUIManager>.Instants; }
+        }
+
+        public static ServerData Data
+        {
+            get { return Singleton<ServerData>.Instance; }
+        }
+
+        public static string Text(Component view, string path)
+        {
+            return view.transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        public static bool Shown(Component view, string path)
+        {
+            return view.transform.Find(path).gameObject.activeInHierarchy;
+        }
+
+        /// <summary>
+        /// Holds the keys down for the given frames, then lets them go (and the frame after).
+        /// </summary>
+        public static void Hold(int frames, params KeyCode[] keys)
+        {
+            foreach (KeyCode key in keys)
+            {
+                Input.SetKey(key, true);
+            }
+            Engine.Run(frames);
+            foreach (KeyCode key in keys)
+            {
+                Input.SetKey(key, false);
+            }
+            Engine.Step();
+        }
+
+        /// <summary>
+        /// One key press and release, as a player's pad or keyboard gives it.
+        /// </summary>
+        public static void Press(KeyCode key)
+        {
+            Hold(1, key);
+        }
+
+        /// <summary>
+        /// The yes (OK) button of the open choice box.
+        /// </summary>
+        public static void ChooseYes()
+        {
+            Click(GameObject.Find("TipsContainer/ChoiceBox/OKButton"));
+        }
+
+        /// <summary>
         /// A click on the button, as NGUI sends it, and the frame after it.
         /// </summary>
         public static void Click(GameObject button)
@@ -97,7 +178,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Logs in to the main menu, then sets the fighters, players and mode as the versus view does
-        /// and loads the map scene; returns once the opening banners are over and input is open.
+        /// and loads the map scene; returns once the opening banners are over and input is open, and
+        /// the frame after (the HUD's Start hands its GameContainer on then).
         /// </summary>
         public static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia",
             FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local, string map = "street")
@@ -112,6 +194,7 @@ namespace Game.Tests
             data.setCurrentFightMode(modeId);
             BWUILoadingView.LoadingLevel(map);
             Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            Engine.Step();
         }
     }
 }
