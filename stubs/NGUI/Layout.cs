@@ -6,13 +6,6 @@ using UnityEngine;
 // on the next Update after repositionNow is set.
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public int maxPerLine;
@@ -36,10 +29,8 @@ public class UIGrid : MonoBehaviour
         {
             int line = maxPerLine > 0 ? i / maxPerLine : 0;
             int place = maxPerLine > 0 ? i % maxPerLine : i;
-            int x = arrangement == Arrangement.Horizontal ? place : line;
-            int y = arrangement == Arrangement.Horizontal ? line : place;
             Vector3 pos = list[i].localPosition;
-            list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, pos.z);
+            list[i].localPosition = new Vector3(place * cellWidth, -line * cellHeight, pos.z);
         }
     }
 

@@ -30,8 +30,7 @@ namespace Steamworks
             return user != null ? user.name : "[unknown]";
         }
 
-        // There is no overlay to pick friends in: nothing is shown (SteamMatchmaking.InviteUserToLobby
-        // sends an invite directly).
+        // There is no overlay to pick friends in: nothing is shown.
         public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
         {
         }

@@ -235,22 +235,5 @@ namespace Steamworks
             lobby.joinable = bLobbyJoinable;
             return true;
         }
-
-        // The invitee gets LobbyInvite_t.
-        public static bool InviteUserToLobby(CSteamID steamIDLobby, CSteamID steamIDInvitee)
-        {
-            Lobby lobby = Find(steamIDLobby);
-            if (lobby == null || !lobby.members.Contains(SteamStandIn.CurrentUser) || SteamStandIn.User(steamIDInvitee) == null)
-            {
-                return false;
-            }
-            Dispatcher.Post(steamIDInvitee, new LobbyInvite_t
-            {
-                m_ulSteamIDUser = SteamStandIn.CurrentUser.m_SteamID,
-                m_ulSteamIDLobby = steamIDLobby.m_SteamID,
-                m_ulGameID = (ulong)new CGameID(SteamUtils.GetAppID())
-            });
-            return true;
-        }
     }
 }

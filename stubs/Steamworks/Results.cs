@@ -72,7 +72,6 @@ namespace Steamworks
     public struct LobbyEnter_t
     {
         public ulong m_ulSteamIDLobby;
-        public bool m_bLocked;
         public uint m_EChatRoomEnterResponse;
     }
 
@@ -89,13 +88,6 @@ namespace Steamworks
         public ulong m_ulSteamIDLobby;
         public ulong m_ulSteamIDMember;
         public byte m_bSuccess;
-    }
-
-    public struct LobbyInvite_t
-    {
-        public ulong m_ulSteamIDUser;
-        public ulong m_ulSteamIDLobby;
-        public ulong m_ulGameID;
     }
 
     public struct P2PSessionRequest_t

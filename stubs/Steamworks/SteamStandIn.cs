@@ -81,11 +81,6 @@ namespace Steamworks
             }
             return user;
         }
-
-        internal static IEnumerable<UserRecord> Users
-        {
-            get { return users.Values; }
-        }
     }
 
     // Stand-in only: a pad a test plugs in. Buttons and sticks are set by action name.
@@ -137,7 +132,6 @@ namespace Steamworks
         public readonly CSteamID id;
         public readonly string name;
         public readonly Dictionary<string, int> intStats = new Dictionary<string, int>();
-        public readonly Dictionary<string, float> floatStats = new Dictionary<string, float>();
         public readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
         public readonly List<string> unstoredUnlocks = new List<string>();
         public readonly Dictionary<int, Queue<P2PPacket>> inbox = new Dictionary<int, Queue<P2PPacket>>();
@@ -168,7 +162,7 @@ namespace Steamworks
             get { return Path.Combine(SteamStandIn.DataFolder, id.m_SteamID + ".txt"); }
         }
 
-        // Lines "int name value", "float name value", "ach name 0|1".
+        // Lines "int name value", "ach name 0|1".
         public void Load()
         {
             loaded = true;
@@ -187,10 +181,6 @@ namespace Steamworks
                 {
                     intStats[parts[1]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
                 }
-                else if (parts[0] == "float")
-                {
-                    floatStats[parts[1]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
-                }
                 else if (parts[0] == "ach")
                 {
                     achievements[parts[1]] = parts[2] == "1";
@@ -208,10 +198,6 @@ namespace Steamworks
             foreach (KeyValuePair<string, int> stat in intStats)
             {
                 lines.Add("int " + stat.Key + " " + stat.Value.ToString(CultureInfo.InvariantCulture));
-            }
-            foreach (KeyValuePair<string, float> stat in floatStats)
-            {
-                lines.Add("float " + stat.Key + " " + stat.Value.ToString("R", CultureInfo.InvariantCulture));
             }
             foreach (KeyValuePair<string, bool> achievement in achievements)
             {

@@ -229,21 +229,17 @@ namespace Steamworks
     public enum EP2PSend
     {
         k_EP2PSendUnreliable = 0,
-        k_EP2PSendUnreliableNoDelay = 1,
-        k_EP2PSendReliable = 2,
-        k_EP2PSendReliableWithBuffering = 3
+        k_EP2PSendReliable = 2
     }
 
     public enum ELeaderboardSortMethod
     {
-        k_ELeaderboardSortMethodNone = 0,
         k_ELeaderboardSortMethodAscending = 1,
         k_ELeaderboardSortMethodDescending = 2
     }
 
     public enum ELeaderboardDisplayType
     {
-        k_ELeaderboardDisplayTypeNone = 0,
         k_ELeaderboardDisplayTypeNumeric = 1
     }
 
@@ -256,7 +252,6 @@ namespace Steamworks
 
     public enum ELeaderboardUploadScoreMethod
     {
-        k_ELeaderboardUploadScoreMethodNone = 0,
         k_ELeaderboardUploadScoreMethodKeepBest = 1,
         k_ELeaderboardUploadScoreMethodForceUpdate = 2
     }

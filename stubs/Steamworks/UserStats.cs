@@ -77,21 +77,9 @@ namespace Steamworks
             return true;
         }
 
-        public static bool GetStat(string pchName, out float pData)
-        {
-            SteamStandIn.Current.floatStats.TryGetValue(pchName, out pData);
-            return true;
-        }
-
         public static bool SetStat(string pchName, int nData)
         {
             SteamStandIn.Current.intStats[pchName] = nData;
-            return true;
-        }
-
-        public static bool SetStat(string pchName, float fData)
-        {
-            SteamStandIn.Current.floatStats[pchName] = fData;
             return true;
         }
 

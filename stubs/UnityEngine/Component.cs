@@ -35,11 +35,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectValue.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObjectValue.GetComponentInChildren<T>(includeInactive);

@@ -10,7 +10,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
         DontSave = 52
     }
 
@@ -76,22 +75,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return CloneObject(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return CloneObject(original, parent, false, Vector3.zero, Quaternion.identity);
+            return CloneObject(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return CloneObject(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return CloneObject(original, parent, true, position, rotation);
+            return CloneObject(original, true, position, rotation);
         }
 
         public static void Destroy(Object obj)
@@ -135,7 +124,7 @@ namespace UnityEngine
             }
         }
 
-        private static T CloneObject<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
+        private static T CloneObject<T>(T original, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
             if (IsNull(original))
             {
@@ -160,16 +149,12 @@ namespace UnityEngine
             context.RemapComponents();
             clone.name = sourceGo.name + "(Clone)";
             Transform t = clone.transform;
-            if (parent != null)
-            {
-                t.AttachTo(parent);
-            }
             if (placed)
             {
                 t.position = position;
                 t.rotation = rotation;
             }
-            else if (parent == null)
+            else
             {
                 t.position = sourceGo.transform.position;
                 t.rotation = sourceGo.transform.rotation;

@@ -131,9 +131,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Acceleration = 5
     }
 
     // Spin only: torques change angularVelocity (unit mass and inertia), which turns the transform.
@@ -141,29 +139,19 @@ namespace UnityEngine
     {
         const float AngularDrag = 0.05f;
         Vector3 pendingTorque;
-        Vector3 pendingImpulse;
 
         public Vector3 angularVelocity { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            Vector3 world = transform.rotation * torque;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-            {
-                pendingTorque += world;
-            }
-            else
-            {
-                pendingImpulse += world;
-            }
+            pendingTorque += transform.rotation * torque;
         }
 
         internal override void EngineUpdate(float deltaTime)
         {
-            Vector3 w = angularVelocity + pendingTorque * deltaTime + pendingImpulse;
+            Vector3 w = angularVelocity + pendingTorque * deltaTime;
             pendingTorque = Vector3.zero;
-            pendingImpulse = Vector3.zero;
             w = w * Math.Max(0f, 1f - deltaTime * AngularDrag);
             float speed = w.magnitude;
             if (speed > maxAngularVelocity)

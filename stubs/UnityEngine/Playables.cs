@@ -7,8 +7,7 @@ namespace UnityEngine.Playables
     public enum DirectorWrapMode
     {
         Hold,
-        Loop,
-        None
+        Loop
     }
 
     public struct FrameData

@@ -38,11 +38,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public byte[] bytes
-        {
-            get { return (byte[])data.Clone(); }
-        }
     }
 
     public static class Resources

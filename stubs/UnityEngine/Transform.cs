@@ -186,11 +186,6 @@ namespace UnityEngine
             }
         }
 
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPosition + localRotation * Scale(localScale, point);
