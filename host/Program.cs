@@ -14,6 +14,8 @@ namespace Host
         {
             string dataPath = Setup.Prepare(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
             Console.WriteLine("data folder: " + dataPath);
+            // The local Steam account's stats (gold, exp...) are kept beside the saves.
+            Steamworks.SteamStandIn.DataFolder = Steamworks.SteamStandIn.DataFolder ?? System.IO.Path.Combine(dataPath, "Steam");
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
             Scenes.RegisterAll();
             SceneManager.LoadScene("Enter");
