@@ -402,8 +402,6 @@ public class FightSceneController : MonoBehaviour,IFighterManagerInit{
             loserActionManager = player1Go.GetComponent<ActionManager>();
         }
         BackgroundContainer.Instance.isPause = true;
-        // Round data is reset before game over so the next match starts fresh.
-        Singleton<RoundData>.Instance.resetRound();
         ScenesMansger.IsGameOver = true;
         ScenesMansger.IsNetWin = true;
         winnerActionManager.ChangeActionByType(StateType.WinBig, ChangeActionType.Local);
