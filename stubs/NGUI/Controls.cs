@@ -12,11 +12,8 @@ public class UIButtonColor : MonoBehaviour
         Disabled,
     }
 
-    private State mState = State.Normal;
-
     public void SetState(State state, bool instant)
     {
-        mState = state;
     }
 }
 
@@ -268,7 +265,7 @@ public class UICamera : MonoBehaviour
     private static readonly List<UICamera> mList = new List<UICamera>();
     private static GameObject mSelected;
 
-    // The hit of the last pointer ray, set by the host.
+    // The hit of the last pointer ray, set by a test.
     public static RaycastHit lastHit;
 
     public static Camera MainCamera

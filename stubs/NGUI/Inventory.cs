@@ -28,7 +28,6 @@ public class InvGameItem
         Legendary,
     }
 
-    internal readonly int id;
     internal readonly InvBaseItem baseItem;
 
     public Quality quality = Quality.Sturdy;
@@ -36,7 +35,6 @@ public class InvGameItem
 
     public InvGameItem(int id, InvBaseItem bi)
     {
-        this.id = id;
         baseItem = bi;
     }
 }

@@ -10,14 +10,21 @@ public static class NGUITools
         GameObject go = Object.Instantiate(prefab);
         if (go != null && parent != null)
         {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
+            PlaceUnder(go, parent);
         }
         return go;
+    }
+
+    // Puts child under parent with a zero local position, no rotation, unit scale and the
+    // parent's layer.
+    private static void PlaceUnder(GameObject child, GameObject parent)
+    {
+        Transform t = child.transform;
+        t.parent = parent.transform;
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        child.layer = parent.layer;
     }
 
     // A GameObject is deactivated and unparented at once, so its parent's child count drops now;
@@ -57,24 +64,14 @@ public static class NGUITools
 
     public static GameObject GetRoot(GameObject go)
     {
-        Transform t = go.transform;
-        while (t.parent != null)
-        {
-            t = t.parent;
-        }
-        return t.gameObject;
+        return go.transform.root.gameObject;
     }
 
     // A new child "Sprite" of go, drawn above the widgets already under go.
     public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName)
     {
         GameObject child = new GameObject("Sprite");
-        child.layer = go.layer;
-        Transform t = child.transform;
-        t.parent = go.transform;
-        t.localPosition = Vector3.zero;
-        t.localRotation = Quaternion.identity;
-        t.localScale = Vector3.one;
+        PlaceUnder(child, go);
         int depth = -1;
         foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true))
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Cinemachine
 {
-    // Blends its child virtual cameras by weight; the weights are stored for the renderer.
+    // Blends its child virtual cameras by weight; the weights are only stored.
     public class CinemachineMixingCamera : MonoBehaviour
     {
         public float m_Weight0;

@@ -44,10 +44,7 @@ namespace UnityEngine.PostProcessing
     {
         public static void Destroy(Object obj)
         {
-            if (obj != null)
-            {
-                Object.Destroy(obj);
-            }
+            Object.Destroy(obj);
         }
     }
 }

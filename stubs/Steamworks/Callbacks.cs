@@ -10,7 +10,6 @@ namespace Steamworks
 
         public static bool Init()
         {
-            SteamStandIn.User(SteamStandIn.CurrentUser);
             initialized = true;
             return true;
         }

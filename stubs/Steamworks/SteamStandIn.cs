@@ -15,7 +15,7 @@ namespace Steamworks
     {
         public const ulong DefaultUserID = 76561197960265729UL;
 
-        public static uint AppId = 480;
+        public const uint AppId = 480;
 
         public static string DataFolder = Environment.GetEnvironmentVariable("STEAM_STANDIN_DATA");
 

@@ -50,7 +50,6 @@ namespace UnityEngine
         // default state.
         public void AddState(string name, AnimationClip clip, params StateMachineBehaviour[] behaviours)
         {
-            Animator.StringToHash(name);
             states.Add(new StateDef { name = name, clip = clip, behaviours = behaviours });
         }
 
@@ -140,10 +139,7 @@ namespace UnityEngine
         public static int StringToHash(string name)
         {
             int hash = (int)Crc32.Compute(System.Text.Encoding.UTF8.GetBytes(name ?? string.Empty));
-            lock (hashNames)
-            {
-                hashNames[hash] = name;
-            }
+            hashNames[hash] = name;
             return hash;
         }
 
@@ -214,10 +210,7 @@ namespace UnityEngine
         LayerState Enter(int hash, int layer, float normalizedTime)
         {
             string name;
-            lock (hashNames)
-            {
-                hashNames.TryGetValue(hash, out name);
-            }
+            hashNames.TryGetValue(hash, out name);
             RuntimeAnimatorController.StateDef def = controller.Find(hash, layer);
             LayerState s = new LayerState();
             if (def != null)

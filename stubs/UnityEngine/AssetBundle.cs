@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): asset bundles, holding the assets the host gives them.
+// Stand-in for the Unity engine (UnityEngine): asset bundles, holding the assets a test gives them.
 using System;
 
 namespace UnityEngine

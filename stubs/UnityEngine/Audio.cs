@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        // Seconds; a placeholder clip lasts 1 s (the setter is stand-in only, for the host).
-        public float length { get; set; } = 1f;
+        // Seconds; a placeholder clip lasts 1 s.
+        public float length { get; } = 1f;
     }
 
     // Plays one clip at a time (plus one-shots), in real time: timeScale does not slow it.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): keyboard, mouse and axis input, fed by the host.
+// Stand-in for the Unity engine (UnityEngine): keyboard, mouse and axis input, set by tests.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -71,7 +71,7 @@ namespace UnityEngine
         Joystick8Button16 = 506, Joystick8Button17 = 507, Joystick8Button18 = 508, Joystick8Button19 = 509,
     }
 
-    // The host or a test sets the state with the Set* members; a key or mouse button reads as
+    // A test sets the state with the Set* members; a key or mouse button reads as
     // down (or up) from its change until the end of the frame, when the engine calls EndFrame.
     public static class Input
     {
@@ -128,14 +128,14 @@ namespace UnityEngine
         public static void SetJoystickNames(params string[] names) { joystickNames = names ?? new string[0]; }
 
         // Stand-in only: called by the engine at the end of each frame; clears the down/up flags.
-        public static void EndFrame()
+        internal static void EndFrame()
         {
             pressed.Clear();
             released.Clear();
         }
 
         // Stand-in only: nothing held, all axes 0, mouse at the origin, no joysticks (between tests).
-        public static void Reset()
+        internal static void Reset()
         {
             held.Clear();
             EndFrame();

@@ -525,25 +525,19 @@ namespace UnityEngine
 
         public static int PropertyToID(string name)
         {
-            lock (ids)
+            int id;
+            if (!ids.TryGetValue(name, out id))
             {
-                int id;
-                if (!ids.TryGetValue(name, out id))
-                {
-                    id = names.Count;
-                    names.Add(name);
-                    ids[name] = id;
-                }
-                return id;
+                id = names.Count;
+                names.Add(name);
+                ids[name] = id;
             }
+            return id;
         }
 
         internal static string PropertyName(int id)
         {
-            lock (ids)
-            {
-                return id >= 0 && id < names.Count ? names[id] : string.Empty;
-            }
+            return id >= 0 && id < names.Count ? names[id] : string.Empty;
         }
     }
 
@@ -560,12 +554,6 @@ namespace UnityEngine
         // The shader matters only to a renderer, and there is none.
         public Material(Shader shader)
         {
-        }
-
-        internal Material(Material source)
-        {
-            name = source.name;
-            properties = new Dictionary<string, object>(source.properties);
         }
 
         public Color color
@@ -615,7 +603,11 @@ namespace UnityEngine
                     Material[] copies = new Material[shared.Length];
                     for (int i = 0; i < shared.Length; i++)
                     {
-                        copies[i] = shared[i] == null ? null : new Material(shared[i]) { name = shared[i].name + " (Instance)" };
+                        if (shared[i] != null)
+                        {
+                            copies[i] = (Material)shared[i].Clone();
+                            copies[i].name = shared[i].name + " (Instance)";
+                        }
                     }
                     shared = copies;
                     instanced = true;

@@ -2,7 +2,7 @@
 namespace UnityEngine.UI
 {
     // Gives the namespace a member so that `using UnityEngine.UI;` compiles.
-    internal static class NamespaceAnchor
+    internal class Placeholder
     {
     }
 }
