@@ -41,18 +41,9 @@ namespace Game.Tests
         /// </summary>
         private static void FightCpu(string p1, string cpu)
         {
-            ServerData data = Singleton<ServerData>.Instance;
             Singleton<RoundData>.Instance.resetRound();
-            ScenesMansger.FightType = FightType.ArcadeFight;
             AIManager.AiType = AIType.FightAI;
-            PlayerSave.P1Save = new PlayerSave(p1);
-            PlayerSave.P2Save = new PlayerSave(cpu);
-            data.nativeData[1] = new NativeData(data.playerData.PlayerName, PlayerType.Local, PlayerSave.P1Save);
-            data.nativeData[2] = new NativeData("PLAYER2", PlayerType.AI, PlayerSave.P2Save);
-            data.setCurrentFightMode(0);
-            BWUILoadingView.LoadingLevel("street");
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            LoadFight(0, p1, cpu, FightType.ArcadeFight, PlayerType.AI, "street");
         }
 
         [Fact]
@@ -95,8 +86,7 @@ namespace Game.Tests
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 1), SavedAI("BuHuaGu"));
 
             // Round 2 starts from the saved records and adds its own onto them.
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 900));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            RunToFight("street");
             WalkUpAndKnockOut();
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 2), SavedAI("BuHuaGu"));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -105,8 +95,7 @@ namespace Game.Tests
         [Fact]
         public void CpuWithNoRecordsStandsStill()
         {
-            AIManager.AiType = AIType.FightAI;
-            TestGame.StartFight(type: FightType.ArcadeFight, p2Type: PlayerType.AI);
+            TestGame.StartFight(type: FightType.ArcadeFight, p2Type: PlayerType.AI, ai: AIType.FightAI);
             Engine.Run(120);
             Assert.Equal(StateType.Idle, State(P2));
             Assert.Equal(3f, P2.transform.position.x, 3);
@@ -138,7 +127,7 @@ namespace Game.Tests
             Assert.Equal(cpu, Singleton<ServerData>.Instance.nativeData[2].RoleName);
 
             // No banners and no clock; the CPU, left at the default settings, stands and takes the hits.
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "train" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 600));
+            RunToFight("train");
             Assert.NotNull(P2.GetComponent<AIManager>());
             Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/MaxTime").activeSelf);
             Engine.Run(60);
@@ -156,8 +145,7 @@ namespace Game.Tests
         /// </summary>
         private static void StartTraining()
         {
-            AIManager.AiType = AIType.TestMode;
-            TestGame.StartFight(12, "Yukina", "Una", FightType.FreeTrain, PlayerType.AI, "train");
+            TestGame.StartFight(12, "Yukina", "Una", FightType.FreeTrain, PlayerType.AI, "train", AIType.TestMode);
         }
 
         [Fact]

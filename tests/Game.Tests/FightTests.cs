@@ -58,8 +58,7 @@ namespace Game.Tests
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/GameContainer/KOSprite").activeSelf);
             Assert.True(Engine.RunUntil(() => State(P1) == StateType.WinSmall, 600));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            RunToFight("street");
             Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
             Assert.Equal(2, Singleton<RoundData>.Instance.round);
             Assert.Equal(P2.maxHp, P2.hp);

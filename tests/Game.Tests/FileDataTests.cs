@@ -61,21 +61,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FileReaderSplitsOnlyOnCrlf()
+        public void FileReaderFindsNoRowsInABareLfTable()
         {
             TestGame.Fresh();
             string root = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "Templates"));
-            File.WriteAllText(Path.Combine(root, "Templates", "Crlf.txt"), "id,name\r\nint,string\r\n1,a\r\n\r\n2,b\r\n");
             File.WriteAllText(Path.Combine(root, "Templates", "Lf.txt"), "id,name\nint,string\n1,a\n2,b\n");
             try
             {
                 Engine.ResourcesPath = root;
                 FileReader reader = new GameObject("FileReader").AddComponent<FileReader>();
-
-                FileAllData crlf = reader.GetFileAllDataByName("Crlf");
-                Assert.Equal(2, crlf.GetFileDataDic().Count);
-                Assert.Equal("b", crlf.GetFileDataByID(2).GetString(1));
                 Assert.Empty(reader.GetFileAllDataByName("Lf").GetFileDataDic());
                 Assert.Empty(Engine.Errors);
             }

@@ -16,11 +16,6 @@ namespace Game.Tests
         /// </summary>
         private static readonly int[] ArcadeOrder = { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 };
 
-        private static PlayerEntity Player(int side)
-        {
-            return (side == 1 ? Fight.player1Go : Fight.player2Go).GetComponent<PlayerEntity>();
-        }
-
         private static GameObject Result(string path)
         {
             return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find(path).gameObject;
@@ -36,8 +31,8 @@ namespace Game.Tests
         /// </summary>
         private static void KnockOut(int loser)
         {
-            PlayerEntity target = Player(loser);
-            PlayerEntity winner = Player(3 - loser);
+            PlayerEntity target = loser == 1 ? P1 : P2;
+            PlayerEntity winner = loser == 1 ? P2 : P1;
             target.SetHp(1);
             target.GetComponent<ActionManager>().ChangeToBeHit(winner.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
             Assert.Equal(0, target.hp);
@@ -53,15 +48,6 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        /// <summary>
-        /// Runs until the next round's map scene is open for input.
-        /// </summary>
-        private static void RunToNextRound()
-        {
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 900));
-            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
-        }
-
         [Fact]
         public void LocalVersusWinnerIsShownAndRewardsAreSaved()
         {
@@ -71,7 +57,7 @@ namespace Game.Tests
             int gold = data.playerData.PlayerGold;
             int exp = role.Exp;
             KnockOut(2);
-            RunToNextRound();
+            TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
 
@@ -190,7 +176,7 @@ namespace Game.Tests
             Assert.Equal(FightType.None, ScenesMansger.FightType);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
-    
+
         [Fact]
         public void ALostStoryFightOffersAgainAndKeepsTheStage()
         {
@@ -212,7 +198,7 @@ namespace Game.Tests
             Assert.Equal("street", BWUILoadingView.sceneName);
             Assert.True(ScenesMansger.IsAgainFight);
             Assert.False(ScenesMansger.IsGameOver);
-            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            TestGame.RunToFight("street");
             Assert.Equal(0, Singleton<RoundData>.Instance.p2WinCount);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
@@ -235,7 +221,7 @@ namespace Game.Tests
         {
             StartArcade(3, "Claudia");
             KnockOut(2);
-            RunToNextRound();
+            TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
             Assert.Equal(4, ScenesMansger.ArcCheckpointID);
@@ -252,7 +238,7 @@ namespace Game.Tests
             Assert.Equal("gongdian", BWUILoadingView.sceneName);
             Assert.Equal("Una", Singleton<ServerData>.Instance.nativeData[2].RoleName);
             Assert.Equal(PlayerType.AI, Singleton<ServerData>.Instance.nativeData[2].PlayerType);
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "gongdian" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            TestGame.RunToFight("gongdian");
             Assert.Equal(1, Singleton<RoundData>.Instance.round);
             Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -263,7 +249,7 @@ namespace Game.Tests
         {
             StartArcade(9, "Yukina");
             KnockOut(2);
-            RunToNextRound();
+            TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
             Assert.Equal(10, PlayerSave.loadInt("ArcadeStage"));

@@ -2,6 +2,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.TestFight;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -32,20 +33,11 @@ namespace Game.Tests
         /// </summary>
         private static void StartTutorial()
         {
-            TestGame.StartToMain();
-            TestGame.Click(BWUI.Instance, "helpRoot/Spriteback");
-            TestGame.Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "train" && GameContainer.Instance != null
-                && GameContainer.Instance.isFightBeginOver, 1500));
+            StartToMain();
+            Click(BWUI.Instance, "helpRoot/Spriteback");
+            Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
+            RunToFight("train");
             Assert.True(Guide.menuPanel.activeSelf);
-        }
-
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(frames);
-            Input.SetKey(key, false);
-            Engine.Run(5);
         }
 
         /// <summary>
@@ -81,16 +73,11 @@ namespace Game.Tests
             StepShows(first + 4);
         }
 
-        private static void Click(GameObject parent, string path)
-        {
-            TestGame.Click(parent.transform.Find(path).gameObject);
-        }
-
         [Fact]
         public void TutorialRunsItsThreeModesToExcellentBeginner()
         {
             StartTutorial();
-            Click(Guide.menuPanel, "MobileButton");
+            Click(Guide.menuPanel.transform, "MobileButton");
             Assert.False(Guide.menuPanel.activeSelf);
             Assert.True(GameContainer.Instance.fightGuideContainer.activeSelf);
             Assert.Equal(1, Strip.childCount);
@@ -98,19 +85,19 @@ namespace Game.Tests
             StepShows(1);
 
             // Moving: walk forward, walk back, jump, crouch, each a step of its own.
-            Hold(KeyCode.D, 10);
+            Hold(10, KeyCode.D);
             StepShows(2);
-            Hold(KeyCode.A, 10);
+            Hold(10, KeyCode.A);
             StepShows(3);
-            Hold(KeyCode.W, 10);
+            Hold(10, KeyCode.W);
             Assert.True(Engine.RunUntil(() => Guide.commentaryLabel.text == "PracticeDic4", 60));
             Engine.Run(60);
-            Hold(KeyCode.S, 10);
+            Hold(10, KeyCode.S);
             Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
             Assert.Equal("menu170", Guide.teachingOverPanel.transform.Find("Label").GetComponent<UILabel>().text);
 
             // Basic combat: punch, kick, throw, then a punch and a kick as one combo.
-            Click(Guide.teachingOverPanel, "NextButton");
+            Click(Guide.teachingOverPanel.transform, "NextButton");
             Assert.Equal(GuideMode.BasedCombat, ScenesMansger.GuideMode);
             PunchKickThrow(5);
             Assert.Equal(2, Strip.childCount);
@@ -121,15 +108,15 @@ namespace Game.Tests
 
             // Energy: the lesson panel first, the anger panel after step 4's second move, step 5
             // once it is closed.
-            Click(Guide.teachingOverPanel, "NextButton");
+            Click(Guide.teachingOverPanel.transform, "NextButton");
             Assert.True(Guide.energyTeaching.activeSelf);
-            Click(Guide.energyTeaching, "OkButton");
+            Click(Guide.energyTeaching.transform, "OkButton");
             PunchKickThrow(10);
             Land(1);
             Land(2);
             Assert.True(Engine.RunUntil(() => Guide.angerTeaching.activeSelf && Strip.childCount == 0, 60));
             Assert.False(GameContainer.Instance.fightGuideContainer.activeSelf);
-            Click(Guide.angerTeaching, "OkButton");
+            Click(Guide.angerTeaching.transform, "OkButton");
             StepShows(15);
             Land(2);
             Assert.True(Engine.RunUntil(() => Guide.teachingOver.activeSelf, 60));
@@ -145,7 +132,7 @@ namespace Game.Tests
             StartTutorial();
             int errors = 0;
             EventManager.AddEventListener((int)NorlaRia.GameEvent.PracticeErrorActionOver, () => errors++);
-            Click(Guide.menuPanel, "FightButton");
+            Click(Guide.menuPanel.transform, "FightButton");
             StepShows(5);
 
             // A kick where a punch is asked: an error, and the step is still the punch.
@@ -175,8 +162,7 @@ namespace Game.Tests
         public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
         {
             // Free training as the training view starts it: the picker lists the role's lessons.
-            AIManager.AiType = AIType.TestMode;
-            TestGame.StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train");
+            StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train", AIType.TestMode);
             ScenesMansger.IsFightGuide = true;
             GameObject picker = GameContainer.Instance.practicePanel;
             Transform lessons = picker.transform.Find("Grid");
@@ -196,7 +182,7 @@ namespace Game.Tests
             Assert.StartsWith("Lesson 1:", explain.text);
             Assert.False(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
 
-            Click(picker, "OkButton");
+            Click(picker.transform, "OkButton");
             Assert.Equal(FightType.ComboTeaching, ScenesMansger.FightType);
             Assert.False(picker.activeSelf);
             Assert.Equal(2, Strip.childCount);

@@ -201,6 +201,9 @@ namespace Game.Tests
             Assert.Equal(StateType.IdleBeHit, State(P1));
             Assert.Equal(P1.maxHp - 30, P1.hp);
             Assert.Equal(1, P2.combo);
+            // A call for a network player this side lacks is dropped.
+            RivalCalls(40, 3, 30, true);
+            Assert.Equal(P1.maxHp - 30, P1.hp);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 

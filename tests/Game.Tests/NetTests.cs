@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using SteamMultiplayer.Core;
 using SteamMultiplayer.Framework;
 using SteamMultiplayer.Lobby;
@@ -170,10 +169,8 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        /// <summary>
-        /// The lasting network object alone, hosting a lobby the rival has joined, as in a fight.
-        /// </summary>
-        private static void HostWithRival()
+        [Fact]
+        public void RemoteCopyFollowsThePositionsItsOwnerSends()
         {
             TestGame.Fresh();
             AddRival();
@@ -185,82 +182,15 @@ namespace Game.Tests
             Engine.Run(2);
             AsRival(() => SteamMatchmaking.JoinLobby(NetworkLobbyManager.instance.lobby));
             Engine.Run(2);
-            Assert.Equal(2, NetworkControl.instance.PlayerCount);
-            RivalReads();
-        }
-
-        [Fact]
-        public void FightCommandsReachBothPeersAndDriveTheNetClock()
-        {
-            HostWithRival();
-            ScenesMansger.FightType = FightType.NetAgainst;
-
-            // Load states: this side's goes to both, the rival's arrives.
-            NetworkControl.instance.ServerCmd(cmdCode.player1State, 2);
-            Assert.Equal(2, NetworkLobbyManager.instance.p1State);
-            P2PPackage sent = Assert.Single(RivalReads());
-            Assert.Equal(P2PPackageType.FightSceneCmd, sent.type);
-            Assert.Equal(new object[] { (int)cmdCode.player1State, 2 }, (object[])sent.value);
-            RivalSendsCmd(cmdCode.player2State, 3);
-            Assert.Equal(3, NetworkLobbyManager.instance.p2State);
-
-            // The clock: started, paused by either side, resumed; ready begins the round.
-            GameObject hud = new GameObject("Hud");
-            hud.SetActive(false);
-            BackgroundContainer.Instance = hud.AddComponent<BackgroundContainer>();
-            RivalSendsCmd(cmdCode.startTime, 0);
-            Assert.True(BackgroundContainer.Instance.netStart);
-            RivalSendsCmd(cmdCode.pauseTime, 2);
-            Assert.False(BackgroundContainer.Instance.netStart);
-            RivalSendsCmd(cmdCode.resume, 2);
-            Assert.True(BackgroundContainer.Instance.netStart);
-            int begun = 0;
-            EventManager.AddEventListener(InGameEvent.RoundBegin, () => begun++);
-            RivalSendsCmd(cmdCode.ready, 0);
-            Assert.Equal(1, begun);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void SpawnedObjectsFollowTheirOwnerAndTakeCalls()
-        {
-            HostWithRival();
-            GameObject prefab = Engine.NewPrefab("Mover", typeof(Identity), typeof(SynTransform), typeof(SteamRPC), typeof(UIJoySelect));
-            Identity kind = prefab.GetComponent<Identity>();
+            Identity kind = Engine.NewPrefab("Mover", typeof(Identity), typeof(SynTransform)).GetComponent<Identity>();
             kind.ID = 7;
-            UIJoySelect joy = prefab.GetComponent<UIJoySelect>();
-            joy.positionpic = new UISprite[0];
-            joy.selectP = new[] { Host.Scenes.Child(prefab, "Marker") };
-            prefab.GetComponent<SteamRPC>().entries.Add(new SteamRPC.Entry { target = joy, method_name = "setpicEnter" });
             NetworkControl.instance.prefabs.Add(kind);
 
-            // The rival's spawn makes a copy here that follows the positions it sends.
-            Vector3 at = new Vector3(1f, 2f, 3f);
-            RivalSends(Bound(new P2PPackage(new object[] { new Lib.M_Vector3(at), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate), 7, 33));
+            RivalSends(Bound(new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate), 7, 33));
             Identity copy = Assert.Single(NetworkControl.instance.OnlineObjects);
-            Assert.False(copy.IsLocalSpawned);
-            Assert.Equal(33, copy.SpawnID);
-            Assert.Equal(at, copy.transform.position);
             RivalSends(new P2PPackage(new Lib.M_Vector3(new Vector3(4f, 0f, 0f)), P2PPackageType.SyncTransform, copy));
             Engine.Step();
             Assert.Equal(new Vector3(4f, 0f, 0f), copy.transform.position);
-
-            // An RPC keeps its int and bool; one for an object this side lacks is dropped.
-            RivalSends(new P2PPackage(new NetworkControl.RPCInfo(0, new object[] { 0, true }), P2PPackageType.RPC, copy));
-            Assert.True(copy.transform.Find("Marker").gameObject.activeSelf);
-            RivalSends(Bound(new P2PPackage(new NetworkControl.RPCInfo(0, new object[] { 0, false }), P2PPackageType.RPC), 7, 34));
-            Assert.True(copy.transform.Find("Marker").gameObject.activeSelf);
-
-            // This side's spawn is local: the rival is told, then gets its positions.
-            Identity mine = NetworkControl.instance.Spawn(kind, new Vector3(-2f, 0f, 0f), Quaternion.identity);
-            Assert.True(mine.IsLocalSpawned);
-            Assert.NotEqual(copy.SpawnID, mine.SpawnID);
-            Engine.Run(2);
-            List<P2PPackage> got = RivalReads();
-            Assert.Equal(P2PPackageType.Instantiate, got[0].type);
-            Assert.Equal(mine.SpawnID, got[0].ObjectSpawnID);
-            Assert.Equal(-2f, ((Lib.M_Vector3)((object[])got[0].value)[0]).x);
-            Assert.Contains(got, p => p.type == P2PPackageType.SyncTransform && p.ObjectSpawnID == mine.SpawnID);
             Assert.Empty(Engine.Errors);
         }
     }

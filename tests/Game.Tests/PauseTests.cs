@@ -55,9 +55,7 @@ namespace Game.Tests
             // Nothing moves and the clock stands while paused.
             int clock = Fight.timeInt;
             Vector3 p1 = Fight.player1Go.transform.position;
-            Input.SetKey(KeyCode.D, true);
-            Engine.Run(120);
-            Input.SetKey(KeyCode.D, false);
+            TestGame.Hold(120, KeyCode.D);
             Assert.Equal(clock, Fight.timeInt);
             Assert.Equal(p1, Fight.player1Go.transform.position);
 
@@ -111,25 +109,21 @@ namespace Game.Tests
 
             // Player 1's punch shows as a row of icons.
             Transform grid = CmdContaniner.Instance.cmdItemGrid.transform;
-            Input.SetKey(KeyCode.U, true);
-            Engine.Step();
-            Input.SetKey(KeyCode.U, false);
+            TestGame.Press(KeyCode.U);
             Assert.True(Engine.RunUntil(() => grid.childCount == 1, 30));
             Assert.Equal(new[] { "Punch-Icon" }, Icons(grid.GetChild(0)));
 
             // Restart: the map reloads for the same round, full life and clock, the list shown
             // from the saved setting.
-            Fight.player2Go.GetComponent<PlayerEntity>().SetHp(100);
+            P2.SetHp(100);
             int round = Singleton<RoundData>.Instance.round;
             PauseButton();
             MenuButton("BeginButton");
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "street" && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
+            TestGame.RunToFight("street");
             Engine.Step();
             Assert.Equal(round, Singleton<RoundData>.Instance.round);
-            PlayerEntity p2 = Fight.player2Go.GetComponent<PlayerEntity>();
-            Assert.Equal(p2.maxHp, p2.hp);
+            Assert.Equal(P2.maxHp, P2.hp);
             Assert.Equal(60, Fight.timeInt);
             Assert.True(PauseContainer.Instance.cmdContainer.activeSelf);
             Assert.Equal(0, CmdContaniner.Instance.cmdItemGrid.transform.childCount);

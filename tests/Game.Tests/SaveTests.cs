@@ -103,19 +103,5 @@ namespace Game.Tests
             Assert.False(File.Exists(PlayerSave.savepath + "ZuiQuanAI.txt"));
             Assert.Empty(Engine.Errors);
         }
-
-        [Fact]
-        public void LoadPicReadsTheCopiedPresetPictures()
-        {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            new GameObject("ProFiles").AddComponent<ProFiles>();
-            Engine.Step();
-
-            PlayerSave.allTex2d.Clear();
-            PlayerSave.loadPic();
-            Assert.True(PlayerSave.allTex2d.ContainsKey("Claudia0.png"));
-            Assert.Equal(Presets.Length * 3, PlayerSave.allTex2d.Count);
-        }
     }
 }

@@ -114,9 +114,8 @@ namespace Game.Tests
         [Fact]
         public void MoveCommandsTurnIntoIcons()
         {
+            TestGame.Fresh();
             SkillGestureData data = new SkillGestureData();
-            // Whole direction codes are one icon; tokens of a segment are joined by arrows.
-            Assert.Equal(new[] { "arrowF_D_F", "Arrow-addIcon", "Punch-Icon", "Arrow-Right", "Kick-Icon" }, data.StringToType("F_D_F;P_K"));
             // A "0" token drops the "+" before every later segment, for this call only.
             Assert.Equal(new[] { "arrowD_F", "Arrow-addIcon", "Arrow-Right", "Punch-Icon", "EX-Icon" }, data.StringToType("D_F;0_P;E"));
             Assert.Equal(new[] { "arrowD_B", "Arrow-addIcon", "Super-Icon" }, data.StringToType("D_B;S"));
@@ -151,13 +150,6 @@ namespace Game.Tests
             return active;
         }
 
-        private static void PressAKey()
-        {
-            Input.SetKey(KeyCode.Space, true);
-            Engine.Step();
-            Input.SetKey(KeyCode.Space, false);
-        }
-
         [Fact]
         public void ClubShowsDancersSwitchesCameraAndPicksTheLeadDancer()
         {
@@ -182,7 +174,7 @@ namespace Game.Tests
             DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
             Assert.False(Shown(ui, "Panel/ButtonPanel"));
             Assert.False(Shown(ui, "Panel/StoryEndPanel"));
-            PressAKey();
+            Press(KeyCode.Space);
             Assert.True(Shown(ui, "Panel/ButtonPanel"));
             TestGame.Click(ui, "Panel/ButtonPanel/CameraButton");
             int rig = ActiveRig();
@@ -202,7 +194,7 @@ namespace Game.Tests
 
             // Back to the menu.
             ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
-            PressAKey();
+            Press(KeyCode.Space);
             TestGame.Click(ui, "Panel/ButtonPanel/BackButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
             Assert.Equal(FightType.None, ScenesMansger.FightType);

@@ -42,6 +42,14 @@ namespace Game.Tests
             ScenesMansger.GuideMode = GuideMode.None;
             ScenesMansger.IsFightGuide = false;
             ScenesMansger.ArcMaps.Clear();
+            ScenesMansger.CheckpointID = 0;
+            ScenesMansger.ArcCheckpointID = 0;
+            ScenesMansger.DeadPlayerTag = null;
+            ScenesMansger.IsNetWin = false;
+            ScenesMansger.LoadSceneName = string.Empty;
+            AIManager.AiType = AIType.None;
+            PlayerSave.P1Save = null;
+            PlayerSave.P2Save = null;
         }
 
         /// <summary>
@@ -177,14 +185,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Logs in to the main menu, then sets the fighters, players and mode as the versus view does
-        /// and loads the map scene; returns once the opening banners are over and input is open, and
-        /// the frame after (the HUD's Start hands its GameContainer on then).
+        /// Logs in to the main menu with the CPU's AI type set, then LoadFight; returns the frame
+        /// after the fight opens (the HUD's Start hands its GameContainer on then).
         /// </summary>
         public static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia",
-            FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local, string map = "street")
+            FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local, string map = "street", AIType ai = AIType.None)
         {
             StartToMain(("isFirst", 1));
+            AIManager.AiType = ai;
+            LoadFight(modeId, p1, p2, type, p2Type, map);
+            Engine.Step();
+        }
+
+        /// <summary>
+        /// Sets the fighters, players and mode as the versus view does and loads the map scene
+        /// (RunToFight).
+        /// </summary>
+        public static void LoadFight(int modeId, string p1, string p2, FightType type, PlayerType p2Type, string map)
+        {
             ServerData data = Singleton<ServerData>.Instance;
             ScenesMansger.FightType = type;
             PlayerSave.P1Save = new PlayerSave(p1);
@@ -193,8 +211,18 @@ namespace Game.Tests
             data.nativeData[2] = new NativeData("PLAYER2", p2Type, PlayerSave.P2Save);
             data.setCurrentFightMode(modeId);
             BWUILoadingView.LoadingLevel(map);
-            Assert.True(Engine.RunUntil(() => GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
-            Engine.Step();
+            RunToFight(map);
+        }
+
+        /// <summary>
+        /// Runs through scene "Loading" until the map scene (the given one, if any) is open for
+        /// input: the opening banners are over.
+        /// </summary>
+        public static void RunToFight(string map = null)
+        {
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 900));
+            Assert.True(Engine.RunUntil(() => (map == null || Application.loadedLevelName == map)
+                && GameContainer.Instance != null && GameContainer.Instance.isFightBeginOver, 1500));
         }
     }
 }

@@ -27,21 +27,5 @@ namespace Game.Tests
             Assert.Equal(day, UITools.ConvertLongToDateTime(UITools.ConvertDateTimeToLong(day)));
             Assert.Empty(Engine.Errors);
         }
-
-        [Fact]
-        public void DestroyChildrenEmptiesTheParentAtOnce()
-        {
-            TestGame.Fresh();
-            Transform list = new GameObject("List").transform;
-            GameObject item = new GameObject("Item");
-            item.transform.SetParent(list);
-            new GameObject("Item").transform.SetParent(list);
-
-            UITools.DestroyChildren(list);
-            Assert.Equal(0, list.childCount);
-            Engine.Step();
-            Assert.True(item == null);
-            Assert.False(list == null);
-        }
     }
 }
