@@ -71,11 +71,6 @@ namespace Host
             GameObject showCamera = Scenes.Child(effect, "Camera");
             showCamera.AddComponent<Camera>();
             showCamera.AddComponent<DanceCamera>().target = look;
-
-            if (AchievementManager.Ins == null)
-            {
-                new GameObject("AchievementManager").AddComponent<AchievementManager>();
-            }
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Host
     /// <summary>
     /// A fight: the map scenes (one per MapData SceneID) with the fight objects and the HUD, and the
     /// prefabs the fight loads (the battle body, each fighter's animator controller and actions, the
-    /// action camera, the pool's effects).
+    /// action camera, the lose camera).
     /// </summary>
     public static class FightScene
     {
@@ -31,13 +31,6 @@ namespace Host
             }
             Engine.RegisterResource("Prefabs/Global/ActionCameraRoot", ActionCameraRoot());
             Engine.RegisterResource("Prefabs/Global/LoseCamera", Engine.NewPrefab("LoseCamera", typeof(Camera)));
-            // The global object's pool holds one blank effect per pool id the fight creates (0-21).
-            ObjectPoolTemplate[] templates = new ObjectPoolTemplate[22];
-            for (int i = 0; i < templates.Length; i++)
-            {
-                templates[i] = new ObjectPoolTemplate { prefab = Engine.NewPrefab("Effect" + i), destoryTime = 1f, catchNumber = 1 };
-            }
-            Resources.Load<GameObject>(Scenes.GlobalPrefab).GetComponent<ObjectPool>().objectPoolTemplates = templates;
         }
 
         /// <summary>
@@ -45,18 +38,7 @@ namespace Host
         /// </summary>
         public static FightGlobal Build()
         {
-            if (AvatarSystem.Instance == null)
-            {
-                new GameObject("AvatarSystem").AddComponent<AvatarSystem>();
-            }
-            if (SteamControllerTest.Ins == null)
-            {
-                new GameObject("SteamController").AddComponent<SteamControllerTest>();
-            }
-            if (AchievementManager.Ins == null)
-            {
-                new GameObject("AchievementManager").AddComponent<AchievementManager>();
-            }
+            new GameObject("SteamController").AddComponent<SteamControllerTest>();
 
             GameObject cameraRoot = new GameObject("CameraRoot");
             cameraRoot.tag = "CameraRoot";
@@ -333,7 +315,7 @@ namespace Host
             skill.attackSkillType = AttackSkillType.Normal;
             skill.blockSuccessChangeTo = StateType.Null;
             // The attack's effects: the foot dust when it starts.
-            EffectManager effects = skill.GetComponent<EffectManager>() ?? skill.gameObject.AddComponent<EffectManager>();
+            EffectManager effects = skill.gameObject.AddComponent<EffectManager>();
             Serialized(effects);
             effects.infoList.Add(new EffectCreateInfo { objectID = (int)ObjectType.JiaoBuYanWu, timing = EffectCreateTiming.StartAction, posType = EffectPosType.Player, destoryTime = 0.5f, destroyValueWhenCreate = new List<int>() });
             return skill;

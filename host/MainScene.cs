@@ -23,18 +23,22 @@ namespace Host
         }
 
         /// <summary>
-        /// The scene: the global object, the pad reader, the presenter's spot, then the BWUI frame,
-        /// whose Awake opens the main menu (or shows the tutorial choice on a first run).
+        /// The scene: the global object, the pad reader, the presenter's spot (showRoleTrans with the
+        /// menu's mainFX and the showcase's RoleFX), the network wait, the stage objects of the
+        /// creator and shop (avatar system, stand points, cameras) and of the select views (preview
+        /// points), then the BWUI frame, whose Awake opens the main menu (or shows the tutorial choice
+        /// on a first run).
         /// </summary>
         public static BWUI Build()
         {
             Scenes.Global();
             new GameObject("SteamController").AddComponent<SteamControllerTest>();
-            Scenes.Child(new GameObject("showRoleTrans"), "mainFX");
+            GameObject stand = new GameObject("showRoleTrans");
+            Scenes.Child(stand, "mainFX");
+            Scenes.Child(stand, "RoleFX").SetActive(false);
             ProfileScene.NetWait();
             CreatorScene.BuildStage();
             SelectScene.BuildStage();
-            ShowcaseScene.BuildStage();
 
             GameObject ui = new GameObject("BWUI");
             ui.SetActive(false);

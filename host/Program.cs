@@ -14,7 +14,8 @@ namespace Host
         {
             string dataPath = Setup.Prepare(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
             Console.WriteLine("data folder: " + dataPath);
-            // The local Steam account's stats (gold, exp...) are kept beside the saves.
+            // The local Steam account's stats (gold, exp...) are kept beside the saves, unless
+            // STEAM_STANDIN_DATA names another folder.
             Steamworks.SteamStandIn.DataFolder = Steamworks.SteamStandIn.DataFolder ?? System.IO.Path.Combine(dataPath, "Steam");
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
             Scenes.RegisterAll();

@@ -32,7 +32,7 @@ namespace Host
 
         /// <summary>
         /// The lasting object GlobalCreater makes once: sound (UI clips, music, one AudioInfo per sound id)
-        /// and the object pool.
+        /// and the object pool with the fight's effects.
         /// </summary>
         private static GameObject Background()
         {
@@ -63,6 +63,13 @@ namespace Host
                     sound.GetComponent<AudioSource>().clip = new AudioClip { name = id.ToString() };
                 }
             }
+            // The pool holds one blank effect per pool id the fight creates (0-21).
+            ObjectPoolTemplate[] templates = new ObjectPoolTemplate[22];
+            for (int i = 0; i < templates.Length; i++)
+            {
+                templates[i] = new ObjectPoolTemplate { prefab = Engine.NewPrefab("Effect" + i), destoryTime = 1f, catchNumber = 1 };
+            }
+            root.GetComponent<ObjectPool>().objectPoolTemplates = templates;
             return root;
         }
 

@@ -30,18 +30,12 @@ namespace Host
         }
 
         /// <summary>
-        /// The objects scene "Main" holds for these views: where the two previews stand, and the
-        /// avatar system that builds them (one lasting copy; built after the login has loaded the
-        /// tables).
+        /// The objects scene "Main" holds for these views: where the two previews stand.
         /// </summary>
         public static void BuildStage()
         {
             new GameObject("1Ppoint").transform.position = new Vector3(-1f, 0f, 3f);
             new GameObject("2Ppoint").transform.position = new Vector3(1f, 0f, 3f);
-            if (AvatarSystem.Instance == null)
-            {
-                new GameObject("AvatarSystem").AddComponent<AvatarSystem>();
-            }
         }
 
         /// <summary>

@@ -28,20 +28,6 @@ namespace Host
         }
 
         /// <summary>
-        /// The objects scene "Main" holds for the showcase: the model stand's effect (RoleFX, beside
-        /// the menu's mainFX) and the avatar system that builds the models (it outlives the scene).
-        /// </summary>
-        public static void BuildStage()
-        {
-            GameObject stand = GameObject.Find("showRoleTrans") ?? new GameObject("showRoleTrans");
-            Scenes.Child(stand, "RoleFX").SetActive(false);
-            if (AvatarSystem.Instance == null)
-            {
-                new GameObject("AvatarSystem").AddComponent<AvatarSystem>();
-            }
-        }
-
-        /// <summary>
         /// The showcase: fighter list, name, the info/story/skills tabs (each with its highlight
         /// sprite), stats with five grading stars, story lines, move list, the drag area that turns
         /// the model.
