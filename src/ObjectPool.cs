@@ -73,7 +73,7 @@ public class ObjectPool : MonoBehaviour
         for (int i = 0; i < objectPoolTemplates.Length; i++)
         {
             ObjectPoolTemplate template = objectPoolTemplates[i];
-            if (template != null && template.prefab != null)
+            if (template != null)
             {
                 AdvanceCreate(i, template.prefab, template.destoryTime, template.catchNumber);
             }

@@ -28,14 +28,7 @@ public static class UITools
     /// </summary>
     public static GameObject CreateObject(Transform parent, string resPath)
     {
-        GameObject prefab = Resources.Load<GameObject>(resPath);
-        GameObject go = UnityEngine.Object.Instantiate(prefab);
-        Transform t = go.transform;
-        t.parent = parent;
-        t.localPosition = Vector3.zero;
-        t.localRotation = Quaternion.identity;
-        t.localScale = Vector3.one;
-        return go;
+        return NGUITools.AddChild(parent.gameObject, Resources.Load<GameObject>(resPath));
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using SteamMultiplayer.Framework;
 using SteamMultiplayer.Lobby;
@@ -42,7 +41,6 @@ namespace SteamMultiplayer.Core
         /// The value of an RPC package: the index of the method in the target's SteamRPC list and
         /// its arguments, in the method's parameter order.
         /// </summary>
-        [Serializable]
         public class RPCInfo
         {
             public int funcIndex;
@@ -88,12 +86,10 @@ namespace SteamMultiplayer.Core
         }
 
         /// <summary>
-        /// Lobby results only arrive while the callbacks are run, so they are run every frame, and
-        /// the packages that came in are handled in the order they were sent.
+        /// The packages that came in are handled in the order they were sent.
         /// </summary>
         private void Update()
         {
-            SteamAPI.RunCallbacks();
             uint size;
             while (SteamNetworking.IsP2PPacketAvailable(out size))
             {
