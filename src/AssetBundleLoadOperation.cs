@@ -1,24 +1,8 @@
-using System.Collections;
-
 /// <summary>
-/// A bundle load that a coroutine can wait on: it runs while Update asks for more calls.
+/// A bundle load: it runs while Update asks for more calls.
 /// </summary>
-public abstract class AssetBundleLoadOperation : IEnumerator
+public abstract class AssetBundleLoadOperation
 {
-	public object Current
-	{
-		get { return null; }
-	}
-
-	public bool MoveNext()
-	{
-		return !IsDone();
-	}
-
-	public void Reset()
-	{
-	}
-
 	// Returns true if more Update calls are required.
 	public abstract bool Update();
 

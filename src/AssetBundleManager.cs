@@ -3,20 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Keeps the asset bundles that finished loading and the load errors, both by bundle name.
 /// </summary>
-public class AssetBundleManager
+public class AssetBundleManager : Singleton<AssetBundleManager>
 {
-    private static AssetBundleManager instance;
-
-    public static AssetBundleManager Instance
-    {
-        get
-        {
-            if (instance == null)
-                instance = new AssetBundleManager();
-            return instance;
-        }
-    }
-
     public Dictionary<string, LoadedAssetBundle> LoadedAssetBundles = new Dictionary<string, LoadedAssetBundle>();
     public Dictionary<string, string> DownloadingErrors = new Dictionary<string, string>();
 

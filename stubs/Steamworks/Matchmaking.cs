@@ -111,7 +111,6 @@ namespace Steamworks
                     {
                         m_ulSteamIDLobby = lobby.id.m_SteamID,
                         m_ulSteamIDUserChanged = changed.m_SteamID,
-                        m_ulSteamIDMakingChange = changed.m_SteamID,
                         m_rgfChatMemberStateChange = (uint)change
                     });
                 }
@@ -159,7 +158,7 @@ namespace Steamworks
             }
             foreach (CSteamID member in lobby.members)
             {
-                Dispatcher.Post(member, new LobbyDataUpdate_t { m_ulSteamIDLobby = lobby.id.m_SteamID, m_ulSteamIDMember = lobby.id.m_SteamID, m_bSuccess = 1 });
+                Dispatcher.Post(member, new LobbyDataUpdate_t { m_ulSteamIDLobby = lobby.id.m_SteamID, m_bSuccess = 1 });
             }
             return true;
         }

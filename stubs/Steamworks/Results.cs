@@ -79,14 +79,12 @@ namespace Steamworks
     {
         public ulong m_ulSteamIDLobby;
         public ulong m_ulSteamIDUserChanged;
-        public ulong m_ulSteamIDMakingChange;
         public uint m_rgfChatMemberStateChange;
     }
 
     public struct LobbyDataUpdate_t
     {
         public ulong m_ulSteamIDLobby;
-        public ulong m_ulSteamIDMember;
         public byte m_bSuccess;
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         private static readonly List<bool> pendingAdditive = new List<bool>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static string dataPath;
-        private static string resourcesPath;
         private static bool quitHandled;
 
         // Errors logged with Debug.LogError and exceptions thrown by game code called from the engine.
@@ -37,31 +36,19 @@ namespace UnityEngine
             get { return pendingLoads.Count > 0; }
         }
 
+        // The folder the host gives as Application.dataPath.
         public static string DataPath
         {
             get
             {
-                string path = dataPath ?? Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-                if (string.IsNullOrEmpty(path))
-                {
-                    path = Path.Combine(Path.GetTempPath(), "game-data");
-                }
-                Directory.CreateDirectory(path);
-                return path;
+                Directory.CreateDirectory(dataPath);
+                return dataPath;
             }
             set { dataPath = value; }
         }
 
-        // Folder holding the Resources tree (text tables); default GAME_RESOURCES_PATH, else DataPath/Resources.
-        public static string ResourcesPath
-        {
-            get
-            {
-                string path = resourcesPath ?? Environment.GetEnvironmentVariable("GAME_RESOURCES_PATH");
-                return string.IsNullOrEmpty(path) ? Path.Combine(DataPath, "Resources") : path;
-            }
-            set { resourcesPath = value; }
-        }
+        // Folder holding the Resources tree (text tables), set by the host.
+        public static string ResourcesPath { get; set; }
 
         // A prefab: an object tree kept out of the scene. Components added to it (or to objects
         // parented under it) don't run; Instantiate copies of it do.

@@ -30,12 +30,10 @@ namespace Game.Tests
             Texture2D face = new Texture2D(2, 2) { name = "Yukina" };
             AssetBundleLoadAssetOperationFull load = new AssetBundleLoadAssetOperationFull("fighters", "Yukina");
             Assert.True(load.Update());
-            Assert.True(load.MoveNext());
             Assert.Null(load.GetAsset<Texture2D>());
 
             AssetBundleManager.Instance.LoadedAssetBundles["fighters"] = new LoadedAssetBundle(new AssetBundle(new AudioClip { name = "Cry" }, face));
             Assert.False(load.Update());
-            Assert.False(load.MoveNext());
             Assert.Same(face, load.GetAsset<Texture2D>());
             Assert.Null(load.GetAsset<AudioClip>());
             Assert.Empty(Engine.Errors);
@@ -50,7 +48,7 @@ namespace Game.Tests
 
             // An asset at hand is done at once.
             AssetBundleLoadAssetOperationSimulation simulated = new AssetBundleLoadAssetOperationSimulation(face);
-            Assert.False(simulated.MoveNext());
+            Assert.True(simulated.IsDone());
             Assert.Same(face, simulated.GetAsset<Texture2D>());
         }
 
@@ -192,13 +190,12 @@ namespace Game.Tests
         {
             TestGame.Fresh();
             InvDatabase database = new GameObject("Items").AddComponent<InvDatabase>();
-            database.databaseID = 3;
-            database.items.Add(new InvBaseItem { id16 = 1, slot = 0, minItemLevel = 5, maxItemLevel = 5 });
-            database.items.Add(new InvBaseItem { id16 = 2, slot = 1, minItemLevel = 2, maxItemLevel = 9 });
+            database.items.Add(new InvBaseItem { id = 1, minItemLevel = 5, maxItemLevel = 5 });
+            database.items.Add(new InvBaseItem { id = 2, minItemLevel = 2, maxItemLevel = 9 });
 
             GameObject hero = new GameObject("Hero");
             EquipItems equip = hero.AddComponent<EquipItems>();
-            equip.itemIDs = new[] { (3 << 16) | 1, (3 << 16) | 77, (3 << 16) | 2 };
+            equip.itemIDs = new[] { 1, 77, 2 };
             GameObject idle = new GameObject("Idle");
             idle.AddComponent<EquipItems>();
             Engine.Step();

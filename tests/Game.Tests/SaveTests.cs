@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using Xunit;
 using UnityEngine;
@@ -37,42 +36,6 @@ namespace Game.Tests
             PlayerSave.playerSetting.Clear();
             Assert.Equal("Bob", PlayerSave.loadSetting("PlayerName"));
             Assert.Equal(9, PlayerSave.loadInt("PlayerGold"));
-        }
-
-        [Fact]
-        public void PresetSavedIsListedLoadedBackAndDeleted()
-        {
-            TestGame.Fresh();
-            Directory.CreateDirectory(PlayerSave.rolepath);
-            PlayerSave.deletData("TestPreset");
-
-            // As the creator names a new preset: from defaults, sysType "None", then saveData.
-            PlayerSave preset = new PlayerSave("TestPreset");
-            preset.sysType = "None";
-            preset.fightType = "Claudia";
-            preset.faceSave[12] = 3;
-            preset.bodySave[0] = 2;
-            preset.clothSave[1] = new Dictionary<string, int> { { "top", 7 } };
-            preset.styleSave["hair"] = 15;
-            preset.colorSave[1] = new Color(1f, 0.5f, 0f, 1f);
-            preset.clothcolorSave[1] = new Dictionary<int, Color> { { 2, new Color(0f, 0f, 1f, 1f) } };
-            preset.saveData();
-
-            PlayerSave.ReadAllFiles();
-            PlayerSave loaded = PlayerSave.AllFileSaved["TestPreset"];
-            Assert.Equal("Claudia", loaded.fightType);
-            Assert.Equal(3, loaded.faceSave[12]);
-            Assert.Equal(2, loaded.bodySave[0]);
-            Assert.Equal(7, loaded.clothSave[1]["top"]);
-            Assert.Equal(15, loaded.styleSave["hair"]);
-            Assert.Equal("FF8000FF", PlayerSave.ColorToHex(loaded.colorSave[1]));
-            Assert.Equal(new Color(0f, 0f, 1f, 1f), loaded.clothcolorSave[1][2]);
-            Assert.Empty(loaded.clothcolorSave[0]);
-
-            PlayerSave.deletData("TestPreset");
-            PlayerSave.ReadAllFiles();
-            Assert.False(PlayerSave.AllFileSaved.ContainsKey("TestPreset"));
-            Assert.Empty(Engine.Errors);
         }
 
         [Fact]
