@@ -27,7 +27,11 @@ namespace Host
             Engine.RegisterResource("UI/UIItem/StoreItem", StoreItem("StoreItem"));
             Engine.RegisterResource("Avatarbody", Body("Avatarbody"));
             Engine.RegisterResource("Modelbody", Body("Modelbody"));
-            Engine.RegisterResource("Avatarhead", Head());
+            Engine.RegisterResource("Avatarhead", Head("Avatarhead"));
+            // The cartoon style's body and head (ServerData.style): the same bones, blank art.
+            Engine.RegisterResource("body2d", Body("body2d"));
+            Engine.RegisterResource("body2dmodel", Body("body2dmodel"));
+            Engine.RegisterResource("head2d", Head("head2d"));
             // One prefab per cloth row that has a model (the table's name column; "none" has none).
             string[] rows = Resources.Load<TextAsset>("Templates/ClothItem").text.Split(new[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             for (int i = 2; i < rows.Length; i++)
@@ -217,7 +221,7 @@ namespace Host
         /// The body: the bones the pinch table moves (Hips, Breast_L/R, Thigh_L/R), the head bone the
         /// face follows, the two chest spring bones, a body capsule and the skin mesh.
         /// </summary>
-        private static GameObject Body(string name)
+        public static GameObject Body(string name)
         {
             GameObject root = Engine.NewPrefab(name, typeof(Animator));
             root.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "PinchController" };
@@ -241,9 +245,9 @@ namespace Host
         /// The head: the face mesh (seven expression blend shapes; face and eyelash materials), eyes,
         /// brows, and FaceRoot with the bones the face sliders move and the two gaze points.
         /// </summary>
-        private static GameObject Head()
+        private static GameObject Head(string name)
         {
-            GameObject root = Engine.NewPrefab("Avatarhead");
+            GameObject root = Engine.NewPrefab(name);
             FaceCtrl face = root.AddComponent<FaceCtrl>();
             face.skinMesh = Scenes.Child(root, "Face").AddComponent<SkinnedMeshRenderer>();
             face.skinMesh.materials = new[] { new Material(Shader.Find("Face")) { name = "Face" }, new Material(Shader.Find("Face")) { name = "Eyelash" } };

@@ -36,6 +36,7 @@ namespace Host
             GameObject stand = new GameObject("showRoleTrans");
             Scenes.Child(stand, "mainFX");
             Scenes.Child(stand, "RoleFX").SetActive(false);
+            ShowcaseScene.PresenterCamera();
             ProfileScene.NetWait();
             CreatorScene.BuildStage();
             SelectScene.BuildStage();

@@ -14,6 +14,8 @@ namespace Host
         {
             string dataPath = Setup.Prepare(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
             Console.WriteLine("data folder: " + dataPath);
+            Setup.Style(Environment.GetEnvironmentVariable("GAME_BODY_STYLE"));
+            Console.WriteLine("body style: " + ServerData.style);
             // The local Steam account's stats (gold, exp...) are kept beside the saves, unless
             // STEAM_STANDIN_DATA names another folder.
             Steamworks.SteamStandIn.DataFolder = Steamworks.SteamStandIn.DataFolder ?? System.IO.Path.Combine(dataPath, "Steam");

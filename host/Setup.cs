@@ -47,6 +47,16 @@ namespace Host
             return dataPath;
         }
 
+        /// <summary>
+        /// The body style of the edition being built: cartoon when the setting asks for it, else
+        /// realistic. Set before scene "Enter", as ServerData's tables and PlayerSave's preset folder
+        /// follow it.
+        /// </summary>
+        public static void Style(string setting)
+        {
+            ServerData.style = setting == "cartoon" ? BodyType.cartoon : BodyType.realistic;
+        }
+
         private static void CopyTree(string from, string to)
         {
             Directory.CreateDirectory(to);

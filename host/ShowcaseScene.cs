@@ -6,7 +6,8 @@ namespace Host
 {
     /// <summary>
     /// The role showcase view and its list items, the dance club scene "DanceStage" with its
-    /// timeline, and a fighter that reacts to touches.
+    /// timeline, and the cartoon style's presenter body that reacts to touches, with the main
+    /// camera of "Main" she is seen and touched through.
     /// </summary>
     public static class ShowcaseScene
     {
@@ -25,6 +26,7 @@ namespace Host
             Engine.RegisterResource("UI/UIItem/MoveItem", MoveItem());
             Engine.RegisterResource(DanceTimeline, Timeline(Dancers.Length));
             Engine.RegisterScene("DanceStage", () => DanceStage());
+            Engine.RegisterResource("body2dtouch", TouchBody());
         }
 
         /// <summary>
@@ -171,21 +173,19 @@ namespace Host
         }
 
         /// <summary>
-        /// A fighter that reacts to touches: an animated body whose touch colliders (layer 10) sit
-        /// where the reactions expect them: head, chest left/right, hands, hips left/right, waist.
+        /// The presenter's body (AvatarType.ShowGirl in the cartoon style): the creator's body with
+        /// touch colliders on layer 10 where the reactions expect them (head, chest left/right, hands,
+        /// hips left/right, waist) and SimpleTouch.
         /// </summary>
-        public static SimpleTouch TouchFighter(Vector3 position)
+        private static GameObject TouchBody()
         {
-            GameObject body = new GameObject("TouchFighter");
-            body.SetActive(false);
-            body.transform.position = position;
-            body.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "TouchController" };
+            GameObject body = CreatorScene.Body("body2dtouch");
             Vector3[] spots =
             {
                 new Vector3(0f, 1.6f, 0f), new Vector3(-0.1f, 1.3f, 0f), new Vector3(0.1f, 1.3f, 0f), new Vector3(-0.4f, 0.9f, 0f),
                 new Vector3(0.4f, 0.9f, 0f), new Vector3(-0.15f, 0.85f, 0f), new Vector3(0.15f, 0.85f, 0f), new Vector3(0f, 1.05f, 0f)
             };
-            string[] names = { "Head", "Chest_L", "Chest_R", "Hand_L", "Hand_R", "Hip_L", "Hip_R", "Waist" };
+            string[] names = { "TouchHead", "TouchChest_L", "TouchChest_R", "TouchHand_L", "TouchHand_R", "TouchHip_L", "TouchHip_R", "TouchWaist" };
             Collider[] touch = new Collider[spots.Length];
             for (int i = 0; i < spots.Length; i++)
             {
@@ -197,10 +197,20 @@ namespace Host
                 collider.height = 0.1f;
                 touch[i] = collider;
             }
-            body.AddComponent<ColliderManage>().touchCollider = touch;
-            SimpleTouch simple = body.AddComponent<SimpleTouch>();
-            body.SetActive(true);
-            return simple;
+            body.GetComponent<ColliderManage>().touchCollider = touch;
+            body.AddComponent<SimpleTouch>();
+            return body;
+        }
+
+        /// <summary>
+        /// The main camera of "Main", facing the presenter's spot (showRoleTrans) from the front.
+        /// </summary>
+        public static void PresenterCamera()
+        {
+            GameObject main = new GameObject("Main Camera");
+            main.tag = "MainCamera";
+            main.transform.position = new Vector3(0f, 1.2f, -3f);
+            main.AddComponent<Camera>();
         }
     }
 

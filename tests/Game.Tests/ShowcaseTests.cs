@@ -278,14 +278,14 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        private static Vector3 Part(SimpleTouch fighter, string name)
+        private static Vector3 Part(SimpleTouch presenter, string name)
         {
-            return ScreenPoint(Camera.main, fighter.transform.Find(name).position);
+            return ScreenPoint(Camera.main, presenter.transform.Find("Touch" + name).position);
         }
 
-        private static string State(SimpleTouch fighter)
+        private static string State(SimpleTouch presenter)
         {
-            AnimatorStateInfo info = fighter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+            AnimatorStateInfo info = presenter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
             foreach (string state in new[] { "touch1", "touch2", "touch3", "touch4", "touch5", "touch6", "touch7", "touch8", "touch9", "angry" })
             {
                 if (info.IsName(state))
@@ -296,68 +296,87 @@ namespace Game.Tests
             return "other";
         }
 
-        private static SimpleTouch TouchStage()
+        /// <summary>
+        /// A first start of the cartoon edition (the start's style setting) to the main menu; returns
+        /// the presenter standing on its spot.
+        /// </summary>
+        private static SimpleTouch CartoonMenu()
         {
             TestGame.Fresh();
-            GameObject camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.transform.position = new Vector3(0f, 1.2f, -3f);
-            SimpleTouch fighter = Host.ShowcaseScene.TouchFighter(Vector3.zero);
+            TestGame.ClearSaves();
+            Host.Setup.Style("cartoon");
+            Login(("isFirst", 1));
+            return Presenter();
+        }
+
+        private static SimpleTouch Presenter()
+        {
             Engine.Step();
-            return fighter;
+            return Assert.Single(GameObject.Find("showRoleTrans/mainFX").GetComponentsInChildren<SimpleTouch>());
         }
 
         [Fact]
-        public void TapsPlayTouchReactionsAndTheTenthChestTapAngers()
+        public void ThePresenterChosenInTheSettingsReactsToTapsAndTheTenthChestTapAngers()
         {
-            SimpleTouch fighter = TouchStage();
-            Tap(Part(fighter, "Head"));
-            Assert.Contains(State(fighter), new[] { "touch1", "touch2" });
+            SimpleTouch presenter = CartoonMenu();
+            Assert.Equal("Yulia", PlayerSave.P1Save.name);
+            // Another presenter picked in the settings stands there once the menu is back.
+            TestGame.Click(Views.NowShowView, "Down/SystemButton");
+            BWUISystemView settings = Assert.IsType<BWUISystemView>(Views.NowShowView);
+            TestGame.Click(settings, "Left/sys4Button");
+            settings.transform.Find("sys3/ShowGirlSelect").GetComponent<UIPopupList>().value = "Claudia";
+            TestGame.Click(settings, "Container/BackButton");
+            Assert.IsType<BWUIMain>(Views.NowShowView);
+            Assert.True(presenter == null);
+            presenter = Presenter();
+            Assert.Equal("Claudia", PlayerSave.P1Save.name);
+
+            Tap(Part(presenter, "Head"));
+            Assert.Contains(State(presenter), new[] { "touch1", "touch2" });
 
             // Busy for 2 s: a tap on the waist now is ignored.
-            string before = State(fighter);
-            Tap(Part(fighter, "Waist"));
-            Assert.Equal(before, State(fighter));
+            string before = State(presenter);
+            Tap(Part(presenter, "Waist"));
+            Assert.Equal(before, State(presenter));
             Engine.Run(130);
 
             for (int i = 1; i <= 9; i++)
             {
-                Tap(Part(fighter, i % 2 == 0 ? "Chest_L" : "Chest_R"));
-                Assert.Contains(State(fighter), new[] { "touch3", "touch4" });
+                Tap(Part(presenter, i % 2 == 0 ? "Chest_L" : "Chest_R"));
+                Assert.Contains(State(presenter), new[] { "touch3", "touch4" });
                 Engine.Run(130);
             }
-            Tap(Part(fighter, "Chest_L"));
-            Assert.Equal("angry", State(fighter));
+            Tap(Part(presenter, "Chest_L"));
+            Assert.Equal("angry", State(presenter));
             Engine.Run(130);
             // The count starts again.
-            Tap(Part(fighter, "Chest_R"));
-            Assert.Contains(State(fighter), new[] { "touch3", "touch4" });
+            Tap(Part(presenter, "Chest_R"));
+            Assert.Contains(State(presenter), new[] { "touch3", "touch4" });
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void HipTapsStepThroughFourReactionsAndDragsAndMissesDoNothing()
         {
-            SimpleTouch fighter = TouchStage();
-            Tap(Part(fighter, "Hand_L"));
-            Assert.Equal("touch5", State(fighter));
+            SimpleTouch presenter = CartoonMenu();
+            Tap(Part(presenter, "Hand_L"));
+            Assert.Equal("touch5", State(presenter));
             Engine.Run(130);
             for (int i = 1; i <= 4; i++)
             {
-                Tap(Part(fighter, "Hip_L"));
-                Assert.Equal("touch" + (i + 5), State(fighter));
+                Tap(Part(presenter, "Hip_L"));
+                Assert.Equal("touch" + (i + 5), State(presenter));
                 Engine.Run(130);
             }
             // The fifth hip tap plays nothing and restarts the cycle.
-            Tap(Part(fighter, "Hip_R"));
+            Tap(Part(presenter, "Hip_R"));
             Engine.Run(130);
-            Tap(Part(fighter, "Hip_R"));
-            Assert.Equal("touch6", State(fighter));
+            Tap(Part(presenter, "Hip_R"));
+            Assert.Equal("touch6", State(presenter));
             Engine.Run(130);
 
-            // A drag from the waist is no tap; nor is a click beside the fighter.
-            Vector3 waist = Part(fighter, "Waist");
+            // A drag from the waist is no tap; nor is a click beside the presenter.
+            Vector3 waist = Part(presenter, "Waist");
             Input.SetMousePosition(waist);
             Input.SetMouseButton(0, true);
             Engine.Step();
@@ -365,12 +384,12 @@ namespace Game.Tests
             Engine.Step();
             Input.SetMouseButton(0, false);
             Engine.Step();
-            Assert.Equal("touch6", State(fighter));
+            Assert.Equal("touch6", State(presenter));
             Tap(ScreenPoint(Camera.main, new Vector3(1.5f, 1f, 0f)));
-            Assert.Equal("touch6", State(fighter));
+            Assert.Equal("touch6", State(presenter));
             // Not busy after those: the waist tap angers her at once.
             Tap(waist);
-            Assert.Equal("angry", State(fighter));
+            Assert.Equal("angry", State(presenter));
             Assert.Empty(Engine.Errors);
         }
     }

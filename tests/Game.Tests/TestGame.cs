@@ -25,6 +25,7 @@ namespace Game.Tests
             Engine.Reset();
             Engine.LogToConsole = false;
             Host.Setup.Prepare(DataPath);
+            Host.Setup.Style(null);
             SteamStandIn.Reset();
             GlobalCreater.isCreated = false;
             AudioManager.audioDic.Clear();
