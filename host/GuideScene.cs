@@ -4,8 +4,8 @@ namespace Host
 {
     /// <summary>
     /// The tutorial and the combo lessons in the fight UI: the guide (FightGuideContainer) with its
-    /// mode menu, command strip and lesson panels, the lesson picker (ComboTeaching), and the
-    /// command item the strip loads.
+    /// mode menu, command strip, lesson panels and pause menu, the lesson picker (ComboTeaching), and
+    /// the command item the strip loads.
     /// </summary>
     public static class GuideScene
     {
@@ -16,7 +16,8 @@ namespace Host
             GameObject item = Engine.NewPrefab("CommandItem");
             Scenes.Child(item, "SpriteMove").AddComponent<UIGrid>();
             Scenes.Child(item, "MoveTip").AddComponent<UILabel>();
-            Scenes.Child(item, "CommandOver").AddComponent<UISprite>();
+            // The move's fill, empty until the move is made.
+            Scenes.Child(item, "CommandOver").AddComponent<UISprite>().fillAmount = 0f;
             Engine.RegisterResource(CommandItem, item);
         }
 
@@ -66,6 +67,14 @@ namespace Host
             Scenes.Button(guide.teachingOver, "BackButton", guide.LeaveTeaching);
             go.SetActive(true);
 
+            // The pause menu of the tutorial and the lessons (the HUD's pause button opens it).
+            GameObject pause = panel.transform.Find("BackgroundContainer").GetComponent<BackgroundContainer>().guideMenuContainer;
+            pause.SetActive(false);
+            Scenes.Button(pause, "AgainButton", guide.OnBeginGuideButton);
+            Scenes.Button(pause, "BackMenuButton", guide.OnBackMenuButton);
+            Scenes.Button(pause, "GiveUpButton", guide.OnGiveUpTrainingButton);
+            Scenes.Button(pause, "ContinueButton", guide.OnContinueTraining);
+
             Picker(container.practicePanel);
             container.practicePanel.SetActive(Application.loadedLevelName == "train" && ScenesMansger.FightType == FightType.FreeTrain);
             return guide;
@@ -82,7 +91,7 @@ namespace Host
             Scenes.Child(item, "CheckpointLabel").AddComponent<UILabel>();
             Scenes.Child(item, "Gray").AddComponent<UISprite>();
             Scenes.Child(item, "Sprite").AddComponent<UISprite>();
-            Scenes.Child(item, "Highlight").AddComponent<UISprite>();
+            Scenes.Panel(item, "Highlight").AddComponent<UISprite>();
             picker.checkpointItem = item;
             picker.checkpointParent = Scenes.Child(go, "Grid").AddComponent<UIGrid>();
             picker.trainExplainContent = Scenes.Child(go, "ExplainLabel").AddComponent<UILabel>();

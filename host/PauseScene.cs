@@ -30,7 +30,8 @@ namespace Host
         public static PauseContainer Build(GameObject panel)
         {
             BackgroundContainer hud = panel.transform.Find("BackgroundContainer").GetComponent<BackgroundContainer>();
-            Scenes.Button(hud.gameObject, "BackgroundContainer/PauseButton", hud.OnPauseButtonClick);
+            // Escape (what a pad's pause sends) presses it.
+            Scenes.Button(hud.gameObject, "BackgroundContainer/PauseButton", hud.OnPauseButtonClick).gameObject.AddComponent<UIKeyBinding>().keyCode = KeyCode.Escape;
 
             GameObject go = Scenes.Child(panel, "PauseContainer");
             PauseContainer pause = go.AddComponent<PauseContainer>();
@@ -46,14 +47,13 @@ namespace Host
             Scenes.Button(menu, "MaunContainer/ShowCmdButton", pause.OnShowCmdButton);
             Scenes.Button(menu, "MaunContainer/AbandonButton", pause.OnAbandonGameButton);
 
-            // The AI options panel starts open beside the menu, so that the options' labels are found
-            // when the pause panel wakes; opening the move list closes it.
-            pause.aiMenuContainer = Scenes.Child(go, "AIMenuContainer");
+            // The AI options panel beside the menu, closed with its options until the AI button opens it.
+            pause.aiMenuContainer = Scenes.Panel(go, "AIMenuContainer");
             Tween<TweenWidth>(pause.aiMenuContainer);
             pause.aiChooseList = new List<GameObject>();
             foreach (string option in AIOptions)
             {
-                GameObject choice = Scenes.Child(pause.aiMenuContainer, option);
+                GameObject choice = Scenes.Panel(pause.aiMenuContainer, option);
                 choice.AddComponent<UIButton>();
                 Scenes.Child(choice, "Label").AddComponent<UILabel>();
                 pause.aiChooseList.Add(choice);

@@ -686,7 +686,8 @@ public class AIManager : MonoBehaviour
         if (playerStateType != type)
         {
             playerStateType = type;
-            if (needStateTypeIds==null)
+            // Standing between moves is no move.
+            if (needStateTypeIds==null || type == StateType.Idle)
             {
                 return;
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class AISeting
 {
     /// <summary>
-    /// IsDefault is taken as given here and is not derived from the other values.
+    /// IsDefault is taken as given here; it holds only while every value stays 0.
     /// </summary>
     public AISeting(int aiBehavior, int aiDefense, int aiQuickIdle, int aiAttack, int aiEnergy, int aiRage, int attackData, bool isDefault)
     {
@@ -33,8 +33,7 @@ public class AISeting
         this.AiEnergy = defultValue;
         this.AiRage = defultValue;
         this.AttackData = defultValue;
-        // For a non-zero value IsDefault stays at its false default. No setter updates it later,
-        // so an instance built with 0 stays default even after its values are changed.
+        // For a non-zero value IsDefault stays at its false default.
         if (defultValue==0)
         {
             IsDefault = true;
@@ -172,7 +171,7 @@ public class AISeting
     {
         get
         {
-            return isDefault;
+            return isDefault && aiBehavior == 0 && aiDefense == 0 && aiQuickIdle == 0 && aiAttack == 0 && aiEnergy == 0 && aiRage == 0 && attackData == 0;
         }
 
         set

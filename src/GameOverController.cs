@@ -34,6 +34,7 @@ public class GameOverController : MonoBehaviour
 	void Awake()
 	{
 		EventManager.AddEventListener<string, bool>(EventType.FightSceneEvent, ShowEndPlayerPicture);
+		EventManager.AddEventListener<int, int, int>((int)NorlaRia.GameEvent.ArtsUpdateCoins, UpdateGameOverData);
 	}
 
 	// Use this for initialization
@@ -297,6 +298,9 @@ public class GameOverController : MonoBehaviour
 				AchievementManager.Ins.UnlockAchievement(Achievement.RealVersus);
 			}
 			showDefeatRole (2);
+			break;
+		case FightType.ComboTeaching:
+			practiceButtonPanel.SetActive(true);
 			break;
 		}
 	}
@@ -577,6 +581,8 @@ public class GameOverController : MonoBehaviour
 	public void OnNextCheckpointButton()
 	{
 		AudioControl.Instance.PlayUIAudio(1);
+		practiceButtonPanel.SetActive(false);
+		backTweenAlpha.ResetToBeginning();
 		// Combo teaching continues from the level after the role's TrainNum.
 		ScenesMansger.ComboTeachingLevel = Singleton<ServerData>.Instance.playerData.PlayerRoles.GetNowRole().TrainNum+1;
 		AIManager.AiType = AIType.None;

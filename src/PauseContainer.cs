@@ -31,7 +31,7 @@ using Renvoro.AI.Mecanim;
             foreach (var item in aiChooseList)
             {
                 popupList.Add(item.GetComponent<UIButton>());
-                popupText.Add(item.GetComponentInChildren<UILabel>());
+                popupText.Add(item.GetComponentInChildren<UILabel>(true));
             }
         }
 

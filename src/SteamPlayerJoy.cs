@@ -73,7 +73,7 @@ public class SteamPlayerJoy
 
 	/// <summary>
 	/// At layer 0 or -1, this falls back to UIJoySelect.last. Otherwise it restores and forgets the
-	/// highest saved layer.
+	/// highest saved layer whose item still exists.
 	/// </summary>
 	public void backLayer()
 	{
@@ -84,6 +84,14 @@ public class SteamPlayerJoy
 		}
 		else
 		{
+			// A layer saved on an earlier visit of a view whose items are gone since is forgotten.
+			foreach (int key in new List<int>(layerSelect.Keys))
+			{
+				if (!layerSelect[key])
+				{
+					layerSelect.Remove(key);
+				}
+			}
 			if (layerSelect.Count == 0)
 			{
 				return;

@@ -254,9 +254,18 @@ public class UIKeyNavigation : MonoBehaviour
 {
 }
 
-// Key shortcut of a button: only switched on and off by the game.
+// Key shortcut of a button: while enabled, pressing its key clicks the object it sits on.
 public class UIKeyBinding : MonoBehaviour
 {
+    public KeyCode keyCode = KeyCode.None;
+
+    private void Update()
+    {
+        if (Input.GetKeyDown(keyCode))
+        {
+            gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+    }
 }
 
 // The UI event camera: keeps the selected object and tells it OnSelect(true/false).
