@@ -294,8 +294,9 @@ namespace Host
             Action<SquatDefend>(root, "SquatDefend", StateType.SquatDefend, ActionMoveType.Defend, ActionPosType.GroundSquat, new[] { CommandType.DB }, Except(ground, StateType.SquatDefend), "SquatDefendHit", "SquatDefend", "SquatDefend");
             Action<IdleDefend>(root, "IdleDefend", StateType.IdleDefend, ActionMoveType.Defend, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "IdleDefend");
             StateType[] attackFrom = { StateType.Idle, StateType.MoveForward, StateType.MoveBackward };
-            Attack<NormalSkill>(root, "IdlePunch", StateType.IdlePunch, CommandType.P, attackFrom, "Punch");
-            Attack<NormalSkill>(root, "IdleKick", StateType.IdleKick, CommandType.K, attackFrom, "Kick");
+            // The chains: a punch that hits cuts into another punch or a kick, a kick into a punch.
+            Attack<NormalSkill>(root, "IdlePunch", StateType.IdlePunch, CommandType.P, attackFrom, "Punch").canCutToStateList.AddRange(new[] { StateType.IdlePunch, StateType.IdleKick });
+            Attack<NormalSkill>(root, "IdleKick", StateType.IdleKick, CommandType.K, attackFrom, "Kick").canCutToStateList.Add(StateType.IdlePunch);
             Attack<SkillCatch>(root, "Throw", StateType.Skill1, CommandType.E, attackFrom, "Throw");
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
             Action<SquatBeHit>(root, "SquatBeHit", StateType.SquatBeHit, ActionMoveType.BeAttack, ActionPosType.GroundSquat, new CommandType[0], new StateType[0], "SquatBeHit");

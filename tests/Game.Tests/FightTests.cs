@@ -135,30 +135,40 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// Player 1 presses a button (in a chain, while its last blow's hit window is still open);
+        /// waits until the blow has landed and the hit-stop after it is over.
+        /// </summary>
+        private static void Chain(KeyCode key)
+        {
+            int hp = P2.hp;
+            Press(key);
+            Assert.True(Engine.RunUntil(() => P2.hp < hp, 30));
+            Engine.Run(5);
+        }
+
         [Fact]
         public void HitsChainIntoACombo()
         {
             TestGame.StartFight();
             Close();
-            // Three blows land while player 2 is still reeling: the combo counts 1, 2, 3, and the
-            // third is scaled to 0.8 by the count it makes.
-            HitResult first = new HitResult { bodyBeHitType = BodyBeHitType.UpBody };
-            Actions(P2).ChangeToBeHit(P1.playerName, 1, first);
-            Assert.Equal(HitResultType.Hited, first.hitResultType);
-            int full = P2.maxHp - P2.hp;
+            // Punch, punch, kick, each cutting into the last as it lands, hit while player 2 still
+            // reels: the combo counts 1, 2, 3, and the kick is scaled to 0.8 by the count it makes.
+            int atk = Singleton<ServerData>.Instance.nativeData[1].Attribute.RoleATK;
+            Chain(KeyCode.U);
             Assert.Equal(1, P1.combo);
-            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Chain(KeyCode.U);
             Assert.Equal(2, P1.combo);
-            Assert.Equal(2 * full, P2.maxHp - P2.hp);
             int before = P2.hp;
-            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Chain(KeyCode.I);
             Assert.Equal(3, P1.combo);
-            Assert.Equal((int)(full * 0.8f), before - P2.hp);
+            Assert.Equal((int)(atk * 30 / 50 * 0.8f), before - P2.hp);
             Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
 
             // Once player 2 has recovered, a new hit starts the count again.
-            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 120));
-            Actions(P2).ChangeToBeHit(P1.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 200));
+            Close();
+            Chain(KeyCode.U);
             Assert.Equal(1, P1.combo);
         }
 
