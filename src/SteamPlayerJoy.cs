@@ -73,7 +73,7 @@ public class SteamPlayerJoy
 
 	/// <summary>
 	/// At layer 0 or -1, this falls back to UIJoySelect.last. Otherwise it restores and forgets the
-	/// highest saved layer whose item still exists.
+	/// highest saved layer below this one whose item still exists.
 	/// </summary>
 	public void backLayer()
 	{
@@ -84,25 +84,23 @@ public class SteamPlayerJoy
 		}
 		else
 		{
-			// A layer saved on an earlier visit of a view whose items are gone since is forgotten.
-			foreach (int key in new List<int>(layerSelect.Keys))
-			{
-				if (!layerSelect[key])
-				{
-					layerSelect.Remove(key);
-				}
-			}
 			if (layerSelect.Count == 0)
 			{
 				return;
 			}
-			int i = 0;
+			// Only a layer below this one whose item still exists is one this came from; the others
+			// were saved on an earlier visit of a view.
+			int i = -1;
 			foreach (int key in layerSelect.Keys)
 			{
-				if (key > i)
+				if (key > i && key < targetUI.Layer && layerSelect[key])
 				{
 					i = key;
 				}
+			}
+			if (i < 0)
+			{
+				return;
 			}
 
 			targetUI = layerSelect[i];

@@ -254,11 +254,11 @@ namespace Game.Tests
 
         private static string OptionText(PauseContainer pause, int option)
         {
-            return pause.aiChooseList[option].GetComponentInChildren<UILabel>().text;
+            return pause.aiChooseList[option].transform.Find("Label").GetComponent<UILabel>().text;
         }
 
         [Fact]
-        public void EnergyAndFuryOptionsSetPlayerOnesBars()
+        public void PauseAIOptionsSetTheCpuAndPlayerOnesBars()
         {
             StartTraining();
             PauseContainer pause = PauseContainer.Instance;
@@ -267,12 +267,17 @@ namespace Game.Tests
             Assert.Equal(0, P1.energy);
             Assert.False(P1.isFullEnergy);
 
-            // Paused, the AI menu is opened (from the move list) and its options take clicks.
+            // The lesson picker's free fight puts the CPU back at its default settings.
+            TestGame.Click(GameContainer.Instance.practicePanel.transform, "FreeFightButton");
+            Assert.True(AIManager.GetAiSeting.IsDefault);
+
+            // Paused, the AI button opens the options, which take clicks: the CPU crouches.
             TestGame.Click(BackgroundContainer.Instance, "BackgroundContainer/PauseButton");
-            TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/MovesButton");
-            Assert.True(Engine.RunUntil(() => pause.movesContainer.activeSelf, 120));
+            Assert.False(pause.aiMenuContainer.activeSelf);
             TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/AIButton");
             Assert.True(Engine.RunUntil(() => pause.aiChooseList[4].activeInHierarchy, 120));
+            ClickOption(pause, 0);
+            Assert.Equal("msg458", OptionText(pause, 0));
 
             // Full energy spends as usual; infinite energy never runs out.
             ClickOption(pause, 4);
@@ -299,6 +304,8 @@ namespace Game.Tests
             Assert.Equal("msg475", OptionText(pause, 5));
             Assert.Equal(10f, P1.UseAnger());
             Assert.True(P1.CheckAnger());
+            TestGame.Click(pause.fightPauseContainer.transform, "MaunContainer/ContinueButton");
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Squat, 30));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

@@ -12,14 +12,12 @@ namespace Game.Tests
     /// </summary>
     public class GuideTests
     {
+        private int rights;
+        private int errors;
+
         private static FightGuideContainer Guide
         {
             get { return FightGuideContainer.Instance; }
-        }
-
-        private static ActionManager P2Actions
-        {
-            get { return Actions(P2); }
         }
 
         private static Transform Strip
@@ -27,25 +25,51 @@ namespace Game.Tests
             get { return GameContainer.Instance.fightGuideContainer.transform.Find("ScrollView/Grid"); }
         }
 
+        private static GameObject PauseMenu
+        {
+            get { return BackgroundContainer.Instance.guideMenuContainer; }
+        }
+
         /// <summary>
         /// A new start to the main menu, where the first-run box's new-player button loads the
-        /// tutorial fight; returns once its mode menu shows.
+        /// tutorial fight; returns once its mode menu shows, counting the guide's right and wrong
+        /// moves from then on.
         /// </summary>
-        private static void StartTutorial()
+        private void StartTutorial()
         {
             StartToMain();
             Click(BWUI.Instance, "helpRoot/Spriteback");
             Click(BWUI.Instance, "NewGuide/NewPlayer/NewGuideButton");
             RunToFight("train");
             Assert.True(Guide.menuPanel.activeSelf);
+            Count();
+        }
+
+        private void Count()
+        {
+            EventManager.AddEventListener<int>((int)NorlaRia.GameEvent.PracticeRightActionOver, move => rights++);
+            EventManager.AddEventListener((int)NorlaRia.GameEvent.PracticeErrorActionOver, () => errors++);
         }
 
         /// <summary>
-        /// Player 1's blow with the hit row id lands on player 2 (as the hit boxes hand it on).
+        /// Player 1 walks (D) up to player 2.
         /// </summary>
-        private static void Land(int hitId)
+        private static void Close()
         {
-            P2Actions.ChangeToBeHit(P1.playerName, hitId, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            Hold(100, KeyCode.D);
+        }
+
+        /// <summary>
+        /// Player 1's blow by its key (punch U, kick I, throw J); waits until the guide takes it as
+        /// the right move and the hit-stop after it is over. A blow right after another chains
+        /// into it.
+        /// </summary>
+        private void Blow(KeyCode key)
+        {
+            int before = rights;
+            Press(key);
+            Assert.True(Engine.RunUntil(() => rights > before, 40), Guide.commentaryLabel.text);
+            Engine.Run(5);
         }
 
         /// <summary>
@@ -55,22 +79,37 @@ namespace Game.Tests
         private static void StepShows(int practiceId)
         {
             Assert.True(Engine.RunUntil(() => Guide.commentaryLabel.text == "PracticeDic" + practiceId, 60), Guide.commentaryLabel.text);
-            Assert.True(Engine.RunUntil(() => P2Actions.GetCurrentActionStateType() == StateType.Idle, 200));
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
         }
 
         /// <summary>
-        /// A mode's punch, kick and throw steps from the practice row first on, each blow landing
+        /// A mode's punch, kick and throw steps from the practice row first on, each made by its key
         /// once its step shows, until the combo step after them (row first + 4) shows.
         /// </summary>
-        private static void PunchKickThrow(int first)
+        private void PunchKickThrow(int first)
         {
             StepShows(first);
-            Land(1);
+            Close();
+            Blow(KeyCode.U);
             StepShows(first + 1);
-            Land(2);
+            Close();
+            Blow(KeyCode.I);
             StepShows(first + 2);
-            Land(3);
+            Close();
+            Blow(KeyCode.J);
             StepShows(first + 4);
+        }
+
+        /// <summary>
+        /// Walks up and chains the blows of the given keys.
+        /// </summary>
+        private void Chain(params KeyCode[] keys)
+        {
+            Close();
+            foreach (KeyCode key in keys)
+            {
+                Blow(key);
+            }
         }
 
         [Fact]
@@ -101,8 +140,7 @@ namespace Game.Tests
             Assert.Equal(GuideMode.BasedCombat, ScenesMansger.GuideMode);
             PunchKickThrow(5);
             Assert.Equal(2, Strip.childCount);
-            Land(1);
-            Land(2);
+            Chain(KeyCode.U, KeyCode.I);
             Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
             Assert.Equal("menu171", Guide.teachingOverPanel.transform.Find("Label").GetComponent<UILabel>().text);
 
@@ -112,17 +150,18 @@ namespace Game.Tests
             Assert.True(Guide.energyTeaching.activeSelf);
             Click(Guide.energyTeaching.transform, "OkButton");
             PunchKickThrow(10);
-            Land(1);
-            Land(2);
+            Chain(KeyCode.U, KeyCode.I);
             Assert.True(Engine.RunUntil(() => Guide.angerTeaching.activeSelf && Strip.childCount == 0, 60));
             Assert.False(GameContainer.Instance.fightGuideContainer.activeSelf);
             Click(Guide.angerTeaching.transform, "OkButton");
             StepShows(15);
-            Land(2);
+            Chain(KeyCode.I);
             Assert.True(Engine.RunUntil(() => Guide.teachingOver.activeSelf, 60));
             Assert.Equal(GuideMode.None, ScenesMansger.GuideMode);
             Engine.Run(2);
             Assert.True(SteamUserStats.GetAchievement("ExcellentBeginner", out bool achieved) && achieved);
+            // Standing between the moves and the throw's slam after its grab are no wrong moves.
+            Assert.Equal(0, errors);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
@@ -130,48 +169,81 @@ namespace Game.Tests
         public void AWrongMoveClearsTheStepAndStartsItAgain()
         {
             StartTutorial();
-            int errors = 0;
-            EventManager.AddEventListener((int)NorlaRia.GameEvent.PracticeErrorActionOver, () => errors++);
             Click(Guide.menuPanel.transform, "FightButton");
             StepShows(5);
 
             // A kick where a punch is asked: an error, and the step is still the punch.
-            Land(2);
-            Assert.Equal(1, errors);
+            Close();
+            Press(KeyCode.I);
+            Assert.True(Engine.RunUntil(() => errors == 1, 40));
             Assert.Equal(1, AIManager.index);
             PunchKickThrow(5);
 
             // The combo's first blow moves on to its kick; a kick after player 2 has recovered is no
             // combo, so the fills clear and the combo starts over from the punch.
-            Land(1);
+            Chain(KeyCode.U);
             Assert.Equal(2, AIManager.index);
-            Assert.True(Engine.RunUntil(() => P2Actions.GetCurrentActionStateType() == StateType.Idle, 200));
-            Land(2);
-            Assert.Equal(2, errors);
+            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 200));
+            Press(KeyCode.I);
+            Assert.True(Engine.RunUntil(() => errors == 2, 40));
             Assert.Equal(1, AIManager.index);
             Assert.Equal("PracticeDic8", Guide.commentaryLabel.text);
             Assert.Equal(0f, Strip.GetChild(0).Find("CommandOver").GetComponent<UISprite>().fillAmount, 3);
-            Land(1);
-            Land(2);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
+
+            // Escape pauses on the tutorial's own menu; continuing goes on with the same step.
+            Press(KeyCode.Escape);
+            Assert.True(PauseMenu.activeSelf);
+            Click(PauseMenu.transform, "ContinueButton");
+            Assert.False(PauseMenu.activeSelf);
+            Assert.True(GameContainer.Instance.fightGuideContainer.activeSelf);
+            Chain(KeyCode.U, KeyCode.I);
             Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
             Assert.Equal(2, errors);
+
+            // Leaving from the mode's end panel clears the tutorial's mode.
+            Click(Guide.teachingOverPanel.transform, "BackButton");
+            Assert.Equal(GuideMode.None, ScenesMansger.GuideMode);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 600));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        /// <summary>
+        /// Plays the lesson shown in the strip (its moves the given keys, chained) to its end: the
+        /// result panel offers the next lesson.
+        /// </summary>
+        private void PlayLesson(params KeyCode[] keys)
+        {
+            Assert.Equal(keys.Length, Strip.childCount);
+            Chain(keys);
+            Assert.True(Engine.RunUntil(() => !GameContainer.Instance.fightGuideContainer.activeSelf, 60));
+            Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
+            Assert.True(Shown(GameOverContainer, "PracticeButtonPanel"));
+        }
+
+        private static GameOverController GameOverContainer
+        {
+            get { return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>(); }
         }
 
         [Fact]
         public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
         {
-            // Free training as the training view starts it: the picker lists the role's lessons.
+            // Free training as the training view starts it (the tutorial seen before): the picker
+            // lists the role's lessons.
             StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train", AIType.TestMode);
             ScenesMansger.IsFightGuide = true;
+            Count();
             GameObject picker = GameContainer.Instance.practicePanel;
             Transform lessons = picker.transform.Find("Grid");
             Assert.True(picker.activeSelf);
             Assert.Equal(3, lessons.childCount);
-            // TrainNum 1 (one lesson cleared): lessons 1 and 2 open, the second marked and explained.
+            // TrainNum 1 (one lesson cleared): lessons 1 and 2 open, only the second marked and
+            // explained.
             Assert.False(lessons.GetChild(1).Find("Gray").gameObject.activeSelf);
             Assert.True(lessons.GetChild(2).Find("Gray").gameObject.activeSelf);
             Assert.True(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
+            Assert.False(lessons.GetChild(2).Find("Highlight").gameObject.activeSelf);
             UILabel explain = picker.transform.Find("ExplainLabel").GetComponent<UILabel>();
             Assert.StartsWith("Lesson 2:", explain.text);
 
@@ -182,22 +254,31 @@ namespace Game.Tests
             Assert.StartsWith("Lesson 1:", explain.text);
             Assert.False(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
 
+            // Lesson 1 (punch, kick) by keys; it was cleared before, so TrainNum stays 1 and Next
+            // offers lesson 2.
             Click(picker.transform, "OkButton");
             Assert.Equal(FightType.ComboTeaching, ScenesMansger.FightType);
             Assert.False(picker.activeSelf);
-            Assert.Equal(2, Strip.childCount);
-            Land(1);
-            Land(2);
-            Assert.True(Engine.RunUntil(() => !GameContainer.Instance.fightGuideContainer.activeSelf, 60));
-            Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
-
-            // The next lesson after the cleared ones (TrainNum + 1), as the result panel's button
-            // gives it.
-            GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>().OnNextCheckpointButton();
-            Engine.Step();
+            PlayLesson(KeyCode.U, KeyCode.I);
+            Assert.Equal(1, PlayerSave.loadInt("role10TrainNum"));
+            Click(GameOverContainer, "PracticeButtonPanel/NextButton");
+            Assert.False(Shown(GameOverContainer, "PracticeButtonPanel"));
             Assert.Equal(2, ScenesMansger.ComboTeachingLevel);
-            Assert.Equal(3, Strip.childCount);
-            Assert.StartsWith("Lesson 2:", Singleton<ServerData>.Instance.practiceData[1][1].PracticeDic);
+
+            // Lesson 2 (punch, punch, kick) raises TrainNum, saved, and Next offers lesson 3.
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
+            PlayLesson(KeyCode.U, KeyCode.U, KeyCode.I);
+            Assert.Equal(2, PlayerSave.loadInt("role10TrainNum"));
+            Click(GameOverContainer, "PracticeButtonPanel/NextButton");
+            Assert.Equal(3, ScenesMansger.ComboTeachingLevel);
+            Assert.StartsWith("Lesson 3:", Singleton<ServerData>.Instance.practiceData[1][1].PracticeDic);
+
+            // A lesson is left by Escape and the pause menu's back: the picker again.
+            Press(KeyCode.Escape);
+            Click(PauseMenu.transform, "BackMenuButton");
+            Assert.False(PauseMenu.activeSelf);
+            Assert.True(picker.activeSelf);
+            Assert.Equal(0, errors);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

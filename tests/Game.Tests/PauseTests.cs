@@ -66,10 +66,11 @@ namespace Game.Tests
             Engine.Run(70);
             Assert.Equal(clock - 1, Fight.timeInt);
 
-            // The pause button also closes the menu it opened.
-            PauseButton();
+            // Escape (a pad's pause) presses the pause button, which also closes the menu it opened.
+            TestGame.Press(KeyCode.Escape);
             Assert.True(Menu.activeSelf);
-            PauseButton();
+            Assert.Equal(0f, Time.timeScale);
+            TestGame.Press(KeyCode.Escape);
             Assert.False(Menu.activeSelf);
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));

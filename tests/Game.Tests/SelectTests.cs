@@ -118,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MapsWaitForBothSidesAndEscapeUnlocksASide()
+        public void MapsWaitForBothSidesAndEscapeUnlocksASideAlsoOnASecondVisit()
         {
             BWUIVSView view = OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
             Press(KeyCode.U);
@@ -145,6 +145,14 @@ namespace Game.Tests
             Engine.Step();
             Assert.Equal(0, GameObject.Find("1Ppoint").transform.childCount);
             Assert.Equal(0, GameObject.Find("2Ppoint").transform.childCount);
+
+            // A second visit: player 1 takes a head, backs out (I) to the new roster and moves on.
+            TestGame.Click(Views.NowShowView, "Down/vsButton");
+            TestGame.Click(Views.NowShowView, "Down/VS/LocalvsButton");
+            Press(KeyCode.U);
+            Press(KeyCode.I);
+            Press(KeyCode.D);
+            Assert.Equal(view.transform.Find("Left/ARCRoleList/Grid").GetChild(1).GetComponent<UIJoySelect>().info, PlayerSave.P1Save.name);
             Assert.Empty(Engine.Errors);
         }
 
