@@ -262,6 +262,17 @@ namespace Host
             ("Punch", 0.5f), ("Kick", 1f), ("Throw", 0.6f), ("Thrown", 1f),
             ("BeHitUp", 0.4f), ("BeHitDown", 0.4f), ("SquatBeHit", 0.4f), ("HitDown", 1f),
             ("Down", 1f), ("GetUp", 0.5f), ("RuChang", 1f), ("WinSmall", 1.5f), ("WinBig", 1.5f), ("Lose", 1.5f),
+            ("Special", 0.8f),
+        };
+
+        /// <summary>
+        /// Each fighter's motion special (its SkillGesture table's type 1 row) by the command that does it.
+        /// </summary>
+        private static readonly Dictionary<string, CommandType> Specials = new Dictionary<string, CommandType>
+        {
+            { "Claudia", CommandType.D_F__P }, { "NvBoss", CommandType.D_B__P }, { "Suger", CommandType.D_B__E },
+            { "Lighting", CommandType.F_D_F__P }, { "WuNiang", CommandType.D_B__K }, { "BuHuaGu", CommandType.F_D_F__E },
+            { "JiXieNv", CommandType.D_F__E }, { "ZuiQuan", CommandType.F_D_F__K }, { "GuiNv", CommandType.D_B__K }, { "Yulya", CommandType.D_F__P },
         };
 
         private static RuntimeAnimatorController Controller(string fighter)
@@ -298,6 +309,12 @@ namespace Host
             Attack<NormalSkill>(root, "IdlePunch", StateType.IdlePunch, CommandType.P, attackFrom, "Punch").canCutToStateList.AddRange(new[] { StateType.IdlePunch, StateType.IdleKick });
             Attack<NormalSkill>(root, "IdleKick", StateType.IdleKick, CommandType.K, attackFrom, "Kick").canCutToStateList.Add(StateType.IdlePunch);
             Attack<SkillCatch>(root, "Throw", StateType.Skill1, CommandType.E, attackFrom, "Throw");
+            if (Specials.TryGetValue(fighter, out CommandType special))
+            {
+                // The motion ends crouched or guarding low, so the special starts from there too.
+                StateType[] specialFrom = { StateType.Idle, StateType.MoveForward, StateType.MoveBackward, StateType.Squat, StateType.SquatDefend };
+                Attack<NormalSkill>(root, "Special", StateType.Skill2, special, specialFrom, "Special").attackSkillType = AttackSkillType.Skill;
+            }
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
             Action<SquatBeHit>(root, "SquatBeHit", StateType.SquatBeHit, ActionMoveType.BeAttack, ActionPosType.GroundSquat, new CommandType[0], new StateType[0], "SquatBeHit");
             Action<HitDown>(root, "HitDown", StateType.HitDown, ActionMoveType.BeAttack, ActionPosType.GroundDown, new CommandType[0], new StateType[0], "HitDown", "HitDown");

@@ -173,6 +173,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMotionSpecialComesOutFromItsKeysAndKnocksDown()
+        {
+            TestGame.StartFight();
+            Close();
+            // Yukina's special, forward, down, forward and the throw button (F_D_F;E in her move
+            // list), tapped as one motion: the special, not the throw, and player 2 goes down.
+            Hold(2, KeyCode.D);
+            Hold(2, KeyCode.S);
+            Hold(2, KeyCode.D);
+            Attack(KeyCode.J, StateType.Skill2);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
+            Assert.Equal(StateType.HitDown, State(P2));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
         public void HitsFillEnergyAndTheLoserAnger()
         {
             TestGame.StartFight();

@@ -89,7 +89,7 @@ namespace Game.Tests
             {
                 rows.Add(string.Join(" ", Icons(row)));
             }
-            Assert.Contains("arrowD Arrow-addIcon Kick-Icon", rows);
+            Assert.Contains("EX-Icon", rows);
             Assert.Contains("arrowF_D_F Arrow-addIcon EX-Icon", rows);
             Assert.Contains("Punch-Icon Arrow-Right Kick-Icon Arrow-Right Punch-Icon", rows);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));

@@ -87,16 +87,16 @@ namespace Game.Tests
             TestGame.Click(view, "RoleInfoContainer/RoleSkillsButton");
             Transform moves = view.transform.Find("RoleInfoContainer/RoleSkill/MoveList/Grid");
             Assert.Equal(5, moves.childCount);
-            Transform first = moves.GetChild(0);
-            Assert.Equal("Skillname301", first.Find("MoveName").GetComponent<UILabel>().text);
-            Assert.Equal("SkillType0", first.Find("MoveType").GetComponent<UILabel>().text);
-            Assert.Equal("SkillDes301", first.Find("MoveTip").GetComponent<UILabel>().text);
+            Transform special = moves.GetChild(3);
+            Assert.Equal("Skillname304", special.Find("MoveName").GetComponent<UILabel>().text);
+            Assert.Equal("SkillType1", special.Find("MoveType").GetComponent<UILabel>().text);
+            Assert.Equal("SkillDes304", special.Find("MoveTip").GetComponent<UILabel>().text);
             List<string> icons = new List<string>();
-            foreach (Transform icon in first.Find("SpriteMove"))
+            foreach (Transform icon in special.Find("SpriteMove"))
             {
                 icons.Add(icon.name);
             }
-            Assert.Equal(new[] { "arrowF", "Arrow-addIcon", "Kick-Icon" }, icons);
+            Assert.Equal(new[] { "arrowD_B", "Arrow-addIcon", "EX-Icon" }, icons);
 
             // Dragging across the model turns it.
             view.transform.Find("picPlayerDrag").gameObject.SendMessage("OnDrag", new Vector2(30f, 0f));
