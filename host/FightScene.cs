@@ -265,6 +265,8 @@ namespace Host
             ("Special", 0.8f),
         };
 
+        private static readonly string[] Swings = { "Punch", "Kick", "Throw", "Special" };
+
         /// <summary>
         /// Each fighter's motion special (its SkillGesture table's type 1 row) by the command that does it.
         /// </summary>
@@ -280,7 +282,13 @@ namespace Host
             RuntimeAnimatorController controller = new RuntimeAnimatorController { name = fighter + "Controller" };
             foreach (var (state, length) in States)
             {
-                controller.AddState(state, new AnimationClip { name = state, length = length });
+                AnimationClip clip = new AnimationClip { name = state, length = length };
+                // The attacks' clips raise OnPlayAudio as the blow swings.
+                if (Array.IndexOf(Swings, state) >= 0)
+                {
+                    clip.AddEvent(new AnimationEvent { functionName = "OnPlayAudio", time = length * 0.2f });
+                }
+                controller.AddState(state, clip);
             }
             return controller;
         }
@@ -301,6 +309,7 @@ namespace Host
             jump.jumpHigh = 2f;
             jump.jumpTime = 0.8f;
             jump.jumpID = 1;
+            Sound(jump, AudioCreateTiming.StartAction, AudioIDType.Jump);
             Action<Squat>(root, "Squat", StateType.Squat, ActionMoveType.Normal, ActionPosType.GroundSquat, new[] { CommandType.D, CommandType.DF }, Except(ground, StateType.Squat), "Squat", "Squat");
             Action<SquatDefend>(root, "SquatDefend", StateType.SquatDefend, ActionMoveType.Defend, ActionPosType.GroundSquat, new[] { CommandType.DB }, Except(ground, StateType.SquatDefend), "SquatDefendHit", "SquatDefend", "SquatDefend");
             Action<IdleDefend>(root, "IdleDefend", StateType.IdleDefend, ActionMoveType.Defend, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "IdleDefend");
@@ -313,7 +322,9 @@ namespace Host
             {
                 // The motion ends crouched or guarding low, so the special starts from there too.
                 StateType[] specialFrom = { StateType.Idle, StateType.MoveForward, StateType.MoveBackward, StateType.Squat, StateType.SquatDefend };
-                Attack<NormalSkill>(root, "Special", StateType.Skill2, special, specialFrom, "Special").attackSkillType = AttackSkillType.Skill;
+                NormalSkill skill = Attack<NormalSkill>(root, "Special", StateType.Skill2, special, specialFrom, "Special");
+                skill.attackSkillType = AttackSkillType.Skill;
+                Sound(skill, AudioCreateTiming.StartAction, AudioIDType.XuLi1);
             }
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
             Action<SquatBeHit>(root, "SquatBeHit", StateType.SquatBeHit, ActionMoveType.BeAttack, ActionPosType.GroundSquat, new CommandType[0], new StateType[0], "SquatBeHit");
@@ -336,7 +347,23 @@ namespace Host
             EffectManager effects = skill.gameObject.AddComponent<EffectManager>();
             Serialized(effects);
             effects.infoList.Add(new EffectCreateInfo { objectID = (int)ObjectType.JiaoBuYanWu, timing = EffectCreateTiming.StartAction, posType = EffectPosType.Player, destoryTime = 0.5f, destroyValueWhenCreate = new List<int>() });
+            // The swing's whoosh, on its clip's OnPlayAudio.
+            Sound(skill, AudioCreateTiming.PlayAudio, AudioIDType.Move);
             return skill;
+        }
+
+        /// <summary>
+        /// A sound in the action's AudioCreater list, played at the timing.
+        /// </summary>
+        private static void Sound(ActionBase action, AudioCreateTiming timing, AudioIDType id)
+        {
+            AudioCreater sounds = action.GetComponent<AudioCreater>();
+            if (sounds == null)
+            {
+                sounds = action.gameObject.AddComponent<AudioCreater>();
+                sounds.audioCreateInfoList = new List<AudioCreateInfo>();
+            }
+            sounds.audioCreateInfoList.Add(new AudioCreateInfo { audioID = id, audioCreateTiming = timing });
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Host
                 }
             }
             GameObject music = Child(root, "AudioManager");
-            music.AddComponent<AudioSource>();
+            music.AddComponent<AudioSource>().loop = true;
             AudioManager manager = music.AddComponent<AudioManager>();
             manager.bgMusic = new AudioClip[9];
             for (int i = 0; i < manager.bgMusic.Length; i++)

@@ -9,7 +9,8 @@ namespace UnityEngine
         public float length { get; } = 1f;
     }
 
-    // Plays one clip at a time (plus one-shots), in real time: timeScale does not slow it.
+    // Plays one clip at a time (again from its start if loop is set, plus one-shots), in real
+    // time: timeScale does not slow it.
     public class AudioSource : Behaviour
     {
         bool playing;
@@ -19,6 +20,17 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+
+        // Seconds into the playing clip.
+        public float time
+        {
+            get { return position; }
+        }
+
+        // The stand-in's side (what a listener hears): the clip and volume scale of the last one-shot.
+        public AudioClip oneShotClip { get; private set; }
+        public float oneShotVolumeScale { get; private set; }
 
         public bool isPlaying
         {
@@ -46,6 +58,8 @@ namespace UnityEngine
             if (CanPlay() && clip != null)
             {
                 oneShotsLeft.Add(clip.length);
+                oneShotClip = clip;
+                oneShotVolumeScale = volumeScale;
             }
         }
 
@@ -85,7 +99,11 @@ namespace UnityEngine
                 else
                 {
                     position += step;
-                    if (clip == null || position >= clip.length)
+                    if (clip != null && loop && position >= clip.length)
+                    {
+                        position -= clip.length;
+                    }
+                    else if (clip == null || position >= clip.length)
                     {
                         playing = false;
                         position = 0f;

@@ -75,11 +75,14 @@ namespace Game.Tests
             AudioSource music = StartGlobal();
             AudioClip[] songs = AudioManager.Instance.bgMusic;
 
-            // A stage sharing the playing song does not restart it: the 1 s clip still ends on time.
+            // A stage sharing the playing song does not restart it; the song loops.
             Engine.Run(30);
+            float time = music.time;
             AudioManager.Instance.PlayBackGroundAudio("gongdian");
-            Engine.Run(36);
-            Assert.False(music.isPlaying);
+            Assert.Equal(time, music.time);
+            Engine.Run(60);
+            Assert.True(music.isPlaying);
+            Assert.Equal(time, music.time, 3);
 
             AudioManager.Instance.PlayBackGroundAudio("bridge");
             Assert.Same(songs[7], music.clip);
@@ -113,6 +116,34 @@ namespace Game.Tests
             AudioManager.Instance.PlayBackGroundAudio("Main");
             Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
             Assert.True(music.isPlaying);
+        }
+
+        [Fact]
+        public void FightSoundsPlayAtTheSettingsEffectVolume()
+        {
+            // The settings' sound slider dragged to 0.3, then a fight.
+            BWUIMain menu = TestGame.StartToMenu();
+            TestGame.Click(menu, "Down/SystemButton");
+            TestGame.Click(TestGame.Views.NowShowView, "Left/sys4Button");
+            TestGame.Views.NowShowView.transform.Find("sys3/SoundSlider").GetComponent<UISlider>().value = 0.3f;
+            TestGame.LoadFight(0, "Yukina", "Claudia", FightType.LocalVS, PlayerType.Local, "street");
+
+            // A punch walked into: its swing, then the attack-hit sound (not the music cue DaJi).
+            TestGame.Hold(100, KeyCode.D);
+            TestGame.Press(KeyCode.U);
+            Assert.True(Engine.RunUntil(() => Playing(AudioIDType.CommonA), 30));
+            Assert.True(Playing(AudioIDType.Move));
+            Assert.False(Playing(AudioIDType.DaJi));
+            AudioSource hit = AudioManager.audioDic[AudioIDType.CommonA].GetComponent<AudioSource>();
+            Assert.Same(hit.clip, hit.oneShotClip);
+            Assert.Equal(0.3f, hit.oneShotVolumeScale, 3);
+
+            // A jump once the punch is over.
+            Assert.True(Engine.RunUntil(() => TestFight.State(TestFight.P1) == StateType.Idle, 60));
+            TestGame.Press(KeyCode.W);
+            Assert.True(Engine.RunUntil(() => Playing(AudioIDType.Jump), 10));
+            Assert.Equal(0.3f, AudioManager.audioDic[AudioIDType.Jump].GetComponent<AudioSource>().oneShotVolumeScale, 3);
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]
