@@ -46,12 +46,22 @@ namespace Game.Tests
             LoadFight(0, p1, cpu, FightType.ArcadeFight, PlayerType.AI, "street");
         }
 
+        /// <summary>
+        /// A new start with Yukina's (BuHuaGu's) shipped records emptied, so the file holds only what
+        /// the fight records; then a local versus fight.
+        /// </summary>
+        private static void StartFightWithoutRecords()
+        {
+            StartToMain(("isFirst", 1));
+            File.WriteAllText(PlayerSave.savepath + "BuHuaGuAI.txt", string.Empty);
+            LoadFight(0, "Yukina", "Claudia", FightType.LocalVS, PlayerType.Local, "street");
+        }
+
         [Fact]
         public void CpuFightsFromTheChoicesPlayerOneRecorded()
         {
-            // Yukina (BuHuaGu) walks up from afar and punches: both choices are saved for BuHuaGu.
-            TestGame.StartFight(p1: "Yukina", p2: "Claudia");
-            Assert.Equal(string.Empty, SavedAI("BuHuaGu"));
+            // Yukina walks up from afar and punches: both choices are saved for BuHuaGu.
+            StartFightWithoutRecords();
             WalkUpAndKnockOut();
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.P, 1, 1), SavedAI("BuHuaGu"));
 
@@ -71,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void RecordsCountUpOverRoundsBySituation()
         {
-            TestGame.StartFight(p1: "Yukina", p2: "Claudia");
+            StartFightWithoutRecords();
             // Kicks from the middle distance count apart from the close punch, each kick once; the
             // walk counts once however often it starts again.
             Hold(60, KeyCode.D);
@@ -93,12 +103,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CpuWithNoRecordsStandsStill()
+        public void CpuOnANewInstallFightsFromTheShippedRecords()
         {
+            // Nobody has recorded Claudia yet: the CPU walks in and attacks player 1, who stands.
             TestGame.StartFight(type: FightType.ArcadeFight, p2Type: PlayerType.AI, ai: AIType.FightAI);
-            Engine.Run(120);
-            Assert.Equal(StateType.Idle, State(P2));
-            Assert.Equal(3f, P2.transform.position.x, 3);
+            HashSet<StateType> seen = new HashSet<StateType>();
+            for (int i = 0; i < 600; i++)
+            {
+                Engine.Step();
+                seen.Add(State(P2));
+            }
+            Assert.Contains(StateType.MoveForward, seen);
+            Assert.True(P1.hp < P1.maxHp);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
