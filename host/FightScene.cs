@@ -294,8 +294,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A fighter's actions (the move set every fighter shares): walk, jump, crouch, blocks, punch,
-        /// kick, throw, the hit reactions, the intro and the end poses.
+        /// A fighter's actions (the move set every fighter shares, and its own special): walk, jump,
+        /// crouch, blocks, punch, kick, throw, the hit reactions, the intro and the end poses.
         /// </summary>
         private static GameObject Actions(string fighter)
         {

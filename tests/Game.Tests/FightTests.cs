@@ -164,6 +164,7 @@ namespace Game.Tests
             Assert.Equal(3, P1.combo);
             Assert.Equal((int)(atk * 30 / 50 * 0.8f), before - P2.hp);
             Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
+            Assert.Equal(3, AchievementManager.Ins.maxCombo);
 
             // Once player 2 has recovered, a new hit starts the count again.
             Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 200));
