@@ -262,6 +262,19 @@ namespace Host
             ("Punch", 0.5f), ("Kick", 1f), ("Throw", 0.6f), ("Thrown", 1f),
             ("BeHitUp", 0.4f), ("BeHitDown", 0.4f), ("SquatBeHit", 0.4f), ("HitDown", 1f),
             ("Down", 1f), ("GetUp", 0.5f), ("RuChang", 1f), ("WinSmall", 1.5f), ("WinBig", 1.5f), ("Lose", 1.5f),
+            ("Special", 0.8f),
+        };
+
+        private static readonly string[] Swings = { "Punch", "Kick", "Throw", "Special" };
+
+        /// <summary>
+        /// Each fighter's motion special (its SkillGesture table's type 1 row) by the command that does it.
+        /// </summary>
+        private static readonly Dictionary<string, CommandType> Specials = new Dictionary<string, CommandType>
+        {
+            { "Claudia", CommandType.D_F__P }, { "NvBoss", CommandType.D_B__P }, { "Suger", CommandType.D_B__E },
+            { "Lighting", CommandType.F_D_F__P }, { "WuNiang", CommandType.D_B__K }, { "BuHuaGu", CommandType.F_D_F__E },
+            { "JiXieNv", CommandType.D_F__E }, { "ZuiQuan", CommandType.F_D_F__K }, { "GuiNv", CommandType.D_B__K }, { "Yulya", CommandType.D_F__P },
         };
 
         private static RuntimeAnimatorController Controller(string fighter)
@@ -269,14 +282,20 @@ namespace Host
             RuntimeAnimatorController controller = new RuntimeAnimatorController { name = fighter + "Controller" };
             foreach (var (state, length) in States)
             {
-                controller.AddState(state, new AnimationClip { name = state, length = length });
+                AnimationClip clip = new AnimationClip { name = state, length = length };
+                // The attacks' clips raise OnPlayAudio as the blow swings.
+                if (Array.IndexOf(Swings, state) >= 0)
+                {
+                    clip.AddEvent(new AnimationEvent { functionName = "OnPlayAudio", time = length * 0.2f });
+                }
+                controller.AddState(state, clip);
             }
             return controller;
         }
 
         /// <summary>
-        /// A fighter's actions (the move set every fighter shares): walk, jump, crouch, blocks, punch,
-        /// kick, throw, the hit reactions, the intro and the end poses.
+        /// A fighter's actions (the move set every fighter shares, and its own special): walk, jump,
+        /// crouch, blocks, punch, kick, throw, the hit reactions, the intro and the end poses.
         /// </summary>
         private static GameObject Actions(string fighter)
         {
@@ -290,6 +309,7 @@ namespace Host
             jump.jumpHigh = 2f;
             jump.jumpTime = 0.8f;
             jump.jumpID = 1;
+            Sound(jump, AudioCreateTiming.StartAction, AudioIDType.Jump);
             Action<Squat>(root, "Squat", StateType.Squat, ActionMoveType.Normal, ActionPosType.GroundSquat, new[] { CommandType.D, CommandType.DF }, Except(ground, StateType.Squat), "Squat", "Squat");
             Action<SquatDefend>(root, "SquatDefend", StateType.SquatDefend, ActionMoveType.Defend, ActionPosType.GroundSquat, new[] { CommandType.DB }, Except(ground, StateType.SquatDefend), "SquatDefendHit", "SquatDefend", "SquatDefend");
             Action<IdleDefend>(root, "IdleDefend", StateType.IdleDefend, ActionMoveType.Defend, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "IdleDefend");
@@ -298,6 +318,14 @@ namespace Host
             Attack<NormalSkill>(root, "IdlePunch", StateType.IdlePunch, CommandType.P, attackFrom, "Punch").canCutToStateList.AddRange(new[] { StateType.IdlePunch, StateType.IdleKick });
             Attack<NormalSkill>(root, "IdleKick", StateType.IdleKick, CommandType.K, attackFrom, "Kick").canCutToStateList.Add(StateType.IdlePunch);
             Attack<SkillCatch>(root, "Throw", StateType.Skill1, CommandType.E, attackFrom, "Throw");
+            if (Specials.TryGetValue(fighter, out CommandType special))
+            {
+                // The motion ends crouched or guarding low, so the special starts from there too.
+                StateType[] specialFrom = { StateType.Idle, StateType.MoveForward, StateType.MoveBackward, StateType.Squat, StateType.SquatDefend };
+                NormalSkill skill = Attack<NormalSkill>(root, "Special", StateType.Skill2, special, specialFrom, "Special");
+                skill.attackSkillType = AttackSkillType.Skill;
+                Sound(skill, AudioCreateTiming.StartAction, AudioIDType.XuLi1);
+            }
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
             Action<SquatBeHit>(root, "SquatBeHit", StateType.SquatBeHit, ActionMoveType.BeAttack, ActionPosType.GroundSquat, new CommandType[0], new StateType[0], "SquatBeHit");
             Action<HitDown>(root, "HitDown", StateType.HitDown, ActionMoveType.BeAttack, ActionPosType.GroundDown, new CommandType[0], new StateType[0], "HitDown", "HitDown");
@@ -319,7 +347,23 @@ namespace Host
             EffectManager effects = skill.gameObject.AddComponent<EffectManager>();
             Serialized(effects);
             effects.infoList.Add(new EffectCreateInfo { objectID = (int)ObjectType.JiaoBuYanWu, timing = EffectCreateTiming.StartAction, posType = EffectPosType.Player, destoryTime = 0.5f, destroyValueWhenCreate = new List<int>() });
+            // The swing's whoosh, on its clip's OnPlayAudio.
+            Sound(skill, AudioCreateTiming.PlayAudio, AudioIDType.Move);
             return skill;
+        }
+
+        /// <summary>
+        /// A sound in the action's AudioCreater list, played at the timing.
+        /// </summary>
+        private static void Sound(ActionBase action, AudioCreateTiming timing, AudioIDType id)
+        {
+            AudioCreater sounds = action.GetComponent<AudioCreater>();
+            if (sounds == null)
+            {
+                sounds = action.gameObject.AddComponent<AudioCreater>();
+                sounds.audioCreateInfoList = new List<AudioCreateInfo>();
+            }
+            sounds.audioCreateInfoList.Add(new AudioCreateInfo { audioID = id, audioCreateTiming = timing });
         }
 
         /// <summary>

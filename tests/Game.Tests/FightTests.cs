@@ -164,12 +164,29 @@ namespace Game.Tests
             Assert.Equal(3, P1.combo);
             Assert.Equal((int)(atk * 30 / 50 * 0.8f), before - P2.hp);
             Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
+            Assert.Equal(3, AchievementManager.Ins.maxCombo);
 
             // Once player 2 has recovered, a new hit starts the count again.
             Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 200));
             Close();
             Chain(KeyCode.U);
             Assert.Equal(1, P1.combo);
+        }
+
+        [Fact]
+        public void AMotionSpecialComesOutFromItsKeysAndKnocksDown()
+        {
+            TestGame.StartFight();
+            Close();
+            // Yukina's special, forward, down, forward and the throw button (F_D_F;E in her move
+            // list), tapped as one motion: the special, not the throw, and player 2 goes down.
+            Hold(2, KeyCode.D);
+            Hold(2, KeyCode.S);
+            Hold(2, KeyCode.D);
+            Attack(KeyCode.J, StateType.Skill2);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
+            Assert.Equal(StateType.HitDown, State(P2));
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
         [Fact]
