@@ -106,11 +106,16 @@ namespace Host
             }
             GameObject person = Scenes.Child(root, "Left/BtnPerson");
             person.AddComponent<UIButton>();
-            person.AddComponent<UIToggle>().value = true;
-            Scenes.Child(root, "Left/BtnCloth").AddComponent<UIToggle>();
+            // The two list tabs are one toggle group, the four layer views another.
+            UIToggle personTab = person.AddComponent<UIToggle>();
+            personTab.group = 1;
+            personTab.value = true;
+            Scenes.Child(root, "Left/BtnCloth").AddComponent<UIToggle>().group = 1;
             for (int i = 1; i <= 4; i++)
             {
-                Scenes.Child(root, "Left/Option/op1/BtnToggle" + i).AddComponent<UIToggle>().value = i == 1;
+                UIToggle view = Scenes.Child(root, "Left/Option/op1/BtnToggle" + i).AddComponent<UIToggle>();
+                view.group = 2;
+                view.value = i == 1;
             }
             Scenes.Child(root, "Down/NewCharactor/UserCode").AddComponent<UIInput>();
             Scenes.Child(root, "Down/TipsLabel").AddComponent<UILabel>();

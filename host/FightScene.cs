@@ -51,6 +51,8 @@ namespace Host
             Scenes.Child(shake, "NormalBigSkillMask").SetActive(false);
             cameraRoot.AddComponent<CameraRoot>();
             new GameObject("PlayerCamera").AddComponent<Camera>();
+            // The notices and message boxes (pad plugged in or pulled, a rival who left).
+            Scenes.TopTipSlots(new GameObject("TipsContainer"));
 
             GameObject root = new GameObject("FightGlobal");
             root.SetActive(false);

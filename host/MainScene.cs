@@ -42,6 +42,11 @@ namespace Host
 
             GameObject ui = new GameObject("BWUI");
             ui.SetActive(false);
+            // NGUI's event camera, in front of the UI looking at it.
+            GameObject uiCamera = Scenes.Child(ui, "Camera");
+            uiCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
+            uiCamera.AddComponent<Camera>();
+            uiCamera.AddComponent<UICamera>();
             Scenes.Child(ui, "Container/Gold/Label").AddComponent<UILabel>();
             Scenes.Child(ui, "Container/Ticket/Label").AddComponent<UILabel>();
             Scenes.Child(ui, "Container/Email").AddComponent<UIButton>();

@@ -5,8 +5,7 @@ namespace Host
 {
     /// <summary>
     /// Online versus in the map scene: the network player the fight spawns once both sides have
-    /// loaded, as the scene's FightSceneController holds it, and the tips panel for the notices of
-    /// a rematch or a rival who left.
+    /// loaded, as the scene's FightSceneController holds it.
     /// </summary>
     public static class NetFightScene
     {
@@ -17,7 +16,6 @@ namespace Host
                 return;
             }
             controller.PlayerNetController = Resources.Load<GameObject>(NetScene.NetPlayer).GetComponent<Identity>();
-            Scenes.TopTipSlots(new GameObject("TipsContainer"));
         }
     }
 }

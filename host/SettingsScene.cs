@@ -66,6 +66,9 @@ namespace Host
             {
                 Scenes.Child(root, "sys2/TheSystem/" + toggle).AddComponent<UIToggle>();
             }
+            // Full screen and windowed are one toggle group, the three outfit wears another.
+            root.transform.Find("sys2/TheSystem/st01").GetComponent<UIToggle>().group = 3;
+            root.transform.Find("sys2/TheSystem/st02").GetComponent<UIToggle>().group = 3;
             for (int i = 1; i <= 3; i++)
             {
                 Scenes.Child(root, "sys2/TheSystem/BtnvideoSetting" + i).AddComponent<UIPopupList>();
@@ -76,7 +79,7 @@ namespace Host
             Scenes.Child(root, "sys3/ShowGirlSelect").AddComponent<UIPopupList>();
             for (int i = 1; i <= 3; i++)
             {
-                Scenes.Child(root, "sys3/TheSystem/st0" + i).AddComponent<UIToggle>();
+                Scenes.Child(root, "sys3/TheSystem/st0" + i).AddComponent<UIToggle>().group = 4;
             }
             Scenes.Child(root, "sys3/MusicSlider").AddComponent<UISlider>();
             Scenes.Child(root, "sys3/SoundSlider").AddComponent<UISlider>();

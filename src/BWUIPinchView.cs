@@ -1172,6 +1172,8 @@ public class BWUIPinchView : BWUIBase
 				// id is an index into savedFile, so this must only run after CreateFileItem has
 				// filled that list.
 				currFile = savedFile[id];
+				// Its outfit list is built anew with none chosen.
+				currCloth = -1;
 				
 				clothRoot.gameObject.SetActive(true);
 				

@@ -556,10 +556,9 @@ public class BWUISystemView : BWUIBase
             PlayerSave.steamcontrl[this.playid].setKey(this.currentPlay.Keysave);
         }
         PlayerSave.SavePlayerJoy();
-        // playid goes back to -1 here, so OnselectKeyClick must not run again until a player
-        // button sets it to 0 or 1.
+        // playid stays on the player whose keys are listed, so the reset button can capture them
+        // again.
         this.testype = 0;
-        this.playid = -1;
         this.backButton.GetComponent<UIKeyBinding>().enabled = true;
         UICamera.selectedObject = this.btnsys1.gameObject;
     }

@@ -519,6 +519,7 @@ public class GameOverController : MonoBehaviour
 	public void OnNextArcadeButton()
 	{
 		AudioControl.Instance.PlayUIAudio(1);
+		EventManager.ClearAllListener();
 		switch (ScenesMansger.FightType)
 		{
 		case FightType.HeroStory:

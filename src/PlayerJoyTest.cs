@@ -232,12 +232,15 @@ public class PlayerJoyTest : MonoBehaviour {
                     {
                         if (hash.ContainsKey(currentButton))
                         {
-                            // For a repeat, endTestKey runs only on confirmation, and startest
-                            // stays true meanwhile, so later frames can raise the same box again.
+                            // For a repeat, endTestKey runs only on confirmation. The key is
+                            // cleared once the box is up, so Cancel closes it and the capture
+                            // waits for another key.
+                            string usedKey = currentButton;
                             LoadingOrError.ShowChoiceBoxTip(Localization.Get("msg452"), delegate
                             {
-                                endTestKey(currentButton);
+                                endTestKey(usedKey);
                             });
+                            currentButton = string.Empty;
                         }
                         else
                         {

@@ -320,7 +320,6 @@ public class PlayerSave
         }
         else
         {
-            steamcontrl = new Dictionary<int, SteamPlayerJoy>();
             foreach (string key in stringlist.Keys)
             {
                 if (key.StartsWith("dv"))//设备号
@@ -329,6 +328,7 @@ public class PlayerSave
                     if (!steamcontrl.ContainsKey(num))
                         steamcontrl[num] = new SteamPlayerJoy();
                     steamcontrl[num].ID = num;
+                    steamcontrl[num].Keysave = new List<string>();
 
                     steamcontrl[num].deviceID = int.Parse(stringlist[key]);
                 }                

@@ -52,6 +52,8 @@ public class ProFiles : MonoBehaviour {
 			roleLocalCopy ("ilham");
 			roleLocalCopy ("Yulia");
 			roleLocalCopy ("Wu May");
+			// The creator's and the shop's starting character.
+			PlayerSave.LocalCopy (PlayerSave.rolepath,"newCharactor.txt","role/");
 		}
 		// This runs on every launch, after any first-launch copies.
 		PlayerSave.checkPath ();

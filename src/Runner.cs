@@ -15,8 +15,15 @@ public class Runner : MonoBehaviour
     {
         // Players must exist before the binding loop below, which binds the i-th avatar to the
         // track named "danceTrack" followed by i. The lead is the dancer last chosen (DanceUI's
-        // picker, or the winner of a cleared story or arcade run).
-        roleNames[0] = PlayerSave.loadSetting("DefaultDancer", roleNames[0]);
+        // picker, or the winner of a cleared story or arcade run); she swaps places with whoever
+        // stood first.
+        string lead = PlayerSave.loadSetting("DefaultDancer", roleNames[0]);
+        int leadSlot = Array.IndexOf(roleNames, lead);
+        if (leadSlot > 0)
+        {
+            roleNames[leadSlot] = roleNames[0];
+        }
+        roleNames[0] = lead;
         CreatePerson();
 
         TimelineUnit timeline = TimelineHelper.AddTimeline(this.gameObject, "myTimeline");

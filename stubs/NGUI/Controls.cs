@@ -44,11 +44,15 @@ public class UIButton : UIButtonColor
 }
 
 // A click flips the value. onChange runs on each change and once at Start for the starting value.
+// Toggles of one group (not 0) are radio buttons: switching one on switches the others off, and a
+// click on the one that is on leaves it on.
 public class UIToggle : MonoBehaviour
 {
+    private static readonly List<UIToggle> mList = new List<UIToggle>();
     private bool mIsActive;
     private bool mStarted;
 
+    public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     public bool value
@@ -64,6 +68,16 @@ public class UIToggle : MonoBehaviour
             return;
         }
         mIsActive = state;
+        if (state && group != 0)
+        {
+            foreach (UIToggle other in mList.ToArray())
+            {
+                if (other != this && other.group == group)
+                {
+                    other.Set(false);
+                }
+            }
+        }
         if (mStarted)
         {
             EventDelegate.Execute(onChange);
@@ -76,9 +90,19 @@ public class UIToggle : MonoBehaviour
         EventDelegate.Execute(onChange);
     }
 
+    private void OnEnable()
+    {
+        mList.Add(this);
+    }
+
+    private void OnDisable()
+    {
+        mList.Remove(this);
+    }
+
     protected virtual void OnClick()
     {
-        if (enabled)
+        if (enabled && !(value && group != 0))
         {
             value = !value;
         }

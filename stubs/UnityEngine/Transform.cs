@@ -83,7 +83,8 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            if (newParent == parentValue)
+            // By reference: a destroyed parent equals null under Unity's ==.
+            if (ReferenceEquals(newParent, parentValue))
             {
                 return;
             }
@@ -116,7 +117,7 @@ namespace UnityEngine
         // Moves this transform under newParent (or to the top) keeping its local values, with no calls.
         internal void AttachTo(Transform newParent)
         {
-            if (parentValue != null)
+            if (!ReferenceEquals(parentValue, null))
             {
                 parentValue.children.Remove(this);
             }

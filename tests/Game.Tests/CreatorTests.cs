@@ -150,6 +150,15 @@ namespace Game.Tests
             Color picked = Tint(avatar, "Body");
             Assert.NotEqual(PlayerSave.HexToColor("8C5A3CFF"), picked);
             Assert.Equal(Mathf.RoundToInt(picked.b * 255).ToString(), palette.Find("LabelB").GetComponent<UILabel>().text);
+            // A press on the colour square left of and below its middle moves the cursor there and
+            // picks that colour.
+            Input.SetMousePosition(Vector3.zero);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Vector3 cursor = palette.Find("ColorZone/SelectPoint").localPosition;
+            Assert.True(cursor.x < 0f && cursor.y < 0f);
+            Assert.NotEqual(picked, Tint(avatar, "Body"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -206,6 +215,11 @@ namespace Game.Tests
             Assert.Equal(1f, jacket.GetFloat("_TatterVaule"));
             Assert.Equal(1f, avatar.Find("shortsMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
             Assert.Equal(0f, avatar.Find("hair_shortMesh").GetComponent<SkinnedMeshRenderer>().material.GetFloat("_TatterVaule"));
+
+            // One click on the body tab lists the body parts again (the clothes tab goes off).
+            TestGame.Click(pinch, "Left/BtnPerson");
+            Assert.False(pinch.transform.Find("Left/BtnCloth").GetComponent<UIToggle>().value);
+            Assert.Contains("rphuiname2", Captions(left));
             Assert.Empty(Engine.Errors);
         }
 
@@ -255,6 +269,7 @@ namespace Game.Tests
         public void BuiltInPresetsShowTheirPictureAndCannotBeOverwrittenOrDeleted()
         {
             BWUIPinchView pinch = OpenCreator();
+            Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.75f;
             TestGame.Click(pinch, "Right/BtnLoad");
             Transform presets = pinch.transform.Find("Right/ColorList/Grid");
             Assert.Contains("Claudia", Captions(presets));
@@ -265,14 +280,35 @@ namespace Game.Tests
             Texture shown = pinch.transform.Find("Right/Cloth/Texture").GetComponent<UITexture>().MainTexture;
             Assert.NotNull(shown);
             Assert.Equal(1, shown.width);
+            Transform outfits = pinch.transform.Find("Right/Cloth/ClothList/Grid");
+            Assert.Equal(new[] { "msg4121", "msg4122" }, Captions(outfits));
 
+            // The new character's outfit (only a slider moved) is added to hers as the third.
             TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(pinch, "Right/save/BtnSave4");
+            Assert.Equal("msg420", Tip());
+            Assert.Equal(3, new PlayerSave("Claudia").clothSave.Count);
+            WaitTips();
             TestGame.Click(pinch, "Right/save/BtnSave2");
             Assert.Equal("msg429", Tip());
             TestGame.Click(pinch, "Right/save/BtnSave3");
             Assert.Equal("msg430", Tip());
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.True(File.Exists(PlayerSave.rolepath + "Claudia.txt"));
+
+            // A full load wears her first outfit, a load of her second one its clothes; once another
+            // preset is picked, none of its outfits is chosen.
+            WaitTips();
+            TestGame.Click(pinch, "Right/BtnLoad");
+            TestGame.Click(pinch, "Right/load/BtnLoad3");
+            Assert.NotNull(Avatar().Find("shirtMesh"));
+            TestGame.Click(Item(outfits, "msg4122"));
+            TestGame.Click(pinch, "Right/load/BtnLoad2");
+            Assert.NotNull(Avatar().Find("jacketMesh"));
+            TestGame.Click(Item(presets, "Wu May"));
+            TestGame.Click(pinch, "Right/load/BtnLoad2");
+            Assert.Equal("msg418", Tip());
+            Assert.NotNull(Avatar().Find("jacketMesh"));
             Assert.Empty(Engine.Errors);
         }
 
