@@ -137,6 +137,17 @@ namespace Game.Tests
             TestGame.Click(view, "Container/BackButton");
             Assert.Same(menu, Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
+
+            // In the versus view, after a pad is plugged in (the bindings are read again), player
+            // 1's new keys move her cursor one head right and take it.
+            TestGame.Click(menu, "Down/vsButton");
+            TestGame.Click(menu, "Down/VS/LocalvsButton");
+            BWUIVSView versus = Assert.IsType<BWUIVSView>(Views.NowShowView);
+            SteamStandIn.ConnectController();
+            Engine.Run(61);
+            TestGame.Press(KeyCode.RightArrow);
+            TestGame.Press(KeyCode.Keypad4);
+            Assert.Equal(versus.transform.Find("Left/ARCRoleList/Grid").GetChild(1).GetComponent<UIJoySelect>().info, PlayerSave.P1Save?.name);
             Assert.Empty(Engine.Errors);
         }
 
@@ -158,10 +169,15 @@ namespace Game.Tests
             Assert.Same(view, Views.NowShowView);
             Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
 
-            // A key already taken asks first and is bound again once confirmed.
+            // A key already taken asks first: declined, the box closes and the step still waits;
+            // confirmed, the key is bound again.
             Press(KeyCode.J);
             Assert.Equal("msg452", Text(ChoiceBox, "ContentLabel"));
+            TestGame.Click(ChoiceBox, "CancelButton");
+            Engine.Run(35);
+            Assert.Null(ChoiceBox);
             Assert.Equal(string.Empty, Text(view, "sys1/KeySystem/Key7/Key"));
+            Press(KeyCode.J);
             ChooseYes();
             Engine.Run(35);
             Assert.Null(ChoiceBox);
@@ -185,6 +201,15 @@ namespace Game.Tests
             BWUISystemView view = OpenSettings();
             Capture(view, "BtnPlayer1", KeyCode.Q, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.G, KeyCode.H, KeyCode.B);
             Assert.Equal("Q", PlayerSave.steamcontrl[0].Keysave[0]);
+            // The reset button captures her keys a second time.
+            TestGame.Click(view, "sys1/Btnreset2");
+            Engine.Run(61);
+            foreach (KeyCode key in new[] { KeyCode.F, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.G, KeyCode.H, KeyCode.B })
+            {
+                Press(key);
+            }
+            Assert.Equal("F", PlayerSave.steamcontrl[0].Keysave[0]);
+            Assert.Equal("F", KeyNames(view)[0]);
 
             TestGame.Click(view, "sys1/Btnreset3");
             Assert.Equal("menu188", Text(ChoiceBox, "ContentLabel"));
