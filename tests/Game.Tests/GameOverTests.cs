@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using UnityEngine;
 using static Game.Tests.TestFight;
@@ -143,9 +144,24 @@ namespace Game.Tests
         [Fact]
         public void AWonStoryFightGivesTheStageAwardsAndSavesTheNextStage()
         {
-            // Stage 9 of the story (index 8): street, one KO to win; the role is 10 short of a level.
-            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street");
-            ScenesMansger.CheckpointID = 8;
+            // Stage 8 of the story (index 7) won, Next goes back to the story view, which plays
+            // stage 9 (index 8): street, one KO to win.
+            TestGame.StartFight(2, "Yulia", "Yukina", FightType.HeroStory, PlayerType.AI, "Janpan");
+            ScenesMansger.CheckpointID = 7;
+            KnockOut(2);
+            TestGame.RunToFight();
+            KnockOut(2);
+            RunToResult();
+            TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
+            Assert.True(Engine.RunUntil(() => TestGame.Views != null && TestGame.Views.NowShowView is BWUIStory, 300));
+            BWUIStory story = (BWUIStory)TestGame.Views.NowShowView;
+            Assert.True(Engine.RunUntil(() => story.transform.Find("NextButton").gameObject.activeSelf, 400));
+            TestGame.Click(story, "NextButton");
+            Assert.True(Engine.RunUntil(() => story.transform.Find("StartButton").gameObject.activeSelf, 200));
+            TestGame.Click(story, "StartButton");
+            TestGame.RunToFight("street");
+
+            // The role is 10 short of a level.
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int level = role.Level;
@@ -219,7 +235,7 @@ namespace Game.Tests
         [Fact]
         public void AWonArcadeFightAdvancesTheStageAndNextFacesTheNextStagesFighter()
         {
-            StartArcade(3, "Claudia");
+            StartArcade(3, "Una");
             KnockOut(2);
             TestGame.RunToFight();
             KnockOut(2);
@@ -234,9 +250,11 @@ namespace Game.Tests
             Assert.True(Result("StoryButtonPanel/NextFightButton").activeSelf);
             Assert.False(Result("StoryEndPanel").activeSelf);
 
+            // The next stage's fighter is the player's own: she comes in her second outfit.
             TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
             Assert.Equal("gongdian", BWUILoadingView.sceneName);
             Assert.Equal("Una", Singleton<ServerData>.Instance.nativeData[2].RoleName);
+            Assert.Equal(7, PlayerSave.P2Save.clothSave[0]["top"]);
             Assert.Equal(PlayerType.AI, Singleton<ServerData>.Instance.nativeData[2].PlayerType);
             TestGame.RunToFight("gongdian");
             Assert.Equal(1, Singleton<RoundData>.Instance.round);
@@ -247,7 +265,7 @@ namespace Game.Tests
         [Fact]
         public void WinningTheLastArcadeStageClearsTheArcadeAndOpensTheClub()
         {
-            StartArcade(9, "Yukina");
+            StartArcade(9, "Claudia");
             KnockOut(2);
             TestGame.RunToFight();
             KnockOut(2);
@@ -256,16 +274,20 @@ namespace Game.Tests
             Assert.True(Result("StoryEndPanel").activeSelf);
             Assert.False(Result("StoryButtonPanel").activeSelf);
             Assert.Equal(1, PlayerSave.loadInt("ShowClub"));
-            Assert.Equal("Yukina", PlayerSave.loadSetting("DefaultDancer"));
-            Assert.Equal(1, PlayerSave.loadInt("ClearRoleYukina"));
+            Assert.Equal("Claudia", PlayerSave.loadSetting("DefaultDancer"));
+            Assert.Equal(1, PlayerSave.loadInt("ClearRoleClaudia"));
             Assert.True(Achieved("ArcadeCleared"));
             // A built-in fighter: the achievement for a created one stays locked.
             Assert.False(Achieved("NewContestants"));
 
-            // The end panel goes to the club; the arcade starts again from its first stage.
+            // The end panel goes to the club, where she leads and the one who led takes her place;
+            // the arcade starts again from its first stage.
             TestGame.Click(Result("StoryEndPanel/BackButton"));
             Assert.Equal("DanceStage", BWUILoadingView.sceneName);
             Assert.Equal(0, PlayerSave.loadInt("ArcadeStage", -1));
+            ShowcaseTests.ToStage();
+            string[] dancers = ShowcaseTests.Dancers().Cast<PlayerAvatar>().Select(dancer => dancer.name).ToArray();
+            Assert.Equal(new[] { "Claudia", "Yulia", "Sugar" }, dancers);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

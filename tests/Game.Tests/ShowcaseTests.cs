@@ -123,13 +123,13 @@ namespace Game.Tests
 
         // ---- J20 dance club ----
 
-        private static IList Dancers()
+        internal static IList Dancers()
         {
             Runner runner = GameObject.Find("Runner").GetComponent<Runner>();
             return (IList)typeof(Runner).GetField("players", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runner);
         }
 
-        private static void ToStage()
+        internal static void ToStage()
         {
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "DanceStage", 60));
             Engine.Run(3);
