@@ -523,6 +523,7 @@ public class GameOverController : MonoBehaviour
 	public void OnNextArcadeButton()
 	{
 		AudioControl.Instance.PlayUIAudio(1);
+		EventManager.ClearAllListener();
 		switch (ScenesMansger.FightType)
 		{
 		case FightType.HeroStory:
