@@ -48,7 +48,7 @@ public class UIButton : UIButtonColor
 // click on the one that is on leaves it on.
 public class UIToggle : MonoBehaviour
 {
-    private static readonly List<UIToggle> mList = new List<UIToggle>();
+    private static readonly List<UIToggle> groupMembers = new List<UIToggle>();
     private bool mIsActive;
     private bool mStarted;
 
@@ -70,7 +70,7 @@ public class UIToggle : MonoBehaviour
         mIsActive = state;
         if (state && group != 0)
         {
-            foreach (UIToggle other in mList.ToArray())
+            foreach (UIToggle other in groupMembers.ToArray())
             {
                 if (other != this && other.group == group)
                 {
@@ -92,12 +92,12 @@ public class UIToggle : MonoBehaviour
 
     private void OnEnable()
     {
-        mList.Add(this);
+        groupMembers.Add(this);
     }
 
     private void OnDisable()
     {
-        mList.Remove(this);
+        groupMembers.Remove(this);
     }
 
     protected virtual void OnClick()
@@ -295,7 +295,7 @@ public class UIKeyBinding : MonoBehaviour
 // The UI event camera: keeps the selected object and tells it OnSelect(true/false).
 public class UICamera : MonoBehaviour
 {
-    private static readonly List<UICamera> mList = new List<UICamera>();
+    private static readonly List<UICamera> enabledCameras = new List<UICamera>();
     private static GameObject mSelected;
 
     // The hit of the last pointer ray, set by a test.
@@ -305,7 +305,7 @@ public class UICamera : MonoBehaviour
     {
         get
         {
-            foreach (UICamera uiCamera in mList)
+            foreach (UICamera uiCamera in enabledCameras)
             {
                 Camera cam = uiCamera.GetComponent<Camera>();
                 if (cam != null)
@@ -341,11 +341,11 @@ public class UICamera : MonoBehaviour
 
     private void OnEnable()
     {
-        mList.Add(this);
+        enabledCameras.Add(this);
     }
 
     private void OnDisable()
     {
-        mList.Remove(this);
+        enabledCameras.Remove(this);
     }
 }
