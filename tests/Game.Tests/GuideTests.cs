@@ -229,10 +229,20 @@ namespace Game.Tests
         [Fact]
         public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
         {
-            // Free training as the training view starts it (the tutorial seen before): the picker
-            // lists the role's lessons.
-            StartFight(12, "Yulia", "Claudia", FightType.FreeTrain, PlayerType.AI, "train", AIType.TestMode);
-            ScenesMansger.IsFightGuide = true;
+            // The tutorial, left by its pause menu; then free training from the training view,
+            // Yukina (role 6, the first head) against the last: the picker lists her lessons.
+            StartTutorial();
+            Press(KeyCode.Escape);
+            Click(PauseMenu.transform, "GiveUpButton");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && BWUI.Instance != null, 600));
+            BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
+            Click(menu, "Down/trainingButton");
+            Click(menu, "Down/Train/FreeTrainButton");
+            for (int i = 0; i < 4; i++)
+            {
+                Press(KeyCode.U);
+            }
+            RunToFight("train");
             Count();
             GameObject picker = GameContainer.Instance.practicePanel;
             Transform lessons = picker.transform.Find("Grid");
@@ -260,7 +270,7 @@ namespace Game.Tests
             Assert.Equal(FightType.ComboTeaching, ScenesMansger.FightType);
             Assert.False(picker.activeSelf);
             PlayLesson(KeyCode.U, KeyCode.I);
-            Assert.Equal(1, PlayerSave.loadInt("role10TrainNum"));
+            Assert.Equal(1, PlayerSave.loadInt("role6TrainNum"));
             Click(GameOverContainer, "PracticeButtonPanel/NextButton");
             Assert.False(Shown(GameOverContainer, "PracticeButtonPanel"));
             Assert.Equal(2, ScenesMansger.ComboTeachingLevel);
@@ -268,7 +278,7 @@ namespace Game.Tests
             // Lesson 2 (punch, punch, kick) raises TrainNum, saved, and Next offers lesson 3.
             Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
             PlayLesson(KeyCode.U, KeyCode.U, KeyCode.I);
-            Assert.Equal(2, PlayerSave.loadInt("role10TrainNum"));
+            Assert.Equal(2, PlayerSave.loadInt("role6TrainNum"));
             Click(GameOverContainer, "PracticeButtonPanel/NextButton");
             Assert.Equal(3, ScenesMansger.ComboTeachingLevel);
             Assert.StartsWith("Lesson 3:", Singleton<ServerData>.Instance.practiceData[1][1].PracticeDic);
