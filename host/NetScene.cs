@@ -59,7 +59,7 @@ namespace Host
 
         /// <summary>
         /// The select view of online versus: the other select views' tree, the tips, and the lobby: list with refresh and create, the create panel, and the room with
-        /// two player rows.
+        /// two player rows; the buttons call the lobby's handlers.
         /// </summary>
         private static GameObject View()
         {
@@ -68,11 +68,6 @@ namespace Host
 
             GameObject lobby = Scenes.Child(root, "LobbyManager");
             GameObject list = Scenes.Child(lobby, "LobbyList");
-            foreach (string button in new[] { "LobbyList/ButtonReflesh", "LobbyList/ButtonCreate", "LobbyCreate/ButtonPublic",
-                "LobbyCreate/ButtonFriend", "LobbyCreate/ButtonCancel", "LobbyRoom/ButtonPlay", "LobbyRoom/ButtonInvite", "LobbyRoom/ButtonLeave" })
-            {
-                Scenes.Child(lobby, button).AddComponent<UIButton>();
-            }
             Scenes.Child(list, "Rooms").AddComponent<UIScrollView>();
             Scenes.Child(list, "Rooms/Grid").AddComponent<UIGrid>();
             RoomList rooms = list.AddComponent<RoomList>();
@@ -81,6 +76,14 @@ namespace Host
             rooms.item_prefab = Row();
 
             LobbyUIManager ui = lobby.AddComponent<LobbyUIManager>();
+            Scenes.Button(list, "ButtonReflesh", rooms.Refresh);
+            Scenes.Button(list, "ButtonCreate", ui.CreateRoom);
+            Scenes.Button(lobby, "LobbyCreate/ButtonPublic", ui.CreatePublic);
+            Scenes.Button(lobby, "LobbyCreate/ButtonFriend", ui.CreateFriend);
+            Scenes.Button(lobby, "LobbyCreate/ButtonCancel", ui.CancelCreate);
+            Scenes.Button(lobby, "LobbyRoom/ButtonPlay", ui.OnPlayGame);
+            Scenes.Button(lobby, "LobbyRoom/ButtonInvite", ui.OnInviteFriends);
+            Scenes.Button(lobby, "LobbyRoom/ButtonLeave", ui.LeaveLobby);
             ui.lobby_list = list;
             ui.lobby_Create = lobby.transform.Find("LobbyCreate").gameObject;
             ui.btn_Create = lobby.transform.Find("LobbyCreate/ButtonPublic").gameObject;
@@ -102,13 +105,14 @@ namespace Host
         }
 
         /// <summary>
-        /// One room of the list: the room's name, the host's picture and the map.
+        /// One room of the list: the room's name, the host's picture and the map; a click joins the room.
         /// </summary>
         private static SingleRoomButton Row()
         {
             GameObject root = Engine.NewPrefab("RoomItem");
-            root.AddComponent<UIButton>();
+            UIButton button = root.AddComponent<UIButton>();
             SingleRoomButton row = root.AddComponent<SingleRoomButton>();
+            EventDelegate.Add(button.onClick, row.Join);
             row.Name = Scenes.Child(root, "Name").AddComponent<UILabel>();
             row.Icon = Scenes.Child(root, "Icon").AddComponent<UITexture>();
             row.Map = Scenes.Child(root, "Map").AddComponent<UISprite>();

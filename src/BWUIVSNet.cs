@@ -155,8 +155,9 @@ public class BWUIVSNet : BWUISelectView
         {
             AvatarSystem.Instance.DeletEntity(player1);
         }
+        // The now-role is this player's own fighter: the host's is player 1, the guest's player 2.
         Singleton<ServerData>.Instance.playerData.PlayerRoles.SetNowRole(
-            PlayerSave.P1Save.fightType);
+            (SteamMultiplayer.Lobby.NetworkLobbyManager.instance.isHost ? PlayerSave.P1Save : PlayerSave.P2Save).fightType);
         player1 = AvatarSystem.Instance.ShowPlayer(PlayerSave.P1Save, AvatarType.Select);
 
         player1.target.position = Trans1.position;

@@ -434,6 +434,9 @@ public class FightSceneController : MonoBehaviour,IFighterManagerInit{
             NetworkControl.instance.ServerCmd(NetworkLobbyManager.instance.isHost ? cmdCode.player1State : cmdCode.player2State, 4);
             while (NetworkLobbyManager.instance.p1State < 4 || NetworkLobbyManager.instance.p2State < 4)
                 yield return 0;
+            // The next round waits for both sides' load states again.
+            NetworkLobbyManager.instance.p1State = 0;
+            NetworkLobbyManager.instance.p2State = 0;
             // Online objects are destroyed before the reload so they do not carry over into the
             // next round.
             foreach (Identity onlineObject in NetworkControl.instance.OnlineObjects)

@@ -1,6 +1,8 @@
 // Stand-in for NGUI (UI toolkit): event delegate lists (onClick, onChange, onFinished).
 using System.Collections.Generic;
 
+// Copied with the object that holds it (Instantiate points a copy's callback at the copied target).
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();

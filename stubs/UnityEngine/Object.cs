@@ -241,8 +241,13 @@ namespace UnityEngine
                 Object mapped;
                 return map.TryGetValue(obj, out mapped) ? mapped : obj;
             }
+            Delegate call = value as Delegate;
+            if (call != null)
+            {
+                return CopyListener(call);
+            }
             Type type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is Delegate)
+            if (type.IsPrimitive || type.IsEnum)
             {
                 return value;
             }
@@ -312,6 +317,25 @@ namespace UnityEngine
             return value;
         }
 
+        // A listener whose target is an object of the copied tree calls the copy, as Unity's copy of a
+        // listener set in the inspector does.
+        private Delegate CopyListener(Delegate call)
+        {
+            Delegate[] calls = call.GetInvocationList();
+            bool moved = false;
+            for (int i = 0; i < calls.Length; i++)
+            {
+                Object target = calls[i].Target as Object;
+                Object mapped;
+                if (!ReferenceEquals(target, null) && map.TryGetValue(target, out mapped))
+                {
+                    calls[i] = Delegate.CreateDelegate(call.GetType(), mapped, calls[i].Method);
+                    moved = true;
+                }
+            }
+            return moved ? Delegate.Combine(calls) : call;
+        }
+
         private static readonly MethodInfo CloneMethod =
             typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -327,7 +351,7 @@ namespace UnityEngine
                 || type.IsValueType && (IsSystem(type) || type.Assembly == typeof(Object).Assembly);
         }
 
-        // Fields that may hold Objects or collections, through base classes; the engine's own base types
+        // Fields that may hold Objects, listeners or collections, through base classes; the engine's own base types
         // (Object, Component, Behaviour, MonoBehaviour, Transform) are handled by the cloning itself.
         private static FieldInfo[] FieldsOf(Type type)
         {
@@ -346,7 +370,7 @@ namespace UnityEngine
                 }
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsLiteral && !IsPlain(f.FieldType) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (!f.IsLiteral && !IsPlain(f.FieldType))
                     {
                         list.Add(f);
                     }

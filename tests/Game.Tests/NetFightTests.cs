@@ -99,51 +99,60 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start to the main menu and its online versus view, a lobby of this peer and the rival
-        /// (made by this peer when asHost, else by the rival), the match as the host's play starts it
-        /// (the host's Yukina is player 1, the guest's Claudia player 2, on "street"), then the map,
-        /// with the rival answering the load states and spawning its network player; returns once
-        /// the opening banners are over.
+        /// A start to the main menu and its online versus view, where this peer picks its fighter
+        /// and "street" by keys and clicks into a lobby with the rival (made by this peer when
+        /// asHost, else by the rival), the match as the host's play starts it (the host's Yukina is
+        /// player 1, the guest's Sugar player 2), then the map with the rival loading as well;
+        /// returns once the opening banners are over.
         /// </summary>
         private static void StartNetFight(bool asHost)
         {
-            OpenNetView();
+            BWUIVSNet view = OpenNetView();
             host = asHost;
             got.Clear();
-            PlayerSave.P1Save = new PlayerSave(host ? "Yukina" : "Claudia");
-            ScenesMansger.LoadSceneName = "street";
             if (host)
             {
-                Lobby.CreateLobby(2, ELobbyType.k_ELobbyTypePublic, "Room");
+                PickFighterAndMap(view, 0);
+                Click(view, "LobbyManager/LobbyList/ButtonCreate");
+                Click(view, "LobbyManager/LobbyCreate/ButtonPublic");
                 Engine.Run(2);
                 AsRival(() => SteamMatchmaking.JoinLobby(Lobby.lobby));
                 Engine.Run(2);
                 RivalSends(new P2PPackage(PlayerSave.GetRoleString("Claudia"), P2PPackageType.Custom));
-                Lobby.PlayButtonDowm();
+                Click(view, "LobbyManager/LobbyRoom/ButtonPlay");
             }
             else
             {
-                CSteamID lobby = AsRival(() =>
-                {
-                    SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 2);
-                    SteamMatchmaking.RequestLobbyList();
-                    CSteamID made = SteamMatchmaking.GetLobbyByIndex(0);
-                    SteamMatchmaking.SetLobbyData(made, "map", "street");
-                    return made;
-                });
-                Lobby.JoinLobby(lobby);
+                PickFighterAndMap(view, 0, 1);
+                RivalMakesLobby("street");
+                Click(view, "LobbyManager/LobbyList/ButtonReflesh");
                 Engine.Run(2);
-                RivalSends(new P2PPackage(new object[] { "street", PlayerSave.GetRoleString("Yukina"), PlayerSave.GetRoleString("Claudia") }, P2PPackageType.LoadScene));
+                ClickFirstRoom(view);
+                RivalSends(new P2PPackage(new object[] { "street", PlayerSave.GetRoleString("Yukina"), PlayerSave.GetRoleString("Sugar") }, P2PPackageType.LoadScene));
             }
             Assert.Equal(host, Lobby.isHost);
+            RivalLoads();
+        }
+
+        /// <summary>
+        /// The map's loading on both sides, the rival answering in the game's order: its load
+        /// states 2 and 3 once this side's are in, its network player between them, and (as the
+        /// host) ready and the clock's start. This side spawns its network player only after the
+        /// rival's 2, and the host sends ready only after the rival's 3.
+        /// </summary>
+        private static void RivalLoads()
+        {
             Read();
             got.Clear();
-
             cmdCode rivalState = host ? cmdCode.player2State : cmdCode.player1State;
             Assert.True(Engine.RunUntil(() => OwnState == 2, 600));
+            Engine.Run(60);
+            Read();
+            Assert.DoesNotContain(got, p => p.type == P2PPackageType.Instantiate);
             RivalSendsCmd(rivalState, 2);
             RivalSends(Bound(new P2PPackage(new object[] { new Lib.M_Vector3(Vector3.zero), new Lib.M_Quaternion(Quaternion.identity) }, P2PPackageType.Instantiate), 1, RivalSpawn));
             Assert.True(Engine.RunUntil(() => OwnState == 3, 1500));
+            Assert.Empty(Cmds(cmdCode.ready));
             RivalSendsCmd(rivalState, 3);
             if (!host)
             {
@@ -297,24 +306,32 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        [Fact]
-        public void KnockOutWaitsForTheRivalThenReloadsTheRound()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void KnockOutWaitsForTheRivalThenRoundTwoWaitsForBothLoads(bool asHost)
         {
-            StartNetFight(true);
-            Hold(100, KeyCode.D);
-            P2.SetHp(10);
+            StartNetFight(asHost);
+            PlayerEntity rival = host ? P2 : P1;
+            Hold(100, host ? KeyCode.D : KeyCode.A);
+            rival.SetHp(10);
             Hold(1, KeyCode.U);
-            Assert.True(Engine.RunUntil(() => P2.hp == 0, 30));
-            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
-            Assert.Equal(1, Singleton<RoundData>.Instance.p1WinCount);
+            Assert.True(Engine.RunUntil(() => rival.hp == 0, 30));
+            Assert.True(Engine.RunUntil(() => OwnState == 4, 900));
+            Assert.Equal(1, host ? Singleton<RoundData>.Instance.p1WinCount : Singleton<RoundData>.Instance.p2WinCount);
             Engine.Run(300);
             Assert.Equal("street", Application.loadedLevelName);
             Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
 
             // The rival is done too: the network players go, and the round reloads.
-            RivalSendsCmd(cmdCode.player2State, 4);
+            RivalSendsCmd(host ? cmdCode.player2State : cmdCode.player1State, 4);
             Assert.Empty(NetworkControl.instance.OnlineObjects);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
+
+            // Round 2 begins once both sides have loaded again.
+            RivalLoads();
+            Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
+            Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 

@@ -26,6 +26,48 @@ namespace Game.Tests
             return view;
         }
 
+        /// <summary>
+        /// Player 1 steps right (D) over the given number of fighters from the first, takes that
+        /// fighter and confirms (keyboard U, as the pad's enter), then double-clicks the map tile at
+        /// index; returns the map's scene name.
+        /// </summary>
+        public static string PickFighterAndMap(BWUIVSNet view, int index, int fighter = 0)
+        {
+            for (int i = 0; i < fighter; i++)
+            {
+                TestGame.Press(KeyCode.D);
+            }
+            TestGame.Press(KeyCode.U);
+            TestGame.Press(KeyCode.U);
+            GameObject tile = view.transform.Find("MapList/Grid").GetChild(index).gameObject;
+            string map = tile.GetComponent<UIJoySelect>().info;
+            tile.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
+            Engine.Step();
+            return map;
+        }
+
+        public static CSteamID RivalMakesLobby(string map)
+        {
+            return AsRival(() =>
+            {
+                SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 2);
+                SteamMatchmaking.RequestLobbyList();
+                CSteamID lobby = SteamMatchmaking.GetLobbyByIndex(0);
+                SteamMatchmaking.SetLobbyData(lobby, "name", "Rival's Room");
+                SteamMatchmaking.SetLobbyData(lobby, "map", map);
+                return lobby;
+            });
+        }
+
+        /// <summary>
+        /// A click on the first room of the lobby list, and the frames the join takes.
+        /// </summary>
+        public static void ClickFirstRoom(BWUIVSNet view)
+        {
+            TestGame.Click(view.transform.Find("LobbyManager/LobbyList/Rooms/Grid").GetComponentInChildren<SingleRoomButton>().gameObject);
+            Engine.Run(2);
+        }
+
         public static void AddRival()
         {
             Rival = SteamStandIn.AddUser("Rival");

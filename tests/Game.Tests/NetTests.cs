@@ -15,34 +15,6 @@ namespace Game.Tests
     /// </summary>
     public class NetTests
     {
-        /// <summary>
-        /// Player 1 takes the first fighter and confirms (keyboard U, as the pad's enter), then
-        /// double-clicks the map tile at index; returns the map's scene name.
-        /// </summary>
-        private static string PickFighterAndMap(BWUIVSNet view, int index)
-        {
-            Press(KeyCode.U);
-            Press(KeyCode.U);
-            GameObject tile = view.transform.Find("MapList/Grid").GetChild(index).gameObject;
-            string map = tile.GetComponent<UIJoySelect>().info;
-            tile.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver);
-            Engine.Step();
-            return map;
-        }
-
-        private static CSteamID RivalMakesLobby(string map)
-        {
-            return AsRival(() =>
-            {
-                SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePublic, 2);
-                SteamMatchmaking.RequestLobbyList();
-                CSteamID lobby = SteamMatchmaking.GetLobbyByIndex(0);
-                SteamMatchmaking.SetLobbyData(lobby, "name", "Rival's Room");
-                SteamMatchmaking.SetLobbyData(lobby, "map", map);
-                return lobby;
-            });
-        }
-
         [Fact]
         public void HostMakesARoomTheRivalJoinsAndBothGetTheFightersAndMap()
         {
@@ -54,9 +26,8 @@ namespace Game.Tests
             Assert.Equal(map, ScenesMansger.LoadSceneName);
             Assert.True(Shown(view, "LobbyManager/LobbyList"));
 
-            LobbyUIManager lobbyUI = LobbyUIManager.instance;
-            lobbyUI.CreateRoom();
-            lobbyUI.CreatePublic();
+            Click(view, "LobbyManager/LobbyList/ButtonCreate");
+            Click(view, "LobbyManager/LobbyCreate/ButtonPublic");
             Engine.Run(2);
             CSteamID lobby = NetworkLobbyManager.instance.lobby;
             Assert.NotEqual(0UL, lobby.m_SteamID);
@@ -81,7 +52,7 @@ namespace Game.Tests
 
             // The rival's fighter arrives; play starts the match on both sides.
             RivalSends(new P2PPackage(PlayerSave.GetRoleString("Freya"), P2PPackageType.Custom));
-            lobbyUI.OnPlayGame();
+            Click(view, "LobbyManager/LobbyRoom/ButtonPlay");
             P2PPackage start = Assert.Single(RivalReads());
             Assert.Equal(P2PPackageType.LoadScene, start.type);
             Assert.Equal(new object[] { map, PlayerSave.GetRoleString(fighter), PlayerSave.GetRoleString("Freya") }, (object[])start.value);
@@ -116,7 +87,7 @@ namespace Game.Tests
             Assert.Equal(hostMap, row.Map.spriteName);
             Assert.False(Shown(view, "LobbyManager/LobbyList/NoRoom"));
 
-            row.Join();
+            Click(row.gameObject);
             Engine.Run(2);
             Assert.Equal(lobby, NetworkLobbyManager.instance.lobby);
             Assert.False(NetworkLobbyManager.instance.isHost);
@@ -127,7 +98,7 @@ namespace Game.Tests
 
             // Play is the host's: the guest's press sends nothing. The host's start arrives.
             RivalSends(new P2PPackage(PlayerSave.GetRoleString("Freya"), P2PPackageType.Custom));
-            LobbyUIManager.instance.OnPlayGame();
+            Click(view, "LobbyManager/LobbyRoom/ButtonPlay");
             Assert.Empty(RivalReads());
             RivalSends(new P2PPackage(new object[] { hostMap, PlayerSave.GetRoleString("Freya"), PlayerSave.GetRoleString(fighter) }, P2PPackageType.LoadScene));
             Assert.Equal("Freya", PlayerSave.P1Save.name);
@@ -145,12 +116,10 @@ namespace Game.Tests
             BWUIVSNet view = OpenNetView();
             CSteamID lobby = RivalMakesLobby(Data.MapData[1].SceneID);
             PickFighterAndMap(view, 0);
-            view.transform.Find("LobbyManager/LobbyList/Rooms/Grid").GetComponentInChildren<SingleRoomButton>().Join();
-            Engine.Run(2);
+            ClickFirstRoom(view);
             Assert.Equal(2, AsRival(() => SteamMatchmaking.GetNumLobbyMembers(lobby)));
 
-            LobbyUIManager.instance.LeaveLobby();
-            Engine.Step();
+            Click(view, "LobbyManager/LobbyRoom/ButtonLeave");
             Assert.Equal(0UL, NetworkLobbyManager.instance.lobby.m_SteamID);
             Assert.Empty(NetworkControl.PlayerList);
             Assert.False(Shown(view, "LobbyManager"));
@@ -163,8 +132,10 @@ namespace Game.Tests
             SteamStandIn.CurrentUser = third;
             SteamMatchmaking.JoinLobby(lobby);
             SteamStandIn.CurrentUser = NetworkControl.SelfID;
-            NetworkLobbyManager.instance.JoinLobby(lobby);
+            PickFighterAndMap(view, 0);
+            Click(view, "LobbyManager/LobbyList/ButtonReflesh");
             Engine.Run(2);
+            ClickFirstRoom(view);
             Assert.Equal(0UL, NetworkLobbyManager.instance.lobby.m_SteamID);
             Assert.Empty(Engine.Errors);
         }
