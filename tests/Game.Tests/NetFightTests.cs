@@ -257,7 +257,7 @@ namespace Game.Tests
             Assert.Empty(Cmds(cmdCode.timeDot));
             Assert.Equal("60", Clock);
 
-            PauseContainer.Instance.OnContinueGameButton();
+            Click(BackgroundContainer.Instance.fightMenuContainer.transform.Find("MaunContainer/ContinueButton").gameObject);
             Assert.Equal(new[] { 1 }, Cmds(cmdCode.resume));
             Engine.Run(62);
             Assert.Equal(new[] { 59 }, Cmds(cmdCode.timeDot));
@@ -277,9 +277,14 @@ namespace Game.Tests
             get { return GameObject.Find("TipsContainer/DynamicTopTip/Transform2/dynamicTopTip1/ContentLabel").GetComponent<UILabel>().text; }
         }
 
+        /// <summary>
+        /// Waits for the result screen, then clicks its again button.
+        /// </summary>
         private static void Again()
         {
-            GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>().OnAgainFightButton();
+            GameObject panel = GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find("PVPFightButtonPanel").gameObject;
+            Assert.True(Engine.RunUntil(() => panel.activeInHierarchy, 900));
+            Click(panel.transform.Find("AgainFightButton").gameObject);
         }
 
         [Theory]
@@ -288,6 +293,10 @@ namespace Game.Tests
         public void RivalWhoLeavesMidFightLeavesTheWinAndNoRematch(bool asHost)
         {
             StartNetFight(asHost);
+            PlayerRole own = Role(host ? PlayerSave.P1Save : PlayerSave.P2Save);
+            PlayerRole other = Role(host ? PlayerSave.P2Save : PlayerSave.P1Save);
+            int ownExp = own.Exp;
+            int otherExp = other.Exp;
             AsRival(() => { SteamMatchmaking.LeaveLobby(Lobby.lobby); return 0; });
             Engine.Step();
             Assert.True(ScenesMansger.IsGameOver);
@@ -298,12 +307,20 @@ namespace Game.Tests
             Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
             Assert.Equal(Localization.Get("msg266"), GameObject.Find("TipsContainer/MessageBox/ContentLabel").GetComponent<UILabel>().text);
 
-            // Again: the rival is gone, so the press only says so.
+            // Again on the result screen: the rival is gone, so the press only says so. The win's
+            // experience went to this player's own fighter.
             Again();
+            Assert.Equal(ownExp + 10, own.Exp);
+            Assert.Equal(otherExp, other.Exp);
             Assert.Equal(Localization.Get("menu199"), TopTip);
             Engine.Run(5);
             Assert.Equal("street", Application.loadedLevelName);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        private static PlayerRole Role(PlayerSave fighter)
+        {
+            return Data.playerData.PlayerRoles.GetPlayerRoles()[Data.GetCharacterId(fighter.fightType)];
         }
 
         [Theory]
@@ -357,7 +374,6 @@ namespace Game.Tests
             {
                 RivalSendsCmd(cmdCode.player2State, 1);
                 Again();
-                Engine.Step();
                 Assert.Equal("Loading", Application.loadedLevelName);
             }
             else

@@ -27,6 +27,10 @@ namespace Game.Tests
             Assert.True(Shown(view, "LobbyManager/LobbyList"));
 
             Click(view, "LobbyManager/LobbyList/ButtonCreate");
+            Click(view, "LobbyManager/LobbyCreate/ButtonCancel");
+            Assert.True(Shown(view, "LobbyManager/LobbyList"));
+            Click(view, "LobbyManager/LobbyList/ButtonCreate");
+            Assert.False(Shown(view, "LobbyManager/LobbyList"));
             Click(view, "LobbyManager/LobbyCreate/ButtonPublic");
             Engine.Run(2);
             CSteamID lobby = NetworkLobbyManager.instance.lobby;
