@@ -32,7 +32,8 @@ namespace Host
         {
             GameObject root = Engine.NewPrefab("BWUISystemView");
             Scenes.Child(root, "Container/BackButton").AddComponent<UIButton>();
-            Scenes.Child(root, "Container/BackButton").AddComponent<UIKeyBinding>();
+            // Escape presses it.
+            Scenes.Child(root, "Container/BackButton").AddComponent<UIKeyBinding>().keyCode = KeyCode.Escape;
             for (int i = 1; i <= 5; i++)
             {
                 Scenes.Child(root, "Left/sys" + i + "Button").AddComponent<UIButton>();

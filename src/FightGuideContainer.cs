@@ -498,6 +498,7 @@ public class FightGuideContainer : MonoBehaviour
         Time.timeScale = 1f;
         EventManager.ClearAllListener();
         ScenesMansger.FightType = FightType.None;
+        ScenesMansger.GuideMode = GuideMode.None;
         BWUILoadingView.LoadingLevel("Main");
         SteamControllerTest.Ins.setJoymode(CrlSets.menu);
     }

@@ -229,9 +229,11 @@ namespace Game.Tests
         [Fact]
         public void ComboLessonsAreListedPractisedAndFollowedByTheNext()
         {
-            // The tutorial, left by its pause menu; then free training from the training view,
-            // Yukina (role 6, the first head) against the last: the picker lists her lessons.
+            // The tutorial's first mode, given up by its pause menu; then free training from the
+            // training view, Yukina (role 6, the first head) against the last: the picker lists her
+            // lessons.
             StartTutorial();
+            Click(Guide.menuPanel.transform, "MobileButton");
             Press(KeyCode.Escape);
             Click(PauseMenu.transform, "GiveUpButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && BWUI.Instance != null, 600));

@@ -134,7 +134,8 @@ namespace Game.Tests
             Assert.Equal(new List<string> { "LeftArrow", "RightArrow", "UpArrow", "DownArrow", "Keypad4", "Keypad5", "Z", "X" }, PlayerSave.steamcontrl[0].Keysave);
             Assert.Equal("Keypad0", PlayerSave.steamcontrl[1].Keysave[7]);
 
-            TestGame.Click(view, "Container/BackButton");
+            // Escape leaves, as the back button does.
+            Press(KeyCode.Escape);
             Assert.Same(menu, Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
 
