@@ -357,6 +357,7 @@ public class FightGuideContainer : MonoBehaviour
     public void OnBeginGuideButton()
     {
         AudioControl.Instance.PlayUIAudio(1);
+        BackgroundContainer.Instance.isPause = false;
         //正式战斗时，恢复战斗设置，教学时为略微修改的战斗设置
         if (ScenesMansger.FightType == FightType.Guide)
         {

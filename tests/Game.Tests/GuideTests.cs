@@ -191,12 +191,18 @@ namespace Game.Tests
             Assert.Equal(0f, Strip.GetChild(0).Find("CommandOver").GetComponent<UISprite>().fillAmount, 3);
             Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
 
-            // Escape pauses on the tutorial's own menu; continuing goes on with the same step.
+            // Escape pauses on the tutorial's own menu; again starts the mode over and Escape pauses
+            // once more; continuing goes on with the same step.
+            Press(KeyCode.Escape);
+            Assert.True(PauseMenu.activeSelf);
+            Click(PauseMenu.transform, "AgainButton");
+            Assert.False(PauseMenu.activeSelf);
             Press(KeyCode.Escape);
             Assert.True(PauseMenu.activeSelf);
             Click(PauseMenu.transform, "ContinueButton");
             Assert.False(PauseMenu.activeSelf);
             Assert.True(GameContainer.Instance.fightGuideContainer.activeSelf);
+            PunchKickThrow(5);
             Chain(KeyCode.U, KeyCode.I);
             Assert.True(Engine.RunUntil(() => Guide.teachingOverPanel.activeSelf, 60));
             Assert.Equal(2, errors);
