@@ -323,17 +323,35 @@ namespace Game.Tests
             return Data.playerData.PlayerRoles.GetPlayerRoles()[Data.GetCharacterId(fighter.fightType)];
         }
 
+        /// <summary>
+        /// This side's fighter, by player 1's keys, walks up to the rival's and throws it (J) each
+        /// time it stands, until the rival's fighter is knocked out.
+        /// </summary>
+        private static void KnockOutRival()
+        {
+            PlayerEntity own = host ? P1 : P2;
+            PlayerEntity rival = host ? P2 : P1;
+            KeyCode forward = host ? KeyCode.D : KeyCode.A;
+            for (int i = 0; i < 150 && rival.hp > 0; i++)
+            {
+                Input.SetKey(forward, true);
+                Engine.RunUntil(() => P2.transform.position.x - P1.transform.position.x < 1.5f, 120);
+                Input.SetKey(forward, false);
+                Press(KeyCode.J);
+                Engine.RunUntil(() => State(own) == StateType.Idle, 200);
+            }
+            Assert.Equal(0, rival.hp);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void KnockOutWaitsForTheRivalThenRoundTwoWaitsForBothLoads(bool asHost)
+        public void KnockOutsWaitForTheRivalRoundTwoForBothLoadsAndARematchForBothSides(bool asHost)
         {
             StartNetFight(asHost);
-            PlayerEntity rival = host ? P2 : P1;
-            Hold(100, host ? KeyCode.D : KeyCode.A);
-            rival.SetHp(10);
-            Hold(1, KeyCode.U);
-            Assert.True(Engine.RunUntil(() => rival.hp == 0, 30));
+            cmdCode own = host ? cmdCode.player1State : cmdCode.player2State;
+            cmdCode rivals = host ? cmdCode.player2State : cmdCode.player1State;
+            KnockOutRival();
             Assert.True(Engine.RunUntil(() => OwnState == 4, 900));
             Assert.Equal(1, host ? Singleton<RoundData>.Instance.p1WinCount : Singleton<RoundData>.Instance.p2WinCount);
             Engine.Run(300);
@@ -341,38 +359,28 @@ namespace Game.Tests
             Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
 
             // The rival is done too: the network players go, and the round reloads.
-            RivalSendsCmd(host ? cmdCode.player2State : cmdCode.player1State, 4);
+            RivalSendsCmd(rivals, 4);
             Assert.Empty(NetworkControl.instance.OnlineObjects);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 600));
 
-            // Round 2 begins once both sides have loaded again.
+            // Round 2 begins once both sides have loaded again; its knock-out wins the match once
+            // the rival is done.
             RivalLoads();
             Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
             Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
-            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void LastRoundWinsTheMatchAndARematchStartsWhenBothAreReady(bool rivalFirst)
-        {
-            StartNetFight(true);
-            Singleton<RoundData>.Instance.p1WinCount = Singleton<ServerData>.Instance.curFightMode.getWinAim(Tags.Player1) - 1;
-            Hold(100, KeyCode.D);
-            P2.SetHp(10);
-            Hold(1, KeyCode.U);
-            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(4), 900));
-            RivalSendsCmd(cmdCode.player2State, 4);
-            Assert.True(Engine.RunUntil(() => Cmds(cmdCode.player1State).Contains(5), 600));
+            KnockOutRival();
+            Assert.True(Engine.RunUntil(() => OwnState == 4, 900));
+            RivalSendsCmd(rivals, 4);
+            Assert.True(Engine.RunUntil(() => Cmds(own).Contains(5), 600));
             Assert.True(ScenesMansger.IsGameOver);
             Assert.True(ScenesMansger.IsNetWin);
-            Assert.Equal(StateType.WinBig, State(P1));
+            Assert.Equal(StateType.WinBig, State(host ? P1 : P2));
 
-            // Again: this side's state 1 goes out; the map reloads once the rival's 1 is in too.
-            if (rivalFirst)
+            // Again: this side's state 1 goes out; the map reloads once the rival's 1 is in too
+            // (the host's rival is ready first, the guest's later).
+            if (host)
             {
-                RivalSendsCmd(cmdCode.player2State, 1);
+                RivalSendsCmd(rivals, 1);
                 Again();
                 Assert.Equal("Loading", Application.loadedLevelName);
             }
@@ -382,9 +390,9 @@ namespace Game.Tests
                 Assert.Equal(Localization.Get("menu198"), TopTip);
                 Engine.Run(60);
                 Assert.Equal("street", Application.loadedLevelName);
-                RivalSendsCmd(cmdCode.player2State, 1);
+                RivalSendsCmd(rivals, 1);
             }
-            Assert.Equal(1, Cmds(cmdCode.player1State)[Cmds(cmdCode.player1State).Count - 1]);
+            Assert.Equal(1, Cmds(own)[Cmds(own).Count - 1]);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
