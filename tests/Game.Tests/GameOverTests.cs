@@ -28,14 +28,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The loser takes a last blow from the winner and is knocked out.
+        /// The winner beats the loser by its keys until the loser is knocked out: it walks up
+        /// (player 1 D, player 2 its left arrow) and throws (J, or player 2's keypad 3) whenever it
+        /// stands, the loser down or not.
         /// </summary>
-        private static void KnockOut(int loser)
+        internal static void KnockOut(int loser)
         {
             PlayerEntity target = loser == 1 ? P1 : P2;
             PlayerEntity winner = loser == 1 ? P2 : P1;
-            target.SetHp(1);
-            target.GetComponent<ActionManager>().ChangeToBeHit(winner.playerName, 1, new HitResult { bodyBeHitType = BodyBeHitType.UpBody });
+            KeyCode forward = loser == 1 ? KeyCode.LeftArrow : KeyCode.D;
+            KeyCode thrown = loser == 1 ? KeyCode.Keypad3 : KeyCode.J;
+            for (int i = 0; i < 150 && target.hp > 0; i++)
+            {
+                Input.SetKey(forward, true);
+                Engine.RunUntil(() => P2.transform.position.x - P1.transform.position.x < 1.5f, 120);
+                Input.SetKey(forward, false);
+                TestGame.Press(thrown);
+                Engine.RunUntil(() => State(winner) == StateType.Idle, 200);
+            }
             Assert.Equal(0, target.hp);
         }
 
@@ -71,10 +81,10 @@ namespace Game.Tests
             Assert.Equal("PLAYER2", Text("backSprite2/Player2"));
             Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
             Assert.True(Result("PVPFightButtonPanel").activeSelf);
-            // Versus rewards (gold 5 and the 3 stars of an even match, 5 role experience) are
+            // Versus rewards (gold 5 and the 5 stars of a one-sided match, 5 role experience) are
             // saved, though versus hides the progress labels.
-            Assert.Equal(gold + 8, data.playerData.PlayerGold);
-            Assert.Equal(gold + 8, PlayerSave.loadInt("PlayerGold"));
+            Assert.Equal(gold + 10, data.playerData.PlayerGold);
+            Assert.Equal(gold + 10, PlayerSave.loadInt("PlayerGold"));
             Assert.Equal(exp + 5, PlayerSave.loadInt("role" + role.Roleid + "Exp"));
             Assert.False(Result("backSprite/GlodLabel").activeSelf);
             Assert.Equal("Claudia@", ScenesMansger.Defeats[ScenesMansger.Defeats.Count - 1]);
@@ -91,8 +101,8 @@ namespace Game.Tests
         [Fact]
         public void TheStarGradeComesFromTheMatchsStunPoints()
         {
-            // An arcade stage (stars shown) won by KO after player 2's stun bar ran out five times
-            // more than player 1's: five stars, and gold 5 plus the stars.
+            // An arcade stage (stars shown) won by KO, player 2's stun bar running out under the
+            // throws five times more than player 1's: five stars, and gold 5 plus the stars.
             TestGame.StartFight(7, "Claudia", "Yulia", FightType.ArcadeFight, PlayerType.AI, "warehouse");
             ScenesMansger.ArcMaps.AddRange(ArcadeOrder);
             ScenesMansger.ArcCheckpointID = 0;
@@ -100,8 +110,8 @@ namespace Game.Tests
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int gold = data.playerData.PlayerGold;
             int stars = role.starNum;
-            Singleton<RoundData>.Instance.p2point = 5;
             KnockOut(2);
+            Assert.True(Singleton<RoundData>.Instance.p2point > Singleton<RoundData>.Instance.p1point + 4);
             RunToResult();
             Assert.Equal(gold + 10, PlayerSave.loadInt("PlayerGold"));
             Transform grading = Result("backSprite/Grading").transform;
@@ -196,12 +206,15 @@ namespace Game.Tests
         [Fact]
         public void ALostStoryFightOffersAgainAndKeepsTheStage()
         {
-            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street");
+            // The CPU, acting as in the story, beats player 1, who stands idle: by KO, or on life
+            // when the time attack's clock runs out first.
+            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street", AIType.FightAI);
             ScenesMansger.CheckpointID = 8;
             PlayerSave.saveSetting("StoryStage", 8);
             int gold = Singleton<ServerData>.Instance.playerData.PlayerGold;
-            KnockOut(1);
+            Assert.True(Engine.RunUntil(() => ScenesMansger.IsGameOver, 3600));
             RunToResult();
+            Assert.Equal("Player1", ScenesMansger.DeadPlayerTag);
             Assert.Equal(8, ScenesMansger.CheckpointID);
             Assert.Equal(8, PlayerSave.loadInt("StoryStage"));
             Assert.Equal(gold + 1, PlayerSave.loadInt("PlayerGold"));
