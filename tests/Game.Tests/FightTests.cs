@@ -47,12 +47,9 @@ namespace Game.Tests
             Assert.True(P1.energy > 0 && P2.energy > 0);
             Assert.True(P2.anger > 0);
 
-            // A last blow: player 2 is knocked out, player 1 wins the round and the map reloads
-            // for round 2.
-            Engine.Run(60);
-            P2.SetHp(10);
-            Attack(KeyCode.U, StateType.IdlePunch);
-            Assert.True(Engine.RunUntil(() => P2.hp == 0, 30));
+            // Player 1 keeps at it until player 2 is knocked out: player 1 wins the round and the
+            // map reloads for round 2.
+            GameOverTests.KnockOut(2);
             Assert.True(Actions(P2).GetIsDead());
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);

@@ -114,9 +114,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => grid.childCount == 1, 30));
             Assert.Equal(new[] { "Punch-Icon" }, Icons(grid.GetChild(0)));
 
-            // Restart: the map reloads for the same round, full life and clock, the list shown
-            // from the saved setting.
-            P2.SetHp(100);
+            // Restart after a hit: the map reloads for the same round, full life and clock, the
+            // list shown from the saved setting.
+            TestGame.Hold(150, KeyCode.D);
+            TestGame.Press(KeyCode.U);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
             int round = Singleton<RoundData>.Instance.round;
             PauseButton();
             MenuButton("BeginButton");
