@@ -25,15 +25,24 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Player 1 walks up to player 2 and knocks it out with a punch: the round's records are saved.
+        /// Player 1 walks up to player 2 and punches it, each time both stand close, until it is
+        /// knocked out: the round's records are saved. Returns the punches.
         /// </summary>
-        private static void WalkUpAndKnockOut()
+        private static int WalkUpAndKnockOut()
         {
-            Hold(100, KeyCode.D);
-            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 30));
-            P2.SetHp(10);
-            Hold(1, KeyCode.U);
-            Assert.True(Engine.RunUntil(() => P2.hp == 0, 60));
+            int punches = 0;
+            for (; punches < 100 && P2.hp > 0; punches++)
+            {
+                Input.SetKey(KeyCode.D, true);
+                Engine.RunUntil(() => P2.transform.position.x - P1.transform.position.x < 1.5f, 150);
+                Input.SetKey(KeyCode.D, false);
+                Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle && State(P2) == StateType.Idle, 200));
+                int hp = P2.hp;
+                Hold(1, KeyCode.U);
+                Assert.True(Engine.RunUntil(() => P2.hp < hp, 30));
+            }
+            Assert.Equal(0, P2.hp);
+            return punches;
         }
 
         /// <summary>
@@ -60,10 +69,11 @@ namespace Game.Tests
         [Fact]
         public void CpuFightsFromTheChoicesPlayerOneRecorded()
         {
-            // Yukina walks up from afar and punches: both choices are saved for BuHuaGu.
+            // Yukina walks up from afar and punches player 2 out: both choices are saved for
+            // BuHuaGu, the punch as often as she punched.
             StartFightWithoutRecords();
-            WalkUpAndKnockOut();
-            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.P, 1, 1), SavedAI("BuHuaGu"));
+            int punches = WalkUpAndKnockOut();
+            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
 
             // A CPU Yukina does the same with nobody at the keys: it walks in and punches.
             FightCpu("Claudia", "Yukina");
@@ -92,13 +102,13 @@ namespace Game.Tests
                 Assert.True(Engine.RunUntil(() => State(P1) == StateType.IdleKick, 10));
                 Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 120));
             }
-            WalkUpAndKnockOut();
-            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 1), SavedAI("BuHuaGu"));
+            int punches = WalkUpAndKnockOut();
+            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
 
             // Round 2 starts from the saved records and adds its own onto them.
             RunToFight("street");
-            WalkUpAndKnockOut();
-            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, 2), SavedAI("BuHuaGu"));
+            punches += WalkUpAndKnockOut();
+            Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
