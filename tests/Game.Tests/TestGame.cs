@@ -49,6 +49,7 @@ namespace Game.Tests
             ScenesMansger.IsNetWin = false;
             ScenesMansger.LoadSceneName = string.Empty;
             AIManager.AiType = AIType.None;
+            PlayerSave.difficult = 1;
             PlayerSave.P1Save = null;
             PlayerSave.P2Save = null;
         }
