@@ -313,6 +313,42 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The cartoon edition (the start's style setting): the creator reads its tables, the cartoon
+        /// head's brows take part in expressions, and on a new install the new character's outfit is
+        /// added to a cartoon preset's two, which then loads in full.
+        /// </summary>
+        [Fact]
+        public void CartoonEditionCreatorUsesItsTablesHeadAndPresets()
+        {
+            TestGame.Fresh();
+            TestGame.ClearSaves();
+            Host.Setup.Style("cartoon");
+            TestGame.Login(("isFirst", 1));
+            TestGame.Click(Views.NowShowView, "Down/pinchButton");
+            BWUIPinchView pinch = Assert.IsType<BWUIPinchView>(Views.NowShowView);
+            TestGame.Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname1"));
+            Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname3").value = 1f;
+            Assert.Equal(1.3f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Eye_L").localScale.x, 3);
+            // Surprise, the fifth expression down, raises the brows.
+            for (int i = 0; i < 5; i++)
+            {
+                TestGame.Click(pinch, "Left/Option/op2/BtnPdown");
+            }
+            Engine.Run(20);
+            Assert.Equal(100f, Avatar().Find("head2d(Clone)/Eyebrow").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0), 3);
+
+            TestGame.Click(pinch, "Right/BtnLoad");
+            TestGame.Click(Item(pinch.transform.Find("Right/ColorList/Grid"), "Claudia"));
+            TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(pinch, "Right/save/BtnSave4");
+            Assert.Equal(3, new PlayerSave("Claudia").clothSave.Count);
+            TestGame.Click(pinch, "Right/BtnLoad");
+            TestGame.Click(pinch, "Right/load/BtnLoad3");
+            Assert.NotNull(Avatar().Find("shirtMesh"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>
         /// Photo, naming panel, save; the preset is listed with its card, loads back onto a new
         /// character, gets outfits added and removed, and is deleted.
         /// </summary>

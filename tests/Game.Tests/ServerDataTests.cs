@@ -50,6 +50,7 @@ namespace Game.Tests
             Assert.Null(data.getRoleAttr(99, 1));
 
             // Pinch, UI groups, clothes (GotCloth unlocks) and colours.
+            Assert.Equal("Breast_L", data.RolePinchData[2].boneName);
             Assert.Equal(1200, data.RolePinchData[2].sxMax);
             Assert.Equal("Eye_L", data.FacePinchData[3].boneName);
             Assert.Equal(2, data.RoleUIData[1].Count);
@@ -59,29 +60,6 @@ namespace Game.Tests
             Assert.Equal("D8A880FF", data.ColorItemData[1].strColor);
             Assert.Empty(Engine.Errors);
             PlayerSave.saveSetting("GotCloth", "1");
-        }
-
-        [Fact]
-        public void TheCartoonStyleReadsTheCartoonTablesWithTheBrowChannels()
-        {
-            TestGame.Fresh();
-            Host.Setup.Style("cartoon");
-            new GameObject("FileReader").AddComponent<FileReader>();
-            ServerData data = Singleton<ServerData>.Instance;
-            data.DataInit();
-
-            Assert.Equal(1300, data.FacePinchData[3].sxMax);
-            Assert.Equal("Breast_L", data.RolePinchData[2].boneName);
-            Assert.Equal(new[] { "1", "2" }, data.RoleUIDatall[0].itemID);
-            Assert.Equal("F0C8A8FF", data.ColorItemData[1].strColor);
-            Assert.Equal(new[] { "0", "100" }, data.FaceData[9].channel2);
-
-            // Back in the realistic style the brow channels are gone again.
-            Host.Setup.Style(null);
-            data.DataInit();
-            Assert.Null(data.FaceData[9].channel2);
-            Assert.Equal("D8A880FF", data.ColorItemData[1].strColor);
-            Assert.Empty(Engine.Errors);
         }
 
         [Fact]

@@ -129,23 +129,21 @@ namespace Game.Tests
             Assert.Contains("ks0-7;X", saved);
             Assert.Contains("ks1-0;LeftArrow", saved);
 
-            // The next read (a fight, the select views) gets the new keys for player 1 only.
-            PlayerSave.ReadPlayerJoy();
-            Assert.Equal(new List<string> { "LeftArrow", "RightArrow", "UpArrow", "DownArrow", "Keypad4", "Keypad5", "Z", "X" }, PlayerSave.steamcontrl[0].Keysave);
-            Assert.Equal("Keypad0", PlayerSave.steamcontrl[1].Keysave[7]);
-
             // Escape leaves, as the back button does.
             Press(KeyCode.Escape);
             Assert.Same(menu, Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
 
-            // In the versus view, after a pad is plugged in (the bindings are read again), player
-            // 1's new keys move her cursor one head right and take it.
+            // In the versus view, after a pad is plugged in (the bindings are read again: player 1's
+            // new keys, player 2's defaults), player 1's keys move her cursor one head right and take
+            // it.
             TestGame.Click(menu, "Down/vsButton");
             TestGame.Click(menu, "Down/VS/LocalvsButton");
             BWUIVSView versus = Assert.IsType<BWUIVSView>(Views.NowShowView);
             SteamStandIn.ConnectController();
             Engine.Run(61);
+            Assert.Equal(new List<string> { "LeftArrow", "RightArrow", "UpArrow", "DownArrow", "Keypad4", "Keypad5", "Z", "X" }, PlayerSave.steamcontrl[0].Keysave);
+            Assert.Equal("Keypad0", PlayerSave.steamcontrl[1].Keysave[7]);
             TestGame.Press(KeyCode.RightArrow);
             TestGame.Press(KeyCode.Keypad4);
             Assert.Equal(versus.transform.Find("Left/ARCRoleList/Grid").GetChild(1).GetComponent<UIJoySelect>().info, PlayerSave.P1Save?.name);
@@ -271,6 +269,7 @@ namespace Game.Tests
             // Windowed, not confirmed within 10 s: back to full screen, the box closed.
             TestGame.Click(view, "sys2/TheSystem/st02");
             Assert.False(Screen.fullScreen);
+            Assert.False(Part<UIToggle>(view, "sys2/TheSystem/st01").value);
             Assert.Equal("msg495", Text(ChoiceBox, "ContentLabel"));
             Engine.Run(610);
             Assert.True(Screen.fullScreen);
@@ -335,6 +334,7 @@ namespace Game.Tests
             Part<UIPopupList>(view, "sys3/ShowGirlSelect").value = "Claudia";
             Assert.Equal("Claudia", PlayerSave.loadSetting("Showgirl"));
             TestGame.Click(view, "sys3/TheSystem/st01");
+            Assert.False(Part<UIToggle>(view, "sys3/TheSystem/st02").value);
             Assert.Equal(0, AvatarSystem.exposeLevel);
             Assert.Equal(0, PlayerSave.loadInt("TatterSetting"));
 
@@ -383,9 +383,16 @@ namespace Game.Tests
             Engine.Run(61);
             Assert.Equal(1, Notices());
 
-            // A local fight's reader starts from no pad: with one of the two pulled it announces the
-            // other, and pulling that one too pauses until OK.
-            TestGame.LoadFight(0, "Yukina", "Claudia", FightType.LocalVS, PlayerType.Local, "street");
+            // A local fight (both pick and player 2 draws the map, by keys): its reader starts from
+            // no pad, so with one of the two pulled it announces the other, and pulling that one too
+            // pauses until OK.
+            TestGame.Click(Views.NowShowView, "Down/vsButton");
+            TestGame.Click(Views.NowShowView, "Down/VS/LocalvsButton");
+            foreach (KeyCode key in new[] { KeyCode.U, KeyCode.Keypad1, KeyCode.U, KeyCode.Keypad1, KeyCode.Keypad1 })
+            {
+                TestGame.Press(key);
+            }
+            TestGame.RunToFight();
             SteamStandIn.DisconnectController(first);
             Engine.Run(61);
             Assert.Equal(1, Notices());
