@@ -69,8 +69,8 @@ namespace Game.Tests
             Close();
             Attack(KeyCode.U, StateType.IdlePunch);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
-            Fight.timeInt = 2;
-            Assert.True(Engine.RunUntil(() => BackgroundContainer.Instance.isTimeOver, 200));
+            // The 60 s clock runs out.
+            Assert.True(Engine.RunUntil(() => BackgroundContainer.Instance.isTimeOver, 4000));
             Assert.Equal("00", Clock);
             Assert.True(Engine.RunUntil(() => GameContainer.Instance.transform.Find("TimeOverLabel").gameObject.activeSelf, 60));
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
@@ -149,17 +149,18 @@ namespace Game.Tests
         {
             TestGame.StartFight();
             Close();
-            // Punch, punch, kick, each cutting into the last as it lands, hit while player 2 still
-            // reels: the combo counts 1, 2, 3, and the kick is scaled to 0.8 by the count it makes.
+            // Punch, kick, punch (her move list's chain), each cutting into the last as it lands,
+            // hit while player 2 still reels: the combo counts 1, 2, 3, and the last punch is
+            // scaled to 0.8 by the count it makes.
             int atk = Singleton<ServerData>.Instance.nativeData[1].Attribute.RoleATK;
             Chain(KeyCode.U);
             Assert.Equal(1, P1.combo);
-            Chain(KeyCode.U);
+            Chain(KeyCode.I);
             Assert.Equal(2, P1.combo);
             int before = P2.hp;
-            Chain(KeyCode.I);
+            Chain(KeyCode.U);
             Assert.Equal(3, P1.combo);
-            Assert.Equal((int)(atk * 30 / 50 * 0.8f), before - P2.hp);
+            Assert.Equal((int)(atk * 20 / 50 * 0.8f), before - P2.hp);
             Assert.Equal("3", GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/P1Combo/ComboLabel").GetComponent<UILabel>().text);
             Assert.Equal(3, AchievementManager.Ins.maxCombo);
 
