@@ -59,10 +59,41 @@ namespace Game.Tests
             Engine.Step();
         }
 
+        /// <summary>
+        /// The player's cursor walks the roster by keys (player 1 D, player 2 the left arrow) to the
+        /// named fighter, who is taken and confirmed (U, or player 2's keypad 1, twice).
+        /// </summary>
+        private static void Pick(int player, string name)
+        {
+            KeyCode step = player == 1 ? KeyCode.D : KeyCode.LeftArrow;
+            KeyCode enter = player == 1 ? KeyCode.U : KeyCode.Keypad1;
+            for (int i = 0; i < 12 && (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save)?.name != name; i++)
+            {
+                TestGame.Press(step);
+            }
+            Assert.Equal(name, (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save).name);
+            TestGame.Press(enter);
+            TestGame.Press(enter);
+        }
+
+        /// <summary>
+        /// In the open versus view Yukina (player 1) and Claudia (player 2) are picked by keys, then
+        /// player 2 steps from "random" to the fifth map, future, and takes it.
+        /// </summary>
+        private static void VersusFight()
+        {
+            Pick(1, "Yukina");
+            Pick(2, "Claudia");
+            TestGame.Press(KeyCode.LeftArrow);
+            TestGame.Press(KeyCode.Keypad1);
+            TestGame.RunToFight("future");
+        }
+
         [Fact]
         public void LocalVersusWinnerIsShownAndRewardsAreSaved()
         {
-            TestGame.StartFight();
+            TestGame.OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
+            VersusFight();
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int gold = data.playerData.PlayerGold;
@@ -95,35 +126,20 @@ namespace Game.Tests
             Assert.Equal("Main", BWUILoadingView.sceneName);
             Assert.Equal(NowInterface.LocalVS, ScenesMansger.NowInterface);
             Assert.False(ScenesMansger.IsGameOver);
-            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
-        }
 
-        [Fact]
-        public void TheStarGradeComesFromTheMatchsStunPoints()
-        {
-            // An arcade stage (stars shown) won by KO, player 2's stun bar running out under the
-            // throws five times more than player 1's: five stars, and gold 5 plus the stars.
-            TestGame.StartFight(7, "Claudia", "Yulia", FightType.ArcadeFight, PlayerType.AI, "warehouse");
-            ScenesMansger.ArcMaps.AddRange(ArcadeOrder);
-            ScenesMansger.ArcCheckpointID = 0;
-            ServerData data = Singleton<ServerData>.Instance;
-            PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
-            int gold = data.playerData.PlayerGold;
-            int stars = role.starNum;
-            KnockOut(2);
-            Assert.True(Singleton<RoundData>.Instance.p2point > Singleton<RoundData>.Instance.p1point + 4);
+            // A rematch that player 2 wins by KO: the knockout, not the tag the first match left
+            // (player 2 lost), decides the loser shown.
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && TestGame.Views != null && TestGame.Views.NowShowView is BWUIVSView, 300));
+            VersusFight();
+            gold = data.playerData.PlayerGold;
+            KnockOut(1);
+            TestGame.RunToFight();
+            KnockOut(1);
             RunToResult();
-            Assert.Equal(gold + 10, PlayerSave.loadInt("PlayerGold"));
-            Transform grading = Result("backSprite/Grading").transform;
-            Assert.True(grading.gameObject.activeSelf);
-            for (int i = 0; i < grading.childCount; i++)
-            {
-                Assert.True(grading.GetChild(i).GetChild(0).gameObject.activeSelf);
-            }
-            Assert.True(PlayerSave.loadInt("role" + role.Roleid + "starNum") > stars);
-            // The next match starts from no points.
-            Assert.Equal(0, Singleton<RoundData>.Instance.p2point);
-            Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
+            Assert.Equal("Player1", ScenesMansger.DeadPlayerTag);
+            Assert.Equal("lose", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("win", Result("backSprite2/WinnerSprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal(gold + 1, PlayerSave.loadInt("PlayerGold"));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
@@ -134,48 +150,56 @@ namespace Game.Tests
             return achieved;
         }
 
-        [Fact]
-        public void AKnockOutDecidesTheLoserShownEvenAfterAnEarlierTimeOut()
+        /// <summary>
+        /// A start on the story stage an earlier run saved (and the other settings given): the story
+        /// button and yes to resume.
+        /// </summary>
+        private static void StartStory(int stage, params (string key, object value)[] saved)
         {
-            // One round to win; the tag an earlier time-out left says player 2 lost.
-            TestGame.StartFight(7);
-            ScenesMansger.DeadPlayerTag = "Player2";
-            ServerData data = Singleton<ServerData>.Instance;
-            int gold = data.playerData.PlayerGold;
-            KnockOut(1);
-            RunToResult();
-            Assert.Equal("Player1", ScenesMansger.DeadPlayerTag);
-            Assert.Equal("lose", Result("backSprite/WinnerSprite").GetComponent<UISprite>().spriteName);
-            Assert.Equal("win", Result("backSprite2/WinnerSprite").GetComponent<UISprite>().spriteName);
-            Assert.Equal(gold + 1, PlayerSave.loadInt("PlayerGold"));
-            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+            TestGame.Click(TestGame.StartToMenu(saved.Prepend(("StoryStage", stage)).ToArray()), "Down/storyButton");
+            TestGame.ChooseYes();
+        }
+
+        /// <summary>
+        /// The story view's dialogue, Next pressed whenever it shows, up to Start, which opens the
+        /// stage's fight on its map.
+        /// </summary>
+        private static void PlayStory(string map)
+        {
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && TestGame.Views != null && TestGame.Views.NowShowView is BWUIStory, 300));
+            BWUIStory story = (BWUIStory)TestGame.Views.NowShowView;
+            while (!TestGame.Shown(story, "StartButton"))
+            {
+                Assert.True(Engine.RunUntil(() => TestGame.Shown(story, "NextButton") || TestGame.Shown(story, "StartButton"), 600));
+                if (TestGame.Shown(story, "NextButton"))
+                {
+                    TestGame.Click(story, "NextButton");
+                }
+            }
+            TestGame.Click(story, "StartButton");
+            TestGame.RunToFight(map);
         }
 
         [Fact]
         public void AWonStoryFightGivesTheStageAwardsAndSavesTheNextStage()
         {
-            // Stage 8 of the story (index 7) won, Next goes back to the story view, which plays
-            // stage 9 (index 8): street, one KO to win.
-            TestGame.StartFight(2, "Yulia", "Yukina", FightType.HeroStory, PlayerType.AI, "Janpan");
-            ScenesMansger.CheckpointID = 7;
+            // An earlier run saved story stage 8 (index 7) and left Yulia (role 10) 34 experience
+            // short of level 2. Stage 8 (24 experience) won, Next goes back to the story view, which
+            // plays stage 9 (index 8): street, one KO to win.
+            StartStory(7, ("role10Exp", 66));
+            PlayStory("Janpan");
             KnockOut(2);
             TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
             TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
-            Assert.True(Engine.RunUntil(() => TestGame.Views != null && TestGame.Views.NowShowView is BWUIStory, 300));
-            BWUIStory story = (BWUIStory)TestGame.Views.NowShowView;
-            Assert.True(Engine.RunUntil(() => story.transform.Find("NextButton").gameObject.activeSelf, 400));
-            TestGame.Click(story, "NextButton");
-            Assert.True(Engine.RunUntil(() => story.transform.Find("StartButton").gameObject.activeSelf, 200));
-            TestGame.Click(story, "StartButton");
-            TestGame.RunToFight("street");
+            PlayStory("street");
 
             // The role is 10 short of a level.
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int level = role.Level;
-            role.Exp = data.roleAttrBasicData[level].roleLevelUpExp - 10;
+            Assert.Equal(data.roleAttrBasicData[level].roleLevelUpExp - 10, role.Exp);
             int gold = data.playerData.PlayerGold;
             int games = role.gameNum;
             KnockOut(2);
@@ -208,9 +232,8 @@ namespace Game.Tests
         {
             // The CPU, acting as in the story, beats player 1, who stands idle: by KO, or on life
             // when the time attack's clock runs out first.
-            TestGame.StartFight(7, "Yulia", "Claudia", FightType.HeroStory, PlayerType.AI, "street", AIType.FightAI);
-            ScenesMansger.CheckpointID = 8;
-            PlayerSave.saveSetting("StoryStage", 8);
+            StartStory(8);
+            PlayStory("street");
             int gold = Singleton<ServerData>.Instance.playerData.PlayerGold;
             Assert.True(Engine.RunUntil(() => ScenesMansger.IsGameOver, 3600));
             RunToResult();
@@ -233,26 +256,42 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// An arcade fight at the given stage of a saved order, player 1 against the stage's fighter
-        /// (the order and stage are read once the fight is over).
+        /// An arcade fight at the given stage of an order an earlier run saved: the arcade button and
+        /// yes to resume, player 1 picks by keys and faces the stage's fighter on its map.
         /// </summary>
         private static void StartArcade(int stage, string p1)
         {
-            TestGame.StartToMain(("isFirst", 1));
-            MapInfo map = Singleton<ServerData>.Instance.MapData[ArcadeOrder[stage]];
-            TestGame.StartFight(0, p1, map.CsID, FightType.ArcadeFight, PlayerType.AI, map.SceneID);
-            ScenesMansger.ArcMaps.AddRange(ArcadeOrder);
-            ScenesMansger.ArcCheckpointID = stage;
+            TestGame.ResumeArcade(("ArcadeStage", stage), ("ArcadeMaps", string.Join(",", ArcadeOrder) + ","));
+            Pick(1, p1);
+            TestGame.RunToFight(Singleton<ServerData>.Instance.MapData[ArcadeOrder[stage]].SceneID);
         }
 
         [Fact]
         public void AWonArcadeFightAdvancesTheStageAndNextFacesTheNextStagesFighter()
         {
             StartArcade(3, "Una");
+            ServerData data = Singleton<ServerData>.Instance;
+            PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
+            int gold = data.playerData.PlayerGold;
+            int stars = role.starNum;
+            // Won by KO, player 2's stun bar running out under the throws five times more than
+            // player 1's: five stars, and gold 5 plus the stars.
             KnockOut(2);
+            Assert.True(Singleton<RoundData>.Instance.p2point > Singleton<RoundData>.Instance.p1point + 4);
             TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
+            Assert.Equal(gold + 10, PlayerSave.loadInt("PlayerGold"));
+            Transform grading = Result("backSprite/Grading").transform;
+            Assert.True(grading.gameObject.activeSelf);
+            for (int i = 0; i < grading.childCount; i++)
+            {
+                Assert.True(grading.GetChild(i).GetChild(0).gameObject.activeSelf);
+            }
+            Assert.True(PlayerSave.loadInt("role" + role.Roleid + "starNum") > stars);
+            // The next match starts from no points.
+            Assert.Equal(0, Singleton<RoundData>.Instance.p2point);
+            Assert.Equal(0, Singleton<RoundData>.Instance.p1WinCount);
             Assert.Equal(4, ScenesMansger.ArcCheckpointID);
             Assert.Equal(4, PlayerSave.loadInt("ArcadeStage"));
             // The four stages won and the next one are listed.

@@ -13,15 +13,6 @@ namespace Game.Tests
     public class SelectTests
     {
         /// <summary>
-        /// The arcade button on a start with a saved order, and yes to the resume box.
-        /// </summary>
-        private static void ResumeArcade(params (string key, object value)[] saved)
-        {
-            TestGame.Click(StartToMenu(saved), "Down/ArcButton");
-            ChooseYes();
-        }
-
-        /// <summary>
         /// Runs frames until the select/story view has asked for the map scene through Loading.
         /// </summary>
         private static void RunToLoading()

@@ -119,6 +119,15 @@ namespace Game.Tests
             return Assert.IsType<T>(Views.NowShowView);
         }
 
+        /// <summary>
+        /// The arcade button on a start with a saved order, and yes to the resume box.
+        /// </summary>
+        public static void ResumeArcade(params (string key, object value)[] saved)
+        {
+            Click(StartToMenu(saved), "Down/ArcButton");
+            ChooseYes();
+        }
+
         public static BWUIManager Views
         {
             get { return SingletonBase<BWUIManager>.Instants; }
