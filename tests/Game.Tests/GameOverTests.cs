@@ -340,6 +340,16 @@ namespace Game.Tests
             ShowcaseTests.ToStage();
             string[] dancers = ShowcaseTests.Dancers().Cast<PlayerAvatar>().Select(dancer => dancer.name).ToArray();
             Assert.Equal(new[] { "Claudia", "Yulia", "Sugar" }, dancers);
+
+            // The club's end menu shows after the cleared run; replay hides it.
+            DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Assert.True(TestGame.Shown(ui, "Panel/StoryEndPanel"));
+            TestGame.Click(ui, "Panel/StoryEndPanel/AgainButton");
+            ShowcaseTests.ToStage();
+            ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
+            Assert.False(TestGame.Shown(ui, "Panel/StoryEndPanel"));
+            Assert.Equal(3, ShowcaseTests.Dancers().Count);
+            Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

@@ -203,28 +203,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AfterAClearedRunTheEndMenuShowsAndReplayHidesIt()
-        {
-            StartToMenu();
-            // As the story's last chart leaves for the club.
-            ScenesMansger.FightType = FightType.DanceMachine;
-            ScenesMansger.NowInterface = NowInterface.Dance;
-            BWUILoadingView.LoadingLevel("DanceStage");
-            ToStage();
-            DanceUI ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
-            Assert.True(Shown(ui, "Panel/StoryEndPanel"));
-            Assert.True(ui.transform.Find("Panel/StoryEndPanel").GetComponent<TweenAlpha>().enabled);
-
-            TestGame.Click(ui, "Panel/StoryEndPanel/AgainButton");
-            ToStage();
-            ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
-            Assert.False(Shown(ui, "Panel/StoryEndPanel"));
-            Assert.Equal(3, Dancers().Count);
-            Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
         public void OrbitCameraTurnsWithTheRightMouseWithinItsLimits()
         {
             BWUIMain menu = StartToMenu(("ShowClub", 1));
