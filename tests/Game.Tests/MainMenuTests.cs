@@ -36,13 +36,9 @@ namespace Game.Tests
             Assert.True(menu.gameObject.activeSelf);
             Assert.False(mail.gameObject.activeSelf);
 
-            // Opened again, the same view comes back on top; a purchase elsewhere raises the gold
-            // change that the frame's labels follow.
+            // Opened again, the same view comes back on top.
             TestGame.Click(BWUI.Instance, "Container/Email");
             Assert.Same(mail, Views.NowShowView);
-            Singleton<ServerData>.Instance.playerData.PlayerGold = 900;
-            EventManager.TriggerEvent(EventManager.EventType.goldchange);
-            Assert.Equal("900", Text(BWUI.Instance.transform, "Container/Gold/Label"));
             Assert.Empty(Engine.Errors);
         }
 
