@@ -46,24 +46,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Loads the map for a fight against a CPU as the arcade does, once the last scene is gone.
-        /// </summary>
-        private static void FightCpu(string p1, string cpu)
-        {
-            Singleton<RoundData>.Instance.resetRound();
-            AIManager.AiType = AIType.FightAI;
-            LoadFight(0, p1, cpu, FightType.ArcadeFight, PlayerType.AI, "street");
-        }
-
-        /// <summary>
         /// A new start with Yukina's (BuHuaGu's) shipped records emptied, so the file holds only what
         /// the fight records; then a local versus fight.
         /// </summary>
         private static void StartFightWithoutRecords()
         {
-            StartToMain(("isFirst", 1));
+            BWUIMain menu = StartToMenu();
             File.WriteAllText(PlayerSave.savepath + "BuHuaGuAI.txt", string.Empty);
-            LoadFight(0, "Yukina", "Claudia", FightType.LocalVS, PlayerType.Local, "street");
+            VersusFrom(menu);
         }
 
         [Fact]
@@ -75,8 +65,13 @@ namespace Game.Tests
             int punches = WalkUpAndKnockOut();
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
 
-            // A CPU Yukina does the same with nobody at the keys: it walks in and punches.
-            FightCpu("Claudia", "Yukina");
+            // A later start resumes an arcade run saved at stage 4 as Claudia: the stage's CPU Yukina
+            // does the same with nobody at the keys: it walks in and punches.
+            Fresh();
+            Login(ArcadeSaved(3));
+            Click(Views.NowShowView, "Down/ArcButton");
+            ChooseYes();
+            ArcadeFight(3, "Claudia");
             HashSet<StateType> seen = new HashSet<StateType>();
             for (int i = 0; i < 300; i++)
             {
@@ -106,7 +101,7 @@ namespace Game.Tests
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 1) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
 
             // Round 2 starts from the saved records and adds its own onto them.
-            RunToFight("street");
+            RunToFight("future");
             punches += WalkUpAndKnockOut();
             Assert.Equal(Record(StateType.Idle, CommandType.F, 3, 2) + Record(StateType.Idle, CommandType.K, 2, 2) + Record(StateType.Idle, CommandType.P, 1, punches), SavedAI("BuHuaGu"));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -115,8 +110,10 @@ namespace Game.Tests
         [Fact]
         public void CpuOnANewInstallFightsFromTheShippedRecords()
         {
-            // Nobody has recorded Claudia yet: the CPU walks in and attacks player 1, who stands.
-            TestGame.StartFight(type: FightType.ArcadeFight, p2Type: PlayerType.AI, ai: AIType.FightAI);
+            // Nobody has recorded Claudia yet: the CPU of the arcade's stage 6 walks in and attacks
+            // player 1, who stands.
+            StartArcade(5, "Yukina");
+            Assert.Equal("Claudia", PlayerSave.P2Save.name);
             HashSet<StateType> seen = new HashSet<StateType>();
             for (int i = 0; i < 600; i++)
             {
@@ -167,11 +164,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Free training as BWUITrain starts it: mode 12, Una as the CPU in test mode, scene "train".
+        /// Free training from the training view: player 1 takes and confirms the first head (Yukina),
+        /// then the last (Una) for the CPU; returns the frame after scene "train" opens.
         /// </summary>
         private static void StartTraining()
         {
-            TestGame.StartFight(12, "Yukina", "Una", FightType.FreeTrain, PlayerType.AI, "train", AIType.TestMode);
+            OpenFromMenu<BWUITrain>("trainingButton", "Train/FreeTrainButton");
+            for (int i = 0; i < 4; i++)
+            {
+                Press(KeyCode.U);
+            }
+            RunToFight("train");
+            Engine.Step();
         }
 
         [Fact]
@@ -288,9 +292,10 @@ namespace Game.Tests
         {
             StartTraining();
             PauseContainer pause = PauseContainer.Instance;
-            // Each option starts at its first choice, as its label says: empty bars.
+            // Each option starts at its first choice, as its label says: empty bars, which training's
+            // mode refills by 20 a second from its first frame.
             Assert.Equal("msg470", OptionText(pause, 4));
-            Assert.Equal(0, P1.energy);
+            Assert.Equal(20, P1.energy);
             Assert.False(P1.isFullEnergy);
 
             // The lesson picker's free fight puts the CPU back at its default settings.

@@ -33,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void RoundRunsFromIntroToKnockOut()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Assert.Equal("60", Clock);
             Assert.Equal(StateType.Idle, State(P1));
             Assert.Equal(StateType.Idle, State(P2));
@@ -55,7 +55,7 @@ namespace Game.Tests
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/GameContainer/KOSprite").activeSelf);
             Assert.True(Engine.RunUntil(() => State(P1) == StateType.WinSmall, 600));
-            RunToFight("street");
+            RunToFight("future");
             Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
             Assert.Equal(2, Singleton<RoundData>.Instance.round);
             Assert.Equal(P2.maxHp, P2.hp);
@@ -65,7 +65,7 @@ namespace Game.Tests
         [Fact]
         public void TimeOutGivesTheRoundToTheFighterWithMoreLife()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Close();
             Attack(KeyCode.U, StateType.IdlePunch);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
@@ -95,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void GuardTakesLessDamageFromTheGuardsParryButAThrowGoesThrough()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             RoleAttributeInfo attacker = Singleton<ServerData>.Instance.nativeData[1].Attribute;
             RoleAttributeInfo guard = Singleton<ServerData>.Instance.nativeData[2].Attribute;
             float attackerParry = attacker.RoleParryReduction;
@@ -147,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void HitsChainIntoACombo()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Close();
             // Punch, kick, punch (her move list's chain), each cutting into the last as it lands,
             // hit while player 2 still reels: the combo counts 1, 2, 3, and the last punch is
@@ -174,7 +174,7 @@ namespace Game.Tests
         [Fact]
         public void AMotionSpecialComesOutFromItsKeysAndKnocksDown()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Close();
             // Yukina's special, forward, down, forward and the throw button (F_D_F;E in her move
             // list), tapped as one motion: the special, not the throw, and player 2 goes down.
@@ -190,7 +190,7 @@ namespace Game.Tests
         [Fact]
         public void HitsFillEnergyAndTheLoserAnger()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Close();
             Attack(KeyCode.I, StateType.IdleKick);
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
@@ -206,7 +206,7 @@ namespace Game.Tests
         [Fact]
         public void AttackStagesPlayAtTheSpeedTheirTimesGive()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             // The kick (1 s clip) has stages at 0.2 and 0.6 lasting 100, 800 and 200 ms: speed 2,
             // then 0.5 while the attack stage lasts, then 2.
             Attack(KeyCode.I, StateType.IdleKick);
@@ -226,7 +226,7 @@ namespace Game.Tests
         [Fact]
         public void AnEffectHitsInItsFirstFrameWindowAndStepsOneEntryAtATime()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             // Player 1's effect (as a skill's projectile prefab holds it) sits on player 2's chest:
             // two frame windows of 0.2 s with one box each, three hit entries.
             GameObject go = new GameObject("Effect");

@@ -12,11 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class GameOverTests
     {
-        /// <summary>
-        /// A saved arcade stage order (map ids).
-        /// </summary>
-        private static readonly int[] ArcadeOrder = { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 };
-
         private static GameObject Result(string path)
         {
             return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find(path).gameObject;
@@ -59,41 +54,10 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        /// <summary>
-        /// The player's cursor walks the roster by keys (player 1 D, player 2 the left arrow) to the
-        /// named fighter, who is taken and confirmed (U, or player 2's keypad 1, twice).
-        /// </summary>
-        private static void Pick(int player, string name)
-        {
-            KeyCode step = player == 1 ? KeyCode.D : KeyCode.LeftArrow;
-            KeyCode enter = player == 1 ? KeyCode.U : KeyCode.Keypad1;
-            for (int i = 0; i < 12 && (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save)?.name != name; i++)
-            {
-                TestGame.Press(step);
-            }
-            Assert.Equal(name, (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save).name);
-            TestGame.Press(enter);
-            TestGame.Press(enter);
-        }
-
-        /// <summary>
-        /// In the open versus view Yukina (player 1) and Claudia (player 2) are picked by keys, then
-        /// player 2 steps from "random" to the fifth map, future, and takes it.
-        /// </summary>
-        private static void VersusFight()
-        {
-            Pick(1, "Yukina");
-            Pick(2, "Claudia");
-            TestGame.Press(KeyCode.LeftArrow);
-            TestGame.Press(KeyCode.Keypad1);
-            TestGame.RunToFight("future");
-        }
-
         [Fact]
         public void LocalVersusWinnerIsShownAndRewardsAreSaved()
         {
-            TestGame.OpenFromMenu<BWUIVSView>("vsButton", "VS/LocalvsButton");
-            VersusFight();
+            TestGame.StartVersus();
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int gold = data.playerData.PlayerGold;
@@ -130,7 +94,7 @@ namespace Game.Tests
             // A rematch that player 2 wins by KO: the knockout, not the tag the first match left
             // (player 2 lost), decides the loser shown.
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && TestGame.Views != null && TestGame.Views.NowShowView is BWUIVSView, 300));
-            VersusFight();
+            TestGame.VersusFight();
             gold = data.playerData.PlayerGold;
             KnockOut(1);
             TestGame.RunToFight();
@@ -150,50 +114,20 @@ namespace Game.Tests
             return achieved;
         }
 
-        /// <summary>
-        /// A start on the story stage an earlier run saved (and the other settings given): the story
-        /// button and yes to resume.
-        /// </summary>
-        private static void StartStory(int stage, params (string key, object value)[] saved)
-        {
-            TestGame.Click(TestGame.StartToMenu(saved.Prepend(("StoryStage", stage)).ToArray()), "Down/storyButton");
-            TestGame.ChooseYes();
-        }
-
-        /// <summary>
-        /// The story view's dialogue, Next pressed whenever it shows, up to Start, which opens the
-        /// stage's fight on its map.
-        /// </summary>
-        private static void PlayStory(string map)
-        {
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && TestGame.Views != null && TestGame.Views.NowShowView is BWUIStory, 300));
-            BWUIStory story = (BWUIStory)TestGame.Views.NowShowView;
-            while (!TestGame.Shown(story, "StartButton"))
-            {
-                Assert.True(Engine.RunUntil(() => TestGame.Shown(story, "NextButton") || TestGame.Shown(story, "StartButton"), 600));
-                if (TestGame.Shown(story, "NextButton"))
-                {
-                    TestGame.Click(story, "NextButton");
-                }
-            }
-            TestGame.Click(story, "StartButton");
-            TestGame.RunToFight(map);
-        }
-
         [Fact]
         public void AWonStoryFightGivesTheStageAwardsAndSavesTheNextStage()
         {
             // An earlier run saved story stage 8 (index 7) and left Yulia (role 10) 34 experience
             // short of level 2. Stage 8 (24 experience) won, Next goes back to the story view, which
             // plays stage 9 (index 8): street, one KO to win.
-            StartStory(7, ("role10Exp", 66));
-            PlayStory("Janpan");
+            TestGame.StartStory(7, ("role10Exp", 66));
+            TestGame.PlayStory("Janpan");
             KnockOut(2);
             TestGame.RunToFight();
             KnockOut(2);
             RunToResult();
             TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
-            PlayStory("street");
+            TestGame.PlayStory("street");
 
             // The role is 10 short of a level.
             ServerData data = Singleton<ServerData>.Instance;
@@ -232,8 +166,8 @@ namespace Game.Tests
         {
             // The CPU, acting as in the story, beats player 1, who stands idle: by KO, or on life
             // when the time attack's clock runs out first.
-            StartStory(8);
-            PlayStory("street");
+            TestGame.StartStory(8);
+            TestGame.PlayStory("street");
             int gold = Singleton<ServerData>.Instance.playerData.PlayerGold;
             Assert.True(Engine.RunUntil(() => ScenesMansger.IsGameOver, 3600));
             RunToResult();
@@ -255,21 +189,10 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        /// <summary>
-        /// An arcade fight at the given stage of an order an earlier run saved: the arcade button and
-        /// yes to resume, player 1 picks by keys and faces the stage's fighter on its map.
-        /// </summary>
-        private static void StartArcade(int stage, string p1)
-        {
-            TestGame.ResumeArcade(("ArcadeStage", stage), ("ArcadeMaps", string.Join(",", ArcadeOrder) + ","));
-            Pick(1, p1);
-            TestGame.RunToFight(Singleton<ServerData>.Instance.MapData[ArcadeOrder[stage]].SceneID);
-        }
-
         [Fact]
         public void AWonArcadeFightAdvancesTheStageAndNextFacesTheNextStagesFighter()
         {
-            StartArcade(3, "Una");
+            TestGame.StartArcade(3, "Una");
             ServerData data = Singleton<ServerData>.Instance;
             PlayerRole role = data.playerData.PlayerRoles.GetNowRole();
             int gold = data.playerData.PlayerGold;
@@ -317,7 +240,7 @@ namespace Game.Tests
         [Fact]
         public void WinningTheLastArcadeStageClearsTheArcadeAndOpensTheClub()
         {
-            StartArcade(9, "Claudia");
+            TestGame.StartArcade(9, "Claudia");
             KnockOut(2);
             TestGame.RunToFight();
             KnockOut(2);

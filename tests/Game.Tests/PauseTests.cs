@@ -43,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void PauseFreezesTheFightUntilContinued()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Assert.False(Menu.activeSelf);
             PauseButton();
             Assert.True(Menu.activeSelf);
@@ -79,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void MoveListShowsPlayerOnesMovesWithTheirCommandIcons()
         {
-            TestGame.StartFight(p1: "Yukina");
+            TestGame.StartVersus();
             PauseButton();
             MenuButton("MovesButton");
             // The menu slides, the list opens, then it is filled from SkillGesture_6 (Yukina).
@@ -99,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void ShowCommandsListsInputsAndIsKeptForTheRestartedRound()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             Assert.False(PauseContainer.Instance.cmdContainer.activeSelf);
             PauseButton();
             MenuButton("ShowCmdButton");
@@ -123,7 +123,7 @@ namespace Game.Tests
             PauseButton();
             MenuButton("BeginButton");
             Assert.Equal(1f, Time.timeScale);
-            TestGame.RunToFight("street");
+            TestGame.RunToFight("future");
             Engine.Step();
             Assert.Equal(round, Singleton<RoundData>.Instance.round);
             Assert.Equal(P2.maxHp, P2.hp);
@@ -142,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void CommandListPairsADirectionWithAButtonKeepsFiveRowsAndFadesThem()
         {
-            TestGame.StartFight();
+            TestGame.StartVersus();
             PauseButton();
             MenuButton("ShowCmdButton");
             MenuButton("ContinueButton");
@@ -176,12 +176,29 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(FightType.LocalVS, 0, PlayerType.Local, typeof(BWUIVSView))]
-        [InlineData(FightType.ArcadeFight, 0, PlayerType.AI, typeof(BWUIArcade))]
-        [InlineData(FightType.HeroStory, 7, PlayerType.AI, typeof(BWUIStory))]
-        public void AbandonGoesBackToTheScreenOfTheMode(FightType type, int mode, PlayerType p2, System.Type view)
+        [InlineData(FightType.LocalVS, typeof(BWUIVSView))]
+        [InlineData(FightType.ArcadeFight, typeof(BWUIArcade))]
+        [InlineData(FightType.HeroStory, typeof(BWUIStory))]
+        public void AbandonGoesBackToTheScreenOfTheMode(FightType type, System.Type view)
         {
-            TestGame.StartFight(mode, "Yulia", "Claudia", type, p2);
+            // Each mode's fight from the main menu: versus picks, Yulia at the arcade's saved stage
+            // 4, or the story's saved stage 9 (mode 7, Yulia against Claudia).
+            switch (type)
+            {
+                case FightType.LocalVS:
+                    TestGame.StartVersus();
+                    break;
+                case FightType.ArcadeFight:
+                    TestGame.StartArcade(3, "Yulia");
+                    break;
+                default:
+                    TestGame.StartStory(8);
+                    TestGame.PlayStory("street");
+                    break;
+            }
+            Assert.Equal(type, ScenesMansger.FightType);
+            // The frame after, when the HUD's Start has taken the fight's GameContainer.
+            Engine.Step();
             Singleton<RoundData>.Instance.p1WinCount = 1;
             PauseButton();
             MenuButton("AbandonButton");

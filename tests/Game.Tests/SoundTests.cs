@@ -121,12 +121,13 @@ namespace Game.Tests
         [Fact]
         public void FightSoundsPlayAtTheSettingsEffectVolume()
         {
-            // The settings' sound slider dragged to 0.3, then a fight.
+            // The settings' sound slider dragged to 0.3, back to the menu, then a local versus fight.
             BWUIMain menu = TestGame.StartToMenu();
             TestGame.Click(menu, "Down/SystemButton");
             TestGame.Click(TestGame.Views.NowShowView, "Left/sys4Button");
             TestGame.Views.NowShowView.transform.Find("sys3/SoundSlider").GetComponent<UISlider>().value = 0.3f;
-            TestGame.LoadFight(0, "Yukina", "Claudia", FightType.LocalVS, PlayerType.Local, "street");
+            TestGame.Click(TestGame.Views.NowShowView, "Container/BackButton");
+            TestGame.VersusFrom(menu);
 
             // A punch walked into: its swing, then the attack-hit sound (not the music cue DaJi).
             TestGame.Hold(100, KeyCode.D);

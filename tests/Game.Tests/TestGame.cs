@@ -196,33 +196,116 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Logs in to the main menu with the CPU's AI type set, then LoadFight; returns the frame
-        /// after the fight opens (the HUD's Start hands its GameContainer on then).
+        /// The player's cursor walks the roster by keys (player 1 D, player 2 the left arrow) to the
+        /// named fighter, who is taken and confirmed (U, or player 2's keypad 1, twice).
         /// </summary>
-        public static void StartFight(int modeId = 0, string p1 = "Yukina", string p2 = "Claudia",
-            FightType type = FightType.LocalVS, PlayerType p2Type = PlayerType.Local, string map = "street", AIType ai = AIType.None)
+        public static void Pick(int player, string name)
         {
-            StartToMain(("isFirst", 1));
-            AIManager.AiType = ai;
-            LoadFight(modeId, p1, p2, type, p2Type, map);
+            KeyCode step = player == 1 ? KeyCode.D : KeyCode.LeftArrow;
+            KeyCode enter = player == 1 ? KeyCode.U : KeyCode.Keypad1;
+            for (int i = 0; i < 12 && (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save)?.name != name; i++)
+            {
+                Press(step);
+            }
+            Assert.Equal(name, (player == 1 ? PlayerSave.P1Save : PlayerSave.P2Save).name);
+            Press(enter);
+            Press(enter);
+        }
+
+        /// <summary>
+        /// In the open versus view Yukina (player 1) and Claudia (player 2) are picked by keys, then
+        /// player 2 steps from "random" to the fifth map, future, and takes it.
+        /// </summary>
+        public static void VersusFight()
+        {
+            Pick(1, "Yukina");
+            Pick(2, "Claudia");
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Keypad1);
+            RunToFight("future");
+        }
+
+        /// <summary>
+        /// The main menu's local versus buttons, then VersusFight; returns the frame after the fight
+        /// opens.
+        /// </summary>
+        public static void VersusFrom(BWUIMain menu)
+        {
+            Click(menu, "Down/vsButton");
+            Click(menu, "Down/VS/LocalvsButton");
+            VersusFight();
             Engine.Step();
         }
 
         /// <summary>
-        /// Sets the fighters, players and mode as the versus view does and loads the map scene
-        /// (RunToFight).
+        /// A new start's local versus fight: VersusFrom the main menu.
         /// </summary>
-        public static void LoadFight(int modeId, string p1, string p2, FightType type, PlayerType p2Type, string map)
+        public static void StartVersus()
         {
-            ServerData data = Singleton<ServerData>.Instance;
-            ScenesMansger.FightType = type;
-            PlayerSave.P1Save = new PlayerSave(p1);
-            PlayerSave.P2Save = new PlayerSave(p2);
-            data.nativeData[1] = new NativeData(data.playerData.PlayerName, PlayerType.Local, PlayerSave.P1Save);
-            data.nativeData[2] = new NativeData("PLAYER2", p2Type, PlayerSave.P2Save);
-            data.setCurrentFightMode(modeId);
-            BWUILoadingView.LoadingLevel(map);
+            VersusFrom(StartToMenu());
+        }
+
+        /// <summary>
+        /// A start on the story stage an earlier run saved (and the other settings given): the story
+        /// button and yes to resume.
+        /// </summary>
+        public static void StartStory(int stage, params (string key, object value)[] saved)
+        {
+            Click(StartToMenu(saved.Prepend(("StoryStage", stage)).ToArray()), "Down/storyButton");
+            ChooseYes();
+        }
+
+        /// <summary>
+        /// The story view's dialogue, Next pressed whenever it shows, up to Start, which opens the
+        /// stage's fight on its map.
+        /// </summary>
+        public static void PlayStory(string map)
+        {
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && Views != null && Views.NowShowView is BWUIStory, 300));
+            BWUIStory story = (BWUIStory)Views.NowShowView;
+            while (!Shown(story, "StartButton"))
+            {
+                Assert.True(Engine.RunUntil(() => Shown(story, "NextButton") || Shown(story, "StartButton"), 600));
+                if (Shown(story, "NextButton"))
+                {
+                    Click(story, "NextButton");
+                }
+            }
+            Click(story, "StartButton");
             RunToFight(map);
+        }
+
+        /// <summary>
+        /// A saved arcade stage order (map ids).
+        /// </summary>
+        public static readonly int[] ArcadeOrder = { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 };
+
+        /// <summary>
+        /// The settings an earlier run left at the given stage of ArcadeOrder.
+        /// </summary>
+        public static (string key, object value)[] ArcadeSaved(int stage)
+        {
+            return new (string key, object value)[] { ("ArcadeStage", stage), ("ArcadeMaps", string.Join(",", ArcadeOrder) + ",") };
+        }
+
+        /// <summary>
+        /// In the arcade view resumed at the given stage player 1 picks by keys and faces the stage's
+        /// fighter on its map.
+        /// </summary>
+        public static void ArcadeFight(int stage, string p1)
+        {
+            Pick(1, p1);
+            RunToFight(Data.MapData[ArcadeOrder[stage]].SceneID);
+        }
+
+        /// <summary>
+        /// An arcade fight at the given stage of ArcadeOrder an earlier run saved: ResumeArcade, then
+        /// ArcadeFight.
+        /// </summary>
+        public static void StartArcade(int stage, string p1)
+        {
+            ResumeArcade(ArcadeSaved(stage));
+            ArcadeFight(stage, p1);
         }
 
         /// <summary>
