@@ -46,7 +46,8 @@ namespace Host
         {
             GameObject root = Engine.NewPrefab(name);
             GameObject back = Scenes.Child(root, "Container/BackButton");
-            Joy(back, RosterLayer);
+            // Layer -1: a cancel on the roster (SteamPlayerJoy.backLayer) moves the cursor to it.
+            Joy(back, -1);
             back.AddComponent<UIButton>();
             Grid(root, "Left/ARCRoleList/Grid", new Vector3(-700f, 0f, 0f), 5);
             Grid(root, "Right/ARCRoleList/Grid", new Vector3(200f, 0f, 0f), 5);

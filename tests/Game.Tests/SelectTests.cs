@@ -144,6 +144,11 @@ namespace Game.Tests
             Press(KeyCode.I);
             Press(KeyCode.D);
             Assert.Equal(view.transform.Find("Left/ARCRoleList/Grid").GetChild(1).GetComponent<UIJoySelect>().info, PlayerSave.P1Save.name);
+
+            // Backing out on the roster goes to the back button, which leaves for the menu.
+            Press(KeyCode.I);
+            Press(KeyCode.U);
+            Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.Empty(Engine.Errors);
         }
 
