@@ -93,9 +93,6 @@ namespace SteamMultiplayer.Lobby
                 return;
             }
             lobby = new CSteamID(entered.m_ulSteamIDLobby);
-            p1State = 0;
-            p2State = 0;
-            otherRole = null;
             RefreshPlayers();
             events.lobby_just_joined.Invoke();
             if (!isHost)
@@ -179,8 +176,6 @@ namespace SteamMultiplayer.Lobby
             lobby = new CSteamID(0);
             NetworkControl.PlayerList.Clear();
             otherRole = null;
-            p1State = 0;
-            p2State = 0;
             events.lobby_leaved.Invoke();
         }
 
