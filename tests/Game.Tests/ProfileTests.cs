@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Steamworks;
 using Xunit;
 using UnityEngine;
@@ -13,8 +14,7 @@ namespace Game.Tests
     public class ProfileTests
     {
         /// <summary>
-        /// A fresh engine, saves and Steam service with the host's prefabs; the view stack is empty, as
-        /// the loading view leaves it when a scene loads.
+        /// A fresh engine, saves and Steam service with the host's prefabs.
         /// </summary>
         private static void Fresh()
         {
@@ -22,29 +22,18 @@ namespace Game.Tests
             TestGame.ClearSaves();
             // The save folder the first launch made.
             System.IO.Directory.CreateDirectory(PlayerSave.savepath);
-            Views.ClearOpenQueue();
             Host.Scenes.RegisterAll();
         }
 
         /// <summary>
-        /// The host's objects, then frames until the Steam stats have come back.
+        /// A start to the main menu on the saves and Steam stats as they are (the settings given
+        /// saved first), then the menu's player-info button.
         /// </summary>
-        private static AchievementManager Start()
+        private static BWUIPlayerInfo OpenProfile(params (string key, object value)[] saved)
         {
-            AchievementManager manager = Host.ProfileScene.Build();
-            Engine.Run(3);
-            return manager;
-        }
-
-        /// <summary>
-        /// Opens the profile as the main menu's player-info button does.
-        /// </summary>
-        private static BWUIPlayerInfo OpenProfile()
-        {
-            BWUIPlayerInfo view = Views.GetViewInstants<BWUIPlayerInfo>(BWViewType.BWUIPlayerInfo);
-            view.Open();
-            Engine.Step();
-            return view;
+            Login(saved.Prepend(("isFirst", 1)).ToArray());
+            Click(Views.NowShowView, "Down/playerInfoButton");
+            return Assert.IsType<BWUIPlayerInfo>(Views.NowShowView);
         }
 
         /// <summary>
@@ -88,8 +77,6 @@ namespace Game.Tests
         public void ProfileShowsSteamStatsAchievementsAndTheTopEight()
         {
             Fresh();
-            PlayerSave.saveSetting("role3starNum", 5);
-            PlayerSave.saveSetting("role2gameNum", 9);
             foreach (var stat in new[] { ("playExp", 2400), ("playTime", 3725), ("playGold", 500), ("playTicket", 4), ("roundAI", 12), ("roundVS", 3), ("maxCombo", 17) })
             {
                 SteamUserStats.SetStat(stat.Item1, stat.Item2);
@@ -100,10 +87,7 @@ namespace Game.Tests
             {
                 Score("PlayerExp", "Rival" + i, 500 * i);
             }
-            Start();
-
-            BWUIPlayerInfo view = OpenProfile();
-            Assert.Same(view, Views.NowShowView);
+            BWUIPlayerInfo view = OpenProfile(("role3starNum", 5), ("role2gameNum", 9));
             Transform info = view.transform.Find("Head/TheNoteOne");
             Assert.Equal("Player", Text(info, "LabelName"));
             Assert.Equal("2400", Text(info, "LabelExp"));
@@ -144,7 +128,7 @@ namespace Game.Tests
             Assert.NotNull(ranks[7].Find("HeadTexture").GetComponent<UITexture>().MainTexture);
 
             TestGame.Click(view, "Container/BackButton");
-            Assert.Null(Views.NowShowView);
+            Assert.IsType<BWUIMain>(Views.NowShowView);
             Assert.False(view.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
@@ -161,7 +145,6 @@ namespace Game.Tests
             }
             Score("PlayerAch", "Rival1", 570);
             Score("PlayerAch", "Rival2", 60);
-            Start();
             BWUIPlayerInfo view = OpenProfile();
             TestGame.Click(view, "Left/sys3Button");
             Engine.Run(5);
@@ -218,17 +201,15 @@ namespace Game.Tests
         public void MailsAreListedReadAndGoneWhenTheServerDeletesThem()
         {
             Fresh();
-            Start();
+            Login(("isFirst", 1));
             ServerData data = Singleton<ServerData>.Instance;
             data.PlayerMail.Clear();
             data.PlayerMail.Add(1, new Mail { Id = 1, MailTheme = "Welcome", FromWhere = "GM", Content = "Hello", State = 1 });
             data.PlayerMail.Add(2, new Mail { Id = 2, MailTheme = "Reward", FromWhere = "GM", Content = "500 gold", State = 1 });
             data.PlayerMail.Add(3, new Mail { Id = 3, MailTheme = "Notice", FromWhere = "Club", Content = "Open", State = 0 });
 
-            // As BWUI's mail button opens it.
-            BWUIEmailView view = Views.GetViewInstants<BWUIEmailView>(BWViewType.BWUIEmailView);
-            view.Open();
-            Engine.Step();
+            TestGame.Click(BWUI.Instance, "Container/Email");
+            BWUIEmailView view = Assert.IsType<BWUIEmailView>(Views.NowShowView);
             List<Transform> rows = ShownRows(view, "ScrollEamil/Grid");
             Assert.Equal(3, rows.Count);
             Assert.Equal("Welcome", Text(rows[0], "lblEamilTheme"));

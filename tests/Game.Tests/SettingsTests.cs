@@ -438,75 +438,45 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        /// <summary>
-        /// A row of three items (layer 0) and a back item (layer -1), as a select view holds them;
-        /// each has a marker per player and notes what selects and enters it.
-        /// </summary>
-        private static UIJoySelect[] Row(List<string> seen)
-        {
-            UIJoySelect[] row = new UIJoySelect[4];
-            string[] names = { "left", "middle", "right", "back" };
-            for (int i = 0; i < row.Length; i++)
-            {
-                GameObject go = new GameObject(names[i]);
-                go.SetActive(false);
-                go.transform.position = i < 3 ? new Vector3(100f * (i - 1), 0f, 0f) : new Vector3(0f, -300f, 0f);
-                UIJoySelect item = go.AddComponent<UIJoySelect>();
-                item.Layer = i < 3 ? 0 : -1;
-                item.positionpic = new[] { Host.Scenes.Child(go, "P1").AddComponent<UISprite>(), Host.Scenes.Child(go, "P2").AddComponent<UISprite>() };
-                item.selectP = new[] { Host.Scenes.Child(go, "P1Enter"), Host.Scenes.Child(go, "P2Enter") };
-                item.info = names[i];
-                item.onSelect = (player, info) => seen.Add(player + " select " + info);
-                item.onEnter = (player, info) => seen.Add(player + " enter " + info);
-                go.SetActive(true);
-                row[i] = item;
-            }
-            return row;
-        }
-
         [Fact]
-        public void PadAndKeysDriveAMenuInSelectMode()
+        public void PadAndKeysDriveTheSelectViews()
         {
             StartToMain(true);
             // The check that announces the pad re-runs OnEnable, which empties the handle list;
             // the next check (61 frames on) fills it again.
             StandInController pad = SteamStandIn.ConnectController();
             Engine.Run(61 * 2);
-            List<string> seen = new List<string>();
-            UIJoySelect[] row = Row(seen);
-            SteamControllerTest.Ins.setJoymode(CrlSets.select);
-            PlayerSave.steamcontrl[0].setTarget(row[1]);
-            Assert.True(row[1].positionpic[0].enabled);
+            TestGame.Click(Views.NowShowView, "Down/vsButton");
+            TestGame.Click(Views.NowShowView, "Down/VS/LocalvsButton");
+            Transform heads = Views.NowShowView.transform.Find("Left/ARCRoleList/Grid");
 
             // The pad's stick and A button, read through player 1's controls.
             pad.SetStick("Move", 1f, 0f);
             Engine.Step();
             pad.SetStick("Move", 0f, 0f);
             Engine.Step();
-            Assert.True(row[2].positionpic[0].enabled);
-            Assert.False(row[1].positionpic[0].enabled);
+            Assert.Equal(heads.GetChild(1).GetComponent<UIJoySelect>().info, PlayerSave.P1Save.name);
+            Assert.NotEqual("PLAYER1", Text(Views.NowShowView, "1P/nameRoot/typeLabel"));
             pad.SetButton("attackA", true);
             Engine.Step();
             pad.SetButton("attackA", false);
             Engine.Step();
-            Assert.True(row[2].selectP[0].activeSelf);
+            Assert.Equal("PLAYER1", Text(Views.NowShowView, "1P/nameRoot/typeLabel"));
 
-            // Player 1's keys: left twice, then B backs out to the back item.
-            Press(KeyCode.A);
-            Press(KeyCode.A);
-            Assert.True(row[0].positionpic[0].enabled);
+            // Player 1's keys: I backs out, A moves left.
             Press(KeyCode.I);
-            Assert.True(row[3].positionpic[0].enabled);
-            Assert.Equal(new List<string> { "0 select middle", "0 select right", "0 enter right", "0 select middle", "0 select left", "0 select back" }, seen);
+            Press(KeyCode.A);
+            Assert.Equal(heads.GetChild(0).GetComponent<UIJoySelect>().info, PlayerSave.P1Save.name);
 
-            // Player 2's arrows move player 2 only in local versus.
-            PlayerSave.steamcontrl[1].setTarget(row[1]);
-            Press(KeyCode.RightArrow);
-            Assert.False(row[2].positionpic[1].enabled);
-            ScenesMansger.FightType = FightType.LocalVS;
-            Press(KeyCode.RightArrow);
-            Assert.True(row[2].positionpic[1].enabled);
-            Assert.True(row[3].positionpic[0].enabled);
+            // Player 2's arrows move player 2 only in local versus: not in the arcade.
+            TestGame.Click(Views.NowShowView, "Container/BackButton");
+            TestGame.Click(Views.NowShowView, "Down/ArcButton");
+            TestGame.Click(Views.NowShowView, "Down/Hard/H1Button");
+            Assert.IsType<BWUIArcade>(Views.NowShowView);
+            PlayerSave p2 = PlayerSave.P2Save;
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Keypad1);
+            Assert.Same(p2, PlayerSave.P2Save);
             Assert.Empty(Engine.Errors);
         }
     }
