@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using UnityEngine;
 using static Game.Tests.TestGame;
@@ -183,10 +184,10 @@ namespace Game.Tests
         public void ArcadeResumesTheSavedOrderAndReshufflesAfterTheLastStage()
         {
             // Stage 3 of a saved order: the resume box restores order, stage and difficulty.
-            ResumeArcade(("ArcadeStage", "3"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"), ("ArcadeDifficult", "4"));
+            ResumeArcade(ArcadeSaved(3).Append(("ArcadeDifficult", 4)).ToArray());
             Assert.IsType<BWUIArcade>(Views.NowShowView);
             Assert.Equal(4, PlayerSave.difficult);
-            Assert.Equal(new List<int> { 9, 8, 7, 6, 5, 4, 3, 2, 1, 10 }, ScenesMansger.ArcMaps);
+            Assert.Equal(ArcadeOrder, ScenesMansger.ArcMaps);
             Press(KeyCode.U);
             Press(KeyCode.U);
             RunToLoading();
@@ -194,7 +195,7 @@ namespace Game.Tests
             Assert.Equal(Data.MapData[6].CsID, Data.nativeData[2].RoleName);
 
             // Every stage played: a new order is drawn and play starts again at its first stage.
-            ResumeArcade(("ArcadeStage", "10"), ("ArcadeMaps", "9,8,7,6,5,4,3,2,1,10,"));
+            ResumeArcade(ArcadeSaved(10));
             Press(KeyCode.U);
             Press(KeyCode.U);
             RunToLoading();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Steamworks;
 using Xunit;
 using UnityEngine;
@@ -20,17 +19,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A start up to the main menu (TestGame.StartToMain). Without clear, the saves of the run
-        /// before are kept (a later start).
+        /// A later start up to the main menu: the saves of the run before are kept.
         /// </summary>
-        private static void StartToMain(bool clear, params (string key, object value)[] saved)
+        private static void LaterStart()
         {
             TestGame.Fresh();
-            if (clear)
-            {
-                TestGame.ClearSaves();
-            }
-            TestGame.Login(saved.Prepend(("isFirst", 1)).ToArray());
+            TestGame.Login(("isFirst", 1));
         }
 
         /// <summary>
@@ -97,8 +91,7 @@ namespace Game.Tests
         [Fact]
         public void MenuOpensSettingsWhereCapturedKeysAreShownSavedAndRead()
         {
-            StartToMain(true);
-            BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
+            BWUIMain menu = StartToMenu();
             BWUISystemView view = OpenSettings();
             Assert.Equal(new[] { BWViewType.BWUIMain, BWViewType.BWUISystemView }, Views.GetOpenViewList());
             Assert.True(Shown(view, "sys10"));
@@ -153,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void DuringACaptureOnlyNewKeysTakeAStepAndTheViewStaysPut()
         {
-            StartToMain(true);
+            StartToMenu();
             BWUISystemView view = OpenSettings();
             Capture(view, "BtnPlayer2", KeyCode.J);
 
@@ -196,7 +189,7 @@ namespace Game.Tests
         [Fact]
         public void ResetAllAsksThenDeletesTheSavedKeysAndRestoresTheDefaults()
         {
-            StartToMain(true);
+            StartToMenu();
             BWUISystemView view = OpenSettings();
             Capture(view, "BtnPlayer1", KeyCode.Q, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.G, KeyCode.H, KeyCode.B);
             Assert.Equal("Q", PlayerSave.steamcontrl[0].Keysave[0]);
@@ -232,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void SlidersShowTheSavedVolumesAndSetAndSaveNewOnes()
         {
-            StartToMain(true, ("bgmVolume", 800), ("effVolume", 300));
+            StartToMenu(("bgmVolume", 800), ("effVolume", 300));
             BWUISystemView view = OpenSettings();
             TestGame.Click(view, "Left/sys4Button");
             UISlider music = Part<UISlider>(view, "sys3/MusicSlider");
@@ -248,7 +241,7 @@ namespace Game.Tests
             Assert.Equal(600, PlayerSave.loadInt("effVolume"));
 
             // The next start plays at the new volumes.
-            StartToMain(false);
+            LaterStart();
             Assert.Equal(0.25f, AudioManager.Instance.GetComponent<AudioSource>().volume, 3);
             Assert.Equal(0.6f, AudioManager.Instance.effectVolume, 3);
             Assert.Empty(Engine.Errors);
@@ -257,7 +250,7 @@ namespace Game.Tests
         [Fact]
         public void VideoChangesRevertUnlessConfirmedAndTheNextStartAppliesThem()
         {
-            StartToMain(true);
+            StartToMenu();
             BWUISystemView view = OpenSettings();
             TestGame.Click(view, "Left/sys3Button");
             Assert.Equal("msg496AUTO", Text(view, "sys2/TheSystem/BtnvideoSetting1/Label"));
@@ -303,7 +296,7 @@ namespace Game.Tests
             TestGame.Click(view, "sys2/TheSystem/BtnvideoSetting5");
             Assert.True(ProFiles.Instance.Fontprofile1.motionBlur.enabled);
 
-            StartToMain(false);
+            LaterStart();
             Assert.Equal(1600, Screen.width);
             Assert.True(Screen.fullScreen);
             Assert.Equal(8, QualitySettings.antiAliasing);
@@ -323,7 +316,7 @@ namespace Game.Tests
         [Fact]
         public void DisplayTabSavesCommandsPresenterAndOutfitWear()
         {
-            StartToMain(true, ("TatterSetting", 1));
+            StartToMenu(("TatterSetting", 1));
             AvatarSystem.exposeLevel = 1;
             BWUISystemView view = OpenSettingsTab(4);
             Assert.True(Part<UIToggle>(view, "sys3/TheSystem/st02").value);
@@ -339,7 +332,7 @@ namespace Game.Tests
             Assert.Equal(0, PlayerSave.loadInt("TatterSetting"));
 
             // After a new start, the tab shows what was saved.
-            StartToMain(false);
+            LaterStart();
             view = OpenSettingsTab(4);
             Assert.True(Part<UIToggle>(view, "sys3/st00").value);
             Assert.Equal("Claudia", Part<UIPopupList>(view, "sys3/ShowGirlSelect").value);
@@ -355,7 +348,7 @@ namespace Game.Tests
         [Fact]
         public void PadsPluggedInAreAnnouncedAndAPulledPadPausesUntilOk()
         {
-            StartToMain(true);
+            StartToMenu();
             Engine.Run(61);
             Assert.Equal(0, Notices());
 
@@ -407,7 +400,7 @@ namespace Game.Tests
         [Fact]
         public void JoystickCheckGivesNewPadsToPlayer1ThenPlayer2AndPausesWhenOneIsPulled()
         {
-            StartToMain(true);
+            StartToMenu();
             PlayerSave.Joy1id = -1;
             PlayerSave.Joy2id = -1;
             new GameObject("JoyCheck").AddComponent<PlayerJoyCheck>();
@@ -441,7 +434,7 @@ namespace Game.Tests
         [Fact]
         public void PadAndKeysDriveTheSelectViews()
         {
-            StartToMain(true);
+            StartToMenu();
             // The check that announces the pad re-runs OnEnable, which empties the handle list;
             // the next check (61 frames on) fills it again.
             StandInController pad = SteamStandIn.ConnectController();

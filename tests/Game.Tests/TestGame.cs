@@ -226,7 +226,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The main menu's local versus buttons, then VersusFight; returns the frame after the fight
+        /// The main menu's local versus buttons, then VersusFight and the frame after the fight
         /// opens.
         /// </summary>
         public static void VersusFrom(BWUIMain menu)
