@@ -147,7 +147,7 @@ namespace Game.Tests
             BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
             Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
 
-            // The club is locked until story unlocks it: a notice says so.
+            // The club is locked until a cleared story or arcade opens it: a notice says so.
             TestGame.Click(menu, "Down/DanceButton");
             Assert.Equal("msg503", Text(slots, "Transform2/dynamicTopTip1/ContentLabel"));
             TestGame.Click(menu, "Down/vsButton");

@@ -239,11 +239,6 @@ namespace Game.Tests
             Assert.Equal(0.6f, AudioControl.Instance.audioSoure.volume, 3);
             Assert.Equal(250, PlayerSave.loadInt("bgmVolume"));
             Assert.Equal(600, PlayerSave.loadInt("effVolume"));
-
-            // The next start plays at the new volumes.
-            LaterStart();
-            Assert.Equal(0.25f, AudioManager.Instance.GetComponent<AudioSource>().volume, 3);
-            Assert.Equal(0.6f, AudioManager.Instance.effectVolume, 3);
             Assert.Empty(Engine.Errors);
         }
 

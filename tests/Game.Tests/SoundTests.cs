@@ -100,7 +100,7 @@ namespace Game.Tests
             AudioSource music = StartGlobal();
             ScenesMansger.FightType = FightType.ArcadeFight;
 
-            // Leaving the last story fight for the dance stage, as the result screen's button does.
+            // Leaving the cleared arcade for the dance stage, as the result screen's end button does.
             GameObject result = new GameObject("GameOver");
             result.SetActive(false);
             result.AddComponent<GameOverController>().OnBackMenu();
