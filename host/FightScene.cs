@@ -57,7 +57,8 @@ namespace Host
             GameObject root = new GameObject("FightGlobal");
             root.SetActive(false);
             FightSceneController controller = Scenes.Child(root, "FightSceneController").AddComponent<FightSceneController>();
-            NetFightScene.Build(controller);
+            // The network player online versus spawns once both sides have loaded.
+            controller.PlayerNetController = Resources.Load<GameObject>(NetScene.NetPlayer).GetComponent<SteamMultiplayer.Core.Identity>();
             controller.fireGlowMaterial = new Material(Shader.Find("FireGlow"));
             controller.lightingGlowMaterial = new Material(Shader.Find("LightingGlow"));
             controller.ghostFireMaterial = new Material(Shader.Find("GhostFire"));
@@ -202,20 +203,21 @@ namespace Host
         }
 
         /// <summary>
-        /// The battle body: the fighter's components, the bones the hit boxes, the pinch table and the
-        /// face use (standing 1.8 high, facing +z), chest spring bones and the skin mesh.
+        /// The battle body: the creator's body (CreatorScene.Body) with the fighter's components, the
+        /// bones the hit boxes use placed standing 1.8 high, facing +z, and the hit boxes.
         /// </summary>
         private static GameObject Body(string name)
         {
-            GameObject root = Engine.NewPrefab(name, typeof(Animator), typeof(PlayerController));
+            GameObject root = CreatorScene.Body(name);
+            root.AddComponent<PlayerController>();
             Bone(root, "Hips", 0f, 1f, 0f);
             Bone(root, "Hips/Root_M", 0f, 0f, 0f);
             Bone(root, "Hips/Spine/Chest", 0f, 0.4f, 0f);
             Bone(root, "Hips/Spine/Chest/Chest_M", 0f, 0f, 0f);
-            GameObject head = Bone(root, "Hips/Spine/Chest/Neck/Head", 0f, 0.4f, 0f);
+            Bone(root, "Hips/Spine/Chest/Neck/Head", 0f, 0.4f, 0f);
             Bone(root, "Hips/Spine/Chest/Neck/Head/Head_M", 0f, 0f, 0f);
-            DynamicBone left = Bone(root, "Hips/Spine/Chest/Breast_L", -0.1f, 0f, 0.1f).AddComponent<DynamicBone>();
-            DynamicBone right = Bone(root, "Hips/Spine/Chest/Breast_R", 0.1f, 0f, 0.1f).AddComponent<DynamicBone>();
+            Bone(root, "Hips/Spine/Chest/Breast_L", -0.1f, 0f, 0.1f);
+            Bone(root, "Hips/Spine/Chest/Breast_R", 0.1f, 0f, 0.1f);
             foreach (string side in new[] { "L", "R" })
             {
                 float x = side == "L" ? -0.2f : 0.2f;
@@ -225,15 +227,6 @@ namespace Host
                 Bone(root, "Hips/Thigh_" + side + "/Knee_" + side, 0f, -0.5f, 0.1f);
                 Bone(root, "Hips/Thigh_" + side + "/Knee_" + side + "/Toes_" + side, 0f, -0.45f, 0.1f);
             }
-            ColliderManage bones = root.AddComponent<ColliderManage>();
-            bones.bodyCollider = new[] { root.transform.Find("Hips").gameObject.AddComponent<CapsuleCollider>() };
-            bones.dymCollider = new List<DynamicBoneColliderBase>();
-            bones.hairCollider = new List<DynamicBoneColliderBase> { head.AddComponent<DynamicBoneColliderBase>() };
-            bones.bodydynamic = new List<DynamicBone> { left, right };
-            bones.headbone = head.transform;
-            bones.skinMesh = Scenes.Child(root, "Body").AddComponent<SkinnedMeshRenderer>();
-            bones.touchCollider = new Collider[0];
-
             // The hit boxes as the editor made them (HitBoxManager.Reset): one per body part, found by
             // bone name.
             HitBoxManager hitBoxes = root.GetComponent<HitBoxManager>();

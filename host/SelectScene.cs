@@ -4,7 +4,7 @@ namespace Host
 {
     /// <summary>
     /// The fighter select views (local versus, arcade), the story view, their list items, and the
-    /// objects of scene "Main" they look up (the two stand points of the previews, the avatar system).
+    /// objects of scene "Main" they look up (the two stand points of the previews).
     /// </summary>
     public static class SelectScene
     {
