@@ -98,7 +98,7 @@ namespace Host
             Tween(go, "Ko");
             Tween(go, "Ko2");
             Tween(go, "TimeOverLabel", typeof(TweenScale), typeof(TweenHeight)).AddComponent<UILabel>();
-            Scenes.Child(go, "WaitLabel").AddComponent<UILabel>();
+            Scenes.Child(go, "WaitLabel");
             GameContainer container = go.AddComponent<GameContainer>();
             container.backgroundContainer = background;
             container.fightGuideContainer = Scenes.Child(go, "FightGuideContainer");
@@ -282,6 +282,11 @@ namespace Host
                 if (Array.IndexOf(Swings, state) >= 0)
                 {
                     clip.AddEvent(new AnimationEvent { functionName = "OnPlayAudio", time = length * 0.2f });
+                }
+                // The big win pose calls OnShowRolePic (the match end) two thirds through.
+                if (state == "WinBig")
+                {
+                    clip.AddEvent(new AnimationEvent { functionName = "OnShowRolePic", time = length * 2f / 3f });
                 }
                 controller.AddState(state, clip);
             }

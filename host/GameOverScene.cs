@@ -4,8 +4,8 @@ namespace Host
 {
     /// <summary>
     /// The match end: the result screen of the fight UI (GameOverController with its fades, reward
-    /// labels, stars, winner sprites and the button panels of each mode), the defeated-fighter item
-    /// it lists, and the win pose's clip event that raises it.
+    /// labels, stars, winner sprites and the button panels of each mode) and the defeated-fighter item
+    /// it lists; the win pose's clip event that raises it is in FightScene's animator controllers.
     /// </summary>
     public static class GameOverScene
     {
@@ -14,18 +14,6 @@ namespace Host
         public static void Register()
         {
             Engine.RegisterResource(DefeatItem, Defeat());
-            // The big win pose calls OnShowRolePic two thirds through, as the clip's event does.
-            foreach (string fighter in FightScene.Fighters)
-            {
-                RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("Animator/" + fighter + "Controller");
-                foreach (AnimationClip clip in controller.animationClips)
-                {
-                    if (clip.name == "WinBig")
-                    {
-                        clip.AddEvent(new AnimationEvent { functionName = "OnShowRolePic", time = clip.length * 2f / 3f });
-                    }
-                }
-            }
         }
 
         /// <summary>
@@ -48,7 +36,7 @@ namespace Host
             Scenes.Child(go, "backSprite/CurrentLabel").AddComponent<UILabel>();
             for (int i = 1; i <= 5; i++)
             {
-                Scenes.Child(go, "backSprite/Grading/Star" + i + "/Full").AddComponent<UISprite>();
+                Scenes.Child(go, "backSprite/Grading/Star" + i + "/Full");
             }
             Scenes.Child(go, "RoleManifestoLabel").AddComponent<UILabel>().gameObject.SetActive(false);
 

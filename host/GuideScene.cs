@@ -89,7 +89,7 @@ namespace Host
             ComboTeaching picker = go.AddComponent<ComboTeaching>();
             GameObject item = Engine.NewPrefab("CheckpointItem");
             Scenes.Child(item, "CheckpointLabel").AddComponent<UILabel>();
-            Scenes.Child(item, "Gray").AddComponent<UISprite>();
+            Scenes.Child(item, "Gray");
             Scenes.Child(item, "Sprite").AddComponent<UISprite>();
             Scenes.Panel(item, "Highlight").AddComponent<UISprite>();
             picker.checkpointItem = item;

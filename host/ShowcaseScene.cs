@@ -51,7 +51,7 @@ namespace Host
             }
             for (int i = 1; i <= 5; i++)
             {
-                Scenes.Child(root, "RoleInfoContainer/RoleInfo/Grading/Grading/Star" + i + "/Full").AddComponent<UISprite>();
+                Scenes.Child(root, "RoleInfoContainer/RoleInfo/Grading/Grading/Star" + i + "/Full");
             }
             string[] story = { "1/NameLabel", "2/AgeLabel", "2/BloodLabel", "3/ConstellationLabel", "3/BWHLabel", "4/HeightLabel", "4/WeightLabel", "5/StoryContentLabel" };
             foreach (string line in story)
@@ -165,8 +165,8 @@ namespace Host
             Scenes.Button(ui, "Panel/ButtonPanel/SelectButton", danceUI.ChangeDancer).gameObject.AddComponent<UIPopupList>();
             foreach (string popup in new[] { "SongButton", "SelectButton" })
             {
-                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/nameLabel").AddComponent<UILabel>();
-                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/Label").AddComponent<UILabel>();
+                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/nameLabel");
+                Scenes.Child(ui, "Panel/ButtonPanel/" + popup + "/Label");
             }
             ui.SetActive(true);
             return danceUI;
