@@ -22,17 +22,6 @@ namespace Host
         }
 
         /// <summary>
-        /// What the profile and mail views use from the scenes around them, without the menu: the
-        /// global object (sound), the network wait and the Steam object.
-        /// </summary>
-        public static AchievementManager Build()
-        {
-            Scenes.Global();
-            NetWait();
-            return Steam();
-        }
-
-        /// <summary>
         /// The Steam object of the first scene: SteamManager signs in (and keeps the object across
         /// loads), then AchievementManager registers its callbacks and requests the stats.
         /// </summary>

@@ -172,7 +172,7 @@ namespace Game.Tests
             Fresh();
             SteamUserStats.SetStat("playExp", 2400);
             SteamUserStats.SetStat("playTime", 600);
-            AchievementManager manager = Host.ProfileScene.Build();
+            AchievementManager manager = Host.ProfileScene.Steam();
 
             // An unlock before the stats came back: the store waits for them, so the saved
             // experience is not overwritten by the manager's zero.
