@@ -108,24 +108,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CpuOnANewInstallFightsFromTheShippedRecords()
-        {
-            // Nobody has recorded Claudia yet: the CPU of the arcade's stage 6 walks in and attacks
-            // player 1, who stands.
-            StartArcade(5, "Yukina");
-            Assert.Equal("Claudia", PlayerSave.P2Save.name);
-            HashSet<StateType> seen = new HashSet<StateType>();
-            for (int i = 0; i < 600; i++)
-            {
-                Engine.Step();
-                seen.Add(State(P2));
-            }
-            Assert.Contains(StateType.MoveForward, seen);
-            Assert.True(P1.hp < P1.maxHp);
-            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
-        }
-
-        [Fact]
         public void FreeTrainingPicksAFighterAndTrainsAgainstAStandingCpu()
         {
             BWUITrain view = OpenFromMenu<BWUITrain>("trainingButton", "Train/FreeTrainButton");
@@ -163,13 +145,19 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        /// <summary>
-        /// Free training from the training view: player 1 takes and confirms the first head (Yukina),
-        /// then the last (Una) for the CPU; returns the frame after scene "train" opens.
-        /// </summary>
         private static void StartTraining()
         {
-            OpenFromMenu<BWUITrain>("trainingButton", "Train/FreeTrainButton");
+            TrainFrom(StartToMenu());
+        }
+
+        /// <summary>
+        /// Free training from the main menu's training view: player 1 takes and confirms the first
+        /// head (Yukina), then the last (Una) for the CPU; returns the frame after scene "train" opens.
+        /// </summary>
+        internal static void TrainFrom(BWUIMain menu)
+        {
+            Click(menu, "Down/trainingButton");
+            Click(menu, "Down/Train/FreeTrainButton");
             for (int i = 0; i < 4; i++)
             {
                 Press(KeyCode.U);

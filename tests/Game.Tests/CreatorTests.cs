@@ -27,7 +27,7 @@ namespace Game.Tests
         /// <summary>
         /// The text of the newest notice at the top of the screen.
         /// </summary>
-        private static string Tip()
+        internal static string Tip()
         {
             Transform slots = GameObject.Find("TipsContainer/DynamicTopTip").transform;
             Transform slot = slots.Find("Transform1").childCount > 0 ? slots.Find("Transform1") : slots.Find("Transform2");

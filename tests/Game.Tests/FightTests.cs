@@ -39,13 +39,18 @@ namespace Game.Tests
             Assert.Equal(StateType.Idle, State(P2));
 
             Close();
-            Attack(KeyCode.U, StateType.IdlePunch);
-            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 30));
+            Attack(KeyCode.I, StateType.IdleKick);
+            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
             Assert.Equal(StateType.IdleBeHit, State(P2));
             Assert.Equal(P2.hp / (float)P2.maxHp, BackgroundContainer.Instance.p2LifeSlider.value);
             Assert.Equal(1, P1.combo);
-            Assert.True(P1.energy > 0 && P2.energy > 0);
-            Assert.True(P2.anger > 0);
+            // The kick's row: 40 energy to the attacker, 15 to the one hit; anger grows with the
+            // life lost (maxAnger over maxHp per point above half life).
+            Assert.Equal(40, P1.energy);
+            Assert.Equal(15, P2.energy);
+            Assert.Equal((P2.maxHp - P2.hp) * P2.maxAnger / P2.maxHp, P2.anger, 3);
+            Assert.Equal(0f, P1.anger);
+            Assert.Equal(40f / P1.maxEnergy * 5, BackgroundContainer.Instance.p1EnergySliderList[0].value, 3);
 
             // Player 1 keeps at it until player 2 is knocked out: player 1 wins the round and the
             // map reloads for round 2.
@@ -185,22 +190,6 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
             Assert.Equal(StateType.HitDown, State(P2));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
-        }
-
-        [Fact]
-        public void HitsFillEnergyAndTheLoserAnger()
-        {
-            TestGame.StartVersus();
-            Close();
-            Attack(KeyCode.I, StateType.IdleKick);
-            Assert.True(Engine.RunUntil(() => P2.hp < P2.maxHp, 60));
-            // The kick's row: 40 energy to the attacker, 15 to the one hit; anger grows with the
-            // life lost (maxAnger over maxHp per point above half life).
-            Assert.Equal(40, P1.energy);
-            Assert.Equal(15, P2.energy);
-            Assert.Equal((P2.maxHp - P2.hp) * P2.maxAnger / P2.maxHp, P2.anger, 3);
-            Assert.Equal(0f, P1.anger);
-            Assert.Equal(40f / P1.maxEnergy * 5, BackgroundContainer.Instance.p1EnergySliderList[0].value, 3);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Game.Tests
     /// </summary>
     public class GameOverTests
     {
-        private static GameObject Result(string path)
+        internal static GameObject Result(string path)
         {
             return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find(path).gameObject;
         }
@@ -29,10 +29,16 @@ namespace Game.Tests
         /// </summary>
         internal static void KnockOut(int loser)
         {
+            KnockOut(loser, loser == 1 ? KeyCode.LeftArrow : KeyCode.D, loser == 1 ? KeyCode.Keypad3 : KeyCode.J);
+        }
+
+        /// <summary>
+        /// KnockOut by the given keys (walking forward, the throw).
+        /// </summary>
+        internal static void KnockOut(int loser, KeyCode forward, KeyCode thrown)
+        {
             PlayerEntity target = loser == 1 ? P1 : P2;
             PlayerEntity winner = loser == 1 ? P2 : P1;
-            KeyCode forward = loser == 1 ? KeyCode.LeftArrow : KeyCode.D;
-            KeyCode thrown = loser == 1 ? KeyCode.Keypad3 : KeyCode.J;
             for (int i = 0; i < 150 && target.hp > 0; i++)
             {
                 Input.SetKey(forward, true);
@@ -107,7 +113,7 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        private static bool Achieved(string name)
+        internal static bool Achieved(string name)
         {
             bool achieved;
             Assert.True(Steamworks.SteamUserStats.GetAchievement(name, out achieved));

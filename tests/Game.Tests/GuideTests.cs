@@ -1,4 +1,3 @@
-using Steamworks;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.TestFight;
@@ -159,7 +158,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Guide.teachingOver.activeSelf, 60));
             Assert.Equal(GuideMode.None, ScenesMansger.GuideMode);
             Engine.Run(2);
-            Assert.True(SteamUserStats.GetAchievement("ExcellentBeginner", out bool achieved) && achieved);
+            Assert.True(GameOverTests.Achieved("ExcellentBeginner"));
             // Standing between the moves and the throw's slam after its grab are no wrong moves.
             Assert.Equal(0, errors);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -224,12 +223,7 @@ namespace Game.Tests
             Chain(keys);
             Assert.True(Engine.RunUntil(() => !GameContainer.Instance.fightGuideContainer.activeSelf, 60));
             Assert.False(GameContainer.Instance.backgroundContainer.activeSelf);
-            Assert.True(Shown(GameOverContainer, "PracticeButtonPanel"));
-        }
-
-        private static GameOverController GameOverContainer
-        {
-            get { return GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").GetComponent<GameOverController>(); }
+            Assert.True(GameOverTests.Result("PracticeButtonPanel").activeInHierarchy);
         }
 
         [Fact]
@@ -243,14 +237,7 @@ namespace Game.Tests
             Press(KeyCode.Escape);
             Click(PauseMenu.transform, "GiveUpButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && BWUI.Instance != null, 600));
-            BWUIMain menu = Assert.IsType<BWUIMain>(Views.NowShowView);
-            Click(menu, "Down/trainingButton");
-            Click(menu, "Down/Train/FreeTrainButton");
-            for (int i = 0; i < 4; i++)
-            {
-                Press(KeyCode.U);
-            }
-            RunToFight("train");
+            AITests.TrainFrom(Assert.IsType<BWUIMain>(Views.NowShowView));
             Count();
             GameObject picker = GameContainer.Instance.practicePanel;
             Transform lessons = picker.transform.Find("Grid");
@@ -279,15 +266,15 @@ namespace Game.Tests
             Assert.False(picker.activeSelf);
             PlayLesson(KeyCode.U, KeyCode.I);
             Assert.Equal(1, PlayerSave.loadInt("role6TrainNum"));
-            Click(GameOverContainer, "PracticeButtonPanel/NextButton");
-            Assert.False(Shown(GameOverContainer, "PracticeButtonPanel"));
+            Click(GameOverTests.Result("PracticeButtonPanel/NextButton"));
+            Assert.False(GameOverTests.Result("PracticeButtonPanel").activeInHierarchy);
             Assert.Equal(2, ScenesMansger.ComboTeachingLevel);
 
             // Lesson 2 (punch, punch, kick) raises TrainNum, saved, and Next offers lesson 3.
             Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
             PlayLesson(KeyCode.U, KeyCode.U, KeyCode.I);
             Assert.Equal(2, PlayerSave.loadInt("role6TrainNum"));
-            Click(GameOverContainer, "PracticeButtonPanel/NextButton");
+            Click(GameOverTests.Result("PracticeButtonPanel/NextButton"));
             Assert.Equal(3, ScenesMansger.ComboTeachingLevel);
             Assert.StartsWith("Lesson 3:", Singleton<ServerData>.Instance.practiceData[1][1].PracticeDic);
 

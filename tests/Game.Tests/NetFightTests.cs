@@ -272,17 +272,12 @@ namespace Game.Tests
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
-        private static string TopTip
-        {
-            get { return GameObject.Find("TipsContainer/DynamicTopTip/Transform2/dynamicTopTip1/ContentLabel").GetComponent<UILabel>().text; }
-        }
-
         /// <summary>
         /// Waits for the result screen, then clicks its again button.
         /// </summary>
         private static void Again()
         {
-            GameObject panel = GameObject.Find("FightGlobal/FightUI/Panel/GameOverContainer").transform.Find("PVPFightButtonPanel").gameObject;
+            GameObject panel = GameOverTests.Result("PVPFightButtonPanel");
             Assert.True(Engine.RunUntil(() => panel.activeInHierarchy, 900));
             Click(panel.transform.Find("AgainFightButton").gameObject);
         }
@@ -312,7 +307,7 @@ namespace Game.Tests
             Again();
             Assert.Equal(ownExp + 10, own.Exp);
             Assert.Equal(otherExp, other.Exp);
-            Assert.Equal(Localization.Get("menu199"), TopTip);
+            Assert.Equal(Localization.Get("menu199"), CreatorTests.Tip());
             Engine.Run(5);
             Assert.Equal("street", Application.loadedLevelName);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -329,18 +324,7 @@ namespace Game.Tests
         /// </summary>
         private static void KnockOutRival()
         {
-            PlayerEntity own = host ? P1 : P2;
-            PlayerEntity rival = host ? P2 : P1;
-            KeyCode forward = host ? KeyCode.D : KeyCode.A;
-            for (int i = 0; i < 150 && rival.hp > 0; i++)
-            {
-                Input.SetKey(forward, true);
-                Engine.RunUntil(() => P2.transform.position.x - P1.transform.position.x < 1.5f, 120);
-                Input.SetKey(forward, false);
-                Press(KeyCode.J);
-                Engine.RunUntil(() => State(own) == StateType.Idle, 200);
-            }
-            Assert.Equal(0, rival.hp);
+            GameOverTests.KnockOut(host ? 2 : 1, host ? KeyCode.D : KeyCode.A, KeyCode.J);
         }
 
         [Theory]
@@ -387,7 +371,7 @@ namespace Game.Tests
             else
             {
                 Again();
-                Assert.Equal(Localization.Get("menu198"), TopTip);
+                Assert.Equal(Localization.Get("menu198"), CreatorTests.Tip());
                 Engine.Run(60);
                 Assert.Equal("street", Application.loadedLevelName);
                 RivalSendsCmd(rivals, 1);
