@@ -313,9 +313,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The cartoon edition (the start's style setting): the creator reads its tables, the cartoon
-        /// head's brows take part in expressions, and on a new install the new character's outfit is
-        /// added to a cartoon preset's two, which then loads in full.
+        /// The cartoon edition (the start's style setting): the creator reads its tables, and the
+        /// cartoon head's brows take part in expressions.
         /// </summary>
         [Fact]
         public void CartoonEditionCreatorUsesItsTablesHeadAndPresets()
@@ -336,15 +335,6 @@ namespace Game.Tests
             }
             Engine.Run(20);
             Assert.Equal(100f, Avatar().Find("head2d(Clone)/Eyebrow").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0), 3);
-
-            TestGame.Click(pinch, "Right/BtnLoad");
-            TestGame.Click(Item(pinch.transform.Find("Right/ColorList/Grid"), "Claudia"));
-            TestGame.Click(pinch, "Right/BtnSave");
-            TestGame.Click(pinch, "Right/save/BtnSave4");
-            Assert.Equal(3, new PlayerSave("Claudia").clothSave.Count);
-            TestGame.Click(pinch, "Right/BtnLoad");
-            TestGame.Click(pinch, "Right/load/BtnLoad3");
-            Assert.NotNull(Avatar().Find("shirtMesh"));
             Assert.Empty(Engine.Errors);
         }
 

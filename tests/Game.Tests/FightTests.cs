@@ -81,7 +81,7 @@ namespace Game.Tests
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
             Assert.Equal(0, Singleton<RoundData>.Instance.p2WinCount);
-            // Input is closed and life no longer changes after the clock has run out.
+            // Life no longer changes after the clock has run out.
             int hp = P2.hp;
             P2.SetHp(1);
             Assert.Equal(hp, P2.hp);
