@@ -108,6 +108,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CpuOnANewInstallFightsFromTheShippedRecords()
+        {
+            // Nobody has recorded Claudia yet: the CPU of the arcade's stage 6 walks in and attacks
+            // player 1, who stands.
+            StartArcade(5, "Yukina");
+            Assert.Equal("Claudia", PlayerSave.P2Save.name);
+            HashSet<StateType> seen = new HashSet<StateType>();
+            for (int i = 0; i < 600; i++)
+            {
+                Engine.Step();
+                seen.Add(State(P2));
+            }
+            Assert.Contains(StateType.MoveForward, seen);
+            Assert.True(P1.hp < P1.maxHp);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
         public void FreeTrainingPicksAFighterAndTrainsAgainstAStandingCpu()
         {
             BWUITrain view = OpenFromMenu<BWUITrain>("trainingButton", "Train/FreeTrainButton");
