@@ -257,13 +257,13 @@ namespace Host
             ("Punch", 0.5f), ("Kick", 1f), ("Throw", 0.6f), ("Thrown", 1f),
             ("BeHitUp", 0.4f), ("BeHitDown", 0.4f), ("SquatBeHit", 0.4f), ("HitDown", 1f),
             ("Down", 1f), ("GetUp", 0.5f), ("RuChang", 1f), ("WinSmall", 1.5f), ("WinBig", 1.5f), ("Lose", 1.5f),
-            ("Special", 0.8f),
+            ("Special", 0.8f), ("S", 0.8f), ("SuperS", 1.2f),
         };
 
-        private static readonly string[] Swings = { "Punch", "Kick", "Throw", "Special" };
+        private static readonly string[] Swings = { "Punch", "Kick", "Throw", "Special", "S", "SuperS" };
 
         /// <summary>
-        /// Each fighter's motion special (its SkillGesture table's type 1 row) by the command that does it.
+        /// Each fighter's motion special (its SkillGesture table's row 4) by the command that does it.
         /// </summary>
         private static readonly Dictionary<string, CommandType> Specials = new Dictionary<string, CommandType>
         {
@@ -295,7 +295,8 @@ namespace Host
 
         /// <summary>
         /// A fighter's actions (the move set every fighter shares, and its own special): walk, jump,
-        /// crouch, blocks, punch, kick, throw, the hit reactions, the intro and the end poses.
+        /// crouch, blocks, punch, kick, throw, the S attack and super, the hit reactions, the intro
+        /// and the end poses.
         /// </summary>
         private static GameObject Actions(string fighter)
         {
@@ -326,6 +327,10 @@ namespace Host
                 skill.attackSkillType = AttackSkillType.Skill;
                 Sound(skill, AudioCreateTiming.StartAction, AudioIDType.XuLi1);
             }
+            // The S button: the anger super when the anger bar is full, else the energy attack (the
+            // first action that passes is taken).
+            Attack<NormalSkill>(root, "SuperS", StateType.Skill4, CommandType.S, attackFrom, "SuperS").attackSkillType = AttackSkillType.SuperS;
+            Attack<NormalSkill>(root, "S", StateType.Skill3, CommandType.S, attackFrom, "S").attackSkillType = AttackSkillType.S;
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
             Action<SquatBeHit>(root, "SquatBeHit", StateType.SquatBeHit, ActionMoveType.BeAttack, ActionPosType.GroundSquat, new CommandType[0], new StateType[0], "SquatBeHit");
             Action<HitDown>(root, "HitDown", StateType.HitDown, ActionMoveType.BeAttack, ActionPosType.GroundDown, new CommandType[0], new StateType[0], "HitDown", "HitDown");

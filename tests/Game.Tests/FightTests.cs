@@ -193,6 +193,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSButtonDoesTheSuperOnAFullAngerBarElseSpendsEnergy()
+        {
+            // Free training, player 1 close; paused, the AI options fill its energy and fury bars.
+            AITests.TrainFrom(StartToMenu());
+            Close();
+            PauseContainer pause = PauseContainer.Instance;
+            Click(BackgroundContainer.Instance, "BackgroundContainer/PauseButton");
+            Click(pause.fightPauseContainer.transform, "MaunContainer/AIButton");
+            Assert.True(Engine.RunUntil(() => pause.aiChooseList[5].activeInHierarchy, 120));
+            Click(pause.aiChooseList[4]);
+            Click(pause.aiChooseList[5]);
+            Click(pause.fightPauseContainer.transform, "MaunContainer/ContinueButton");
+
+            // S (K) on the full anger bar: the super, which empties it, spends no energy and knocks
+            // player 2 down.
+            Attack(KeyCode.K, StateType.Skill4);
+            Assert.Equal(0f, P1.anger);
+            Assert.Equal(P1.maxEnergy, P1.energy);
+            Assert.True(Engine.RunUntil(() => State(P2) == StateType.HitDown, 60));
+            // S again, the anger bar short: the energy attack, which spends one bean of energy.
+            Assert.True(Engine.RunUntil(() => State(P1) == StateType.Idle, 200));
+            Attack(KeyCode.K, StateType.Skill3);
+            Assert.Equal(P1.maxEnergy - 100, P1.energy);
+            Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+        }
+
+        [Fact]
         public void AttackStagesPlayAtTheSpeedTheirTimesGive()
         {
             TestGame.StartVersus();

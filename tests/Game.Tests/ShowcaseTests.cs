@@ -86,7 +86,7 @@ namespace Game.Tests
             // Skills tab: her move list from SkillGesture_3, commands as icons.
             TestGame.Click(view, "RoleInfoContainer/RoleSkillsButton");
             Transform moves = view.transform.Find("RoleInfoContainer/RoleSkill/MoveList/Grid");
-            Assert.Equal(5, moves.childCount);
+            Assert.Equal(7, moves.childCount);
             Transform special = moves.GetChild(3);
             Assert.Equal("Skillname304", special.Find("MoveName").GetComponent<UILabel>().text);
             Assert.Equal("SkillType1", special.Find("MoveType").GetComponent<UILabel>().text);
