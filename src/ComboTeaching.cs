@@ -83,6 +83,8 @@ public class ComboTeaching : MonoBehaviour
             //默认关卡数据
             Singleton<ServerData>.Instance.SetComboData(Singleton<ServerData>.Instance.playerData.PlayerRoles.GetNowRole().TrainNum + 1);
         }
+        // OK with no lesson pressed plays the marked one.
+        ScenesMansger.ComboTeachingLevel = chapterCount;
 
         // The explanation is read from practiceData after SetComboData, so it shows the lesson
         // just loaded.

@@ -301,6 +301,8 @@ public class GameOverController : MonoBehaviour
 			break;
 		case FightType.ComboTeaching:
 			practiceButtonPanel.SetActive(true);
+			// Next asks for lesson TrainNum + 1, so it is offered only while there is one.
+			practiceButtonPanel.transform.Find("NextButton").gameObject.SetActive(Singleton<ServerData>.Instance.playerData.PlayerRoles.GetNowRole().TrainNum < Singleton<ServerData>.Instance.allpracticeData.Count);
 			break;
 		}
 	}

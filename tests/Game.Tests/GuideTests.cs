@@ -215,7 +215,7 @@ namespace Game.Tests
 
         /// <summary>
         /// Plays the lesson shown in the strip (its moves the given keys, chained) to its end: the
-        /// result panel offers the next lesson.
+        /// result panel.
         /// </summary>
         private void PlayLesson(params KeyCode[] keys)
         {
@@ -259,19 +259,22 @@ namespace Game.Tests
             Assert.StartsWith("Lesson 1:", explain.text);
             Assert.False(lessons.GetChild(1).Find("Highlight").gameObject.activeSelf);
 
-            // Lesson 1 (punch, kick) by keys; it was cleared before, so TrainNum stays 1 and Next
-            // offers lesson 2.
+            // Lesson 1 (punch, kick) by keys; it was cleared before, so TrainNum stays 1. Back to
+            // the menu and training again: with no lesson pressed, OK plays the marked lesson 2.
             Click(picker.transform, "OkButton");
             Assert.Equal(FightType.ComboTeaching, ScenesMansger.FightType);
             Assert.False(picker.activeSelf);
             PlayLesson(KeyCode.U, KeyCode.I);
             Assert.Equal(1, PlayerSave.loadInt("role6TrainNum"));
-            Click(GameOverTests.Result("PracticeButtonPanel/NextButton"));
-            Assert.False(GameOverTests.Result("PracticeButtonPanel").activeInHierarchy);
+            Click(GameOverTests.Result("PracticeButtonPanel/BackButton"));
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main" && BWUI.Instance != null, 600));
+            AITests.TrainFrom(Assert.IsType<BWUIMain>(Views.NowShowView));
+            Count();
+            picker = GameContainer.Instance.practicePanel;
+            Click(picker.transform, "OkButton");
             Assert.Equal(2, ScenesMansger.ComboTeachingLevel);
 
             // Lesson 2 (punch, punch, kick) raises TrainNum, saved, and Next offers lesson 3.
-            Assert.True(Engine.RunUntil(() => State(P2) == StateType.Idle, 200));
             PlayLesson(KeyCode.U, KeyCode.U, KeyCode.I);
             Assert.Equal(2, PlayerSave.loadInt("role6TrainNum"));
             Click(GameOverTests.Result("PracticeButtonPanel/NextButton"));
@@ -283,6 +286,12 @@ namespace Game.Tests
             Click(PauseMenu.transform, "BackMenuButton");
             Assert.False(PauseMenu.activeSelf);
             Assert.True(picker.activeSelf);
+
+            // Lesson 3 (kick, punch, kick), the last: its end offers no Next.
+            Click(picker.transform, "OkButton");
+            PlayLesson(KeyCode.I, KeyCode.U, KeyCode.I);
+            Assert.Equal(3, PlayerSave.loadInt("role6TrainNum"));
+            Assert.False(GameOverTests.Result("PracticeButtonPanel/NextButton").activeSelf);
             Assert.Equal(0, errors);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
