@@ -221,7 +221,7 @@ public class BackgroundContainer : MonoBehaviour {
 	/// with no children of its own.
 	/// </summary>
 	private void setChirdren(Transform root, int k) {
-		Transform[] childrens = root.GetComponentsInChildren<Transform>();
+		Transform[] childrens = root.GetComponentsInChildren<Transform>(true);
 		for (int i = 0; i < childrens.Length; i++) {
 			if (childrens[i] == root) {
 				k++;
@@ -363,6 +363,7 @@ public class BackgroundContainer : MonoBehaviour {
 			if (ScenesMansger.FightType == FightType.Guide || ScenesMansger.FightType == FightType.ComboTeaching) {
 				if (!isPause) {
 					isPause = true;
+					Time.timeScale = 0;
 					SteamControllerTest.Ins.setJoymode(CrlSets.menu);
 					guideMenuContainer.SetActive(true);
 					FightGuideContainer.Instance.menuPanel.SetActive(false);
@@ -373,6 +374,7 @@ public class BackgroundContainer : MonoBehaviour {
 
 				} else {
 					isPause = false;
+					Time.timeScale = 1;
 					guideMenuContainer.SetActive(false);
 					SteamControllerTest.Ins.setJoymode(CrlSets.fight);
 					switch (ScenesMansger.FightType) {

@@ -330,6 +330,9 @@ public class FightSceneController : MonoBehaviour,IFighterManagerInit{
 	/// </summary>
 	public void OnPlayerDead(string deadPlayerTag)
 	{
+		// The round is decided: the pause key and the clock, which wait on isFightBeginOver, no
+		// longer resume it or judge it again before the reload.
+		GameContainer.Instance.isFightBeginOver = false;
 		CloseInputCommand();
 		AIrecord.Instance.completedRecord();
 		AICommander.Instance.StartAI(false);

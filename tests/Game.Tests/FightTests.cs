@@ -52,17 +52,25 @@ namespace Game.Tests
             Assert.Equal(0f, P1.anger);
             Assert.Equal(40f / P1.maxEnergy * 5, BackgroundContainer.Instance.p1EnergySliderList[0].value, 3);
 
-            // Player 1 keeps at it until player 2 is knocked out: player 1 wins the round and the
-            // map reloads for round 2.
+            // Late in the round player 1 keeps at it until player 2 is knocked out (some 30 s of
+            // throws, a few seconds left): player 1 wins the round, its first flag lights, and
+            // Escape neither resumes the clock nor lets it judge the round again; the map reloads
+            // for round 2.
+            Assert.True(Engine.RunUntil(() => Clock == "32", 2000));
             GameOverTests.KnockOut(2);
             Assert.True(Actions(P2).GetIsDead());
             Assert.True(Engine.RunUntil(() => Singleton<RoundData>.Instance.p1WinCount == 1, 600));
+            Transform flags = BackgroundContainer.Instance.transform.Find("BackgroundContainer/P1winGrid");
+            Assert.True(flags.Find("Win1").gameObject.activeSelf);
+            Assert.False(flags.Find("Win2").gameObject.activeSelf);
+            Press(KeyCode.Escape);
             Assert.Equal("Player2", ScenesMansger.DeadPlayerTag);
             Assert.True(GameObject.Find("FightGlobal/FightUI/Panel/GameContainer/KOSprite").activeSelf);
             Assert.True(Engine.RunUntil(() => State(P1) == StateType.WinSmall, 600));
             RunToFight("future");
             Assert.Equal(1, Singleton<RoundData>.Instance.fightCount);
             Assert.Equal(2, Singleton<RoundData>.Instance.round);
+            Assert.Equal(1, Singleton<RoundData>.Instance.p1WinCount);
             Assert.Equal(P2.maxHp, P2.hp);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }

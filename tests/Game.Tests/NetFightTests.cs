@@ -337,8 +337,10 @@ namespace Game.Tests
             cmdCode rivals = host ? cmdCode.player2State : cmdCode.player1State;
             KnockOutRival();
             Assert.True(Engine.RunUntil(() => OwnState == 4, 900));
-            Assert.Equal(1, host ? Singleton<RoundData>.Instance.p1WinCount : Singleton<RoundData>.Instance.p2WinCount);
+            // The host's clock at 0 after the knock-out counts no second round.
+            RivalSendsCmd(cmdCode.timeDot, 0);
             Engine.Run(300);
+            Assert.Equal(1, host ? Singleton<RoundData>.Instance.p1WinCount : Singleton<RoundData>.Instance.p2WinCount);
             Assert.Equal("street", Application.loadedLevelName);
             Assert.Equal(2, NetworkControl.instance.OnlineObjects.Count);
 
