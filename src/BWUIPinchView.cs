@@ -848,6 +848,7 @@ public class BWUIPinchView : BWUIBase
 		PlayerSave.deletData(currFile);
 		
 		LoadingOrError.DynamicTopTipUI(Localization.Get("msg423").Replace("#", currFile));
+		currFile = string.Empty;
 		
 		CreateFileItem();
 	}
@@ -1250,8 +1251,8 @@ public class BWUIPinchView : BWUIBase
 	
 	/// <summary>
 	/// Reloads every preset and its pictures from storage, then rebuilds the list. The previously
-	/// selected file is reselected by name, so currFile stays valid after a save or delete. A
-	/// deleted file is no longer matched.
+	/// selected file is reselected by name, so currFile stays valid after a save; a deleted one
+	/// has cleared it.
 	/// </summary>
 	void CreateFileItem()
 	{

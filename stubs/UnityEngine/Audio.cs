@@ -22,12 +22,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
 
-        // Seconds into the playing clip.
-        public float time
-        {
-            get { return position; }
-        }
-
         // The stand-in's side (what a listener hears): the clip and volume scale of the last one-shot.
         public AudioClip oneShotClip { get; private set; }
         public float oneShotVolumeScale { get; private set; }

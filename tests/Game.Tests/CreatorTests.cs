@@ -296,19 +296,31 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("TipsContainer/ChoiceBox"));
             Assert.True(File.Exists(PlayerSave.rolepath + "Claudia.txt"));
 
-            // A full load wears her first outfit, a load of her second one its clothes; once another
-            // preset is picked, none of its outfits is chosen.
+            // A full load wears her first outfit, a load of her second one its clothes, none of them
+            // sold in the shop; once another preset is picked, none of its outfits is chosen.
             WaitTips();
             TestGame.Click(pinch, "Right/BtnLoad");
             TestGame.Click(pinch, "Right/load/BtnLoad3");
             Assert.NotNull(Avatar().Find("shirtMesh"));
             TestGame.Click(Item(outfits, "msg4122"));
             TestGame.Click(pinch, "Right/load/BtnLoad2");
-            Assert.NotNull(Avatar().Find("jacketMesh"));
+            Assert.NotNull(Avatar().Find("bra_plainMesh"));
+            Assert.DoesNotContain(Singleton<ServerData>.Instance.ClothItemData.Values, cloth => cloth.locked == 1 && Avatar().Find(cloth.name + "Mesh") != null);
             TestGame.Click(Item(presets, "Wu May"));
             TestGame.Click(pinch, "Right/load/BtnLoad2");
             Assert.Equal("msg418", Tip());
-            Assert.NotNull(Avatar().Find("jacketMesh"));
+            Assert.NotNull(Avatar().Find("bra_plainMesh"));
+
+            // In the versus view her outfit button steps twice to the added outfit, which she wears.
+            TestGame.Click(pinch, "Container/BackButton");
+            TestGame.Click(Views.NowShowView, "Down/vsButton");
+            TestGame.Click(Views.NowShowView, "Down/VS/LocalvsButton");
+            Pick(1, "Claudia");
+            Press(KeyCode.S);
+            Press(KeyCode.U);
+            Press(KeyCode.U);
+            Assert.Equal("msg4123", Text(Views.NowShowView, "1P/clothButton/clothLabel"));
+            Assert.NotNull(GameObject.Find("1Ppoint").transform.GetChild(0).Find("shirtMesh"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -347,9 +359,6 @@ namespace Game.Tests
         {
             BWUIPinchView pinch = OpenCreator();
             Slider(pinch.transform.Find("Right/PinchList/Grid"), "rpanchname1").value = 0.75f;
-            // The top's colour is picked on the palette (opening the list shows the worn one).
-            TestGame.Click(pinch, "Left/BtnCloth");
-            TestGame.Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname8"));
             TestGame.Click(pinch, "Right/BtnSave");
             TestGame.Click(pinch, "Right/save/BtnSave1");
             Assert.True(Shown(pinch, "Down/PhotoRoot"));
@@ -422,6 +431,10 @@ namespace Game.Tests
             Assert.DoesNotContain("Mine", Captions(presets));
             Assert.False(File.Exists(PlayerSave.rolepath + "Mine.txt"));
             Assert.False(File.Exists(PlayerSave.rolepath + "Mine0.png"));
+            // None is chosen now: a second delete asks for one.
+            WaitTips();
+            TestGame.Click(pinch, "Right/save/BtnSave3");
+            Assert.Equal("msg417", Tip());
             Assert.Empty(Engine.Errors);
         }
 

@@ -235,7 +235,7 @@ namespace Game.Tests
             TestGame.Click(Result("StoryButtonPanel/NextFightButton"));
             Assert.Equal("gongdian", BWUILoadingView.sceneName);
             Assert.Equal("Una", Singleton<ServerData>.Instance.nativeData[2].RoleName);
-            Assert.Equal(7, PlayerSave.P2Save.clothSave[0]["top"]);
+            Assert.Equal(3, PlayerSave.P2Save.clothSave[0]["chest"]);
             Assert.Equal(PlayerType.AI, Singleton<ServerData>.Instance.nativeData[2].PlayerType);
             TestGame.RunToFight("gongdian");
             Assert.Equal(1, Singleton<RoundData>.Instance.round);
@@ -262,9 +262,11 @@ namespace Game.Tests
             Assert.False(Achieved("NewContestants"));
 
             // The end panel goes to the club, where she leads and the one who led takes her place;
-            // the arcade starts again from its first stage.
+            // the arcade starts again from its first stage. The club brings its own music.
+            AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
             TestGame.Click(Result("StoryEndPanel/BackButton"));
             Assert.Equal("DanceStage", BWUILoadingView.sceneName);
+            Assert.False(music.isPlaying);
             Assert.Equal(0, PlayerSave.loadInt("ArcadeStage", -1));
             ShowcaseTests.ToStage();
             string[] dancers = ShowcaseTests.Dancers().Cast<PlayerAvatar>().Select(dancer => dancer.name).ToArray();
@@ -279,6 +281,12 @@ namespace Game.Tests
             Assert.False(TestGame.Shown(ui, "Panel/StoryEndPanel"));
             Assert.Equal(3, ShowcaseTests.Dancers().Count);
             Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
+            // Leaving the club gets the menu song back.
+            TestGame.Press(KeyCode.Space);
+            TestGame.Click(ui, "Panel/ButtonPanel/BackButton");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
+            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
+            Assert.True(music.isPlaying);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

@@ -182,7 +182,7 @@ namespace Game.Tests
         public void AbandonGoesBackToTheScreenOfTheMode(FightType type, System.Type view)
         {
             // Each mode's fight from the main menu: versus picks, Yulia at the arcade's saved stage
-            // 4, or the story's saved stage 9 (mode 7, Yulia against Claudia).
+            // 4, or the story's saved stage 8 (two rounds, on Janpan).
             switch (type)
             {
                 case FightType.LocalVS:
@@ -192,14 +192,17 @@ namespace Game.Tests
                     TestGame.StartArcade(3, "Yulia");
                     break;
                 default:
-                    TestGame.StartStory(8);
-                    TestGame.PlayStory("street");
+                    TestGame.StartStory(7);
+                    TestGame.PlayStory("Janpan");
                     break;
             }
             Assert.Equal(type, ScenesMansger.FightType);
-            // The frame after, when the HUD's Start has taken the fight's GameContainer.
+            // A round won by keys; then the frame after the next one opens, when the HUD's Start has
+            // taken the fight's GameContainer.
+            GameOverTests.KnockOut(2);
+            TestGame.RunToFight();
+            Assert.Equal(1, Singleton<RoundData>.Instance.p1WinCount);
             Engine.Step();
-            Singleton<RoundData>.Instance.p1WinCount = 1;
             PauseButton();
             MenuButton("AbandonButton");
             Assert.Equal(1f, Time.timeScale);

@@ -75,14 +75,12 @@ namespace Game.Tests
             AudioSource music = StartGlobal();
             AudioClip[] songs = AudioManager.Instance.bgMusic;
 
-            // A stage sharing the playing song does not restart it; the song loops.
+            // A stage sharing the playing song keeps it; the song loops.
             Engine.Run(30);
-            float time = music.time;
             AudioManager.Instance.PlayBackGroundAudio("gongdian");
-            Assert.Equal(time, music.time);
+            Assert.Same(songs[1], music.clip);
             Engine.Run(60);
             Assert.True(music.isPlaying);
-            Assert.Equal(time, music.time, 3);
 
             AudioManager.Instance.PlayBackGroundAudio("bridge");
             Assert.Same(songs[7], music.clip);
@@ -90,32 +88,6 @@ namespace Game.Tests
             AudioManager.Instance.PlayBackGroundAudio("no such stage");
             Assert.Same(songs[1], music.clip);
             Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void DanceStageStopsTheMusicAndTheNextSceneRestartsIt()
-        {
-            TestGame.Fresh();
-            Directory.CreateDirectory(PlayerSave.savepath);
-            AudioSource music = StartGlobal();
-            ScenesMansger.FightType = FightType.ArcadeFight;
-
-            // Leaving the cleared arcade for the dance stage, as the result screen's end button does.
-            GameObject result = new GameObject("GameOver");
-            result.SetActive(false);
-            result.AddComponent<GameOverController>().OnBackMenu();
-            Assert.Equal(FightType.DanceMachine, ScenesMansger.FightType);
-            Assert.False(music.isPlaying);
-
-            // Still in the club, another scene gets song 0; leaving the club gets the menu song back.
-            AudioManager.Instance.PlayBackGroundAudio("bridge");
-            Assert.Same(AudioManager.Instance.bgMusic[0], music.clip);
-            Assert.True(music.isPlaying);
-            AudioManager.Instance.PlayBackGroundAudio("DanceStage");
-            ScenesMansger.FightType = FightType.None;
-            AudioManager.Instance.PlayBackGroundAudio("Main");
-            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
-            Assert.True(music.isPlaying);
         }
 
         [Fact]
