@@ -849,6 +849,9 @@ public class BWUIPinchView : BWUIBase
 		
 		LoadingOrError.DynamicTopTipUI(Localization.Get("msg423").Replace("#", currFile));
 		currFile = string.Empty;
+		// Its outfit list goes with it, none chosen.
+		currCloth = -1;
+		clothRoot.gameObject.SetActive(false);
 		
 		CreateFileItem();
 	}
