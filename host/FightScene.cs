@@ -327,8 +327,8 @@ namespace Host
                 skill.attackSkillType = AttackSkillType.Skill;
                 Sound(skill, AudioCreateTiming.StartAction, AudioIDType.XuLi1);
             }
-            // The S button: the anger super when the anger bar is full, else the energy attack (the
-            // first action that passes is taken).
+            // The S button: the anger super when the anger bar is half full or more (or kept full), else
+            // the energy attack (the first action that passes is taken).
             Attack<NormalSkill>(root, "SuperS", StateType.Skill4, CommandType.S, attackFrom, "SuperS").attackSkillType = AttackSkillType.SuperS;
             Attack<NormalSkill>(root, "S", StateType.Skill3, CommandType.S, attackFrom, "S").attackSkillType = AttackSkillType.S;
             Action<IdleBeHit>(root, "IdleBeHit", StateType.IdleBeHit, ActionMoveType.BeAttack, ActionPosType.GroundIdle, new CommandType[0], new StateType[0], "BeHitUp", "BeHitDown");
