@@ -316,12 +316,11 @@ namespace Game.Tests
             ClickOption(pause, 0);
             Assert.Equal("msg458", OptionText(pause, 0));
 
-            // Full energy spends as usual; infinite energy never runs out.
+            // Full energy (spent as usual, as the S button's test shows by keys); infinite energy
+            // never runs out.
             ClickOption(pause, 4);
             Assert.Equal("msg471", OptionText(pause, 4));
             Assert.Equal(P1.maxEnergy, P1.energy);
-            Assert.True(P1.UseEnergy(1, false));
-            Assert.Equal(P1.maxEnergy - 100, P1.energy);
             ClickOption(pause, 4);
             Assert.Equal("msg472", OptionText(pause, 4));
             Assert.True(P1.UseEnergy(1, false));
@@ -331,12 +330,11 @@ namespace Game.Tests
             Assert.Equal(0, P1.energy);
             Assert.False(P1.UseEnergy(1, false));
 
-            // Full fury is used up by one fury move; infinite fury stays.
+            // Full fury (used up by one super, as the S button's test shows by keys); infinite fury
+            // stays.
             ClickOption(pause, 5);
             Assert.Equal("msg474", OptionText(pause, 5));
             Assert.True(P1.CheckAnger());
-            P1.UseAnger();
-            Assert.False(P1.CheckAnger());
             ClickOption(pause, 5);
             Assert.Equal("msg475", OptionText(pause, 5));
             Assert.Equal(10f, P1.UseAnger());
