@@ -262,9 +262,7 @@ namespace Game.Tests
             Assert.Equal(1, PlayerSave.loadInt("ClearRoleYulia"));
             Assert.Equal("Yulia", PlayerSave.loadSetting("DefaultDancer"));
             Engine.Run(3);
-            bool cleared;
-            Assert.True(Steamworks.SteamUserStats.GetAchievement("StoryCleared", out cleared));
-            Assert.True(cleared);
+            Assert.True(GameOverTests.Achieved("StoryCleared"));
 
             // The end panel's button goes to the club.
             TestGame.Click(story, "StoryEndPanel/BackButton");
