@@ -329,12 +329,9 @@ namespace Game.Tests
         /// cartoon head's brows take part in expressions.
         /// </summary>
         [Fact]
-        public void CartoonEditionCreatorUsesItsTablesHeadAndPresets()
+        public void CartoonEditionCreatorUsesItsTablesAndHead()
         {
-            TestGame.Fresh();
-            TestGame.ClearSaves();
-            Host.Setup.Style("cartoon");
-            TestGame.Login(("isFirst", 1));
+            ShowcaseTests.CartoonMenu();
             TestGame.Click(Views.NowShowView, "Down/pinchButton");
             BWUIPinchView pinch = Assert.IsType<BWUIPinchView>(Views.NowShowView);
             TestGame.Click(Item(pinch.transform.Find("Left/SelectList/Grid"), "rphuiname1"));

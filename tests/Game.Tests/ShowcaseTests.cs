@@ -278,7 +278,7 @@ namespace Game.Tests
         /// A first start of the cartoon edition (the start's style setting) to the main menu; returns
         /// the presenter standing on its spot.
         /// </summary>
-        private static SimpleTouch CartoonMenu()
+        internal static SimpleTouch CartoonMenu()
         {
             TestGame.Fresh();
             TestGame.ClearSaves();
