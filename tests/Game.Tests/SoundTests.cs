@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackgroundMusicFollowsTheStageWithoutRestartingTheSameSong()
+        public void BackgroundMusicFollowsTheStageAndLoops()
         {
             TestGame.Fresh();
             AudioSource music = StartGlobal();
