@@ -102,7 +102,8 @@ namespace Game.Tests
         /// A start to the main menu and its online versus view, where this peer picks its fighter
         /// and "street" by keys and clicks into a lobby with the rival (made by this peer when
         /// asHost, else by the rival), the match as the host's play starts it (the host's Yukina is
-        /// player 1, the guest's Sugar player 2), then the map with the rival loading as well;
+        /// player 1, the guest's fighter player 2: the rival's Claudia, or this peer's Sugar), then
+        /// the map with the rival loading as well;
         /// returns once the opening banners are over.
         /// </summary>
         private static void StartNetFight(bool asHost)
