@@ -13,15 +13,6 @@ namespace Game.Tests
     public class FightTests
     {
         /// <summary>
-        /// Walks player 1 (D) into player 2 until the bodies meet.
-        /// </summary>
-        private static void Close()
-        {
-            Hold(100, KeyCode.D);
-            Assert.True(P2.transform.position.x - P1.transform.position.x < 1.6f);
-        }
-
-        /// <summary>
         /// Player 1 presses a button; waits until its action shows.
         /// </summary>
         private static void Attack(KeyCode key, StateType action)

@@ -51,14 +51,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Player 1 walks (D) up to player 2.
-        /// </summary>
-        private static void Close()
-        {
-            Hold(100, KeyCode.D);
-        }
-
-        /// <summary>
         /// Player 1's blow by its key (punch U, kick I, throw J); waits until the guide takes it as
         /// the right move and the hit-stop after it is over. A blow right after another chains
         /// into it.

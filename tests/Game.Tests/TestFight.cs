@@ -32,6 +32,15 @@ namespace Game.Tests
             return Actions(player).GetCurrentActionStateType();
         }
 
+        /// <summary>
+        /// Walks player 1 (D) into player 2 until the bodies meet.
+        /// </summary>
+        public static void Close()
+        {
+            TestGame.Hold(100, KeyCode.D);
+            Xunit.Assert.True(P2.transform.position.x - P1.transform.position.x < 1.6f);
+        }
+
         public static string Clock
         {
             get { return GameObject.Find("FightGlobal/FightUI/Panel/BackgroundContainer/BackgroundContainer/TimeSprite/TimeLabel").GetComponent<UILabel>().text; }
