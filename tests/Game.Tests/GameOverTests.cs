@@ -281,12 +281,6 @@ namespace Game.Tests
             Assert.False(TestGame.Shown(ui, "Panel/StoryEndPanel"));
             Assert.Equal(3, ShowcaseTests.Dancers().Count);
             Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
-            // Leaving the club gets the menu song back.
-            TestGame.Press(KeyCode.Space);
-            TestGame.Click(ui, "Panel/ButtonPanel/BackButton");
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
-            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
-            Assert.True(music.isPlaying);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }

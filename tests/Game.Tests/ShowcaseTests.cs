@@ -192,13 +192,16 @@ namespace Game.Tests
             ToStage();
             Assert.Equal("Claudia", ((PlayerAvatar)Dancers()[0]).name);
 
-            // Back to the menu.
+            // Back to the menu, which gets its song back (the club brings its own music).
             ui = GameObject.Find("DanceUI").GetComponent<DanceUI>();
             Press(KeyCode.Space);
             TestGame.Click(ui, "Panel/ButtonPanel/BackButton");
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Main", 60));
             Assert.Equal(FightType.None, ScenesMansger.FightType);
             Assert.Equal(NowInterface.Main, ScenesMansger.NowInterface);
+            AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
+            Assert.Same(AudioManager.Instance.bgMusic[1], music.clip);
+            Assert.True(music.isPlaying);
             Assert.Empty(Engine.Errors);
         }
 
