@@ -421,17 +421,23 @@ namespace Game.Tests
             Assert.Equal(1.05f, Avatar().Find("Hips/Spine/Chest/Neck/Head/FaceRoot/Jaw").localScale.x, 3);
             Assert.NotNull(Avatar().Find("shirtMesh"));
 
-            // Deleted after a yes: gone from the list and from disk, pictures too.
+            // Deleted after a yes (its outfit chosen): gone from the list and from disk, pictures too.
             TestGame.Click(pinch, "Right/BtnSave");
+            TestGame.Click(Item(outfits, "msg4121"));
             TestGame.Click(pinch, "Right/save/BtnSave3");
             ChooseYes();
             Assert.DoesNotContain("Mine", Captions(presets));
             Assert.False(File.Exists(PlayerSave.rolepath + "Mine.txt"));
             Assert.False(File.Exists(PlayerSave.rolepath + "Mine0.png"));
-            // None is chosen now: a second delete asks for one.
+            // None is chosen now, nor its outfit: a second delete asks for a preset, an outfit
+            // overwrite for an outfit, and no nameless preset is written.
             WaitTips();
             TestGame.Click(pinch, "Right/save/BtnSave3");
             Assert.Equal("msg417", Tip());
+            WaitTips();
+            TestGame.Click(pinch, "Right/save/BtnSave5");
+            Assert.Equal("msg418", Tip());
+            Assert.False(File.Exists(PlayerSave.rolepath + ".txt"));
             Assert.Empty(Engine.Errors);
         }
 
