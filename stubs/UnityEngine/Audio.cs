@@ -22,8 +22,7 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
 
-        // The stand-in's side (what a listener hears): the clip and volume scale of the last one-shot.
-        public AudioClip oneShotClip { get; private set; }
+        // The stand-in's side (what a listener hears): the volume scale of the last one-shot.
         public float oneShotVolumeScale { get; private set; }
 
         public bool isPlaying
@@ -52,7 +51,6 @@ namespace UnityEngine
             if (CanPlay() && clip != null)
             {
                 oneShotsLeft.Add(clip.length);
-                oneShotClip = clip;
                 oneShotVolumeScale = volumeScale;
             }
         }

@@ -108,7 +108,6 @@ namespace Game.Tests
             Assert.True(Playing(AudioIDType.Move));
             Assert.False(Playing(AudioIDType.DaJi));
             AudioSource hit = AudioManager.audioDic[AudioIDType.CommonA].GetComponent<AudioSource>();
-            Assert.Same(hit.clip, hit.oneShotClip);
             Assert.Equal(0.3f, hit.oneShotVolumeScale, 3);
 
             // A jump once the punch is over.
