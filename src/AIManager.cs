@@ -90,6 +90,16 @@ public class AIManager : MonoBehaviour
     float lastTime;
     bool jumpfor;
     public float stateTime;
+    private Coroutine attackRoutine;
+
+    private void OnDisable()
+    {
+        if (attackRoutine != null)
+        {
+            StopCoroutine(attackRoutine);
+            attackRoutine = null;
+        }
+    }
 
     private void Awake()
     {
@@ -164,7 +174,10 @@ public class AIManager : MonoBehaviour
                     }
                     break;
                 case AIType.AIAttack:
-                    StartCoroutine(AIAttackUseA());
+                    if (attackRoutine == null)
+                    {
+                        attackRoutine = StartCoroutine(AIAttackUseA());
+                    }
                     if (ScenesMansger.FightType == FightType.ComboTeaching || ScenesMansger.FightType == FightType.Guide)
                     {
                         PractivceNError();
@@ -451,6 +464,7 @@ public class AIManager : MonoBehaviour
             yield return new WaitForSeconds(1f);
             AIAction.ReciveCommand(CommandType.P, ChangeActionType.Command);
         }
+        attackRoutine = null;
     }
 
     /// <summary>
@@ -714,6 +728,7 @@ public class AIManager : MonoBehaviour
                     EventManager.TriggerEvent((int)GameEvents.OnPracticeError); 
                     Debug.Log("训练失败");
                     index = 1;
+                    stateIndex = 0;
                     PracticeHitData(pracInfo, ScenesMansger.FightType);
                     stateTime = Time.time;
                 }
@@ -726,6 +741,7 @@ public class AIManager : MonoBehaviour
                 stateIndex = 0;
                 EventManager.TriggerEvent<int>((int)GameEvents.OnPracticeEnd, index);
                 Debug.Log("训练成功");
+                AiType = AIType.None;
 
                 if (index + 1 <= allPracCount)
                 {
@@ -733,7 +749,6 @@ public class AIManager : MonoBehaviour
                     PracticeHitData(pracInfo, ScenesMansger.FightType);
                 }
                 stateTime = Time.time;
-                AiType = AIType.None;
             }
         }
     }

@@ -191,6 +191,14 @@ namespace UnityEngine
             }
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null)
+            {
+                Engine.StopCoroutines(this, routine.routine, null);
+            }
+        }
+
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, null, methodName);
