@@ -205,6 +205,8 @@ public abstract class ActionFightBase : ActionBase
                 if (moveType != ActionMoveType.BeAttack) {
                     hitResult.hitResultType = HitResultType.Throwing;
                     hitResult.changeToStateType = StateType.BeThroing;
+                } else {
+                    return false;
                 }
                 break;
             case BeHitType.DownBeHit:
