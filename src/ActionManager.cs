@@ -974,10 +974,10 @@ public class ActionManager : PlayerComponent<Player> {
     /// <param name="normalizedTime">本玩家当前动作的动作状态归一化时间值</param>
     public void NetReciveComboSafe(StateType stateType, int safeStateNameHash, float normalizedTime) {
         if (currentAction == null) { return; }
-        // Hashtable.Add throws if the key is already present. ChangeAction clears the table, so
-        // each pair of entries must be consumed by one state change.
-        hash.Add("SafeStateNameHash", safeStateNameHash);
-        hash.Add("NormalizedTime", normalizedTime);
+        // Entries are overwritten if already present. ChangeAction clears the table, so each
+        // pair of entries is consumed by one state change.
+        hash["SafeStateNameHash"] = safeStateNameHash;
+        hash["NormalizedTime"] = normalizedTime;
         ChangeActionByType(stateType);
     }
 
@@ -989,8 +989,8 @@ public class ActionManager : PlayerComponent<Player> {
     /// <param name="normalizedTime">本玩家当前动作的动作状态归一化时间值</param>
     public void NetReciveConditionSafe(StateType stateType, int safeStateNameHash, float normalizedTime, Vector3 position, Vector3 rotation) {
         if (currentAction == null) { return; }
-        hash.Add("SafeStateNameHash", safeStateNameHash);
-        hash.Add("NormalizedTime", normalizedTime);
+        hash["SafeStateNameHash"] = safeStateNameHash;
+        hash["NormalizedTime"] = normalizedTime;
         belongToPlayer.SetPosition(position);
         belongToPlayer.SetEulerAngles(rotation);
         ChangeActionByType(stateType);
