@@ -169,6 +169,7 @@ public class ActionSkillBase : ActionAttackBase
         base.StartAction();
 
         isRecordForward = false;
+        isSetAllCamera = false;
 
         ResetSkillSInfo(); //重置必杀标志
         ResetComboSafeInfo(); //重置combo安全标志
@@ -558,6 +559,11 @@ public class ActionSkillBase : ActionAttackBase
         // ground line of the stage.
         cameraPos.y = 0;
         cameraPos.z = 0;
+        if (cameraGo != null)
+        {
+            CameraController.Instance.actionCameraObj.transform.SetParent(null);
+            Destroy(cameraGo);
+        }
         cameraGo = Instantiate(info.cameraObject, cameraPos, Quaternion.LookRotation(Vector3.right));
 
         if (!info.isDontComeBack)
