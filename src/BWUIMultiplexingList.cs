@@ -53,7 +53,10 @@ public class BWUIMultiplexingList<T, K> : BWUIBase where T : ItemIconBase<K>
         // refresh.
         for (int i = 0; i < list.Count; i++)
         {
-            list[i].gameObject.SetActive(false);
+            if (list[i] != null)
+            {
+                list[i].gameObject.SetActive(false);
+            }
         }
 
         int ind = 0;
@@ -61,7 +64,7 @@ public class BWUIMultiplexingList<T, K> : BWUIBase where T : ItemIconBase<K>
         {
             // Icons already created are reused in order: the first list.Count data items go to
             // existing icons, and only the overflow asks for new ones.
-            if (list.Count > ind)
+            if (list.Count > ind && list[ind] != null)
             {
                 //多路复用的项
                 if (ActionOnNeedMultiplexing != null)
@@ -83,8 +86,15 @@ public class BWUIMultiplexingList<T, K> : BWUIBase where T : ItemIconBase<K>
                     }
                 }
                 // A null result is still added, so list index stays aligned with data position; a
-                // later refresh that reaches this slot will call list[ind].gameObject on null.
-                list.Add(t);
+                // later refresh that reaches this slot asks for a new icon again.
+                if (list.Count > ind)
+                {
+                    list[ind] = t;
+                }
+                else
+                {
+                    list.Add(t);
+                }
             }
             ind++;
         }
