@@ -298,6 +298,10 @@ public class BWUISelectView : BWUIBase
     protected void confirm(int type, string name)
     {
         AudioControl.Instance.PlayUIAudio(9);
+        if (name == "None" || name == string.Empty)
+        {
+            return;
+        }
         // Confirming resets the outfit counter to 0, which shows as outfit 1 on the label. The
         // arrow only shows when there is more than one outfit to cycle.
         if (type == 0 && !ok1p)
@@ -416,6 +420,7 @@ public class BWUISelectView : BWUIBase
         player1.target.position = Trans1.position;
         player1.target.rotation = Trans1.rotation;
         player1.target.parent = Trans1;
+        setRoleAnimation(player1, false);
     }
     protected void Onp2ButtonClick(int type, string name)
     {
@@ -451,6 +456,7 @@ public class BWUISelectView : BWUIBase
         player2.target.position = Trans2.position;
         player2.target.rotation = Trans2.rotation;
         player2.target.parent = Trans2;
+        setRoleAnimation(player2, true);
 
     }
     /// <summary>
@@ -533,6 +539,10 @@ public class BWUISelectView : BWUIBase
             {
                 AvatarSystem.Instance.DeletEntity(player1);
             }
+            if (player1 == null)
+            {
+                return;
+            }
             var res = ObjectCache.getPrefab("wenhao");
             GameObject robotGo = GameObject.Instantiate(res);
             player1.target = robotGo.transform;
@@ -546,6 +556,10 @@ public class BWUISelectView : BWUIBase
             if (player2 != null && player2.target != null)
             {
                 AvatarSystem.Instance.DeletEntity(player2);
+            }
+            if (player2 == null)
+            {
+                return;
             }
             var res = ObjectCache.getPrefab("wenhao");
             GameObject robotGo = GameObject.Instantiate(res);
