@@ -121,6 +121,10 @@ public class BWUIStory : BWUIBase
 
 	private void UpdateStoryChart(int chartID)
 	{
+		if (!base.gameObject.activeInHierarchy)
+		{
+			return;
+		}
 		// Repeated requests for the chart already shown are ignored, so a delayed callback that
 		// arrives twice cannot rebuild the avatars or restart the timers.
 		if (chartID == lastChartid)
