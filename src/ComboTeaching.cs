@@ -62,7 +62,7 @@ public class ComboTeaching : MonoBehaviour
                 checkpointParent.transform.GetChild(i).Find("Highlight").GetComponent<UISprite>().gameObject.SetActive(false);
             }
             //点击通关的最后一个关卡
-            chapterCount = Singleton<ServerData>.Instance.playerData.PlayerRoles.GetNowRole().TrainNum;
+            chapterCount = Singleton<ServerData>.Instance.allpracticeData.Count;
             // A TrainNum of zero here would need an empty lesson list, making this index -1.
             checkpointParent.transform.GetChild(chapterCount - 1).Find("Highlight").gameObject.SetActive(true);
             Singleton<ServerData>.Instance.SetComboData(chapterCount);
