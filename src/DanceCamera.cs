@@ -34,6 +34,7 @@ public class DanceCamera : MonoBehaviour
     private float My;
     private float mouseinputx;
     private float mouseinputy;
+    private Coroutine moveRoutine;
 
     private void Awake()
     {
@@ -142,7 +143,8 @@ public class DanceCamera : MonoBehaviour
         this.desiredDistance = (float) 7;
         // This moves the target's local position, not the camera; the camera follows it in
         // LateUpdate.
-        base.StartCoroutine(this.smoothMove(this.target, this.fposition));
+        if (this.moveRoutine != null) base.StopCoroutine(this.moveRoutine);
+        this.moveRoutine = base.StartCoroutine(this.smoothMove(this.target, this.fposition));
     }
 
     public void headCamera(float heigh)
@@ -150,7 +152,8 @@ public class DanceCamera : MonoBehaviour
         this.Mx = (float) 0;
         this.My = (float) 0;
         this.desiredDistance = (float) 5;
-        base.StartCoroutine(this.smoothMove(this.target, this.fposition + new Vector3((float) 0, heigh, (float) 0)));
+        if (this.moveRoutine != null) base.StopCoroutine(this.moveRoutine);
+        this.moveRoutine = base.StartCoroutine(this.smoothMove(this.target, this.fposition + new Vector3((float) 0, heigh, (float) 0)));
     }
 
     /// <summary>
