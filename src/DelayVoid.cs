@@ -58,15 +58,33 @@ public class DelayVoid : MonoBehaviour
         this.agent();
     }
 
+    private IEnumerator delayOnce(nDelegate callback, float wait)
+    {
+        yield return new WaitForSeconds(wait);
+        callback();
+    }
+
+    private IEnumerator delayOnce(IntDelegate callback, float wait, int state)
+    {
+        yield return new WaitForSeconds(wait);
+        callback(state);
+    }
+
+    private IEnumerator delayOnce(StrDelegate callback, float wait, string state)
+    {
+        yield return new WaitForSeconds(wait);
+        callback(state);
+    }
+
     /// <summary>
-    /// The delegate and delay live in single fields. A second call before the first fires
-    /// overwrites them, so both pending waits invoke the latest delegate.
+    /// Each call keeps its own delegate and delay, so overlapping calls each invoke
+    /// their own delegate after their own wait.
     /// </summary>
     public void SetDelay(nDelegate agentname, float delaytime)
     {
         this.agent = agentname;
         this.deltime1 = delaytime;
-        base.StartCoroutine("delaytime");
+        base.StartCoroutine(this.delayOnce(agentname, delaytime));
     }
 
     public void SetDelay(IntDelegate agentname, float delaytime, int state)
@@ -74,7 +92,7 @@ public class DelayVoid : MonoBehaviour
         this.agent2 = agentname;
         this.deltime2 = delaytime;
         this.id = state;
-        base.StartCoroutine("delaytime2");
+        base.StartCoroutine(this.delayOnce(agentname, delaytime, state));
     }
 
     public void SetDelay(StrDelegate agentname, float delaytime, string state)
@@ -82,7 +100,7 @@ public class DelayVoid : MonoBehaviour
         this.agent3 = agentname;
         this.deltime3 = delaytime;
         this.State = state;
-        base.StartCoroutine("delaytime3");
+        base.StartCoroutine(this.delayOnce(agentname, delaytime, state));
     }
 
     /// <summary>
