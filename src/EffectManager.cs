@@ -35,11 +35,10 @@ public class EffectManager : PlayerComponent<Player>
         for (int i = 0; i < infoList.Count; i++)
         {
             EffectCreateInfo info = infoList[i];
-            // The first entry with no prefab ends the prewarm, so later entries are not pooled in
-            // advance.
+            // An entry with no prefab is skipped, so later entries are still pooled in advance.
             if (info.prefab == null)
             {
-                return;
+                continue;
             }
             ObjectPool.Instance.AdvanceCreate(info.objectID, info.prefab, info.destoryTime, info.catchNumber);
         }        
