@@ -202,7 +202,7 @@ public class FightGuideContainer : MonoBehaviour
         {
             return;
         }
-        if (practiceObjList[practiceNumId - 1] == null)
+        if (practiceNumId - 1 < practiceObjList.Count && practiceObjList[practiceNumId - 1] == null)
         {
             return;
         }
@@ -212,7 +212,8 @@ public class FightGuideContainer : MonoBehaviour
             {
                 return;
             }
-            commandOver = practiceObjList[practiceNumId].transform.Find("CommandOver").GetComponent<UISprite>();
+            practiceNumId = practiceObjList.Count;
+            commandOver = practiceObjList[practiceNumId - 1].transform.Find("CommandOver").GetComponent<UISprite>();
         }
         else
         {
@@ -231,7 +232,7 @@ public class FightGuideContainer : MonoBehaviour
     void CommandTweenOver()
     {
         // At the last move the step moves forward and the next one is loaded, with practiceNumId
-        // set to its move count; otherwise only the move number goes up.
+        // set to its first move; otherwise only the move number goes up.
         if (practiceData[practiceId].Count >= 1)
         {
             //指令闭合动画结束后，判断是否是当前套路的最后一个招式，并刷新解说和计数
@@ -260,7 +261,7 @@ public class FightGuideContainer : MonoBehaviour
                     return;
                 }
                 InitCommand(practiceId);
-                practiceNumId = practiceData[practiceId].Count;
+                practiceNumId = 1;
             }
             else
             {

@@ -65,7 +65,7 @@ namespace Game.Tests
 
         /// <summary>
         /// Waits until the guide's commentary names the given practice row (a new step shows its
-        /// last move's), and player 2 stands again.
+        /// first move's), and player 2 stands again.
         /// </summary>
         private static void StepShows(int practiceId)
         {
@@ -75,7 +75,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A mode's punch, kick and throw steps from the practice row first on, each made by its key
-        /// once its step shows, until the combo step after them (row first + 4) shows.
+        /// once its step shows, until the combo step after them (row first + 3) shows.
         /// </summary>
         private void PunchKickThrow(int first)
         {
@@ -88,7 +88,7 @@ namespace Game.Tests
             StepShows(first + 2);
             Close();
             Blow(KeyCode.J);
-            StepShows(first + 4);
+            StepShows(first + 3);
         }
 
         /// <summary>
