@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -66,9 +67,9 @@ public class FaceCtrl : MonoBehaviour
             item.skinMesh = this.skinMesh;
             foreach (string weight in face.channel)
             {
-                // float.Parse throws on channel strings that are not numeric in the current
-                // culture.
-                item.shapeWeight.Add(float.Parse(weight));
+                // Channel weights are read with '.' as the decimal separator, whatever the device
+                // locale.
+                item.shapeWeight.Add(float.Parse(weight, CultureInfo.InvariantCulture));
                 item.tempWeight.Add(0f);
             }
             if (ServerData.style == BodyType.cartoon)
@@ -76,7 +77,7 @@ public class FaceCtrl : MonoBehaviour
                 item.eyebrowMesh = this.eyebrowMesh;
                 foreach (string weight2 in face.channel2)
                 {
-                    item.shape2Weight.Add(float.Parse(weight2));
+                    item.shape2Weight.Add(float.Parse(weight2, CultureInfo.InvariantCulture));
                     item.temp2Weight.Add(0f);
                 }
             }

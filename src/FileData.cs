@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -39,9 +40,9 @@ public class FileData:System.ICloneable
                         datas[rows] = int.Parse(str[rows]);
                         break;
                     case "float":
-                        // float.Parse uses the current culture, so the decimal separator follows
-                        // the device locale.
-                        datas[rows] = float.Parse(str[rows]);
+                        // float.Parse uses the invariant culture, so the decimal separator is '.'
+                        // regardless of the device locale.
+                        datas[rows] = float.Parse(str[rows], CultureInfo.InvariantCulture);
                         break;
                     // Items are split on '|' because ',' already separates columns, e.g. "1|2|3"
                     // becomes [1,2,3]. An empty cell gives one empty item, which int.Parse
@@ -60,7 +61,7 @@ public class FileData:System.ICloneable
                         string[] floats = str[rows].Split('|');
                         for (int i = 0; i < floats.Length; i++)
                         {
-                            floatList.Add(float.Parse(floats[i]));
+                            floatList.Add(float.Parse(floats[i], CultureInfo.InvariantCulture));
                         }
                         datas[rows] = floatList;
                         break;
@@ -99,7 +100,7 @@ public class FileData:System.ICloneable
                             List<float> temp = new List<float>();
                             for (int j = 0; j < flas.Length; j++)
                             {
-                                temp.Add(float.Parse(flas[j]));
+                                temp.Add(float.Parse(flas[j], CultureInfo.InvariantCulture));
                             }
                             float2DList.Add(temp);
                         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class FileDataXML: System.ICloneable
@@ -19,7 +20,7 @@ public class FileDataXML: System.ICloneable
 
     /// <summary>
     /// Supports int, float, double, string and bool. Any other T fails the cast of string.Empty.
-    /// float.Parse and double.Parse use the current culture.
+    /// float.Parse and double.Parse use the invariant culture.
     /// </summary>
     public T GetData<T>(string mColumnName)
     {
@@ -31,11 +32,11 @@ public class FileDataXML: System.ICloneable
         }
         else if (typeof(T) == typeof(float))
         {
-            r = float.Parse(gg);
+            r = float.Parse(gg, CultureInfo.InvariantCulture);
         }
         else if (typeof(T) == typeof(double))
         {
-            r = double.Parse(gg);
+            r = double.Parse(gg, CultureInfo.InvariantCulture);
         }
         else if (typeof(T) == typeof(string))
         {
