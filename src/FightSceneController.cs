@@ -322,6 +322,8 @@ public class FightSceneController : MonoBehaviour,IFighterManagerInit{
         if(CheckPlay && NetworkLobbyManager.instance.p1State == 1 && NetworkLobbyManager.instance.p2State == 1)
         {
             CheckPlay = false;
+            EventManager.ClearAllListener();
+            ScenesMansger.IsGameOver = false;
             BWUILoadingView.LoadingLevel(Application.loadedLevelName);
         }
 	}

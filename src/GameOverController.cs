@@ -500,6 +500,11 @@ public class GameOverController : MonoBehaviour
 	public void OnAgainFightButton()
 	{
 		AudioControl.Instance.PlayUIAudio(1);
+		// An online rematch loads only when CheckReady returns true; otherwise the press does
+		// nothing.
+		if (ScenesMansger.FightType == FightType.NetAgainst && !FightSceneController.Instance.CheckReady()) {
+			return;
+		}
 		EventManager.ClearAllListener();
 		ScenesMansger.IsGameOver = false;
 		switch (ScenesMansger.FightType)
@@ -513,11 +518,7 @@ public class GameOverController : MonoBehaviour
 			BWUILoadingView.LoadingLevel(Application.loadedLevelName);
 			break;
 		case FightType.NetAgainst:
-			// An online rematch loads only when CheckReady returns true; otherwise the press does
-			// nothing.
-			if (FightSceneController.Instance.CheckReady()) {
-				BWUILoadingView.LoadingLevel (Application.loadedLevelName);
-			}
+			BWUILoadingView.LoadingLevel (Application.loadedLevelName);
 			break;
 		}
 	}
@@ -551,12 +552,9 @@ public class GameOverController : MonoBehaviour
 			// When the AI would match P1's character and outfit, P2's next outfit is swapped into
 			// slot 0. The index cycles 1..Count-1, so slot 0 is never chosen as its own swap
 			// partner. Example: with 3 outfits and P2tempClothID at 2, it wraps to 1.
-			if (PlayerSave.P1Save.name == PlayerSave.P2Save.name&&PlayerSave.P1tempClothID==PlayerSave.P2tempClothID) {
-				// With one outfit or none nothing can differ, so the method returns before the
-				// scene load.
-				if (PlayerSave.P2Save.clothSave.Count <= 1) {
-					return;
-				}
+			// With one outfit or none nothing can differ, so the swap is skipped and the scene still
+			// loads.
+			if (PlayerSave.P1Save.name == PlayerSave.P2Save.name&&PlayerSave.P1tempClothID==PlayerSave.P2tempClothID&&PlayerSave.P2Save.clothSave.Count > 1) {
 				PlayerSave.P2tempClothID++;
 				if (PlayerSave.P2tempClothID>= PlayerSave.P2Save.clothSave.Count) {
 					PlayerSave.P2tempClothID=1;

@@ -381,6 +381,7 @@ namespace Game.Tests
             }
             Assert.Equal(1, Cmds(own)[Cmds(own).Count - 1]);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Loading", 60));
+            Assert.False(ScenesMansger.IsGameOver);
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
     }
