@@ -412,14 +412,15 @@ public static class LoadingOrError
         UIEventListener.Get(choiceBox.transform.Find("CancelButton").gameObject).onClick = ClickChoiceBoxCancelButton;
     }
     /// <summary>
-    /// This dialog shares the choiceBox field with the other choice dialogs. Only when that field
-    /// is empty is the password prefab loaded.
+    /// This dialog shares the choiceBox field with the other choice dialogs. The password prefab is
+    /// loaded when that field is empty or holds a box without a password input.
     /// </summary>
     public static void ShowChicePasswordBoxTip(Action action)
     {
         parent = GameObject.Find("TipsContainer");
-        if (choiceBox == null)
+        if (choiceBox == null || choiceBox.transform.Find("PasswordInput") == null)
         {
+            if (choiceBox != null) NGUITools.Destroy(choiceBox);
             choiceBox = NGUITools.AddChild(parent, Resources.Load<GameObject>("UI/UITip/PasswordChoiceBox"));
             choiceBox.transform.parent = GameObject.Find("TipsContainer").transform;
             choiceBox.transform.localPosition = Vector3.zero;
@@ -444,10 +445,12 @@ public static class LoadingOrError
         // The action runs before the box is destroyed. Because the box is destroyed, every Show
         // call builds a fresh one.
         AudioControl.Instance.PlayUIAudio(1);
+        GameObject box = choiceBox;
+        choiceBox = null;
         if (RunAction != null)
             RunAction();
 
-        NGUITools.Destroy(choiceBox.gameObject);
+        NGUITools.Destroy(box.gameObject);
     }
 
     /// <summary>
@@ -643,8 +646,8 @@ public static class LoadingOrError
             taskCompleteTip.SetActive(true);
         }
 
-        // This overload does not touch RunAction. The callback that fires when the banner finishes
-        // is whichever one was stored last.
+        // This overload clears RunAction, so no callback fires when the banner finishes.
+        if (RunAction != null) RunAction = null;
         taskCompleteTip.transform.Find("TaskContent").GetComponent<UILabel>().text = Localization.Get(message);
         taskCompleteTweenScale = taskCompleteTip.transform.Find("Sprite").GetComponent<TweenScale>();
         // Clearing onFinished before adding the handler stops handlers from earlier plays from
