@@ -31,7 +31,7 @@ public class NetWorkOutTime : MonoBehaviour
 
     public System.Collections.IEnumerator OpenLoading(System.Action mAction)
     {//如果场景名称不为Enter 则开启超时机制
-        // In the "Enter" scene nothing happens, and mAction is not run either.
+        // In the "Enter" scene no timeout is started; mAction is still run.
         if (Application.loadedLevelName != "Enter")
         {//开启超时机制
             isStartTimeOut = true;
@@ -64,6 +64,10 @@ public class NetWorkOutTime : MonoBehaviour
                 LoadingOrError.ShowMessageBox(Localization.Get("msg019"));
                 CloseLoading();
             }
+        }
+        else if (mAction != null)
+        {
+            mAction();
         }
     }
 
