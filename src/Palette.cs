@@ -192,6 +192,7 @@ public class Palette : MonoBehaviour
         // Screen pixels and mouse position both start at the bottom-left, so the mouse coordinates
         // index the capture directly.
         Color color = m_texture.GetPixel((int)Input.mousePosition.x, (int)Input.mousePosition.y);
+        Destroy(m_texture);
         StartCoroutine(setColorPosition(color));
 
         strawState = false;
