@@ -212,13 +212,11 @@ using Renvoro.AI.Mecanim;
         /// </summary>
         public void OnAbandonGameButton()
         {
-             ScenesMansger.BackType = 2;
-            ScenesMansger.LoadSceneName = string.Empty;
             AudioControl.Instance.PlayUIAudio(1);
-            ScenesMansger.FightModeID = 0;
-            Singleton<RoundData>.Instance.resetRound();
-            EventManager.ClearAllListener();
-            Time.timeScale = 1f;
+            if (ScenesMansger.FightType != FightType.NetAgainst)
+            {
+                PrepareLeave();
+            }
             switch (ScenesMansger.FightType)
             {
                 case FightType.HeroStory:
@@ -240,7 +238,7 @@ using Renvoro.AI.Mecanim;
                     SteamControllerTest.Ins.setJoymode(CrlSets.select);
                     break;
                 case FightType.NetAgainst:
-                    LoadingOrError.ShowChoiceBoxTip(Localization.Get("msg480"), () => { netLeaveGame(); });
+                    LoadingOrError.ShowChoiceBoxTip(Localization.Get("msg480"), () => { PrepareLeave(); netLeaveGame(); });
                     break;
                 case FightType.Enter:
                     ScenesMansger.FightType = FightType.None;
@@ -255,6 +253,16 @@ using Renvoro.AI.Mecanim;
                     break;
             }
 
+        }
+
+        private void PrepareLeave()
+        {
+            ScenesMansger.BackType = 2;
+            ScenesMansger.LoadSceneName = string.Empty;
+            ScenesMansger.FightModeID = 0;
+            Singleton<RoundData>.Instance.resetRound();
+            EventManager.ClearAllListener();
+            Time.timeScale = 1f;
         }
 
         /// <summary>

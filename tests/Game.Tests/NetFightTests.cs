@@ -258,6 +258,10 @@ namespace Game.Tests
             Assert.Empty(Cmds(cmdCode.timeDot));
             Assert.Equal("60", Clock);
 
+            // Abandon asks first; No leaves the match as it was (its time-out notice below).
+            Click(BackgroundContainer.Instance.fightMenuContainer.transform.Find("MaunContainer/AbandonButton").gameObject);
+            TestGame.Click(GameObject.Find("TipsContainer/ChoiceBox").transform, "CancelButton");
+
             Click(BackgroundContainer.Instance.fightMenuContainer.transform.Find("MaunContainer/ContinueButton").gameObject);
             Assert.Equal(new[] { 1 }, Cmds(cmdCode.resume));
             Engine.Run(62);
@@ -270,6 +274,8 @@ namespace Game.Tests
             RivalSendsCmd(cmdCode.resume, 2);
             Engine.Run(62);
             Assert.Equal(new[] { 59, 58 }, Cmds(cmdCode.timeDot));
+            RivalSendsCmd(cmdCode.timeDot, 0);
+            Assert.True(Engine.RunUntil(() => GameContainer.Instance.transform.Find("TimeOverLabel").gameObject.activeSelf, 60));
             Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
         }
 
