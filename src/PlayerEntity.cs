@@ -111,6 +111,7 @@ public class PlayerEntity : PlayerComponent<Player>
     /// </summary>
     public override void BWUpdate()
     {
+        UpdateCutEffect();
         if(Time.timeScale==0)
         {
             return;
