@@ -55,7 +55,7 @@ public class PlayerJoy
         Y = (KeyCode)System.Enum.Parse(typeof(KeyCode), joysave[5]);
         // Adding a joystick to an existing keyboard binding yields All. Otherwise the type becomes
         // Joystick only.
-        if (type == CtrlType.Keybord)
+        if (type == CtrlType.Keybord || type == CtrlType.All)
         {
             type = CtrlType.All;
         }
@@ -81,7 +81,7 @@ public class PlayerJoy
         b = (KeyCode)System.Enum.Parse(typeof(KeyCode), keysave[5]);
         x = (KeyCode)System.Enum.Parse(typeof(KeyCode), keysave[6]);
         y = (KeyCode)System.Enum.Parse(typeof(KeyCode), keysave[7]);
-        if (type == CtrlType.Joystick)
+        if (type == CtrlType.Joystick || type == CtrlType.All)
         {
             type = CtrlType.All;
         }
