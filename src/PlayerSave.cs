@@ -576,11 +576,13 @@ public class PlayerSave
     public static Dictionary<string, string> playerSetting = new Dictionary<string, string>();
     public static void saveSetting(string key, string value)
     {
+        if (lastsetCount == -1) loadSetting(key);
         playerSetting[key] = value;
         SaveDic(playerSetting, savepath, "PlayerSetting");
     }
     public static void saveSetting(string key, int value)
     {
+        if (lastsetCount == -1) loadSetting(key);
         playerSetting[key] = value.ToString();
         SaveDic(playerSetting, savepath, "PlayerSetting");
     }
