@@ -85,23 +85,23 @@ public static class ScenesMansger
 				result[1] = "msg178";
 				break;
 			case 8:
-				result[0] = "msg172";
+				result[0] = "msg173";
 				result[1] = "msg178";
 				break;
 			case 14:
-				result[0] = "msg172";
+				result[0] = "msg174";
 				result[1] = "msg178";
 				break;
 			case 20:
-				result[0] = "msg172";
+				result[0] = "msg175";
 				result[1] = "msg178";
 				break;
 			case 26:
-				result[0] = "msg172";
+				result[0] = "msg176";
 				result[1] = "msg178";
 				break;
 			case 32:
-				result[0] = "msg172";
+				result[0] = "msg177";
 				result[1] = "msg178";
 				break;
 			case 3:
@@ -109,23 +109,23 @@ public static class ScenesMansger
 				result[1] = "msg179";
 				break;
 			case 9:
-				result[0] = "msg172";
+				result[0] = "msg173";
 				result[1] = "msg179";
 				break;
 			case 15:
-				result[0] = "msg172";
+				result[0] = "msg174";
 				result[1] = "msg179";
 				break;
 			case 21:
-				result[0] = "msg172";
+				result[0] = "msg175";
 				result[1] = "msg179";
 				break;
 			case 27:
-				result[0] = "msg172";
+				result[0] = "msg176";
 				result[1] = "msg179";
 				break;
 			case 33:
-				result[0] = "msg172";
+				result[0] = "msg177";
 				result[1] = "msg179";
 				break;
 			case 4:
@@ -133,23 +133,23 @@ public static class ScenesMansger
 				result[1] = "msg180";
 				break;
 			case 10:
-				result[0] = "msg172";
+				result[0] = "msg173";
 				result[1] = "msg180";
 				break;
 			case 16:
-				result[0] = "msg172";
+				result[0] = "msg174";
 				result[1] = "msg180";
 				break;
 			case 22:
-				result[0] = "msg172";
+				result[0] = "msg175";
 				result[1] = "msg180";
 				break;
 			case 28:
-				result[0] = "msg172";
+				result[0] = "msg176";
 				result[1] = "msg180";
 				break;
 			case 34:
-				result[0] = "msg172";
+				result[0] = "msg177";
 				result[1] = "msg180";
 				break;
 			case 5:
@@ -157,23 +157,23 @@ public static class ScenesMansger
 				result[1] = "msg181";
 				break;
 			case 11:
-				result[0] = "msg172";
+				result[0] = "msg173";
 				result[1] = "msg181";
 				break;
 			case 17:
-				result[0] = "msg172";
+				result[0] = "msg174";
 				result[1] = "msg181";
 				break;
 			case 23:
-				result[0] = "msg172";
+				result[0] = "msg175";
 				result[1] = "msg181";
 				break;
 			case 29:
-				result[0] = "msg172";
+				result[0] = "msg176";
 				result[1] = "msg181";
 				break;
 			case 35:
-				result[0] = "msg172";
+				result[0] = "msg177";
 				result[1] = "msg181";
 				break;
 			case 6:
@@ -181,23 +181,23 @@ public static class ScenesMansger
 				result[1] = "msg182";
 				break;
 			case 12:
-				result[0] = "msg172";
+				result[0] = "msg173";
 				result[1] = "msg182";
 				break;
 			case 18:
-				result[0] = "msg172";
+				result[0] = "msg174";
 				result[1] = "msg182";
 				break;
 			case 24:
-				result[0] = "msg172";
+				result[0] = "msg175";
 				result[1] = "msg182";
 				break;
 			case 30:
-				result[0] = "msg172";
+				result[0] = "msg176";
 				result[1] = "msg182";
 				break;
 			case 36:
-				result[0] = "msg172";
+				result[0] = "msg177";
 				result[1] = "msg182";
 				break;
 		}
