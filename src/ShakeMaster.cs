@@ -267,7 +267,7 @@ public class ShakeMaster : MonoBehaviour
                 vector3s[3]      =  vector3s[3] + vector3s[0];
                 vector3s[0]      =  Vector3.zero;
                 vector3s[2]      =  Vector3.zero;
-                if(shakeCounter == info.shakeCount)
+                if(shakeCounter >= info.shakeCount)
                 {
                     shakeStageType = ShakeStageType.End;
                 }
@@ -403,7 +403,7 @@ public class ShakeMaster : MonoBehaviour
                 vector3s[0] = Vector3.zero;
                 vector3s[2] = Vector3.zero;
 
-                if(shakeCounter == info.shakeCount)
+                if(shakeCounter >= info.shakeCount)
                 {
                     DestorySelf();
                 }
@@ -508,7 +508,7 @@ public class ShakeMaster : MonoBehaviour
                 vector3s[0] = Vector3.zero;
                 vector3s[2] = Vector3.zero;
 
-                if(shakeCounter == info.shakeCount)
+                if(shakeCounter >= info.shakeCount)
                 {
                     DestorySelf();
                 }
@@ -559,7 +559,7 @@ public class ShakeMaster : MonoBehaviour
         {
             // Position along the whole spline by elapsed share of the time. A new control array is
             // built on every call.
-            vector3s[1] = PointOnPath(pathArray,(time / info.time));
+            vector3s[1] = PointOnPath(pathArray,Mathf.Min(time / info.time, 1f));
             ShakeTranslate(vector3s[1] - vector3s[2]);
             vector3s[2] = vector3s[1];
 
