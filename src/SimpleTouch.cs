@@ -51,6 +51,7 @@ public class SimpleTouch : MonoBehaviour {
 			downY = Input.mousePosition.y;
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit []rai = Physics.RaycastAll(ray,100f,layerMask);
+			System.Array.Sort(rai, (a, b) => a.distance.CompareTo(b.distance));
 			if (rai.Length > 0)
 			{
 				for(int i=0;i<touchCollider.Length;i++)
