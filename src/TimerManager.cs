@@ -103,7 +103,7 @@ public class TimerManager : MonoBehaviour
         }
 
         // IsUpdating is true only while this timer's handler runs inside Update's loop, and
-        // removing it then would change the dictionary being enumerated.
+        // such a timer is not removed while its own update is still in progress.
         if (timerInfoDic[timerName].IsUpdating)
         {
             Debug.LogError("This timer is updating, Can't be remove");
@@ -120,8 +120,14 @@ public class TimerManager : MonoBehaviour
         List<string> nameList = null;
 
 
-        foreach (TimerInfo item in timerInfoDic.Values)
+        foreach (TimerInfo item in new List<TimerInfo>(timerInfoDic.Values))
         {
+            TimerInfo current;
+            if (!timerInfoDic.TryGetValue(item.timerName, out current) || current != item)
+            {
+                continue;
+            }
+
             if (item.UpdateTimer())
             {
                 if (nameList == null)
