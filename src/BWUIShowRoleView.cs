@@ -103,19 +103,19 @@ public class BWUIShowRoleView : BWUIBase
         base.FindUI();
 
         //backButton
-        backButton = (UIButton)transform.Find("Container/BackButton").GetComponent<UIButton>();
+        backButton = transform.Find("Container/BackButton").GetComponent<UIButton>();
 
         //角色名称列表
-        roleItemGrid = (UIGrid)transform.Find("Left/Grid").GetComponent<UIGrid>();
+        roleItemGrid = transform.Find("Left/Grid").GetComponent<UIGrid>();
         // Prefab for one row in the role list; RegisterEvent clones it once per entry in
         // characterData.
         roleItem = (GameObject)Resources.Load<GameObject>("UI/UIItem/roleNameButton");
         roleItemGrid.repositionNow = true;
 
         //info
-        infoButton = (UIButton)transform.Find("RoleInfoContainer/RoleInfoButton").GetComponent<UIButton>();
-        storyButton = (UIButton)transform.Find("RoleInfoContainer/RoleStoryButton").GetComponent<UIButton>();
-        skillButton = (UIButton)transform.Find("RoleInfoContainer/RoleSkillsButton").GetComponent<UIButton>();
+        infoButton = transform.Find("RoleInfoContainer/RoleInfoButton").GetComponent<UIButton>();
+        storyButton = transform.Find("RoleInfoContainer/RoleStoryButton").GetComponent<UIButton>();
+        skillButton = transform.Find("RoleInfoContainer/RoleSkillsButton").GetComponent<UIButton>();
 
         infoPanel = (GameObject)transform.Find("RoleInfoContainer/RoleInfo").gameObject;
         storyPanel = (GameObject)transform.Find("RoleInfoContainer/RoleStory").gameObject;

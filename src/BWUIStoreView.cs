@@ -300,8 +300,8 @@ public class BWUIStoreView : BWUIBase
     {
         base.FindUI();
 
-        btnBack = (UIButton)transform.Find("Container/BackButton").GetComponent<UIButton>();
-        btnBuy = (UIButton)transform.Find("Down/BtnYes").GetComponent<UIButton>();
+        btnBack = transform.Find("Container/BackButton").GetComponent<UIButton>();
+        btnBuy = transform.Find("Down/BtnYes").GetComponent<UIButton>();
 
         Trans1 = GameObject.Find("modelTrans").transform;
         showRoleEffect = Trans1.Find("mainFX").gameObject;

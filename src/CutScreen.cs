@@ -129,8 +129,8 @@ public class CutScreen : MonoBehaviour
     private Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)
     {
         Texture2D textured = new Texture2D(targetWidth, targetHeight, source.format, false);
-        float u = ((float) 1) / ((float) targetWidth);
-        float v = ((float) 1) / ((float) targetHeight);
+        float u = 1f / targetWidth;
+        float v = 1f / targetHeight;
         for (int i = 0; i < textured.height; i++)
         {
             for (int j = 0; j < textured.width; j++)

@@ -11,9 +11,9 @@ public class DanceCamera : MonoBehaviour
     public bool canRot;
     public static DanceCamera Instance;
     public Transform target;
-    public float targetHeight = (float) 1;
+    public float targetHeight = 1f;
     public float maxDistance = 10f;
-    public float minDistance = (float) 1;
+    public float minDistance = 1f;
     public float xSpeed = 250f;
     public float ySpeed = 120f;
     public float yMinLimit = -80f;
@@ -28,7 +28,7 @@ public class DanceCamera : MonoBehaviour
     private float currentDistance;
     private float correctedDistance;
     private float desiredDistance = 8f;
-    private Vector3 fposition = new Vector3((float) 0, (float) 0, (float) 0);
+    private Vector3 fposition = new Vector3(0f, 0f, 0f);
     private PostProcessingProfile nowpostfile;
     private float Mx;
     private float My;
@@ -111,7 +111,7 @@ public class DanceCamera : MonoBehaviour
 
     private void LateUpdate()
     {
-        Quaternion quaternion = Quaternion.Euler(this.y, this.x, (float) 0);
+        Quaternion quaternion = Quaternion.Euler(this.y, this.x, 0f);
         // Zoom is proportional to the current distance. At distance 8, wheel 0.1 and dt 0.02, it
         // drops 0.1 × 0.02 × 40 × 8 = 0.64.
         this.desiredDistance -= ((Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime) * this.zoomRate) * Mathf.Abs(this.desiredDistance);
@@ -119,13 +119,13 @@ public class DanceCamera : MonoBehaviour
         this.correctedDistance = this.desiredDistance;
         Vector3 vector = this.target.position - ((quaternion * Vector3.forward) * this.desiredDistance);
         // Subtracting a negative y raises the position by targetHeight.
-        vector -= new Vector3((float) 0, -this.targetHeight, (float) 0);
+        vector -= new Vector3(0f, -this.targetHeight, 0f);
         RaycastHit hit;
         Vector3 position = new Vector3(this.target.position.x, this.target.position.y + this.targetHeight, this.target.position.z);
         bool flag = false;
         this.currentDistance = (!flag || (this.correctedDistance > this.currentDistance)) ? Mathf.Lerp(this.currentDistance, this.correctedDistance, Time.deltaTime * this.zoomDampening) : this.correctedDistance;
         vector = this.target.position - ((quaternion * Vector3.forward) * this.currentDistance);
-        vector -= new Vector3((float) 0, -this.targetHeight, (float) 0);
+        vector -= new Vector3(0f, -this.targetHeight, 0f);
         base.transform.rotation = quaternion;
         base.transform.position = vector;
         if (this.nowpostfile != null)
@@ -138,9 +138,9 @@ public class DanceCamera : MonoBehaviour
 
     public void resetCamera()
     {
-        this.Mx = (float) 0;
-        this.My = (float) 0;
-        this.desiredDistance = (float) 7;
+        this.Mx = 0f;
+        this.My = 0f;
+        this.desiredDistance = 7f;
         // This moves the target's local position, not the camera; the camera follows it in
         // LateUpdate.
         if (this.moveRoutine != null) base.StopCoroutine(this.moveRoutine);
@@ -149,11 +149,11 @@ public class DanceCamera : MonoBehaviour
 
     public void headCamera(float heigh)
     {
-        this.Mx = (float) 0;
-        this.My = (float) 0;
-        this.desiredDistance = (float) 5;
+        this.Mx = 0f;
+        this.My = 0f;
+        this.desiredDistance = 5f;
         if (this.moveRoutine != null) base.StopCoroutine(this.moveRoutine);
-        this.moveRoutine = base.StartCoroutine(this.smoothMove(this.target, this.fposition + new Vector3((float) 0, heigh, (float) 0)));
+        this.moveRoutine = base.StartCoroutine(this.smoothMove(this.target, this.fposition + new Vector3(0f, heigh, 0f)));
     }
 
     /// <summary>
