@@ -98,7 +98,7 @@ public class BWUIStory : BWUIBase
 		this.nextButton.onClick.Add(new EventDelegate(OnNextButtonClick));
 		this.beginButton.onClick.Add(new EventDelegate(OnBeginButtonClick));
 		this.backMenuButton.onClick.Add(new EventDelegate(endMenu));
-		EventManager.AddEventListener<int>(55, OnUpdateStoryStage);
+		EventManager.AddEventListener<int>((int)EventCode.OnUpdateStoryStage, OnUpdateStoryStage);
 	}
 
 	protected override void CancelEvent()
@@ -108,7 +108,7 @@ public class BWUIStory : BWUIBase
 		this.nextButton.onClick.Clear();
 		this.beginButton.onClick.Clear();
 		this.backMenuButton.onClick.Clear();
-		EventManager.RemoveEventListener<int>(55, OnUpdateStoryStage);
+		EventManager.RemoveEventListener<int>((int)EventCode.OnUpdateStoryStage, OnUpdateStoryStage);
 	}
 
 	private void OnUpdateStoryStage(int stage)

@@ -25,8 +25,8 @@ public class EffectManager : PlayerComponent<Player>
 
     void Awake()
     {
-        // Event 50 runs OnActionOverMessage, which calls OnDestroyEffectMessage with value 0.
-        EventManager.AddEventListener(50, OnActionOverMessage);
+        // OnActionOver runs OnActionOverMessage, which calls OnDestroyEffectMessage with value 0.
+        EventManager.AddEventListener((int)EventCode.OnActionOver, OnActionOverMessage);
     }
 
     public void OnInitActionMessage()
