@@ -401,12 +401,9 @@ public class BWUISelectView : BWUIBase
             AvatarSystem.Instance.DeletEntity(player1);
         }
 
-        // These new dictionaries are replaced on the next lines. Only the references to slot 0's
-        // cloth and colour maps are kept for the swap.
-        Dictionary<string, int> tmpcloth = new Dictionary<string, int>();
-        Dictionary<int, Color> tmpcolor = new Dictionary<int, Color>();
-        tmpcloth = PlayerSave.P1Save.clothSave[0];
-        tmpcolor = PlayerSave.P1Save.clothcolorSave[0];
+        // Only the references to slot 0's cloth and colour maps are kept for the swap.
+        Dictionary<string, int> tmpcloth = PlayerSave.P1Save.clothSave[0];
+        Dictionary<int, Color> tmpcolor = PlayerSave.P1Save.clothcolorSave[0];
 
         // clothSave and clothcolorSave must stay the same length and be swapped together, or an
         // outfit ends up paired with another outfit's colours.
@@ -441,10 +438,8 @@ public class BWUISelectView : BWUIBase
             AvatarSystem.Instance.DeletEntity(player2);
         }
 
-        Dictionary<string, int> tmpcloth = new Dictionary<string, int>();
-        Dictionary<int, Color> tmpcolor = new Dictionary<int, Color>();
-        tmpcloth = PlayerSave.P2Save.clothSave[0];
-        tmpcolor = PlayerSave.P2Save.clothcolorSave[0];
+        Dictionary<string, int> tmpcloth = PlayerSave.P2Save.clothSave[0];
+        Dictionary<int, Color> tmpcolor = PlayerSave.P2Save.clothcolorSave[0];
 
         PlayerSave.P2Save.clothSave[0] = PlayerSave.P2Save.clothSave[PlayerSave.P2tempClothID];
         PlayerSave.P2Save.clothcolorSave[0] = PlayerSave.P2Save.clothcolorSave[PlayerSave.P2tempClothID];

@@ -559,10 +559,8 @@ public class GameOverController : MonoBehaviour
 				if (PlayerSave.P2tempClothID>= PlayerSave.P2Save.clothSave.Count) {
 					PlayerSave.P2tempClothID=1;
 				}
-				Dictionary<string,int> tempSave=new Dictionary<string,int> ();
-				Dictionary<int,Color> tempcolorSave=new Dictionary<int, Color>();
-				tempSave = PlayerSave.P2Save.clothSave[0];
-				tempcolorSave = PlayerSave.P2Save.clothcolorSave [0];
+				Dictionary<string,int> tempSave = PlayerSave.P2Save.clothSave[0];
+				Dictionary<int,Color> tempcolorSave = PlayerSave.P2Save.clothcolorSave [0];
 				PlayerSave.P2Save.clothSave [0] = PlayerSave.P2Save.clothSave [PlayerSave.P2tempClothID];
 				PlayerSave.P2Save.clothcolorSave [0] = PlayerSave.P2Save.clothcolorSave [PlayerSave.P2tempClothID];
 				PlayerSave.P2Save.clothSave [PlayerSave.P2tempClothID] = tempSave;

@@ -277,8 +277,7 @@ public class PlayerSave
     /// </summary>
     public static void ReadPlayerJoy()
     {
-        Dictionary<string, string> stringlist = new Dictionary<string, string>();
-        stringlist = LoadDic(savepath, "PlayerJoySetting");
+        Dictionary<string, string> stringlist = LoadDic(savepath, "PlayerJoySetting");
         if (stringlist.Count == 0)
         {
             SteamPlayerJoy control1 = new SteamPlayerJoy();
@@ -352,8 +351,7 @@ public class PlayerSave
 
     void oldReadPlayerJoy()
     {
-        Dictionary<string, string> stringlist = new Dictionary<string, string>();
-        stringlist = LoadDic(savepath, "PlayerJoySetting");
+        Dictionary<string, string> stringlist = LoadDic(savepath, "PlayerJoySetting");
         if (stringlist.Count == 0)
         {
             PlayerJoy control1 = new PlayerJoy();
