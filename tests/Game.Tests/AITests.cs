@@ -8,8 +8,8 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The fight AI (J9): player 1's commands are recorded per situation and saved per fighter, and a
-    /// CPU of that fighter replays them. Free training (J10): the training select loads scene "train"
+    /// The fight AI: player 1's commands are recorded per situation and saved per fighter, and a
+    /// CPU of that fighter replays them. Free training: the training select loads scene "train"
     /// against a CPU that follows the chosen AI type and test settings; energy and fury options.
     /// </summary>
     public class AITests

@@ -7,7 +7,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The character creator (J14) and the clothing shop (J16), opened from the main menu.
+    /// The character creator and the clothing shop, opened from the main menu.
     /// </summary>
     public class CreatorTests
     {

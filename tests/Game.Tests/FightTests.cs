@@ -6,7 +6,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// A fight round (J6): the map scene starts the fighters, keys drive them through their
+    /// A fight round: the map scene starts the fighters, keys drive them through their
     /// commands and actions, hits change life, energy, anger and combo, and KO or time-out ends the
     /// round.
     /// </summary>

@@ -6,7 +6,7 @@ using static Game.Tests.TestFight;
 namespace Game.Tests
 {
     /// <summary>
-    /// Match end and rewards (J7, and J5's story stage after a won fight): the winner's big win pose
+    /// Match end and rewards (and the story stage after a won fight): the winner's big win pose
     /// raises the result screen, which shows the winner, gives and saves gold, experience, tickets,
     /// level and stars, advances the story or arcade stage and unlocks achievements.
     /// </summary>

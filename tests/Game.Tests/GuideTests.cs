@@ -6,8 +6,8 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The tutorial (J11: the guide's modes, steps checked by AIManager, errors, ExcellentBeginner)
-    /// and the combo lessons (J12: the lesson picker, practice checking, the next lesson).
+    /// The tutorial (the guide's modes, steps checked by AIManager, errors, ExcellentBeginner)
+    /// and the combo lessons (the lesson picker, practice checking, the next lesson).
     /// </summary>
     public class GuideTests
     {

@@ -6,7 +6,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// Scene "Main" (J2): the BWUI frame, the main menu, the view stack, the tutorial choice on a first
+    /// Scene "Main": the BWUI frame, the main menu, the view stack, the tutorial choice on a first
     /// run, the LoadingOrError boxes and Exit.
     /// </summary>
     public class MainMenuTests

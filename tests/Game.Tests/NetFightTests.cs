@@ -11,7 +11,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// Online versus inside the fight (J13): this process is one peer; the other ("Rival") is a
+    /// Online versus inside the fight: this process is one peer; the other ("Rival") is a
     /// second Steam user answering with the game's packages: the load states, its network player,
     /// the calls on the fighter it drives.
     /// </summary>

@@ -10,7 +10,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// Online versus (J13): this process is one player; the other player ("Rival") is a second user
+    /// Online versus: this process is one player; the other player ("Rival") is a second user
     /// of the Steam stand-in, acting through the Steam API and the game's package format.
     /// </summary>
     public class NetTests

@@ -6,7 +6,7 @@ using static Game.Tests.TestFight;
 namespace Game.Tests
 {
     /// <summary>
-    /// The pause menu (J8): the HUD's pause button stops the fight and opens the menu; continue,
+    /// The pause menu: the HUD's pause button stops the fight and opens the menu; continue,
     /// restart the round, abandon (back to the screen of the mode), the move list and the
     /// show-commands setting.
     /// </summary>

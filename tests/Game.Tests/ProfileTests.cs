@@ -8,8 +8,8 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The profile (J18): stats, achievements and leaderboards kept by Steam through AchievementManager;
-    /// and the mail list (J19) filled from ServerData.PlayerMail.
+    /// The profile: stats, achievements and leaderboards kept by Steam through AchievementManager;
+    /// and the mail list filled from ServerData.PlayerMail.
     /// </summary>
     public class ProfileTests
     {

@@ -7,7 +7,7 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// Fighter select, arcade and story from the main menu (J3, J4, J5): both sides pick with the
+    /// Fighter select, arcade and story from the main menu: both sides pick with the
     /// keyboard as their pads would, maps are picked or drawn, and the map scene is asked for with the
     /// fighters, mode and player kinds set.
     /// </summary>

@@ -8,8 +8,8 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The settings view (J17: key bindings captured, saved and reset, video settings, display
-    /// options, volumes) and the controllers (J22: pad notices, pad and keyboard driving a menu).
+    /// The settings view (key bindings captured, saved and reset, video settings, display
+    /// options, volumes) and the controllers (pad notices, pad and keyboard driving a menu).
     /// </summary>
     public class SettingsTests
     {

@@ -9,11 +9,11 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     /// <summary>
-    /// The role showcase (J15), the dance club (J20) and touch reactions (J23).
+    /// The role showcase, the dance club and touch reactions.
     /// </summary>
     public class ShowcaseTests
     {
-        // ---- J15 role showcase ----
+        // ---- role showcase ----
 
         /// <summary>
         /// The model on the showcase's stand (the only child besides the two effects).
@@ -121,7 +121,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "arrowD_B", "Arrow-addIcon", "Super-Icon" }, data.StringToType("D_B;S"));
         }
 
-        // ---- J20 dance club ----
+        // ---- dance club ----
 
         internal static IList Dancers()
         {
@@ -237,7 +237,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // ---- J23 touch reactions ----
+        // ---- touch reactions ----
 
         /// <summary>
         /// The screen pixel of a world point seen by a camera that looks along +z without turning.
