@@ -292,7 +292,7 @@ public class LoginContainer : MonoBehaviour {
                 }
         }
         //违禁词汇判断
-        if ( !inputInfo && ShieldWord.isExistWord(userNameInput.value) )  //如果不存在特殊字符 进行连接服务器 发送注册请求
+        if ( !inputInfo && ShieldWord.isFreeOfWords(userNameInput.value) )  //如果不存在特殊字符 进行连接服务器 发送注册请求
 		{  
 			NetWorkOutTime.Intence.RunOpenLoading (SendToServerPlayerName);
 		} 

@@ -944,20 +944,20 @@ public class ShieldWord
     /// Returns false as soon as any listed word occurs, and true otherwise, including for empty
     /// input.
     /// </summary>
-    public static bool isExistWord(string str)
+    public static bool isFreeOfWords(string str)
     {
-        bool isExist = false;        
+        bool isFree = false;        
         if (str.Length > 0)
         {
             foreach (var item in Singleton<ServerData>.Instance.SensitiveWords)
             {
                 if (str.Contains(Singleton<ServerData>.Instance.SensitiveWords[item.Key].Word))
                 {
-                    return isExist = false;
+                    return isFree = false;
                 }
             }
         }
-        isExist = true;
-        return isExist;    
+        isFree = true;
+        return isFree;    
     }
 }

@@ -69,9 +69,9 @@ namespace Game.Tests
             new GameObject("FileReader").AddComponent<FileReader>();
             Singleton<ServerData>.Instance.DataInit();
 
-            Assert.True(ShieldWord.isExistWord("Yulia"));
-            Assert.True(ShieldWord.isExistWord(string.Empty));
-            Assert.False(ShieldWord.isExistWord("the admin here"));
+            Assert.True(ShieldWord.isFreeOfWords("Yulia"));
+            Assert.True(ShieldWord.isFreeOfWords(string.Empty));
+            Assert.False(ShieldWord.isFreeOfWords("the admin here"));
             Assert.Equal("the ***** and the *********", ShieldWord.message("the admin and the moderator"));
             Assert.Equal("clean", ShieldWord.message("clean"));
         }
