@@ -319,6 +319,10 @@ public class BWUIStory : BWUIBase
 
 	private void Begin()
 	{
+		if (!base.gameObject.activeInHierarchy)
+		{
+			return;
+		}
 		ScenesMansger.FightType = FightType.HeroStory;
 		StoryModeInfo storyModeInfo = Singleton<ServerData>.Instance.storyData[checkpoint];
 		ScenesMansger.IsGameOver = false;
