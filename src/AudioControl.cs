@@ -53,76 +53,76 @@ public class AudioControl : MonoBehaviour {
     {
         switch (buttonType)
         {
-            case 1:
+            case (int)AudioUIState.ButtonAudio1:
                 audioSoure.PlayOneShot(buttonAudio1);
                 break;
-            case 2:
+            case (int)AudioUIState.ButtonAudio2:
                 audioSoure.PlayOneShot(buttonAudio2);
                 break;
-            case 3:
+            case (int)AudioUIState.ButtonAudio3:
                 audioSoure.PlayOneShot(buttonAudio3);
                 break;
-            case 4:
+            case (int)AudioUIState.OverShowPicAudio:
                 audioSoure.PlayOneShot(overShowPicAudio);
                 break;
-            case 5:
+            case (int)AudioUIState.VsPlayOverAudio:
                 audioSoure.PlayOneShot(vsPlayOverAudio);
                 break;
-            case 6:
+            case (int)AudioUIState.PlayVsPlayer:
                 audioSoure.PlayOneShot(playVsPlayer);
                 break;
-            case 7:
+            case (int)AudioUIState.InterfaceJump:
                 audioSoure.PlayOneShot(interfaceJump);
                 break;
-            case 8:
+            case (int)AudioUIState.ChooseRole:
                 audioSoure.PlayOneShot(chooseRole);
                 break;
-            case 9:
+            case (int)AudioUIState.Checkpoint:
                 audioSoure.PlayOneShot(checkpoint);
                 break;
-            case 10:
+            case (int)AudioUIState.SugerRuChang:
                 audioSoure.PlayOneShot(sugerRuchang);
                 break;
-            case 11:
+            case (int)AudioUIState.NoBossRuChang:
                 audioSoure.PlayOneShot(noboosRuChang);
                 break;
-            case 12:
+            case (int)AudioUIState.GameStart:
                 audioSoure.PlayOneShot(gameStart);
                 break;
-            case 13:
+            case (int)AudioUIState.GameOver:
                 audioSoure.PlayOneShot(gameOver);
                 break;
-            case 14:
+            case (int)AudioUIState.TimeOver:
                 audioSoure.PlayOneShot(timOver);
                 break;
-            case 15:
+            case (int)AudioUIState.PlayerDie:
                 audioSoure.PlayOneShot(playerDie);
                 break;
-            case 16:
+            case (int)AudioUIState.PlayerDie2:
                 audioSoure.PlayOneShot(playerDie2);
                 break;
-            case 17:
+            case (int)AudioUIState.InterfaceJump2:
                 audioSoure.PlayOneShot(interfaceJump2);
                 break;
-            case 18:
+            case (int)AudioUIState.Round:
                 audioSoure.PlayOneShot(round);
                 break;
-            case 19:
+            case (int)AudioUIState.Num:
                 audioSoure.PlayOneShot(num);
                 break;
-            case 20:
+            case (int)AudioUIState.Perfect:
                 audioSoure.PlayOneShot(perfect);
                 break;
-            case 21:
+            case (int)AudioUIState.KO:
                 audioSoure.PlayOneShot(ko);
                 break;
-            case 22:
+            case (int)AudioUIState.YouWin:
                 audioSoure.PlayOneShot(win);
                 break;
-            case 23:
+            case (int)AudioUIState.YouLose:
                 audioSoure.PlayOneShot(lose);
                 break;
-            case 24:
+            case (int)AudioUIState.Combo:
                 audioSoure.PlayOneShot(combo);
                 break;
         }

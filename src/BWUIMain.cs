@@ -186,7 +186,7 @@ public class BWUIMain : BWUIBase
         }
         else
         {
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             // All listeners are dropped before the scene change so handlers from this scene are
             // not called afterwards.
             EventManager.ClearAllListener();
@@ -240,7 +240,7 @@ public class BWUIMain : BWUIBase
             PlayerSave.saveSetting("ArcadeDifficult", PlayerSave.difficult);
             SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIArcade>(BWViewType.BWUIArcade).Open();
         }
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
     }
 
     private void OnStoryButtonClick()
@@ -248,7 +248,7 @@ public class BWUIMain : BWUIBase
         // Story starts from checkpoint 0 unless the player accepts the resume prompt, which
         // overwrites it in ContinueStory.
         ScenesMansger.FightType = FightType.HeroStory;
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         ScenesMansger.CheckpointID = 0;
         // A nonzero saved stage means story progress exists, so the player is offered to continue
         // it.
@@ -276,7 +276,7 @@ public class BWUIMain : BWUIBase
     private void OnARCButtonClick()
     {
         ScenesMansger.FightType = FightType.ArcadeFight;
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         ScenesMansger.ArcCheckpointID = 0;
         // Same resume logic as story, using the arcade keys.
         if (PlayerSave.loadInt("ArcadeStage", 0) != 0)
@@ -338,19 +338,19 @@ public class BWUIMain : BWUIBase
         ScenesMansger.FightType = FightType.LocalVS;
 
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIVSView>(BWViewType.BWUIVSView).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
     }
     private void OnNETButtonClick()
     {
         ScenesMansger.FightType = FightType.NetAgainst;
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIVSNet>(BWViewType.BWUIVSNet).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
     }
 
     private void OnPinchNuttonClick()
     {
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIPinchView>(BWViewType.BWUIPinchView).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 
         tpvsbtn.ResetToBeginning();
         tptrain.ResetToBeginning();
@@ -368,7 +368,7 @@ public class BWUIMain : BWUIBase
     /// </summary>
     protected virtual void OnTeachingButtonClick()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         ScenesMansger.FightType = FightType.Guide;
         ScenesMansger.IsFightGuide = true;
         // Throws a KeyNotFoundException if either save is missing from AllFileSaved.
@@ -396,13 +396,13 @@ public class BWUIMain : BWUIBase
     {
 
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUITrain>(BWViewType.BWUITrain).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
     }
 
     protected virtual void OnMallButtonClick()
     {
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIStoreView>(BWViewType.BWUIStoreView).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         tpvsbtn.ResetToBeginning();
         tptrain.ResetToBeginning();
         tphard.ResetToBeginning();
@@ -413,7 +413,7 @@ public class BWUIMain : BWUIBase
     protected virtual void OnChooseButtonClick()
     {
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIShowRoleView>(BWViewType.BWUIShowRoleView).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         tpvsbtn.ResetToBeginning();
         tptrain.ResetToBeginning();
         tphard.ResetToBeginning();
@@ -424,7 +424,7 @@ public class BWUIMain : BWUIBase
     private void OnPinfoButtonClick()
     {
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUIPlayerInfo>(BWViewType.BWUIPlayerInfo).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         tpvsbtn.ResetToBeginning();
         tptrain.ResetToBeginning();
         tphard.ResetToBeginning();
@@ -435,7 +435,7 @@ public class BWUIMain : BWUIBase
     protected virtual void OnSystemButtonClick()
     {
         SingletonBase<BWUIManager>.Instants.GetViewInstants<BWUISystemView>(BWViewType.BWUISystemView).Open();
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         tpvsbtn.ResetToBeginning();
         tptrain.ResetToBeginning();
         tphard.ResetToBeginning();

@@ -252,7 +252,7 @@ public class BWUISelectView : BWUIBase
     /// </summary>
     protected void selectChange(int type, string name)
     {
-        AudioControl.Instance.PlayUIAudio(8);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ChooseRole);
         // Empty tiles still play the move sound but load nothing.
         if (name == "None" || name == string.Empty)
         {
@@ -297,7 +297,7 @@ public class BWUISelectView : BWUIBase
     }
     protected void confirm(int type, string name)
     {
-        AudioControl.Instance.PlayUIAudio(9);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.Checkpoint);
         if (name == "None" || name == string.Empty)
         {
             return;
@@ -380,7 +380,7 @@ public class BWUISelectView : BWUIBase
     }
     protected void Onp1ButtonClick(int type, string name)
     {
-        AudioControl.Instance.PlayUIAudio(3);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio3);
         if (PlayerSave.P1Save.clothSave.Count <= 1)
         {
             return;

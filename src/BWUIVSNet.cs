@@ -90,7 +90,7 @@ public class BWUIVSNet : BWUISelectView
 
     private void OnMapSelect(int type, string name)
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         mapBackground.MainTexture = ObjectCache.getTexture("BackGround/" + name + "2");
         mapBack.SetActive(true);
     }
@@ -150,7 +150,7 @@ public class BWUIVSNet : BWUISelectView
     /// </summary>
     public void showRole()
     {
-        AudioControl.Instance.PlayUIAudio(8);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ChooseRole);
         if (player1!=null&&player1.target != null)
         {
             AvatarSystem.Instance.DeletEntity(player1);
@@ -178,7 +178,7 @@ public class BWUIVSNet : BWUISelectView
         player2.target.parent = Trans2;
         setRoleAnimation(player2, true);
 
-        AudioControl.Instance.PlayUIAudio(9);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.Checkpoint);
         // The costume number is shown starting from 1, while the stored ID starts from 0.
         p1label1.text = Localization.Get("msg412") + ( PlayerSave.P1tempClothID + 1);
         p1label2.text = PlayerSave.OldNameToNew(PlayerSave.P1Save.fightType);
@@ -208,7 +208,7 @@ public class BWUIVSNet : BWUISelectView
 
     public override void OnFight()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         switch (ScenesMansger.FightType)
         {
             case FightType.NetAgainst:

@@ -88,7 +88,7 @@ public class BWUIVSView : BWUISelectView
 
     private void OnMapSelect(int type, string name)
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         mapBackground.MainTexture = ObjectCache.getTexture("BackGround/" + name + "2");
         mapBack.SetActive(true);
     }
@@ -123,7 +123,7 @@ public class BWUIVSView : BWUISelectView
 
     public override void OnFight()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         switch (ScenesMansger.FightType)
         {
             case FightType.LocalVS:

@@ -801,12 +801,12 @@ public class BackgroundContainer : MonoBehaviour {
 	IEnumerator PlayPerfactAudio() {
 		if (!gameObject.activeSelf) { yield return null; }
 		if (!isPlaycombo) {
-			AudioControl.Instance.PlayUIAudio(24);
+			AudioControl.Instance.PlayUIAudio((int)AudioUIState.Combo);
 			isPlaycombo = true;
 		}
 		yield return new WaitForSeconds(0f);
 		if (!isPlayedPerfact && comboNum > 15) {
-			AudioControl.Instance.PlayUIAudio(20);
+			AudioControl.Instance.PlayUIAudio((int)AudioUIState.Perfect);
 			isPlayedPerfact = true;
 		}
 	}
@@ -877,13 +877,13 @@ public class BackgroundContainer : MonoBehaviour {
 	IEnumerator PlayP2Audio() {
 		if (!gameObject.activeSelf) { yield return null; }
 		if (!isPlayP2Combo) {
-			AudioControl.Instance.PlayUIAudio(24);
+			AudioControl.Instance.PlayUIAudio((int)AudioUIState.Combo);
 			isPlayP2Combo = true;
 		}
 		yield return new WaitForSeconds(0f);
 		// P2 uses a threshold of 15 or more, while P1 uses more than 15.
 		if (!isPlayedAudio2 && comboNum2 >= 15) {
-			AudioControl.Instance.PlayUIAudio(20);
+			AudioControl.Instance.PlayUIAudio((int)AudioUIState.Perfect);
 			isPlayedAudio2 = true;
 		}
 	}

@@ -357,7 +357,7 @@ public class FightGuideContainer : MonoBehaviour
     //点击教学开始按钮
     public void OnBeginGuideButton()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         BackgroundContainer.Instance.isPause = false;
         //正式战斗时，恢复战斗设置，教学时为略微修改的战斗设置
         if (ScenesMansger.FightType == FightType.Guide)
@@ -455,7 +455,7 @@ public class FightGuideContainer : MonoBehaviour
     //退出训练界面
     public void OnBackMenuButton()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         BackgroundContainer.Instance.isPause = false;
         Time.timeScale = 1f;
         // Guide mode reloads the scene and clears the AI practice state; combo teaching keeps its
@@ -496,7 +496,7 @@ public class FightGuideContainer : MonoBehaviour
     public void OnGiveUpTrainingButton()
     {
         ScenesMansger.BackType = 2;
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         Time.timeScale = 1f;
         EventManager.ClearAllListener();
         ScenesMansger.FightType = FightType.None;
@@ -508,7 +508,7 @@ public class FightGuideContainer : MonoBehaviour
     //继续训练
     public void OnContinueTraining()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         BackgroundContainer.Instance.isPause = false;
         if (ScenesMansger.FightType == FightType.Guide)
         {

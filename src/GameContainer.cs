@@ -300,7 +300,7 @@ public class GameContainer : MonoBehaviour
 		}
 		roundSprite.SetActive (true);
 		roundSpriteTS.enabled = true;
-		AudioControl.Instance.PlayUIAudio (18);
+		AudioControl.Instance.PlayUIAudio ((int)AudioUIState.Round);
 		StartCoroutine (Round ());
 		// Unsubscribing here means a second RoundBegin event is ignored; a direct call still
 		// replays the sequence.
@@ -362,7 +362,7 @@ public class GameContainer : MonoBehaviour
 
 	void ShowRoundNumWhite()
 	{
-		AudioControl.Instance.PlayUIAudio (19);
+		AudioControl.Instance.PlayUIAudio ((int)AudioUIState.Num);
 		// Only rounds 1 to 3 have a number banner; any other value shows nothing and RoundNumOver
 		// never runs, so the fight banner never appears.
 		if (RoundData.Instance.round == 1) {
@@ -416,7 +416,7 @@ public class GameContainer : MonoBehaviour
 
 	void FightTweenScaleToHeight()
 	{
-		AudioControl.Instance.PlayUIAudio (12);
+		AudioControl.Instance.PlayUIAudio ((int)AudioUIState.GameStart);
 		// Deactivating and reactivating fight before its tweens start makes it show again from its
 		// first frame.
 		fight.SetActive (false);
@@ -457,7 +457,7 @@ public class GameContainer : MonoBehaviour
 
 	void TimeOverScaleOver()
 	{
-		AudioControl.Instance.PlayUIAudio(14);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.TimeOver);
 
 		timeSpriteTH.enabled = true;
 		timeSpriteTH.PlayForward ();
@@ -476,7 +476,7 @@ public class GameContainer : MonoBehaviour
 
 	void ShowWidteKO()
 	{
-		AudioControl.Instance.PlayUIAudio(21);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.KO);
 		ko.SetActive (true);
 		ko2.SetActive (true);
 		DelayVoid.Get ().SetDelay (OnFinishedKOSpriteTR, 0.5f);

@@ -433,7 +433,7 @@ public class GameOverController : MonoBehaviour
 
 		ScenesMansger.BackType = 1;
 		ScenesMansger.LoadSceneName = string.Empty;
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		ScenesMansger.FightModeID = 0;
 		Singleton<RoundData>.Instance.resetRound();
 		// Listeners are cleared before loading, since Awake adds a listener again on every scene
@@ -487,7 +487,7 @@ public class GameOverController : MonoBehaviour
 		ScenesMansger.ArcCheckpointID = 0;
 		PlayerSave.saveSetting("ArcadeStage", ScenesMansger.ArcCheckpointID);
 		ScenesMansger.LoadSceneName = string.Empty;
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		ScenesMansger.FightModeID = 0;
 		Singleton<RoundData>.Instance.resetRound();
 		EventManager.ClearAllListener();
@@ -499,7 +499,7 @@ public class GameOverController : MonoBehaviour
 
 	public void OnAgainFightButton()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		// An online rematch loads only when CheckReady returns true; otherwise the press does
 		// nothing.
 		if (ScenesMansger.FightType == FightType.NetAgainst && !FightSceneController.Instance.CheckReady()) {
@@ -525,7 +525,7 @@ public class GameOverController : MonoBehaviour
 
 	public void OnNextArcadeButton()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		EventManager.ClearAllListener();
 		switch (ScenesMansger.FightType)
 		{
@@ -581,7 +581,7 @@ public class GameOverController : MonoBehaviour
 
 	public void OnNextCheckpointButton()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		practiceButtonPanel.SetActive(false);
 		backTweenAlpha.ResetToBeginning();
 		// Combo teaching continues from the level after the role's TrainNum.

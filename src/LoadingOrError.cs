@@ -230,7 +230,7 @@ public static class LoadingOrError
     {
         // The callback runs first, so a callback that opens another message box still sees this
         // box as active.
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         if (RunAction != null)
             RunAction();
 
@@ -297,7 +297,7 @@ public static class LoadingOrError
     /// <param name="go"></param>
     static void ClickTaskTipButton(GameObject go = null)
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         if (RunAction != null)
             RunAction();
 
@@ -444,7 +444,7 @@ public static class LoadingOrError
     {
         // The action runs before the box is destroyed. Because the box is destroyed, every Show
         // call builds a fresh one.
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         GameObject box = choiceBox;
         choiceBox = null;
         if (RunAction != null)
@@ -460,7 +460,7 @@ public static class LoadingOrError
     public static void ClickChoiceBoxCancelButton(GameObject go = null)
     {
         // Cancel discards the stored action without running it.
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         if (RunAction != null)
             RunAction = null;
 
@@ -619,7 +619,7 @@ public static class LoadingOrError
     /// <param name="go"></param>
     static void ClickDecliningInvitationsButton(GameObject go = null)
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         NGUITools.Destroy(requestAgainsTip);
     }
     #endregion

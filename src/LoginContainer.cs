@@ -128,7 +128,7 @@ public class LoginContainer : MonoBehaviour {
     /// </summary>
     public void Login()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         Singleton<ServerData>.Instance.playerData = new PlayerInfo();
         Singleton<ServerData>.Instance.DataInit();
         EventManager.ClearAllListener();
@@ -141,7 +141,7 @@ public class LoginContainer : MonoBehaviour {
     /// </summary>
     public void ConnectToServer()		//连接服务器    判断用户输入是否为空
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         string name = userInputName.value;
         string pw = userInputPW.value;
         if ((string.IsNullOrEmpty(name)) || (string.IsNullOrEmpty(pw)))
@@ -161,7 +161,7 @@ public class LoginContainer : MonoBehaviour {
 	/// </summary>
     private void OKMessageButton(GameObject go) 
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		Destroy(messageBox);
 	}
 
@@ -191,7 +191,7 @@ public class LoginContainer : MonoBehaviour {
 	/// </summary>
 	public void ClickNewUserButton()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		loginPanel.SetActive(false);
 		registrationPanel.SetActive (true);
 	}
@@ -202,7 +202,7 @@ public class LoginContainer : MonoBehaviour {
 	/// </summary>
 	public void ClickUserBackButton ()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		loginPanel.SetActive(true);
 		registrationPanel.SetActive(false);
 	}
@@ -216,7 +216,7 @@ public class LoginContainer : MonoBehaviour {
 		string userName = userRegistrationName.value;		//取出用户输入的信息  用户名
 		string userPWA = userRegistrationPWA.value;			//密码
 		string userPWB = userRegistrationPWB.value;			//密码
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		if (userAgreement.value)	 //判断注册的信息是否为空
 		{//如果输入信息不完整  给用户提示
 			if((string.IsNullOrEmpty(userName)) || (string.IsNullOrEmpty(userPWA)) || (string.IsNullOrEmpty(userPWB)))
@@ -272,7 +272,7 @@ public class LoginContainer : MonoBehaviour {
     public void ClickCreateUserNameButton()
     {
         bool inputInfo = false;
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         if (string.IsNullOrEmpty(userNameInput.value))  //先进行空验证 
         {
             LoadingOrError.ShowMessageBox (Localization.Get ("msg152"));
@@ -312,7 +312,7 @@ public class LoginContainer : MonoBehaviour {
 	/// </summary>
 	public void OnRandomName()
 	{
-		AudioControl.Instance.PlayUIAudio(1);
+		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
 		userNameInput.label.text = GetFirstName() + Localization.Get("msg151") + GetLastName();
 	}
 
@@ -321,7 +321,7 @@ public class LoginContainer : MonoBehaviour {
     /// </summary>
     public void ClickUserAgreementButton() 
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         userAgreementPanel.SetActive(true);
         registrationPanel.SetActive(false);
      }
@@ -330,7 +330,7 @@ public class LoginContainer : MonoBehaviour {
     /// </summary>
     public void OnAcceptAgreementButton()
     {
-        AudioControl.Instance.PlayUIAudio(1);
+        AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         userAgreementPanel.SetActive(false);
         registrationPanel.SetActive(true);
     }

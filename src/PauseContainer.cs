@@ -114,7 +114,7 @@ using Renvoro.AI.Mecanim;
         /// </summary>
         public void OnMovesListButton()
         {
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             nowClickButton = NowClickButton.Moves;
             if (!movesContainer.activeSelf)
             {
@@ -142,7 +142,7 @@ using Renvoro.AI.Mecanim;
             {
                 return;
             }
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             nowClickButton = NowClickButton.AI;
             if (!aiMenuContainer.activeSelf)
             {
@@ -212,7 +212,7 @@ using Renvoro.AI.Mecanim;
         /// </summary>
         public void OnAbandonGameButton()
         {
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             if (ScenesMansger.FightType != FightType.NetAgainst)
             {
                 PrepareLeave();
@@ -283,7 +283,7 @@ using Renvoro.AI.Mecanim;
         /// </summary>
         public void OnContinueGameButton()
         {
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             Time.timeScale = 1f;
             fightPauseContainer.SetActive(false);
             BackgroundContainer.Instance.isPause = false;
@@ -296,7 +296,7 @@ using Renvoro.AI.Mecanim;
         /// </summary>
         public void OnShowCmdButton()
         {
-            AudioControl.Instance.PlayUIAudio(1);
+            AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
             if (PlayerSave.loadSetting("ShowCmd", string.Empty) != "true")
             {
                 cmdContainer.SetActive(true);
