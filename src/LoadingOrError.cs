@@ -442,8 +442,8 @@ public static class LoadingOrError
     /// <param name="go"></param>
     private static void ClickChoiceBoxOkButton(GameObject go = null)
     {
-        // The action runs before the box is destroyed. Because the box is destroyed, every Show
-        // call builds a fresh one.
+        // The shared field is cleared before the action runs, so a dialog the action opens builds a
+        // fresh box; this one is destroyed after.
         AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
         GameObject box = choiceBox;
         choiceBox = null;
