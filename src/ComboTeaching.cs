@@ -63,7 +63,7 @@ public class ComboTeaching : MonoBehaviour
             }
             //点击通关的最后一个关卡
             chapterCount = Singleton<ServerData>.Instance.allpracticeData.Count;
-            // A TrainNum of zero here would need an empty lesson list, making this index -1.
+            // An empty lesson list would make this index -1.
             checkpointParent.transform.GetChild(chapterCount - 1).Find("Highlight").gameObject.SetActive(true);
             Singleton<ServerData>.Instance.SetComboData(chapterCount);
         }

@@ -500,8 +500,8 @@ public class GameOverController : MonoBehaviour
 	public void OnAgainFightButton()
 	{
 		AudioControl.Instance.PlayUIAudio((int)AudioUIState.ButtonAudio1);
-		// An online rematch loads only when CheckReady returns true; otherwise the press does
-		// nothing.
+		// An online rematch loads here only when CheckReady returns true; otherwise
+		// FightSceneController loads it once the rival is ready too.
 		if (ScenesMansger.FightType == FightType.NetAgainst && !FightSceneController.Instance.CheckReady()) {
 			return;
 		}
