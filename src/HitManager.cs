@@ -620,6 +620,8 @@ public class ActionAttackBase : ActionFightBase
 
 			//计算出hitResult,之后调用对方
 			hitResult = CalculateHitResultByHitedBoxList(hitInfoData, hitBoxPairList, IsLeftForward());
+            hitResult.attackSkillType = this.attackSkillType;
+            hitResult.attackStateType = this.stateType;
             hitResult.isBlock = isBlock;
             hitResult.hitPosType = this.targetActionManager.currentAction.GetActionPosType();
 			// ChangeToBeHit fills hitResult; a hitResultType of 0 means it did not land.
