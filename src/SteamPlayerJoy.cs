@@ -26,7 +26,7 @@ public class SteamPlayerJoy
 	Dictionary<int, UIJoySelect> layerSelect = new Dictionary<int, UIJoySelect>();
 
 	KeyType preKeyType = KeyType.None;
-	int prekey = -1;
+	List<int> prekey = new List<int>();
 
 	public SteamPlayerJoy()
 	{
@@ -276,14 +276,14 @@ public class SteamPlayerJoy
 	}
 
 	/// <summary>
-	/// prekey tracks one controller button at a time. Pressing a second button takes it over, and
-	/// then the first one's release is never reported.
+	/// prekey holds the controller buttons that are down, so each press and each release is
+	/// reported once, also while other buttons are held.
 	/// </summary>
 	bool GetKeyDown(int key)
 	{
-		if (SteamControllerTest.Ins.getJoyButton(deviceID, key) && prekey != key)
+		if (SteamControllerTest.Ins.getJoyButton(deviceID, key) && !prekey.Contains(key))
 		{
-			prekey = key;
+			prekey.Add(key);
 			return true;
 		}
 		return false;
@@ -291,9 +291,9 @@ public class SteamPlayerJoy
 
 	bool GetKeyUp(int key)
 	{
-		if (!SteamControllerTest.Ins.getJoyButton(deviceID, key) && prekey == key)
+		if (!SteamControllerTest.Ins.getJoyButton(deviceID, key) && prekey.Contains(key))
 		{
-			prekey = -1;
+			prekey.Remove(key);
 			return true;
 		}
 		return false;

@@ -381,6 +381,24 @@ namespace Game.Tests
                 TestGame.Press(key);
             }
             TestGame.RunToFight();
+
+            // Both attack buttons held together: one blow, not a new one every frame they are held.
+            ActionManager actions = TestFight.Actions(TestFight.P1);
+            first.SetButton("attackA", true);
+            first.SetButton("attackB", true);
+            int punches = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                StateType before = actions.GetCurrentActionStateType();
+                Engine.Step();
+                if (before != StateType.IdlePunch && actions.GetCurrentActionStateType() == StateType.IdlePunch)
+                {
+                    punches++;
+                }
+            }
+            Assert.Equal(1, punches);
+            first.SetButton("attackA", false);
+            first.SetButton("attackB", false);
             SteamStandIn.DisconnectController(first);
             Engine.Run(61);
             Assert.Equal(1, Notices());
