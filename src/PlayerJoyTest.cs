@@ -36,8 +36,9 @@ public class PlayerJoyCheck : MonoBehaviour {
                 if (!string.IsNullOrEmpty(strs[i]))
                 {
                     // An index already bound to either player is skipped, so a controller that
-                    // stays connected is announced only once.
-                    if (PlayerSave.Joy1id == i || PlayerSave.Joy2id == i)
+                    // stays connected is announced only once; with both players bound, a further
+                    // controller is given to no one.
+                    if (PlayerSave.Joy1id == i || PlayerSave.Joy2id == i || (PlayerSave.Joy1id >= 0 && PlayerSave.Joy2id >= 0))
                     {
                         continue;
                     }

@@ -441,6 +441,13 @@ namespace Game.Tests
             Assert.Equal(1, PlayerSave.Joy2id);
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(GameObject.Find("TipsContainer/MessageBox"));
+
+            // A third pad, with both players bound, is given to no one and not announced.
+            int notices = Notices();
+            Input.SetJoystickNames("Pad A", "Pad B", "Pad C");
+            Engine.Run(122);
+            Assert.Equal(1, PlayerSave.Joy2id);
+            Assert.Equal(notices, Notices());
             Assert.Empty(Engine.Errors);
         }
 
