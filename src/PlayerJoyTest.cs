@@ -268,12 +268,16 @@ public class PlayerJoyTest : MonoBehaviour {
 
                 if (hash.ContainsKey(joystickNum.ToString() + joystickKey.ToString()))
                 {
+                    int usedNum = joystickNum;
+                    int usedAxis = joystickKey;
                     LoadingOrError.ShowChoiceBoxTip(Localization.Get("msg452"), delegate
                     {
-                        endTestJoy(joystickNum, joystickKey);
+                        endTestJoy(usedNum, usedAxis);
                     });
                     // Return so a repeated axis waits for confirmation instead of being bound
-                    // straight away.
+                    // straight away. The capture starts over once the box is up, so Cancel closes
+                    // it and the capture waits for another input.
+                    startTestKey(testtype, teststep);
                     return;
                 }
                 endTestJoy(joystickNum, joystickKey);
