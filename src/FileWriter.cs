@@ -206,7 +206,7 @@ public static class FileWriter
             ClearAllData();
 
             char[] chars = content.ToCharArray();
-            byte[] bytes = new byte[chars.Length];
+            byte[] bytes = new byte[System.Text.Encoding.UTF8.GetByteCount(chars)];
             System.Text.Encoder encoder = System.Text.Encoding.UTF8.GetEncoder();
             encoder.GetBytes(chars, 0, chars.Length, bytes, 0, true);
 

@@ -309,12 +309,12 @@ namespace Game.Tests
             FileWriter.AddString("Sugar");
             FileWriter.AddIntList(new List<int>());
             FileWriter.AddFloatList(new List<float> { 1f });
-            FileWriter.AddStringList(new List<string> { "c" });
+            FileWriter.AddStringList(new List<string> { "c", "é" });
 
             string path = Path.Combine(TestGame.DataPath, "written.txt");
             FileWriter.SaveFile(path);
             Assert.Equal("id\tname\thits\tspeeds\ttags\nint\tstring\tintlist\tfloatlist\tstringlist\n"
-                + "1\tUna\t4,5\t2,3\ta,b\n2\tSugar\t\t1\tc\n", File.ReadAllText(path));
+                + "1\tUna\t4,5\t2,3\ta,b\n2\tSugar\t\t1\tc,é\n", File.ReadAllText(path));
             Assert.Single(Engine.Errors);
 
             // Saving cleared the columns: a value now has none to go in.
