@@ -29,6 +29,11 @@ public class EffectManager : PlayerComponent<Player>
         EventManager.AddEventListener((int)EventCode.OnActionOver, OnActionOverMessage);
     }
 
+    void OnDestroy()
+    {
+        EventManager.RemoveEventListener((int)EventCode.OnActionOver, OnActionOverMessage);
+    }
+
     public void OnInitActionMessage()
     {
         actionBase = GetComponent<ActionBase>();
